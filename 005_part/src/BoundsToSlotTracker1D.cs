@@ -1,0 +1,17 @@
+using UnityEngine;
+public class BoundsToSlotTracker1D : AutoSystemData<BoundsToSlotTracker1D>
+{
+    public GameObject boundsObject;
+
+    public class Sys : SimpleSystem<BoundsToSlotTracker1D>
+    {
+        protected override void OnUpdateInstance(BoundsToSlotTracker1D obj)
+        {
+            // Copies the bounds rectangle width into the tracker as its slot width.
+            var floatSource = obj.boundsObject.GetComponent<WorldRectangle>();
+            var tracker = obj.GetComponent<SlotTracker1D>();
+
+            tracker.width = floatSource.rect.width;
+        }
+    }
+}

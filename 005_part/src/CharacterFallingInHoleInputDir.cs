@@ -1,0 +1,8 @@
+/// <summary>
+/// Gives the two input directions for falling in a hole.
+/// </summary>
+public enum CharacterFallingInHoleInputDir
+{
+    Up,
+    Down,
+}

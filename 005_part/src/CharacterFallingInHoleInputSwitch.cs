@@ -1,0 +1,11 @@
+using Playables._Common;
+
+public class CharacterFallingInHoleInputSwitch : AutoSystemData<CharacterFallingInHoleInputSwitch>
+{
+    public float lastInputTime;
+
+    /// <summary>
+    /// Starts at Down.
+    /// </summary>
+    public CharacterFallingInHoleInputDir inputDir = CharacterFallingInHoleInputDir.Down;
+}

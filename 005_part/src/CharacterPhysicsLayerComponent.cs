@@ -1,0 +1,10 @@
+using Playables._Common;
+
+public class CharacterPhysicsLayerComponent : AutoSystemData<CharacterPhysicsLayerComponent>
+{
+    /// <summary>
+    /// Collision layer that CharacterSetPhysicsLayerForGroup applies to every member of its target
+    /// group.
+    /// </summary>
+    public CharacterPhysicsLayer physicsLayer;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+public class CharacterRepresentation : AutoSystemData<CharacterRepresentation>
+{
+    public CharacterWrapper wrapper;
+
+    public CharacterRepresentationType type;
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+public class CharacterRepresentationTypeComponent : AutoSystemData<CharacterRepresentationTypeComponent>
+{
+    public CharacterRepresentationType type;
+}

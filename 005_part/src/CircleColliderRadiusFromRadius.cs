@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CircleColliderRadiusFromRadius : AutoSystemData<CircleColliderRadiusFromRadius>
+{
+    /// <summary>
+    /// Gates the radius copy in the reactive system.
+    /// </summary>
+    public bool requireUpdate = true;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Damping : AutoSystemData<Damping>
+{
+    public float damping = 1.0f;
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Whether this object's position is inside the referenced shape.
+/// </summary>
+public class GeometryShapeState : AutoSystemData<GeometryShapeState>
+{
+    public bool isInside;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for looping output switching.
+/// </summary>
+public class GraphNodeOutputSwitchLoop : AutoSystemData<GraphNodeOutputSwitchLoop>
+{
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Audio and quality settings, applied once by Game.OnEnable.
+/// </summary>
+internal class InitSystemGroup : UpdateSystemGroup
+{
+    public InitSystemGroup()
+    {
+        AddSystem<Init_AudioSettingsSystem>();
+        AddSystem<Init_QualitySettings>();
+    }
+    
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A single int held as a component.
+/// </summary>
+public class IntValue : AutoSystemData<IntValue>
+{
+  public int value;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using PotatoTasks;
+
+public class SpawnChannelTarget : AutoSystemData<SpawnChannelTarget> {
+	/// <summary>
+	/// The line object that spawned line characters move on.
+	/// </summary>
+	public GameObject targetChannel;
+}

@@ -1,0 +1,4 @@
+public class PaddingComponent : AutoSystemData<PaddingComponent>
+{
+    public Padding padding;
+}

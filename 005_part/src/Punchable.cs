@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Something that can be punched.
+/// </summary>
+public class Punchable : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+
+public class RectangleOffset : AutoSystemData<RectangleOffset>
+{
+    public Vector2 offset;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Gives the setup stages of a scene in order.
+/// </summary>
+public enum SceneSetupState
+{
+    SetupNeeded,
+    SettingUp,
+    SetupFinished,
+}

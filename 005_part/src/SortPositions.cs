@@ -1,0 +1,6 @@
+/// <summary>
+/// A marker component: sorting only happens when it is present.
+/// </summary>
+public class SortPositions : AutoSystemData<SortPositions>
+{
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+public class SqueezeAnimationId : AutoSystemData<SqueezeAnimationId>
+{
+    public int id;
+}

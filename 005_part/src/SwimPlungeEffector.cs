@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker for a collider that makes swimming characters prepare to dive up.
+/// </summary>
+public class SwimPlungeEffector : AutoSystemData<SwimPlungeEffector>
+{
+}

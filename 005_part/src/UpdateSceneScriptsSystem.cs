@@ -1,0 +1,7 @@
+public class UpdateSceneScriptsSystem : SimpleSystem<UpdatableSceneScript>
+{
+    protected override void OnUpdateInstance(UpdatableSceneScript obj)
+    {
+        obj.OnUpdate();
+    }
+}

@@ -1,0 +1,4 @@
+public class WorldRectangleFromScreenManualScale : AutoSystemData<WorldRectangleFromScreenManualScale>
+{
+    public float manualScaleFactor = 1;
+}

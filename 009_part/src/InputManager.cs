@@ -1,0 +1,111 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Central input settings, and the registry of active handles keyed by input id.
+/// </summary>
+public class InputManager : AutoSystemData<InputManager> {
+    public enum MouseMode {
+        Disabled,
+        Enabled,
+        EnabledWhenPressed
+    }
+
+    public Camera           cam;
+    public LayerMask        layerMask = -1;
+    public InputRaycastMode raycastMode;
+    public MouseMode        mouseMode = MouseMode.Enabled;
+    public TouchSettings    touchSettings = TouchSettings.Default;
+    public bool             enableInput;
+
+    private Plane _inputPlane;
+    public  Plane inputPlane {
+        get => _inputPlane;
+        internal set => _inputPlane = value;
+    }
+
+    private LayerMask _currentLayerMask = -1;
+    public  LayerMask currentLayerMask {
+        get => _currentLayerMask;
+        set => _currentLayerMask = value;
+    }
+
+    internal GameObject prefab;
+    internal IInstantiator instantiator;
+
+    internal bool    initialized = false;
+
+    public bool releaseAll;
+
+    /// <summary>
+    /// Keeps handle ids in creation order; the last id is the one the convenience properties read.
+    /// </summary>
+    private readonly List<int> _inputHandleIds = new List<int>();
+    public List<int> inputHandleIds => _inputHandleIds;
+
+    /// <summary>
+    /// Must hold an entry for every id in inputHandleIds, or firstInputHandle throws
+    /// KeyNotFoundException.
+    /// </summary>
+    private readonly Dictionary<int, GameObject> _inputHandles = new Dictionary<int, GameObject>();
+    public Dictionary<int, GameObject> inputHandles => _inputHandles;
+
+    /// <summary>
+    /// These properties report only the most recently added handle, and return false, null or zero
+    /// when there is none.
+    /// </summary>
+    public bool IsPointerPressed {
+        get {
+            if (!firstInputHandle) return false;
+            return firstInputHandle.GetComponent<InputHandlePressedState>().IsPointerPressed;
+        }
+    }
+
+    public bool IsPointerDown {
+        get {
+            if (!firstInputHandle) return false;
+            return firstInputHandle.GetComponent<InputHandlePressedState>().IsPointerDown;
+        }
+    }
+
+    public bool IsPointerUp {
+        get {
+            if (!firstInputHandle) return false;
+            return firstInputHandle.GetComponent<InputHandlePressedState>().IsPointerUp;
+        }
+    }
+
+    public GameObject CurrentPointerObject {
+        get {
+            if (!firstInputHandle) return null;
+            return firstInputHandle.GetComponent<InputHandleSelectionState>().currentPointerObj;
+        }
+    }
+
+    public Vector3 worldPos {
+        get {
+            if (!firstInputHandle) return Vector3.zero;
+            return firstInputHandle.GetComponent<InputHandlePositionState>().position;
+        }
+    }
+
+    public List<GameObject> TouchedObjects {
+        get {
+            // Returns null, not an empty list, with no handle, so callers must check.
+            if (!firstInputHandle) return null;
+            return firstInputHandle.GetComponent<InputHandleTouchState>().touchedObjects;
+        }
+    }
+
+    public bool HasInput => firstInputHandle != null;
+
+    /// <summary>
+    /// Despite the name this is the handle of the last id, not the first.
+    /// </summary>
+    private GameObject firstInputHandle {
+        get {
+            if (inputHandleIds.Count <= 0) return null;
+            return inputHandles[inputHandleIds[inputHandleIds.Count - 1]];
+        }
+    }
+}
