@@ -1,6 +1,5 @@
 namespace Playables.Bezier
 {
-    using Collections;
     using Unity.Collections;
     using UnityEngine;
 

@@ -1,0 +1,4 @@
+public interface IUpdatableSystem
+{
+    void OnUpdate();
+}

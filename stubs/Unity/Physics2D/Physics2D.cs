@@ -1,0 +1,39 @@
+// Stand-in for the Unity engine, written for this project: the 2D physics world. Simulate steps
+// every active body, then the joints; FrameLoop calls it once per fixed step.
+namespace UnityEngine
+{
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0f, -9.81f);
+        public static bool autoSimulation = true;
+        public static bool autoSyncTransforms;
+        public static bool queriesHitTriggers = true;
+
+        public static bool Simulate(float step)
+        {
+            Rigidbody2D.all.RemoveAll(b => b.isDestroyed);
+            Joint2D.all.RemoveAll(j => j.isDestroyed);
+            foreach (var body in Rigidbody2D.all.ToArray())
+            {
+                if (body.isActive) body.Integrate(step);
+            }
+            foreach (var joint in Joint2D.all.ToArray())
+            {
+                if (joint.isActiveAndEnabled) joint.Solve(step);
+            }
+            return true;
+        }
+
+        public static void SyncTransforms() { }
+
+        internal static void Reset()
+        {
+            gravity = new Vector2(0f, -9.81f);
+            autoSimulation = true;
+            queriesHitTriggers = true;
+            Rigidbody2D.all.Clear();
+            Collider2D.all.Clear();
+            Joint2D.all.Clear();
+        }
+    }
+}
