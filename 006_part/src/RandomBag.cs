@@ -24,11 +24,11 @@ public class RandomBag<T> where T : IEquatable<T>
 		{
 			activeBag.AddRangeNonAlloc(options);
 			activeBag.Shuffle();
-			// Items are drawn from the end, so this check on index 0 does not guard the first item
-			// drawn.
-			if (activeBag.Count > 1 && activeBag[0].Equals(lastElement))
+			// Items are drawn from the end, so the new round does not start with the item that
+			// ended the last one.
+			if (activeBag.Count > 1 && activeBag[activeBag.Count - 1].Equals(lastElement))
 			{
-				activeBag.Swap(0, UnityEngine.Random.Range(1, activeBag.Count));
+				activeBag.Swap(activeBag.Count - 1, UnityEngine.Random.Range(0, activeBag.Count - 1));
 			}
 		}
 
@@ -36,6 +36,7 @@ public class RandomBag<T> where T : IEquatable<T>
 		T element = activeBag[nextElementId];
 		// Taking from the end keeps List removal O(1).
 		activeBag.RemoveAt(nextElementId);
+		lastElement = element;
 		
 		return element;
 	}

@@ -7,8 +7,8 @@ namespace UnityEngine
     [Serializable]
     public struct Vector2 : IEquatable<Vector2>
     {
-        public const float kEpsilon = 1E-05f;
-        public const float kEpsilonNormalSqrt = 1E-15f;
+        const float kEpsilon = 1E-05f;
+        const float kEpsilonNormalSqrt = 1E-15f;
 
         public float x;
         public float y;

@@ -7,8 +7,8 @@ namespace UnityEngine
     [Serializable]
     public struct Vector3 : IEquatable<Vector3>
     {
-        public const float kEpsilon = 1E-05f;
-        public const float kEpsilonNormalSqrt = 1E-15f;
+        const float kEpsilon = 1E-05f;
+        const float kEpsilonNormalSqrt = 1E-15f;
 
         public float x;
         public float y;
@@ -76,7 +76,7 @@ namespace UnityEngine
 
         public static Vector3 Slerp(Vector3 a, Vector3 b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
 
-        public static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
+        static Vector3 SlerpUnclamped(Vector3 a, Vector3 b, float t)
         {
             float lenA = a.magnitude, lenB = b.magnitude;
             if (lenA < kEpsilon || lenB < kEpsilon) return LerpUnclamped(a, b, t);
