@@ -3,7 +3,7 @@ using UnityEngine;
 
 public static class LineTangentUtils
 {
-    public static float3 GetTangent(GameObject lineObj, float pos)
+    public static float3 GetTangent(this GameObject lineObj, float pos)
     {
         var length = lineObj.GetComponent<LineLength>();
         var tangents = lineObj.GetComponent<LineTangents>();

@@ -6,7 +6,7 @@ public static class InstantiatorUtils {
     /// The object must carry an InstantiatorReference with an instantiator set; clearing it
     /// afterwards stops a stale link on reuse.
     /// </summary>
-    public static void Destroy(GameObject obj) {
+    public static void Destroy(this GameObject obj) {
         var reference = obj.GetComponent<InstantiatorReference>();
         reference.instantiator.Destroy(obj);
 
@@ -23,11 +23,11 @@ public static class InstantiatorUtils {
     /// <summary>
     /// Defaults to the origin with no rotation.
     /// </summary>
-    public static GameObject Create(InstantiatorComponent instantiatorComp, Transform parent) {
+    public static GameObject Create(this InstantiatorComponent instantiatorComp, Transform parent) {
         return Create(instantiatorComp.instantiator, parent, Vector3.zero, Quaternion.identity);
     }
 
-    public static GameObject Create(InstantiatorComponent instantiatorComp, Transform parent, Vector3 position) {
+    public static GameObject Create(this InstantiatorComponent instantiatorComp, Transform parent, Vector3 position) {
         return Create(instantiatorComp.instantiator, parent, position, Quaternion.identity);
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine, written for this project: Instantiate. A GameObject is copied
 // with its children and components; the copied fields are the ones Unity serializes (public or
 // [SerializeField], not [NonSerialized]), arrays, lists and [Serializable] classes copied deeply,
-// and references into the copied hierarchy pointed at the copies.
+// and references into the copied hierarchy pointed at the copies; serialization callback
+// receivers hear OnBeforeSerialize on the original and OnAfterDeserialize on the copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -120,6 +121,7 @@ namespace UnityEngine
 
         private static void CopyFields(object from, object to, Dictionary<object, object> map)
         {
+            (from as ISerializationCallbackReceiver)?.OnBeforeSerialize();
             bool engineType = from.GetType().Assembly == typeof(Object).Assembly;
             for (var type = from.GetType(); type != null && type != typeof(Object) && type != typeof(Component)
                  && type != typeof(Behaviour) && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
@@ -130,6 +132,7 @@ namespace UnityEngine
                     field.SetValue(to, CopyValue(field.GetValue(from), map));
                 }
             }
+            (to as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
 
         private static bool IsSerialized(FieldInfo field)
