@@ -116,9 +116,9 @@ public static class SoundInstanceUtils
 
 		result.definition = player.definition;
 		result.followOwner = followOwner;
-		// The parent is the pool container, so localPosition holds a position relative to the
-		// container, not the owner.
-		result.localPosition = result.transform.parent.InverseTransformPoint(position);
+		// Relative to the owner when following it; otherwise relative to the pool container, which
+		// stays at the origin, so it is a world position.
+		result.localPosition = (followOwner ? result.owner : result.transform.parent).InverseTransformPoint(position);
 		if (player.definition.randomVolume)
 			result.normalizedVolume = UnityEngine.Random.Range(0.0f, 1.0f);
 		else if (player.definition.fadeInTime > 0)
