@@ -39,12 +39,12 @@ public class InputHandleGeneratePressedEventsSystem : SimpleSystem<InputHandleEv
         if (currentPointerObj != lastPointerObj) {
             if (currentPointerObj) {
                 AddInputEvent(collection, InputEventType.Out, currentPointerObj, go);
-                AddInputEvent(collection, pressedState.IsPointerPressed ? InputEventType.DragOut : InputEventType.HoverOut, currentPointerObj, go);
+                AddInputEvent(collection, pressedState.IsPointerPressed ? InputEventType.OutPressed : InputEventType.OutUnpressed, currentPointerObj, go);
             }
 
             if (lastPointerObj) {
                 AddInputEvent(collection, InputEventType.Over, lastPointerObj, go);
-                AddInputEvent(collection, pressedState.IsPointerPressed ? InputEventType.DragOver : InputEventType.HoverOver, lastPointerObj, go);
+                AddInputEvent(collection, pressedState.IsPointerPressed ? InputEventType.OverPressed : InputEventType.OverUnpressed, lastPointerObj, go);
             }
         }
 

@@ -104,6 +104,7 @@ namespace UnityEngine
             Application.Reset();
             Input.Reset();
             Physics2D.Reset();
+            Screen.Reset();
             Debug.messages.Clear();
         }
 

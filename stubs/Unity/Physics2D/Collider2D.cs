@@ -42,6 +42,16 @@ namespace UnityEngine
 
         internal abstract Vector2 Extents();
 
+        /// <summary>
+        /// Signed distance from the world point to the shape's edge, negative inside. A shape without
+        /// its own answers for its bounds.
+        /// </summary>
+        internal virtual float Distance(Vector2 point) => Collider2DGeometry.BoxDistance(bounds.center, bounds.extents, 0f, point);
+
+        /// <summary>Where a ray (unit direction) first enters the shape, if within maxDistance; a ray starting inside hits at 0.</summary>
+        internal virtual bool Raycast(Vector2 origin, Vector2 direction, float maxDistance, out float distance, out Vector2 normal)
+            => Collider2DGeometry.BoxRaycast(bounds.center, bounds.extents, 0f, origin, direction, maxDistance, out distance, out normal);
+
         internal static float Inertia(Rigidbody2D body)
         {
             float totalArea = 0f, inertia = 0f;
@@ -67,6 +77,23 @@ namespace UnityEngine
         internal override float InertiaPerMass => worldRadius * worldRadius * 0.5f;
         internal override Vector2 Extents() => new Vector2(worldRadius, worldRadius);
         public override bool OverlapPoint(Vector2 point) => (point - worldCenter).sqrMagnitude <= worldRadius * worldRadius;
+        internal override float Distance(Vector2 point) => (point - worldCenter).magnitude - worldRadius;
+
+        internal override bool Raycast(Vector2 origin, Vector2 direction, float maxDistance, out float distance, out Vector2 normal)
+        {
+            distance = 0f;
+            normal = -direction;
+            var m = origin - worldCenter;
+            float b = Vector2.Dot(m, direction);
+            float c = m.sqrMagnitude - worldRadius * worldRadius;
+            if (c <= 0f) return true;
+            float discriminant = b * b - c;
+            if (b > 0f || discriminant < 0f) return false;
+            distance = -b - Mathf.Sqrt(discriminant);
+            if (distance > maxDistance) return false;
+            normal = (origin + direction * distance - worldCenter) / worldRadius;
+            return true;
+        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -92,6 +119,14 @@ namespace UnityEngine
             local -= offset;
             return Mathf.Abs(local.x) <= size.x * 0.5f && Mathf.Abs(local.y) <= size.y * 0.5f;
         }
+
+        private Vector2 worldHalfSize => new Vector2(Mathf.Abs(worldSize.x), Mathf.Abs(worldSize.y)) * 0.5f;
+
+        internal override float Distance(Vector2 point)
+            => Collider2DGeometry.BoxDistance(worldCenter, worldHalfSize, transform.eulerAngles.z, point) - edgeRadius;
+
+        internal override bool Raycast(Vector2 origin, Vector2 direction, float maxDistance, out float distance, out Vector2 normal)
+            => Collider2DGeometry.BoxRaycast(worldCenter, worldHalfSize + new Vector2(edgeRadius, edgeRadius), transform.eulerAngles.z, origin, direction, maxDistance, out distance, out normal);
     }
 
     public class PhysicsMaterial2D : Object

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine, written for this project: the 2D physics world. Simulate steps
-// every active body, then the joints; FrameLoop calls it once per fixed step.
+// every active body, then the joints; FrameLoop calls it once per fixed step. The queries are in
+// Physics2DQueries.cs.
 namespace UnityEngine
 {
-    public static class Physics2D
+    public static partial class Physics2D
     {
         public static Vector2 gravity = new Vector2(0f, -9.81f);
         public static bool autoSimulation = true;
@@ -31,6 +32,7 @@ namespace UnityEngine
             gravity = new Vector2(0f, -9.81f);
             autoSimulation = true;
             queriesHitTriggers = true;
+            queriesStartInColliders = true;
             Rigidbody2D.all.Clear();
             Collider2D.all.Clear();
             Joint2D.all.Clear();
