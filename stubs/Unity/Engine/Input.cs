@@ -67,6 +67,8 @@ namespace UnityEngine
             System.Array.Clear(mouseHeldLastFrame, 0, 3);
             touches.Clear();
             mousePosition = Vector3.zero;
+            mousePresent = true;
+            touchSupported = false;
         }
     }
 

@@ -20,6 +20,9 @@ namespace UnityEngine
 
         public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
 
+        /// <summary>Called at the start of each step, before the bodies move.</summary>
+        internal virtual void Prepare() { }
+
         internal virtual void Solve(float dt) { }
     }
 

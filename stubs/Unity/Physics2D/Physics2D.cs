@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine, written for this project: the 2D physics world. Simulate steps
-// every active body, then the joints; FrameLoop calls it once per fixed step. The queries are in
-// Physics2DQueries.cs.
+// Stand-in for the Unity engine, written for this project: the 2D physics world. Simulate lets
+// the joints read the bodies as they stand, steps every active body, then solves the joints;
+// FrameLoop calls it once per fixed step. The queries are in Physics2DQueries.cs.
 namespace UnityEngine
 {
     public static partial class Physics2D
@@ -14,6 +14,10 @@ namespace UnityEngine
         {
             Rigidbody2D.all.RemoveAll(b => b.isDestroyed);
             Joint2D.all.RemoveAll(j => j.isDestroyed);
+            foreach (var joint in Joint2D.all.ToArray())
+            {
+                if (joint.isActiveAndEnabled) joint.Prepare();
+            }
             foreach (var body in Rigidbody2D.all.ToArray())
             {
                 if (body.isActive) body.Integrate(step);

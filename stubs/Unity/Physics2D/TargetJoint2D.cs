@@ -4,7 +4,7 @@
 // fixed step the joint pass of Physics2D.Simulate changes the body's velocity, and moves it by
 // that change over the step as if the joint had acted before the bodies moved. Only dynamic
 // bodies are pulled. With autoConfigureTarget, a target not yet set is taken from the anchor's
-// world position on the joint's first step, holding the body where it is.
+// world position at the start of the joint's first step, holding the body where it is.
 namespace UnityEngine
 {
     public sealed class TargetJoint2D : Joint2D
@@ -28,12 +28,16 @@ namespace UnityEngine
             }
         }
 
+        internal override void Prepare()
+        {
+            if (autoConfigureTarget && !targetSet) target = transform.TransformPoint(anchor);
+        }
+
         internal override void Solve(float dt)
         {
             var body = attachedRigidbody;
             if (!body || !body.isActive) return;
             Vector2 worldAnchor = transform.TransformPoint(anchor);
-            if (autoConfigureTarget && !targetSet) target = worldAnchor;
             if (body.bodyType != RigidbodyType2D.Dynamic || dt <= 0f) return;
 
             float mass = body.mass, inverseMass = 1f / mass;
