@@ -348,7 +348,7 @@ public class Part009InputTests : IDisposable
         Assert.Null(Physics2D.OverlapPoint(Vector2.zero, ~(1 << 8)));
         Physics2D.queriesHitTriggers = true;
         Assert.Equal(2, Physics2D.OverlapCircleAll(new Vector2(0.9f, 0f), 0.5f).Length);
-        Assert.Equal("High", Physics2D.OverlapCircle(new Vector2(0.9f, 0f), 0.5f, -1, 0f, 2f).name);
+        Assert.Equal("Low", Physics2D.OverlapCircle(new Vector2(0.9f, 0f), 0.5f).name);
         Assert.Equal(1, Physics2D.OverlapCircleNonAlloc(new Vector2(0.9f, 0f), 0.5f, new Collider2D[1]));
 
         var hit = Physics2D.Raycast(new Vector2(-5f, 0f), Vector2.right, 10f, 1 << 8);

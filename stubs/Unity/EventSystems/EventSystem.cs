@@ -11,20 +11,7 @@ namespace UnityEngine.EventSystems
     {
         private static readonly List<EventSystem> systems = new List<EventSystem>();
 
-        public int pixelDragThreshold = 10;
-        public bool sendNavigationEvents = true;
-
-        public static EventSystem current
-        {
-            get => systems.Count > 0 ? systems[0] : null;
-            set
-            {
-                int index = systems.IndexOf(value);
-                if (index < 0) return;
-                systems.RemoveAt(index);
-                systems.Insert(0, value);
-            }
-        }
+        public static EventSystem current => systems.Count > 0 ? systems[0] : null;
 
         protected override void OnEnable()
         {
@@ -43,23 +30,14 @@ namespace UnityEngine.EventSystems
             raycastResults.Clear();
             foreach (var graphic in UI.Graphic.RaycastAll(eventData.position))
             {
-                raycastResults.Add(new RaycastResult
-                {
-                    gameObject = graphic.gameObject,
-                    index = raycastResults.Count,
-                    screenPosition = eventData.position,
-                    worldPosition = new Vector3(eventData.position.x, eventData.position.y, graphic.transform.position.z),
-                    worldNormal = Vector3.back,
-                });
+                raycastResults.Add(new RaycastResult { gameObject = graphic.gameObject, screenPosition = eventData.position });
             }
         }
 
         /// <summary>
         /// True when the mouse (pointerId -1), or the touch with that finger id, is over a UI object.
         /// </summary>
-        public bool IsPointerOverGameObject() => IsPointerOverGameObject(-1);
-
-        public bool IsPointerOverGameObject(int pointerId)
+        public bool IsPointerOverGameObject(int pointerId = -1)
         {
             Vector2 position;
             if (pointerId < 0)
@@ -74,7 +52,5 @@ namespace UnityEngine.EventSystems
             }
             return UI.Graphic.RaycastAll(position).Count > 0;
         }
-
-        public override string ToString() => $"EventSystem {name}";
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine, written for this project: a camera looking along its Transform's
-// forward, orthographic or perspective, converting between world, viewport and screen points
-// against Screen's size. Screen and world points carry in z the distance along the camera's
-// forward, as Unity's do. Camera.main is the first enabled camera tagged MainCamera.
+// forward, orthographic or perspective, drawing to the whole screen, converting between world,
+// viewport and screen points against Screen's size. Screen and world points carry in z the
+// distance along the camera's forward, as Unity's do. Camera.main is the first enabled camera
+// tagged MainCamera.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,19 +11,10 @@ namespace UnityEngine
     {
         private static readonly List<Camera> all = new List<Camera>();
 
-        private float? aspectValue;
-
         public bool orthographic;
         public float orthographicSize = 5f;
         public float fieldOfView = 60f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public float depth;
-        public int cullingMask = -1;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-
-        /// <summary>The part of the screen drawn to, in viewport units (0..1).</summary>
-        public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
         public Camera()
         {
@@ -42,23 +34,7 @@ namespace UnityEngine
             }
         }
 
-        public Rect pixelRect
-        {
-            get => new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height);
-            set => rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height);
-        }
-
-        public int pixelWidth => Mathf.RoundToInt(pixelRect.width);
-        public int pixelHeight => Mathf.RoundToInt(pixelRect.height);
-
-        /// <summary>Width over height of the pixel rect, unless set.</summary>
-        public float aspect
-        {
-            get => aspectValue ?? (pixelRect.height > 0f ? pixelRect.width / pixelRect.height : 1f);
-            set => aspectValue = value;
-        }
-
-        public void ResetAspect() => aspectValue = null;
+        public float aspect => (float)Screen.width / Screen.height;
 
         /// <summary>Half the view's height at distance z from the camera.</summary>
         private float HalfHeight(float z) => orthographic ? orthographicSize : z * System.MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
@@ -72,7 +48,7 @@ namespace UnityEngine
             return t.position + t.right * x + t.up * y + t.forward * position.z;
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
+        private Vector3 WorldToViewportPoint(Vector3 position)
         {
             var t = transform;
             var offset = position - t.position;
@@ -84,29 +60,22 @@ namespace UnityEngine
             return new Vector3((x + 1f) * 0.5f, (y + 1f) * 0.5f, z);
         }
 
-        public Vector3 ScreenToViewportPoint(Vector3 position)
+        private static Vector3 ScreenToViewport(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+
+        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewport(position));
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
         {
-            var r = pixelRect;
-            return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
+            var viewport = WorldToViewportPoint(position);
+            return new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z);
         }
 
-        public Vector3 ViewportToScreenPoint(Vector3 position)
+        /// <summary>A ray from the near plane through the screen point: along forward when orthographic, from the camera outward otherwise.</summary>
+        public Ray ScreenPointToRay(Vector3 position)
         {
-            var r = pixelRect;
-            return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z);
+            var viewport = ScreenToViewport(position);
+            var origin = ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, nearClipPlane));
+            return new Ray(origin, orthographic ? transform.forward : origin - transform.position);
         }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewportPoint(position));
-        public Vector3 WorldToScreenPoint(Vector3 position) => ViewportToScreenPoint(WorldToViewportPoint(position));
-
-        /// <summary>A ray from the near plane through the viewport point: along forward when orthographic, from the camera outward otherwise.</summary>
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            var origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            var direction = orthographic ? transform.forward : origin - transform.position;
-            return new Ray(origin, direction);
-        }
-
-        public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ScreenToViewportPoint(position));
     }
 }

@@ -8,22 +8,11 @@ namespace UnityEngine
         public static int height { get; set; } = 1080;
         public static float dpi { get; set; } = 96f;
 
-        public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-
         internal static void Reset()
         {
             width = 1920;
             height = 1080;
             dpi = 96f;
         }
-    }
-
-    public struct Resolution
-    {
-        public int width { get; set; }
-        public int height { get; set; }
-        public int refreshRate { get; set; }
-
-        public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
     }
 }

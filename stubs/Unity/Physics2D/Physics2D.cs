@@ -36,7 +36,6 @@ namespace UnityEngine
             gravity = new Vector2(0f, -9.81f);
             autoSimulation = true;
             queriesHitTriggers = true;
-            queriesStartInColliders = true;
             Rigidbody2D.all.Clear();
             Collider2D.all.Clear();
             Joint2D.all.Clear();

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     {
         private static readonly List<Graphic> all = new List<Graphic>();
 
-        public Color color = Color.white;
         public bool raycastTarget = true;
 
         protected Graphic()
@@ -21,7 +20,7 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
 
         /// <summary>True when the screen point, taken as a world point of an overlay canvas, lies in the rect.</summary>
-        public virtual bool Raycast(Vector2 sp, Camera eventCamera)
+        private bool Contains(Vector2 sp)
         {
             if (!isActiveAndEnabled || !rectTransform) return false;
             Vector2 local = rectTransform.InverseTransformPoint(new Vector3(sp.x, sp.y, transform.position.z));
@@ -35,7 +34,7 @@ namespace UnityEngine.UI
             var hits = new List<Graphic>();
             foreach (var graphic in all)
             {
-                if (graphic.raycastTarget && graphic.Raycast(screenPoint, null)) hits.Add(graphic);
+                if (graphic.raycastTarget && graphic.Contains(screenPoint)) hits.Add(graphic);
             }
             hits.Sort((a, b) => CompareDrawOrder(b, a));
             return hits;

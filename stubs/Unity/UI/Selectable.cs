@@ -8,8 +8,6 @@ namespace UnityEngine.UI
     {
         [SerializeField] private bool m_Interactable = true;
 
-        public Graphic targetGraphic;
-
         public bool interactable
         {
             get => m_Interactable;
