@@ -1,8 +1,9 @@
-// Stand-in for the Unity engine, written for this project: the 2D physics world. Simulate steps
-// every active body, then the joints; FrameLoop calls it once per fixed step.
+// Stand-in for the Unity engine, written for this project: the 2D physics world. Simulate lets
+// the joints read the bodies as they stand, steps every active body, then solves the joints;
+// FrameLoop calls it once per fixed step. The queries are in Physics2DQueries.cs.
 namespace UnityEngine
 {
-    public static class Physics2D
+    public static partial class Physics2D
     {
         public static Vector2 gravity = new Vector2(0f, -9.81f);
         public static bool autoSimulation = true;
@@ -13,6 +14,10 @@ namespace UnityEngine
         {
             Rigidbody2D.all.RemoveAll(b => b.isDestroyed);
             Joint2D.all.RemoveAll(j => j.isDestroyed);
+            foreach (var joint in Joint2D.all.ToArray())
+            {
+                if (joint.isActiveAndEnabled) joint.Prepare();
+            }
             foreach (var body in Rigidbody2D.all.ToArray())
             {
                 if (body.isActive) body.Integrate(step);

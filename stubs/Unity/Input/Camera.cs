@@ -1,0 +1,81 @@
+// Stand-in for the Unity engine, written for this project: a camera looking along its Transform's
+// forward, orthographic or perspective, drawing to the whole screen, converting between world,
+// viewport and screen points against Screen's size. Screen and world points carry in z the
+// distance along the camera's forward, as Unity's do. Camera.main is the first enabled camera
+// tagged MainCamera.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class Camera : Behaviour
+    {
+        private static readonly List<Camera> all = new List<Camera>();
+
+        public bool orthographic;
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+
+        public Camera()
+        {
+            all.Add(this);
+        }
+
+        public static Camera main
+        {
+            get
+            {
+                all.RemoveAll(c => c.isDestroyed);
+                foreach (var camera in all)
+                {
+                    if (camera.isActiveAndEnabled && camera.CompareTag("MainCamera")) return camera;
+                }
+                return null;
+            }
+        }
+
+        public float aspect => (float)Screen.width / Screen.height;
+
+        /// <summary>Half the view's height at distance z from the camera.</summary>
+        private float HalfHeight(float z) => orthographic ? orthographicSize : z * System.MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            float halfHeight = HalfHeight(position.z);
+            float x = (position.x * 2f - 1f) * halfHeight * aspect;
+            float y = (position.y * 2f - 1f) * halfHeight;
+            var t = transform;
+            return t.position + t.right * x + t.up * y + t.forward * position.z;
+        }
+
+        private Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            var t = transform;
+            var offset = position - t.position;
+            float z = Vector3.Dot(offset, t.forward);
+            float halfHeight = HalfHeight(z);
+            if (halfHeight == 0f) return new Vector3(0.5f, 0.5f, z);
+            float x = Vector3.Dot(offset, t.right) / (halfHeight * aspect);
+            float y = Vector3.Dot(offset, t.up) / halfHeight;
+            return new Vector3((x + 1f) * 0.5f, (y + 1f) * 0.5f, z);
+        }
+
+        private static Vector3 ScreenToViewport(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
+
+        public Vector3 ScreenToWorldPoint(Vector3 position) => ViewportToWorldPoint(ScreenToViewport(position));
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var viewport = WorldToViewportPoint(position);
+            return new Vector3(viewport.x * Screen.width, viewport.y * Screen.height, viewport.z);
+        }
+
+        /// <summary>A ray from the near plane through the screen point: along forward when orthographic, from the camera outward otherwise.</summary>
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            var viewport = ScreenToViewport(position);
+            var origin = ViewportToWorldPoint(new Vector3(viewport.x, viewport.y, nearClipPlane));
+            return new Ray(origin, orthographic ? transform.forward : origin - transform.position);
+        }
+    }
+}
