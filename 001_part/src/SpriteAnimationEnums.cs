@@ -28,5 +28,13 @@ public enum SpriteAnimationMovementMode
     MoveByOffsets,
     Disabled,
     JumpToTargetOnUpdate,
-    MoveByOffsetsWithFreeRotation
+    MoveByOffsetsWithFreeRotation,
+
+    // The names the game sets for the same modes.
+    TransformExtra = MoveByOffsets,
+    TransformAll = MoveByOffsets,
+    MainExtraMixed = MoveByOffsetsWithFreeRotation,
+    ForceVelocity = SlideToTarget,
+    SyncWithRigidbody = JumpToTargetOnUpdate,
+    TransformMain = JumpToTargetOnUpdate
 }

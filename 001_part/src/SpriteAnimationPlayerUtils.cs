@@ -6,19 +6,19 @@ public static class SpriteAnimationPlayerUtils
     /// <summary>
     /// Queues an animation played forward from frame 0.
     /// </summary>
-    public static void AddToQueue(SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim, Action onFinish)
+    public static void AddToQueue(this SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim, Action onFinish)
     {
         AddToQueue(spriteAnimationPlayer, anim, 0, onFinish);
     }
 
-    public static void AddToQueue(SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim, int startFrame = 0,
+    public static void AddToQueue(this SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim, int startFrame = 0,
         Action onFinish = null)
     {
         AddToQueue(spriteAnimationPlayer, anim, AnimationPlayDirection.Forward, startFrame: startFrame,
             onFinished: onFinish);
     }
 
-    public static void AddToQueue(SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim,
+    public static void AddToQueue(this SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim,
         AnimationPlayDirection playDirection, int startFrame = 0,
         Action onFinished = null)
     {
@@ -26,25 +26,25 @@ public static class SpriteAnimationPlayerUtils
     }
 
 
-    public static void Clear(SpriteAnimationPlayer spriteAnimationPlayer)
+    public static void Clear(this SpriteAnimationPlayer spriteAnimationPlayer)
     {
         ClearAndPlay(spriteAnimationPlayer, null, null);
     }
 
 
-    public static void ClearAndPlay(SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim,
+    public static void ClearAndPlay(this SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim,
         Action onFinish = null)
     {
         ClearAndPlay(spriteAnimationPlayer, anim, 0, onFinish);
     }
 
-    public static void ClearAndPlay(SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim,
+    public static void ClearAndPlay(this SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim,
         int startFrame, Action onFinish = null)
     {
         ClearAndPlay(spriteAnimationPlayer, anim, AnimationPlayDirection.Forward, startFrame, onFinish: onFinish);
     }
 
-    public static void ClearAndPlay(SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim,
+    public static void ClearAndPlay(this SpriteAnimationPlayer spriteAnimationPlayer, SpriteAnimation anim,
         AnimationPlayDirection playDirection, int startFrame, Action onFinish = null)
     {
         // Clearing first sets currentQueueItemId to -1, so the animation is played directly and
@@ -57,7 +57,7 @@ public static class SpriteAnimationPlayerUtils
     /// <summary>
     /// Returns an empty string when neither the queue nor the player holds an animation.
     /// </summary>
-    public static string GetQueueEndAnimBaseName(SpriteAnimationPlayer spriteAnimationPlayer)
+    public static string GetQueueEndAnimBaseName(this SpriteAnimationPlayer spriteAnimationPlayer)
     {
         var anim = GetQueueEndAnim(spriteAnimationPlayer);
         if (!anim)
@@ -90,7 +90,7 @@ public static class SpriteAnimationPlayerUtils
     /// <summary>
     /// A frame id one past either end of the animation means it has finished.
     /// </summary>
-    public static bool IsFinishedOrNotPlaying(SpriteAnimationPlayer spriteAnimationPlayer)
+    public static bool IsFinishedOrNotPlaying(this SpriteAnimationPlayer spriteAnimationPlayer)
     {
         if (spriteAnimationPlayer.currentAnim == null)
             return true;
@@ -109,7 +109,7 @@ public static class SpriteAnimationPlayerUtils
     /// Jumps to a frame without firing frame events or audio. The renderer is only refreshed
     /// immediately when no tick is running, because a running tick refreshes it itself.
     /// </summary>
-    public static void SetFrameIdInternalWithoutAudioAndEvents(SpriteAnimationPlayer spriteAnimationPlayer, int id)
+    public static void SetFrameIdInternalWithoutAudioAndEvents(this SpriteAnimationPlayer spriteAnimationPlayer, int id)
     {
         if (id == spriteAnimationPlayer.currentFrameId)
             return;

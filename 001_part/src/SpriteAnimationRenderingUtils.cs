@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class SpriteAnimationRenderingUtils
+public static class SpriteAnimationRenderingUtils
 {
     /// <summary>
     /// Redraws only when marked dirty or when the frame, camera angle or look angle has changed
@@ -78,7 +78,7 @@ public class SpriteAnimationRenderingUtils
     /// Inverse of ConvertMovementToOutputLookDirAngleInternal; both return 0 without a rendering
     /// component.
     /// </summary>
-    public static float ConvertOutputToMovementLookDirAngleInternal(SpriteAnimationPlayer player,
+    public static float ConvertOutputToMovementLookDirAngleInternal(this SpriteAnimationPlayer player,
         float cameraCorrectedLookDirAngle)
     {
         if (!player.renderingComponent)
@@ -87,7 +87,7 @@ public class SpriteAnimationRenderingUtils
         return cameraCorrectedLookDirAngle;
     }
 
-    public static float ConvertMovementToOutputLookDirAngleInternal(SpriteAnimationPlayer player,
+    public static float ConvertMovementToOutputLookDirAngleInternal(this SpriteAnimationPlayer player,
         float cameraCorrectedLookDirAngle)
     {
         if (!player.renderingComponent)

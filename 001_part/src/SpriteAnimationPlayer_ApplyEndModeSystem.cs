@@ -1,0 +1,40 @@
+/// <summary>
+/// After an animation finished and nothing else was asked to play: the next queue item plays, or
+/// past the queue's end its queueEndMode applies (ReplayLast plays the last item again); without
+/// a queue the endMode applies: Loop plays the animation again, the other modes stay on its last
+/// frame.
+/// </summary>
+public class SpriteAnimationPlayer_ApplyEndModeSystem : FrameTickSystem<SpriteAnimationPlayer>
+{
+    protected override void OnUpdateInstance(SpriteAnimationPlayer obj)
+    {
+        if (!obj.finishedAnimation || obj.animationToPlayIsQueued || !SpriteAnimationPlayerUtils.IsFinishedOrNotPlaying(obj))
+            return;
+
+        if (obj.animQueue.Count > 0)
+        {
+            var isLastItem = obj.currentQueueItemId == obj.animQueue.Count - 1;
+            if (isLastItem && obj.queueEndMode == SpriteAnimationPlayer.QueueEndMode.ReplayLast)
+            {
+                var item = obj.animQueue[obj.currentQueueItemId];
+                SpriteAnimationPlayerUtils.PlayInternal(obj, item.animation, item.playDirection, item.startFrame, item.onFinished);
+                return;
+            }
+
+            SpriteAnimationPlayerUtils.PlayNextInQueue(obj);
+            if (obj.animationToPlayIsQueued)
+                return;
+        }
+
+        var anim = obj.currentAnim;
+        if (obj.endMode == SpriteAnimationPlayer.EndMode.Loop)
+        {
+            SpriteAnimationPlayerUtils.PlayInternal(obj, anim, obj.playDirection, -1, obj.onFinishCurrentAnim);
+            return;
+        }
+
+        // The frame id stays past the end, so the animation still counts as finished, while its
+        // last frame stays on screen.
+        obj.currentFrame = anim.frames[obj.playDirection == AnimationPlayDirection.Forward ? anim.frames.Count - 1 : 0];
+    }
+}
