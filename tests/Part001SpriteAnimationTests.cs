@@ -17,6 +17,7 @@ public class SpriteAnimationTests
     {
         public AnimationSystems()
         {
+            AddSystem<AudioSystemManager.ReactiveSys>();
             AddSystem<SpriteAnimationPlayer_EnableReactiveSystem>();
             AddSystem<SpriteAnimationPlayer_DisableReactiveSystem>();
             AddSystem<SpriteAnimationPlayer_PrepareAndStepSystem>();
@@ -38,6 +39,7 @@ public class SpriteAnimationTests
     {
         FrameLoop.Reset();
         seenEvents.Clear();
+        SpriteAnimationTickTime.deltaTime = 1f / 30f;
         SystemsPool.active = new SystemsPool();
         systems = SystemsPool.active.GetOrCreateSystem<AnimationSystems>();
         ticks = new GameObject("ticks").AddComponent<FrameTickManager>();
@@ -59,7 +61,7 @@ public class SpriteAnimationTests
         systems.OnUpdate();
     }
 
-    static SpriteAnimation Anim(string name, int frameCount, Vector2 offset = default, string eventOnFrame1 = null)
+    static SpriteAnimation Anim(string name, int frameCount, Vector2 offset = default, string eventOnFrame1 = null, SoundDefinition soundOnFrame1 = null)
     {
         var anim = ScriptableObject.CreateInstance<SpriteAnimation>();
         anim.name = anim.baseName = name;
@@ -69,6 +71,7 @@ public class SpriteAnimationTests
             foreach (var angle in new[] { 0f, 90f, 180f })
                 frame.spriteData.Add(new SpriteData { lookDirectionAngle = angle, sprites = { new Sprite { name = $"{name}{i}@{angle}" } }, spriteHasVertices = { true } });
             if (i == 1 && eventOnFrame1 != null) frame.events.Add(eventOnFrame1);
+            if (i == 1) frame.sound = soundOnFrame1;
             anim.frames.Add(frame);
         }
         return anim;
@@ -216,14 +219,26 @@ public class SpriteAnimationTests
     }
 
     [Fact]
-    public void JumpingToAFrameSendsNoEvents()
+    public void JumpingToAFrameSendsNoEventsAndPlaysNoSound()
     {
+        var audio = new GameObject("Audio");
+        audio.AddComponent<AudioListener>();
+        SoundInstanceUtils.SetListenerTransform(audio.AddComponent<AudioSystemManager>(), 0, new GameObject("Listener").transform);
+        var sound = ScriptableObject.CreateInstance<SoundDefinition>();
+        sound.clips = new List<AudioClip> { AudioClip.Create("step", 1000, 1, 1000, false) };
+        int Playing() => Object.FindObjectsOfType<AudioSource>().Count(a => a.isPlaying);
+
         var p = Player();
-        var anim = Anim("a", 3, eventOnFrame1: "jump");
+        var anim = Anim("a", 3, eventOnFrame1: "jump", soundOnFrame1: sound);
         p.ClearAndPlay(anim);
         p.SetFrameIdInternalWithoutAudioAndEvents(1);
         Assert.Same(anim.frames[1], p.currentFrame);
-        Assert.Empty(p.eventComponent.currentEvents);
+        Tick();
+        Assert.Empty(seenEvents);
+        Assert.Equal(0, Playing());
+        p.ClearAndPlay(anim);
+        Tick();
+        Assert.Equal(1, Playing());
         p.SetFrameIdInternalWithoutAudioAndEvents(5);
         Assert.Null(p.currentFrame);
     }
@@ -258,6 +273,23 @@ public class SpriteAnimationTests
         target.position = new Vector2(5f, 1f);
         Frame();
         Assert.Equal(new Vector3(5f, 1f, 0f), p.transform.position);
+    }
+
+    [Theory]
+    [InlineData(1f / 30f, 0.4333f)]
+    [InlineData(0.1f, 0.6333f)]
+    public void SlidingForeseesAMovingTargetOverTheTicksLeft(float tickLength, float x)
+    {
+        SpriteAnimationTickTime.deltaTime = tickLength;
+        var p = Player();
+        var target = new GameObject("target").AddComponent<Rigidbody2D>();
+        target.position = new Vector2(1f, 0f);
+        target.velocity = new Vector2(3f, 0f);
+        p.movementComponent.target = target;
+        p.movementComponent.movementMode = SpriteAnimationMovementMode.SlideToTarget;
+        p.ClearAndPlay(Anim("step", 4, new Vector2(1f, 0f)));
+        Tick();
+        Assert.Equal(x, p.transform.position.x, 3);
     }
 
     [Fact]
