@@ -1,5 +1,3 @@
-using Potato;
-using PotatoTasks;
 
 public static class CharacterClapSpawnUtils {
 

@@ -1,7 +1,5 @@
 using Unity.Collections;
 using UnityEngine;
-using PotatoTasks;
-using Potato;
 
 static class CharacterDiveSpawnUtils {
 

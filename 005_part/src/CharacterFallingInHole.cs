@@ -1,5 +1,4 @@
 using System;
-using Playables._Common;
 using UnityEngine;
 
 public class CharacterFallingInHole : AutoSystemData<CharacterFallingInHole>

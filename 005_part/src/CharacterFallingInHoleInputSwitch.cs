@@ -1,4 +1,3 @@
-using Playables._Common;
 
 public class CharacterFallingInHoleInputSwitch : AutoSystemData<CharacterFallingInHoleInputSwitch>
 {

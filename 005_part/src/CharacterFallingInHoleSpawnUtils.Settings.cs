@@ -1,4 +1,3 @@
-using PotatoTasks;
 
 public class CharacterSpawnSetting_Falling_Mode : AutoSystemData<CharacterSpawnSetting_Falling_Mode> {
     /// <summary>

@@ -1,4 +1,3 @@
-using PotatoTasks;
 
 static class CharacterFallingInHoleSpawnUtils {
 

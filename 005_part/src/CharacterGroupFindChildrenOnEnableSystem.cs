@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Playables._Common;
 
 public class CharacterGroupFindChildrenOnEnableSystem : ReactiveEnableSystem<CharacterGroup>
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Playables.SimplePhysics;
 using UnityEngine;
 
 internal static class CharacterGroupUtils

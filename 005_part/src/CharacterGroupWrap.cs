@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Playables._Common;
 using UnityEngine;
 
 public class CharacterGroupWrap : AutoSystemData<CharacterGroupWrap>

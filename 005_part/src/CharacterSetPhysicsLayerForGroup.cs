@@ -1,4 +1,3 @@
-using Playables._Common.LinqToSystem;
 using UnityEngine;
 
 public class CharacterSetPhysicsLayerForGroup : AutoSystemData<CharacterSetPhysicsLayerForGroup>

@@ -1,4 +1,3 @@
-using Playables._Common;
 using UnityEngine;
 
 public class CircleGroupShape : AutoSystemData<CircleGroupShape>

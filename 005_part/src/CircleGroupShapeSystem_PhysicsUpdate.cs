@@ -1,5 +1,3 @@
-using Playables._Common.LinqToSystem;
-using Playables.SimplePhysics;
 using UnityEngine;
 
 public class CircleGroupShapeSystem_PhysicsUpdate : SimpleSystem<CircleGroupShape>

@@ -1,6 +1,5 @@
 using System;
 using Playables.Actions;
-using Playables.Async;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Mathlib;
 using Unity.Collections;
 using Unity.Jobs;
 using Unity.Mathematics;

@@ -1,4 +1,3 @@
-using Mathlib;
 using System;
 using Unity.Collections;
 using Unity.Jobs;

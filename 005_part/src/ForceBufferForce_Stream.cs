@@ -1,5 +1,3 @@
-using Playables._Common;
-using Playables._Common.LinqToSystem;
 using Unity.Collections;
 using Unity.Jobs;
 using Unity.Mathematics;

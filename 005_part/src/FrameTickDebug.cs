@@ -1,4 +1,3 @@
-using Game;
 using Playables.LineMeshGenerator;
 using TMPro;
 using UnityEngine;

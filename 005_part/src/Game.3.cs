@@ -4,18 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Playables;
 using Playables.Bezier;
-using Playables.SimplePhysics;
-using Playables.Geometry;
-using Playables.Math;
-using Playables.Localization;
-using Playables.TextToSpeech;
-using Playables.Input;
-using Playables.Instantiators;
-using Playables.AnimationSystem;
-using Playables.Audio;
-using Playables.Debug;
-using Playables.FrameTick;
-using Playables.Line;
 
 public class Condition_GameObjectNotNull : AutoSystemData<Condition_GameObjectNotNull>
 {

@@ -1,5 +1,3 @@
-using Playables._Common;
-using Playables._Common.External;
 using UnityEngine;
 
 public class GroupItem : AutoSystemData<GroupItem>, IPoolReturnHandler

@@ -1,4 +1,3 @@
-using Playables._Common;
 
 public class GroupItemFromTransformParent : AutoSystemData<GroupItemFromTransformParent>
 {

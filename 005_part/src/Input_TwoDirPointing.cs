@@ -1,5 +1,4 @@
 using UnityEngine;
-using renlator;
 
 /// <summary>
 /// Tap-driven argument: once the group agrees, after a delay one other character flips, and tapping

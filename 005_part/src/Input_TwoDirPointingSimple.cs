@@ -1,5 +1,4 @@
 using UnityEngine;
-using renlator;
 
 /// <summary>
 /// Simpler variant: each tap flips a character, and the scene ends as soon as the whole group

@@ -1,5 +1,4 @@
 using UnityEngine;
-using renlator;
 
 public class KinematicRelease : AutoSystemData<KinematicRelease> {
 	public GameObject targetGroup;

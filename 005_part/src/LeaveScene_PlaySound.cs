@@ -1,5 +1,4 @@
 using UnityEngine;
-using renlator;
 
 public class LeaveScene_PlaySound : AutoSystemData<LeaveScene_PlaySound> {
 	public SoundDefinition sound;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using PotatoTasks;
 
 public class SpawnChannelTarget : AutoSystemData<SpawnChannelTarget> {
 	/// <summary>

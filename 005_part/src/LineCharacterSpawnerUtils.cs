@@ -1,5 +1,4 @@
 using Unity.Collections;
-using PotatoTasks;
 using UnityEngine;
 
 static class LineCharacterSpawnerUtils {

@@ -1,6 +1,4 @@
 using System;
-using Playables.Localization;
-using Playables.Math;
 using Unity.Mathematics;
 using UnityEngine;
 using float2 = Unity.Mathematics.float2;

@@ -1,5 +1,3 @@
-using Playables.FrameTick;
-using Playables.Line;
 using System;
 using System.Collections.Generic;
 using Unity.Collections;

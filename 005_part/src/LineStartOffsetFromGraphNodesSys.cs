@@ -1,4 +1,3 @@
-using Playables.Math;
 using UnityEngine;
 
 public class LineStartOffsetFromGraphNodesSys : SimpleSystem<LineStartOffset>

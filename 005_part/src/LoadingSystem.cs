@@ -1,4 +1,3 @@
-using Playables.FrameTick;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

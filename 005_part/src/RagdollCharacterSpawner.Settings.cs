@@ -1,4 +1,3 @@
-using PotatoTasks;
 using UnityEngine;
 
 public class RagdollSpawnerSettings_AngularVelocity : AutoSystemData<RagdollSpawnerSettings_AngularVelocity> {

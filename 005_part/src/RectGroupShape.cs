@@ -1,5 +1,3 @@
-using Playables._Common;
-using Playables.SimplePhysics;
 using UnityEngine;
 
 public class RectGroupShape : AutoSystemData<RectGroupShape>

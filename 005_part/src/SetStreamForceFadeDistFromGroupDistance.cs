@@ -1,5 +1,4 @@
 using UnityEngine;
-using renlator;
 
 public class SetStreamForceFadeDistFromGroupDistance : AutoSystemData<SetStreamForceFadeDistFromGroupDistance> {
 	public GameObject group1ForceObject;

@@ -1,5 +1,4 @@
 using Playables.Actions;
-using Playables.Children;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using renlator;
 
 public class Setup_MoveAlongStream : AutoSystemData<Setup_MoveAlongStream> {
 	public GameObject groupObject;

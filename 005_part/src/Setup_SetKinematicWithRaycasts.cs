@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using renlator;
 
 public class Setup_SetKinematicWithRaycasts : AutoSystemData<Setup_SetKinematicWithRaycasts> {
 	public GameObject rectangleObject;

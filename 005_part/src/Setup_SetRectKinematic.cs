@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using renlator;
 
 public class Setup_SetRectKinematic : AutoSystemData<Setup_SetRectKinematic> {
 	public float width = 8f;

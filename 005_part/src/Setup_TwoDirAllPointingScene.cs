@@ -1,5 +1,4 @@
 using UnityEngine;
-using renlator;
 
 public class Setup_TwoDirAllPointingScene : AutoSystemData<Setup_TwoDirAllPointingScene> {
 	public GameObject groupObject;

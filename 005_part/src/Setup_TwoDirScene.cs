@@ -1,5 +1,4 @@
 using UnityEngine;
-using renlator;
 
 public class Setup_TwoDirScene : AutoSystemData<Setup_TwoDirScene> {
 	public GameObject groupObject;

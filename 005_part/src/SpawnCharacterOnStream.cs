@@ -1,4 +1,3 @@
-using PotatoTasks;
 using Unity.Collections;
 using UnityEngine;
 

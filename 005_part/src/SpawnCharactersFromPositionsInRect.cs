@@ -1,5 +1,3 @@
-using Potato;
-using PotatoTasks;
 using Unity.Collections;
 using Unity.Jobs;
 using UnityEngine;

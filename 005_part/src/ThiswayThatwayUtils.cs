@@ -1,5 +1,4 @@
 using UnityEngine;
-using renlator;
 
 /// <summary>
 /// Shared pointing rules for the "this way / that way" scenes; speech keys are chosen from a tapped

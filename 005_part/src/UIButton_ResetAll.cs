@@ -1,7 +1,6 @@
 using UnityEngine;
 using Playables;
 using Unity.Mathematics;
-using UnityEngine.UIElements;
 using Unity.Collections;
 
 

@@ -3,7 +3,6 @@ using System.Linq;
 using Playables;
 using Unity.Mathematics;
 using System;
-using UnityEngine.UIElements;
 using Unity.Collections;
 
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using Playables;
 using Unity.Mathematics;
 using System;
-using UnityEngine.UIElements;
 using Unity.Collections;
 using SoftMasking;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using Playables.TextToSpeech;
 using UnityEngine;
 
 public class UILoadingBar : AutoSystemData<UILoadingBar>

@@ -1,5 +1,4 @@
 using System.Text;
-using Playables.FrameTick;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using renlator;
 
 /// <summary>
 /// Two characters each wait for a tap, then greet; whichever is tapped first walks over, punches
