@@ -39,12 +39,12 @@ public static class FloatRangeUtils
     /// <summary>
     /// Unlike GetValue, t outside 0..1 extrapolates: range (0,10) with 1.5 gives 15.
     /// </summary>
-    public static float GetValueUnclamped(FloatRange range, float value)
+    public static float GetValueUnclamped(this FloatRange range, float value)
     {
         return Mathf.LerpUnclamped(range.min, range.max, value);
     }
 
-    public static float GetValue(FloatRange range, float value)
+    public static float GetValue(this FloatRange range, float value)
     {
         return Mathf.Lerp(range.min, range.max, value);
     }
@@ -52,17 +52,17 @@ public static class FloatRangeUtils
     /// <summary>
     /// Result is clamped to 0..1, and returns 0 when min equals max.
     /// </summary>
-    public static float GetNormalizedInRange(FloatRange range, float value)
+    public static float GetNormalizedInRange(this FloatRange range, float value)
     {
         return Mathf.InverseLerp(range.min, range.max, value);
     }
 
-    public static float GetLength(FloatRange range)
+    public static float GetLength(this FloatRange range)
     {
         return Mathf.Abs(range.max - range.min);
     }
 
-    public static float Max(FloatRange range)
+    public static float Max(this FloatRange range)
     {
         return Unity.Mathematics.math.max(range.min, range.max);
     }

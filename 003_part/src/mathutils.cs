@@ -7,7 +7,7 @@ public static class mathutils
     /// <summary>
     /// Rotates 90 degrees clockwise: (1,0) becomes (0,-1).
     /// </summary>
-    public static float2 normal2d(float2 vector)
+    public static float2 normal2d(this float2 vector)
     {
         return new float2
         {
@@ -24,7 +24,7 @@ public static class mathutils
     /// <summary>
     /// Positive angles rotate counter-clockwise: (1,0) by 90 gives about (0,1).
     /// </summary>
-    public static float2 rotate(float2 vector, float angleChangeDeg)
+    public static float2 rotate(this float2 vector, float angleChangeDeg)
     {
         float a = math.radians(angleChangeDeg);
         float2 result = default;
@@ -38,7 +38,7 @@ public static class mathutils
     /// <summary>
     /// Degrees in -180..180, measured from +x.
     /// </summary>
-    public static float vectorToAngle(float2 vec)
+    public static float vectorToAngle(this float2 vec)
     {
         return degrees(atan2(vec.y, vec.x));
     }

@@ -1,3 +1,5 @@
+using Playables.Bezier;
+
 /// <summary>
 /// Line graph and curve data are built first; lengths then feed the 1D physics world extents.
 /// </summary>

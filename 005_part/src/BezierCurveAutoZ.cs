@@ -1,3 +1,5 @@
+using Playables.Bezier;
+
 [UnityEngine.ExecuteInEditMode]
 public class BezierCurveAutoZ : AutoSystemData<BezierCurveAutoZ>
 {

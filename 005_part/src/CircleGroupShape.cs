@@ -8,7 +8,7 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class CircleGroupShape : AutoSystemData<CircleGroupShape>
 {
-    public float minRadius;
+    public float minRadius = 0.1f;
 
     protected override void OnEnable()
     {
@@ -24,6 +24,10 @@ public class CircleGroupShape : AutoSystemData<CircleGroupShape>
     }
 
     public float forceFadeDistance = 0.1f;
+    /// <summary>
+    /// Added to the packed radius; a negative value draws the boundary slightly inside the packed
+    /// circle.
+    /// </summary>
     public float additionalRadius = -0.1f;
     public float forceToTargetCenterMultiplier = 800;
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Playables.Actions;
 using UnityEngine;
+using Playables.Bezier;
 
 /// <summary>
 /// Scales the Size to the camera viewport once, because requiresUpdate is cleared after the first

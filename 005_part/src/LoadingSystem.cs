@@ -251,7 +251,7 @@ public class LoadingSystem : UpdateSystem
 		loadState.lastLoadedSceneId = loadState.entryPointAddress.sceneId;
 		// The address is consumed, so the next load uses a new address or the one from startup.
 		loadState.entryPointAddress = EntryPointAddress.NoAddress;
-		loadState.state = LoadingState.State.NotLoading;
+		loadState.state = LoadingState.State.Finished;
 	}
 
 	static IEnumerator StartupSequence(

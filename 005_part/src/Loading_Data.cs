@@ -33,6 +33,7 @@ public class LoadingState : AutoSystemData<LoadingState>
 	{
 		NotLoading,
 		Loading,
+		Finished,
 	}
 
 	internal bool firstStartCompleted = false;

@@ -32,11 +32,11 @@ public class PlaySoundOnceAfterEnable : AutoSystemData<PlaySoundOnceAfterEnable>
     }
 
     /// <summary>
-    /// Raises the request flag when the object is disabled.
+    /// Raises the request flag when the object is enabled.
     /// </summary>
-    public class ReactiveEnableSys : ReactiveDisableSystem<PlaySoundOnceAfterEnable>
+    public class ReactiveEnableSys : ReactiveEnableSystem<PlaySoundOnceAfterEnable>
     {
-        protected override void OnDisable(PlaySoundOnceAfterEnable obj)
+        protected override void OnEnable(PlaySoundOnceAfterEnable obj)
         {
             obj.requested = true;
         }

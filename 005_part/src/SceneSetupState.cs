@@ -6,6 +6,7 @@ using UnityEngine;
 public enum SceneSetupState
 {
     SetupNeeded,
+    RestoringState = SetupNeeded,
     SettingUp,
     SetupFinished,
 }

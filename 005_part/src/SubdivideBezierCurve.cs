@@ -1,6 +1,7 @@
 using Unity.Collections;
 using Unity.Mathematics;
 using UnityEngine;
+using Playables.Bezier;
 
 public class SubdivideBezierCurve : AutoSystemData<SubdivideBezierCurve>
 {

@@ -10,7 +10,7 @@ public class GameObjectReference : AutoSystemData<GameObjectReference>
 /// </summary>
 static class GameObjectReferenceUtils
 {
-  public static GameObject GetObjectOrReference(GameObject obj)
+  public static GameObject GetObjectOrReference(this GameObject obj)
   {
     if (obj == null)
     {

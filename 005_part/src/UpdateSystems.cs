@@ -1,3 +1,5 @@
+using Playables.Bezier;
+
 /// <summary>
 /// Runs every game system once per frame in the order they are added here, so each system sees the
 /// results of the systems listed above it in the same frame.

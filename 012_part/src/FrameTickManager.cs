@@ -43,5 +43,7 @@ public class FrameTickManager : AutoSystemData<FrameTickManager>
     {
         Auto,
         Manual,
+        OnFrame = Auto,
+        OnPostPhysics = Manual,
     }
 }

@@ -19,7 +19,7 @@ public static class RectUtils
 		rect.yMin -= expand;
 	}
 
-	public static void Expand(ref Rect rect, Vector2 expand)
+	public static void Expand(this ref Rect rect, Vector2 expand)
 	{
 		rect.xMax += expand.x;
 		rect.yMax += expand.y;
@@ -27,7 +27,7 @@ public static class RectUtils
 		rect.yMin -= expand.y;
 	}
 
-	public static void Expand(ref Rect rect, Padding expand)
+	public static void Expand(this ref Rect rect, Padding expand)
 	{
 		rect.xMax += expand.right;
 		rect.yMin -= expand.bottom;
@@ -38,7 +38,7 @@ public static class RectUtils
 	/// <summary>
 	/// Grows rect to the union of both rects' extents.
 	/// </summary>
-	public static void EncapsulateRect(ref Rect rect, Rect rect2)
+	public static void EncapsulateRect(this ref Rect rect, Rect rect2)
 	{
 		rect.xMin = Mathf.Min(rect.xMin, rect2.xMin);
 		rect.xMax = Mathf.Max(rect.xMax, rect2.xMax);
@@ -95,7 +95,7 @@ public static class RectUtils
 		return insideRect;
 	}
 
-	public static void ScaleAroundCenter(ref Rect rect, float scale)
+	public static void ScaleAroundCenter(this ref Rect rect, float scale)
 	{
 		ScaleAroundCenter(ref rect, new Vector2(scale, scale));
 	}
@@ -104,14 +104,14 @@ public static class RectUtils
 	/// Only x and y of scale are used. The centre stays fixed, so width 4 at scale 2 gives x
 	/// shifted left by 2.
 	/// </summary>
-	public static void ScaleAroundCenter(ref Rect rect, Vector3 scale)
+	public static void ScaleAroundCenter(this ref Rect rect, Vector3 scale)
 	{
 		var newWidth = rect.width * scale.x;
 		var newHeight = rect.height * scale.y;
 		rect.Set(rect.center.x - newWidth / 2, rect.center.y - newHeight / 2, newWidth, newHeight);
 	}
 
-	public static Rect GetRect(Bounds bounds)
+	public static Rect GetRect(this Bounds bounds)
 	{
 		return Rect.MinMaxRect(bounds.min.x, bounds.min.y, bounds.max.x, bounds.max.y);
 	}
@@ -130,7 +130,7 @@ public static class RectUtils
 	/// Coordinates outside 0..1 extrapolate beyond rect, for example 1.5 reaches half a width past
 	/// xMax.
 	/// </summary>
-	public static Rect GetNormalizedPartUnclamped(Rect rect, Rect normalizedPart)
+	public static Rect GetNormalizedPartUnclamped(this Rect rect, Rect normalizedPart)
 	{
 		Vector2 pointMin = NormalizedToPointUnclamped(rect, normalizedPart.min);
 		Vector2 pointMax = NormalizedToPointUnclamped(rect, normalizedPart.max);

@@ -41,7 +41,7 @@ public static class SoundInstanceUtils
 	}
 
 	public static SoundInstance Play(SoundDefinition def, GameObject owner, Vector3 position, 
-		float normalizedVolume, float normalizedPitch, float delay, bool followOwner, AudioClip overrideClip)
+		float normalizedVolume, float normalizedPitch, float delay, bool followOwner = false, AudioClip overrideClip = null)
 	{
 		// Uses the first AudioSystemManager found; with none, nothing plays and null is returned.
 		return Play(FirstInstance<AudioSystemManager>.Object, def, owner, position, 

@@ -28,4 +28,9 @@ public enum TonePitch
 	G3,
 	Gx3,
 	A3,
+	// Scale degrees of the major scale on A1, as sing sequences name their tones.
+	First = A1,
+	Third = Cx2,
+	Fifth = E2,
+	Sixth = Fx2,
 }
