@@ -1,8 +1,10 @@
 // Stand-in for the Unity engine, written for this project: the frame loop that plays the game.
-// Each frame advances Time, runs the installed player loop (fixed steps at Time.fixedDeltaTime
-// under FixedUpdate, then Update, coroutines, LateUpdate), then the end-of-frame coroutines and
-// destroys. The example and the tests call it; Unity itself would.
+// Each frame advances Time, does the queued scene loads, runs the installed player loop (fixed
+// steps at Time.fixedDeltaTime under FixedUpdate, then Update, coroutines, LateUpdate), renders
+// the cameras (their callbacks), then the end-of-frame coroutines and destroys. The example and
+// the tests call it; Unity itself would.
 using UnityEngine.Experimental.LowLevel;
+using UnityEngine.SceneManagement;
 using Loop = UnityEngine.Experimental.PlayerLoop;
 
 namespace UnityEngine
@@ -34,7 +36,9 @@ namespace UnityEngine
             Time.time += Time.frameDeltaTime;
             Time.frameCount++;
 
+            SceneManager.Step();
             Run(PlayerLoop.GetCurrentPlayerLoop());
+            Camera.RenderAll();
 
             Coroutines.StepAll(true);
             World.DestroyPending();
@@ -105,6 +109,14 @@ namespace UnityEngine
             Input.Reset();
             Physics2D.Reset();
             Screen.Reset();
+            SceneManager.Reset();
+            PlayerPrefs.DeleteAll();
+            Resources.Reset();
+            Analytics.Analytics.Reset();
+            Analytics.AnalyticsEvent.sent.Clear();
+            Cursor.Reset();
+            QualitySettings.Reset();
+            Camera.Reset();
             Debug.messages.Clear();
         }
 

@@ -29,7 +29,7 @@ namespace UnityEngine
         {
             this.name = name;
             components.Add(new Transform { gameObjectValue = this });
-            sceneValue = SceneManager.GetActiveScene();
+            sceneValue = SceneManager.sceneForNewObjects;
             if (register) World.Register(this);
         }
 

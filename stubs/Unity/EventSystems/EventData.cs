@@ -17,6 +17,7 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
         public Vector2 position { get; set; }
+        public bool eligibleForClick { get; set; }
     }
 
     public struct RaycastResult

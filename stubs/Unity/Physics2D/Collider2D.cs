@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public abstract class Collider2D : Behaviour
+    public abstract partial class Collider2D : Behaviour
     {
         internal static readonly List<Collider2D> all = new List<Collider2D>();
 
@@ -120,7 +120,7 @@ namespace UnityEngine
             return Mathf.Abs(local.x) <= size.x * 0.5f && Mathf.Abs(local.y) <= size.y * 0.5f;
         }
 
-        private Vector2 worldHalfSize => new Vector2(Mathf.Abs(worldSize.x), Mathf.Abs(worldSize.y)) * 0.5f;
+        internal Vector2 worldHalfSize => new Vector2(Mathf.Abs(worldSize.x), Mathf.Abs(worldSize.y)) * 0.5f;
 
         internal override float Distance(Vector2 point)
             => Collider2DGeometry.BoxDistance(worldCenter, worldHalfSize, transform.eulerAngles.z, point) - edgeRadius;

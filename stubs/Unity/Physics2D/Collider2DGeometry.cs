@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine, written for this project: distance and ray tests against a
-// rotated box, shared by the collider shapes.
+// Stand-in for the Unity engine, written for this project: distance, ray and overlap tests
+// against rotated boxes and circles, shared by the collider shapes.
 namespace UnityEngine
 {
     internal static class Collider2DGeometry
@@ -60,5 +60,89 @@ namespace UnityEngine
             normal = Rotate(enterNormal, angle);
             return true;
         }
+
+        /// <summary>A circle (radius) or a box (half size, turned by angle degrees) in world space.</summary>
+        internal struct Shape
+        {
+            public Vector2 center, half;
+            public float radius, angle;
+            public bool isCircle;
+        }
+
+        internal static Shape ShapeOf(Collider2D collider) => collider is CircleCollider2D circle
+            ? new Shape { center = circle.worldCenter, radius = circle.worldRadius, isCircle = true }
+            : new Shape { center = collider.worldCenter, half = ((BoxCollider2D)collider).worldHalfSize, angle = collider.transform.eulerAngles.z };
+
+        /// <summary>
+        /// Whether two shapes overlap; if so the unit normal pointing from a toward b, how deep they
+        /// overlap along it, and a point of contact.
+        /// </summary>
+        internal static bool Overlap(Shape a, Shape b, out Vector2 normal, out float depth, out Vector2 point)
+        {
+            if (a.isCircle) return CircleOverlap(a, b, out normal, out depth, out point);
+            if (b.isCircle)
+            {
+                bool hit = CircleOverlap(b, a, out normal, out depth, out point);
+                normal = -normal;
+                return hit;
+            }
+            return BoxOverlap(a, b, out normal, out depth, out point);
+        }
+
+        private static bool CircleOverlap(Shape circle, Shape other, out Vector2 normal, out float depth, out Vector2 point)
+        {
+            if (other.isCircle)
+            {
+                var d = other.center - circle.center;
+                float distance = d.magnitude;
+                normal = distance > 1e-6f ? d / distance : Vector2.up;
+                depth = circle.radius + other.radius - distance;
+                point = circle.center + normal * (circle.radius - depth * 0.5f);
+                return depth >= 0f;
+            }
+            var local = Rotate(circle.center - other.center, -other.angle);
+            var half = other.half;
+            var closest = new Vector2(Mathf.Clamp(local.x, -half.x, half.x), Mathf.Clamp(local.y, -half.y, half.y));
+            if (closest != local)
+            {
+                var toBox = closest - local;
+                float distance = toBox.magnitude;
+                normal = Rotate(toBox / distance, other.angle);
+                depth = circle.radius - distance;
+                point = other.center + Rotate(closest, other.angle);
+                return depth >= 0f;
+            }
+            // The centre is inside the box: leave by the nearest face.
+            float dx = half.x - Mathf.Abs(local.x), dy = half.y - Mathf.Abs(local.y);
+            var outward = dx < dy ? new Vector2(Mathf.Sign(local.x), 0f) : new Vector2(0f, Mathf.Sign(local.y));
+            normal = -Rotate(outward, other.angle);
+            depth = circle.radius + Mathf.Min(dx, dy);
+            point = circle.center;
+            return true;
+        }
+
+        /// <summary>Separating axis test of two rotated boxes.</summary>
+        private static bool BoxOverlap(Shape a, Shape b, out Vector2 normal, out float depth, out Vector2 point)
+        {
+            var axes = new[] { Rotate(Vector2.right, a.angle), Rotate(Vector2.up, a.angle), Rotate(Vector2.right, b.angle), Rotate(Vector2.up, b.angle) };
+            var between = b.center - a.center;
+            normal = Vector2.up;
+            depth = float.PositiveInfinity;
+            point = (a.center + b.center) * 0.5f;
+            foreach (var axis in axes)
+            {
+                float overlap = Reach(a.half, axes[0], axes[1], axis) + Reach(b.half, axes[2], axes[3], axis) - Mathf.Abs(Vector2.Dot(between, axis));
+                if (overlap < 0f) return false;
+                if (overlap < depth)
+                {
+                    depth = overlap;
+                    normal = Vector2.Dot(between, axis) < 0f ? -axis : axis;
+                }
+            }
+            return true;
+        }
+
+        private static float Reach(Vector2 half, Vector2 right, Vector2 up, Vector2 axis)
+            => half.x * Mathf.Abs(Vector2.Dot(right, axis)) + half.y * Mathf.Abs(Vector2.Dot(up, axis));
     }
 }

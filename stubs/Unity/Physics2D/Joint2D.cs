@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public abstract class Joint2D : Behaviour
+    public abstract partial class Joint2D : Behaviour
     {
         internal static readonly List<Joint2D> all = new List<Joint2D>();
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, written for this project: the 2D physics world. Simulate lets
-// the joints read the bodies as they stand, steps every active body, then solves the joints;
-// FrameLoop calls it once per fixed step. The queries are in Physics2DQueries.cs.
+// the joints read the bodies as they stand, adds the constant forces, steps every active body,
+// solves the joints, then the contacts (Physics2DContacts.cs); FrameLoop calls it once per fixed
+// step. The queries are in Physics2DQueries.cs.
 namespace UnityEngine
 {
     public static partial class Physics2D
@@ -18,6 +19,7 @@ namespace UnityEngine
             {
                 if (joint.isActiveAndEnabled) joint.Prepare();
             }
+            ConstantForce2D.ApplyAll();
             foreach (var body in Rigidbody2D.all.ToArray())
             {
                 if (body.isActive) body.Integrate(step);
@@ -26,6 +28,7 @@ namespace UnityEngine
             {
                 if (joint.isActiveAndEnabled) joint.Solve(step);
             }
+            StepContacts();
             return true;
         }
 
@@ -39,6 +42,8 @@ namespace UnityEngine
             Rigidbody2D.all.Clear();
             Collider2D.all.Clear();
             Joint2D.all.Clear();
+            touching.Clear();
+            ConstantForce2D.all.Clear();
         }
     }
 }

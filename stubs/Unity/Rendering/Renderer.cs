@@ -16,6 +16,11 @@ namespace UnityEngine
         }
 
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+
+        private readonly MaterialPropertyBlock propertyBlock = new MaterialPropertyBlock();
+
+        public void SetPropertyBlock(MaterialPropertyBlock properties) => propertyBlock.CopyFrom(properties);
+        public void GetPropertyBlock(MaterialPropertyBlock dest) => dest.CopyFrom(propertyBlock);
     }
 
     public class SpriteRenderer : Renderer
@@ -53,14 +58,47 @@ namespace UnityEngine
     {
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
+        public TextureWrapMode wrapMode { get; set; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
+    /// <summary>Holds its pixels; Apply, the upload to the GPU, is counted.</summary>
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height)
+        private Color[] pixels;
+
+        public int applyCount { get; private set; }
+
+        public Texture2D(int width, int height) => Resize(width, height);
+
+        public bool Resize(int width, int height)
         {
             this.width = width;
             this.height = height;
+            pixels = new Color[width * height];
+            return true;
         }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color;
+        }
+
+        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
+
+        public void Apply() => applyCount++;
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat = 0,
+        Clamp = 1,
+    }
+
+    public enum FilterMode
+    {
+        Point = 0,
+        Bilinear = 1,
+        Trilinear = 2,
     }
 }

@@ -11,6 +11,7 @@ namespace UnityEngine.UI
         private static readonly List<Graphic> all = new List<Graphic>();
 
         public bool raycastTarget = true;
+        public virtual Color color { get; set; } = Color.white;
 
         protected Graphic()
         {
