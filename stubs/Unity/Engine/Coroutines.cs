@@ -18,6 +18,7 @@ namespace UnityEngine
         internal object waitingOn;
         internal float wakeTime;
         internal bool finished;
+        internal int steppedFrame = -1;
     }
 
     public sealed class WaitForSeconds : YieldInstruction
@@ -93,6 +94,8 @@ namespace UnityEngine
             foreach (var coroutine in running.ToArray())
             {
                 if (coroutine.finished || (coroutine.waitingOn is WaitForEndOfFrame) != endOfFrame) continue;
+                // One that started or moved on earlier in this frame waits for the next, as in Unity.
+                if (!endOfFrame && coroutine.steppedFrame == Time.frameCount) continue;
                 if (IsWaiting(coroutine)) continue;
                 Step(coroutine);
             }
@@ -112,6 +115,7 @@ namespace UnityEngine
 
         private static void Step(Coroutine coroutine)
         {
+            coroutine.steppedFrame = Time.frameCount;
             while (!coroutine.finished)
             {
                 var top = coroutine.stack.Peek();

@@ -15,8 +15,10 @@ namespace UnityEngine.UI
             Clamped = 2,
         }
 
+#pragma warning disable CS0169, CS0649 // read by the scripts through reflection
         private bool m_Dragging;
         private bool m_Scrolling;
+#pragma warning restore CS0169, CS0649
 
         public RectTransform content;
         public RectTransform viewport;
