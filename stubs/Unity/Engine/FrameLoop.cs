@@ -97,6 +97,20 @@ namespace UnityEngine
             foreach (var child in system.subSystemList) Run(child);
         }
 
+        /// <summary>Tells every active, enabled script that the application gained or lost focus (OnApplicationFocus).</summary>
+        public static void ApplicationFocus(bool hasFocus) => SendToScripts("OnApplicationFocus", hasFocus);
+
+        /// <summary>Tells every active, enabled script that the application was paused or resumed (OnApplicationPause).</summary>
+        public static void ApplicationPause(bool pauseStatus) => SendToScripts("OnApplicationPause", pauseStatus);
+
+        private static void SendToScripts(string message, object argument)
+        {
+            foreach (var behaviour in World.behaviours.ToArray())
+            {
+                if (behaviour.isActiveAndEnabled) World.SendMessage(behaviour, message, argument);
+            }
+        }
+
         /// <summary>Destroys every object and puts time, input, the player loop and physics back as at start-up.</summary>
         public static void Reset()
         {
@@ -110,7 +124,6 @@ namespace UnityEngine
             Physics2D.Reset();
             Screen.Reset();
             SceneManager.Reset();
-            PlayerPrefs.DeleteAll();
             Resources.Reset();
             Analytics.Analytics.Reset();
             Analytics.AnalyticsEvent.sent.Clear();

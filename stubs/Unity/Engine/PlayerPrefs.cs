@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine, written for this project: player preferences, kept in memory
-// for the run (FrameLoop.Reset empties them).
+// Stand-in for the Unity engine, written for this project: player preferences, kept in memory.
+// Like saved preferences across a restart, they outlive FrameLoop.Reset; DeleteAll empties them.
 using System.Collections.Generic;
 
 namespace UnityEngine

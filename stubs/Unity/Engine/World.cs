@@ -62,25 +62,22 @@ namespace UnityEngine
             if (result is IEnumerator routine && target is MonoBehaviour behaviour) behaviour.StartCoroutine(routine);
         }
 
-        /// <summary>Calls the one-argument method of that name on every script of the GameObject that has one, enabled or not, as Unity sends physics messages.</summary>
-        internal static void SendMessage(GameObject target, string message, object argument)
+        /// <summary>Calls the script's one-argument method of that name, if it has one.</summary>
+        internal static void SendMessage(MonoBehaviour target, string message, object argument)
         {
-            foreach (var behaviour in target.GetComponents<MonoBehaviour>())
+            for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                for (var t = behaviour.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                var method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { argument.GetType() }, null);
+                if (method == null) continue;
+                try
                 {
-                    var method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { argument.GetType() }, null);
-                    if (method == null) continue;
-                    try
-                    {
-                        method.Invoke(behaviour, new[] { argument });
-                    }
-                    catch (TargetInvocationException e)
-                    {
-                        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-                    }
-                    break;
+                    method.Invoke(target, new[] { argument });
                 }
+                catch (TargetInvocationException e)
+                {
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                }
+                return;
             }
         }
 

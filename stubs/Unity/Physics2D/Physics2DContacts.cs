@@ -202,12 +202,13 @@ namespace UnityEngine
             return collision;
         }
 
-        /// <summary>Sends to the collider's GameObject and, if elsewhere, its body's.</summary>
+        /// <summary>Sends to every script, enabled or not, on the collider's GameObject and, if elsewhere, its body's.</summary>
         private static void Send(Collider2D receiver, string message, object argument)
         {
-            World.SendMessage(receiver.gameObject, message, argument);
+            foreach (var script in receiver.GetComponents<MonoBehaviour>()) World.SendMessage(script, message, argument);
             var body = receiver.attachedRigidbody;
-            if (body && body.gameObject != receiver.gameObject) World.SendMessage(body.gameObject, message, argument);
+            if (!body || body.gameObject == receiver.gameObject) return;
+            foreach (var script in body.GetComponents<MonoBehaviour>()) World.SendMessage(script, message, argument);
         }
     }
 }
