@@ -126,6 +126,9 @@ namespace UnityEngine
         private static void StepContacts()
         {
             var colliders = new List<Collider2D>(Simulated());
+            var bodies = colliders.ConvertAll(c => c.attachedRigidbody);
+            var shapes = colliders.ConvertAll(Collider2DGeometry.ShapeOf);
+            var extents = colliders.ConvertAll(c => c.Extents());
             foreach (var collider in colliders) collider.lastContacts.Clear();
             var now = new Dictionary<(Collider2D, Collider2D), bool>();
             var collisions = new Dictionary<(Collider2D, Collider2D), Vector2>();
@@ -134,12 +137,11 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    Rigidbody2D bodyA = bodies[i], bodyB = bodies[j];
                     if (!bodyA && !bodyB || bodyA == bodyB) continue;
-                    var gap = (Vector2)(a.bounds.center - b.bounds.center);
-                    var reach = a.Extents() + b.Extents();
-                    if (Mathf.Abs(gap.x) > reach.x || Mathf.Abs(gap.y) > reach.y) continue;
-                    if (!Collider2DGeometry.Overlap(Collider2DGeometry.ShapeOf(a), Collider2DGeometry.ShapeOf(b), out var normal, out var depth, out var point)) continue;
+                    var gap = shapes[i].center - shapes[j].center;
+                    if (Mathf.Abs(gap.x) > extents[i].x + extents[j].x || Mathf.Abs(gap.y) > extents[i].y + extents[j].y) continue;
+                    if (!Collider2DGeometry.Overlap(shapes[i], shapes[j], out var normal, out var depth, out var point)) continue;
 
                     bool trigger = a.isTrigger || b.isTrigger;
                     now[(a, b)] = trigger;
