@@ -24,14 +24,12 @@ namespace UnityEngine
     public enum CursorLockMode
     {
         None = 0,
-        Locked = 1,
         Confined = 2,
     }
 
     public enum CursorMode
     {
         Auto = 0,
-        ForceSoftware = 1,
     }
 
     public static class Cursor

@@ -39,8 +39,6 @@ namespace UnityEngine
     {
         public Vector2 point { get; internal set; }
         public Vector2 normal { get; internal set; }
-        public float separation { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
         public Collider2D collider { get; internal set; }
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider ? collider.attachedRigidbody : null;
@@ -56,7 +54,6 @@ namespace UnityEngine
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody => collider ? collider.attachedRigidbody : null;
         public Rigidbody2D otherRigidbody => otherCollider ? otherCollider.attachedRigidbody : null;
-        public GameObject gameObject => collider ? collider.gameObject : null;
         public Vector2 relativeVelocity { get; internal set; }
         public int contactCount => contactArray.Length;
         public ContactPoint2D[] contacts => contactArray;
@@ -146,8 +143,8 @@ namespace UnityEngine
                     bool trigger = a.isTrigger || b.isTrigger;
                     now[(a, b)] = trigger;
                     var velocity = (bodyB ? bodyB.velocity : Vector2.zero) - (bodyA ? bodyA.velocity : Vector2.zero);
-                    a.lastContacts.Add(new ContactPoint2D { point = point, normal = -normal, separation = -depth, relativeVelocity = velocity, collider = b, otherCollider = a });
-                    b.lastContacts.Add(new ContactPoint2D { point = point, normal = normal, separation = -depth, relativeVelocity = -velocity, collider = a, otherCollider = b });
+                    a.lastContacts.Add(new ContactPoint2D { point = point, normal = -normal, collider = b, otherCollider = a });
+                    b.lastContacts.Add(new ContactPoint2D { point = point, normal = normal, collider = a, otherCollider = b });
                     if (trigger) continue;
                     collisions[(a, b)] = velocity;
                     Separate(bodyA, bodyB, normal, depth);

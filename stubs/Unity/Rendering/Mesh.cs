@@ -102,7 +102,6 @@ namespace UnityEngine
     public enum MeshTopology
     {
         Triangles = 0,
-        Lines = 3,
     }
 
     public sealed class MeshFilter : Component

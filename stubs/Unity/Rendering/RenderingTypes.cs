@@ -20,7 +20,6 @@ namespace UnityEngine
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
         R8 = 16,
     }
 
@@ -49,7 +48,6 @@ namespace UnityEngine.Rendering
     public enum OpaqueSortMode
     {
         Default = 0,
-        FrontToBack = 1,
         NoDistanceSort = 2,
     }
 }

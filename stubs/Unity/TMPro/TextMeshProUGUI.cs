@@ -32,8 +32,6 @@ namespace TMPro
     public enum FontStyles
     {
         Normal = 0,
-        Bold = 1,
-        Italic = 2,
         Underline = 4,
     }
 }
