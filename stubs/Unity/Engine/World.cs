@@ -62,6 +62,25 @@ namespace UnityEngine
             if (result is IEnumerator routine && target is MonoBehaviour behaviour) behaviour.StartCoroutine(routine);
         }
 
+        /// <summary>Calls the script's one-argument method of that name, if it has one.</summary>
+        internal static void SendMessage(MonoBehaviour target, string message, object argument)
+        {
+            for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                var method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { argument.GetType() }, null);
+                if (method == null) continue;
+                try
+                {
+                    method.Invoke(target, new[] { argument });
+                }
+                catch (TargetInvocationException e)
+                {
+                    System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+                }
+                return;
+            }
+        }
+
         internal static void ComponentAdded(Component component)
         {
             if (component is MonoBehaviour behaviour)
