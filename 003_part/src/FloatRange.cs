@@ -39,12 +39,12 @@ public static class FloatRangeUtils
     /// <summary>
     /// Unlike GetValue, t outside 0..1 extrapolates: range (0,10) with 1.5 gives 15.
     /// </summary>
-    public static float GetValueUnclamped(FloatRange range, float value)
+    public static float GetValueUnclamped(this FloatRange range, float value)
     {
         return Mathf.LerpUnclamped(range.min, range.max, value);
     }
 
-    public static float GetValue(FloatRange range, float value)
+    public static float GetValue(this FloatRange range, float value)
     {
         return Mathf.Lerp(range.min, range.max, value);
     }

@@ -41,7 +41,7 @@ public class Action_CreateWave : AutoSystemData<Action_CreateWave>
           var directionComponent = obj.GetComponent<Direction2D>();
           if (directionComponent)
           {
-            direction = directionComponent.direction.vectorToAngle();
+            direction = mathutils.vectorToAngle(directionComponent.direction);
           }
 
           // Without a target the state stays Requested and is retried every frame.

@@ -5,4 +5,7 @@ public enum CharacterFallingInHoleInputDir
 {
     Up,
     Down,
+    None,
+    Direction0 = Up,
+    Direction1 = Down,
 }

@@ -50,7 +50,7 @@ internal static class CharacterGroupUtils
     /// <summary>
     /// Returns false, without side effects, when the character is not in the group.
     /// </summary>
-    public static bool Remove(CharacterGroup obj, Character item)
+    public static bool Remove(this CharacterGroup obj, Character item)
     {
         if (obj.groupObjects.Count == 0)
             return false;

@@ -17,8 +17,8 @@ public static class CharacterInputObjectUtils
         // The collider takes the resolved settings, which are the override or else the manager
         // defaults, so it never reads overrideColliderSettings directly.
         CharacterInputColliderUtils.ApplyToCollider(
-            inputObjectState: inputObjectState.currentColliderSettings,
-            inputCollider: inputObjectState.inputObject.inputCollider
+            characterInputColliderSettings: inputObjectState.currentColliderSettings,
+            collider: inputObjectState.inputObject.inputCollider
         );
     }
     
@@ -42,7 +42,7 @@ public static class CharacterInputObjectUtils
         if (inputObjectState.currentColliderSettings.inheritRotation)
         {
             // update only the physics object rotation
-            inputObjectState.inputObject.physicsRigidbody.rotation = SpriteAnimationPlayerMovementUtils.GetActualAngle(inputObjectState.animationPlayer, setToMovement: true);
+            inputObjectState.inputObject.physicsRigidbody.rotation = SpriteAnimationPlayerMovementUtils.GetActualAngle(inputObjectState.animationPlayer, lockRotationToActualFrameRotation: true);
         }
         else
         {
@@ -159,7 +159,7 @@ public static class CharacterInputObjectUtils
     /// <summary>
     /// Set the input collider as active or not.
     /// </summary>
-    public static void SetInputColliderEnabled(CharacterInputObjectState inputObjectState, bool value)
+    public static void SetInputColliderEnabled(this CharacterInputObjectState inputObjectState, bool value)
     {
         // The flag is stored before the create or destroy step, because that step reads it.
         inputObjectState.inputColliderEnabled = value;

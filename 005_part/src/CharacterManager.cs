@@ -69,8 +69,8 @@ public class CharacterManager : AutoSystemData<CharacterManager>
             var defaults = new CharacterInputColliderSettings();
             // Requires the input pool prefab to carry a BoxCollider2D.
             CharacterInputColliderUtils.ReadFromCollider(
-                settings: defaults,
-                collider: obj.inputObjectPool.prefab.GetComponent<BoxCollider2D>()
+                characterInputColliderSettings: defaults,
+                boxCollider2D: obj.inputObjectPool.prefab.GetComponent<BoxCollider2D>()
             );
             obj.defaultInputColliderSettings = defaults;
         }

@@ -16,7 +16,7 @@ internal static class CharacterManagerUtils
     /// Maps a representation type to its instantiator object. Types without a case throw
     /// ArgumentOutOfRangeException.
     /// </summary>
-    public static GameObject GetInstantiator(CharacterManager characterManager, CharacterRepresentationType type)
+    public static GameObject GetInstantiator(this CharacterManager characterManager, CharacterRepresentationType type)
     {
         switch (type)
         {

@@ -64,23 +64,23 @@ public static class CharacterPhysicsRigidbodyStateUtils
         }
     }
 
-    public static void SetDrag(CharacterPhysicsRigidbodyState physicsRigidbodyState, float value)
+    public static void SetDrag(this CharacterPhysicsRigidbodyState physicsRigidbodyState, float value)
     {
         physicsRigidbodyState.drag = value;
     }
 
-    public static void SetCurrentMaxSpeed(CharacterPhysicsRigidbodyState physicsRigidbodyState, float value)
+    public static void SetCurrentMaxSpeed(this CharacterPhysicsRigidbodyState physicsRigidbodyState, float value)
     {
         physicsRigidbodyState.maxSpeed = value;
     }
 
-    public static void SetMaxFrictionForce(CharacterPhysicsRigidbodyState physicsRigidbodyState, float value)
+    public static void SetMaxFrictionForce(this CharacterPhysicsRigidbodyState physicsRigidbodyState, float value)
     {
         physicsRigidbodyState.maxFrictionForce = value;
         SyncFriction(physicsRigidbodyState);
     }
 
-    public static void SetIsStateKinematic(CharacterPhysicsRigidbodyState physicsRigidbodyState, bool value)
+    public static void SetIsStateKinematic(this CharacterPhysicsRigidbodyState physicsRigidbodyState, bool value)
     {
         physicsRigidbodyState.isStateKinematic = value;
         SyncKinematic(physicsRigidbodyState);
@@ -137,7 +137,7 @@ public static class CharacterPhysicsRigidbodyStateUtils
     /// When attached, only the rigidbody is set, and currentVelocity follows on the next sync from
     /// the rigidbody.
     /// </summary>
-    public static void SetPhysicsVelocity(CharacterPhysicsRigidbodyState physicsRigidbodyState, Vector2 value)
+    public static void SetPhysicsVelocity(this CharacterPhysicsRigidbodyState physicsRigidbodyState, Vector2 value)
     {
         // if not connected to physics, set current velocity
         if (physicsRigidbodyState.physicsObject)
@@ -150,7 +150,7 @@ public static class CharacterPhysicsRigidbodyStateUtils
         }
     }
 
-    public static void SetPhysicsPosition(CharacterPhysicsRigidbodyState physicsRigidbodyState, Vector2 value)
+    public static void SetPhysicsPosition(this CharacterPhysicsRigidbodyState physicsRigidbodyState, Vector2 value)
     {
         if (physicsRigidbodyState.physicsObject)
         {
@@ -267,7 +267,7 @@ public static class CharacterPhysicsRigidbodyStateUtils
         SyncUnityLayer(physicsState);
     }
 
-    public static void SetIsPhysicsColliderEnabled(CharacterPhysicsRigidbodyState physicsState, bool value)
+    public static void SetIsPhysicsColliderEnabled(this CharacterPhysicsRigidbodyState physicsState, bool value)
     {
         physicsState.collisionEnabled = value;
         UpdatePhysicsLayer(physicsState);

@@ -5,7 +5,7 @@ internal static class CharacterPhysicsTargetStateUtils {
     /// Copies the current target settings into the physics target state. Each mode marks the half
     /// it does not use as NoTarget.
     /// </summary>
-    public static void UpdatePhysicsTargetState(Character character) {
+    public static void UpdatePhysicsTargetState(this Character character) {
       var targetSettings = character.currentTargetSettings;
       var currentTargetState = character.currentTargetState;
       var targetMode = targetSettings.currentSettings.targetMode;

@@ -8,4 +8,5 @@ public enum CharacterPointAtMode
     NotPointing,
     Direction,
     Target,
+    None = NotPointing,
 }

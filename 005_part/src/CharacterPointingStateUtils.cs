@@ -2,7 +2,7 @@ using UnityEngine;
 
 static class CharacterPointingStateUtils
 {
-    public static bool IsPointing(CharacterPointingState characterPointingState)
+    public static bool IsPointing(this CharacterPointingState characterPointingState)
     {
         return characterPointingState.pointAtMode is not CharacterPointAtMode.NotPointing;
     }
@@ -10,7 +10,7 @@ static class CharacterPointingStateUtils
     /// <summary>
     /// Passing null clears the target and switches to not pointing.
     /// </summary>
-    public static void SetPointAtTarget(CharacterPointingState characterPointingState, GameObject targetObject)
+    public static void SetPointAtTarget(this CharacterPointingState characterPointingState, GameObject targetObject)
     {
         if (characterPointingState.pointAtMode == CharacterPointAtMode.Target && characterPointingState.pointAtTarget == targetObject)
         {
@@ -30,14 +30,14 @@ static class CharacterPointingStateUtils
         SetPointAtDirection(characterPointingState, direction);
     }
 
-    public static void SetPointAtDirection(CharacterPointingState characterPointingState, Vector2 direction)
+    public static void SetPointAtDirection(this CharacterPointingState characterPointingState, Vector2 direction)
     {
         characterPointingState.pointAtDirection = direction;
         // Changing the direction while already in Direction mode keeps the old change time.
         SendPointAtMode(characterPointingState, CharacterPointAtMode.Direction);
     }
 
-    public static void SetPointAtNothing(CharacterPointingState characterPointingState)
+    public static void SetPointAtNothing(this CharacterPointingState characterPointingState)
     {
         SendPointAtMode(characterPointingState, CharacterPointAtMode.NotPointing);
     }
@@ -86,7 +86,7 @@ static class CharacterPointingStateUtils
         float angleToCompare = mathutils.vectorToAngle(otherPointingDir.Value);
         return Mathf.Abs(Mathf.DeltaAngle(angle, angleToCompare)) < 1.0f;
     }
-    public static CharacterPointingSideData GetSideData(CharacterStatePointing pointingState, CharacterStatePointing.Side side)
+    public static CharacterPointingSideData GetSideData(this CharacterStatePointing pointingState, CharacterStatePointing.Side side)
     {
         if(side == CharacterStatePointing.Side.Left)
             return pointingState.leftSideData;

@@ -13,4 +13,5 @@ public enum CharacterRepresentationType
     Clap = 5,
     Dive = 6,
     Swim = 7,
+    Normal = WalkRun,
 }

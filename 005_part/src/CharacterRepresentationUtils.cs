@@ -1,7 +1,7 @@
 using UnityEngine;
 public static class CharacterRepresentationUtils
 {
-    public static void SetRepresentation(CharacterWrapper wrapper, CharacterRepresentationType type)
+    public static void SetRepresentation(this CharacterWrapper wrapper, CharacterRepresentationType type)
     {
         // Without an existing representation, the new one starts at the wrapper's transform.
         var transformPos = wrapper.transform.position;

@@ -86,7 +86,7 @@ public static class CharacterSpawnUtils
     /// and may be replaced by a setting or a random range. Example: with default angle 90, the
     /// reset angle is 270.
     /// </summary>
-    public static void GetResetPositions(GameObject settingsObj, CameraViewport cameraViewport, float defaultAngle, NativeArray<Vector2> spawnPositions, NativeArray<Vector2> resetPositions)
+    public static void GetResetPositions(this GameObject settingsObj, CameraViewport cameraViewport, float defaultAngle, NativeArray<Vector2> spawnPositions, NativeArray<Vector2> resetPositions)
     {
         CharacterSpawnSetting_Reset_Offset resetOffset = settingsObj.GetComponent<CharacterSpawnSetting_Reset_Offset>();
         float resetOffsetValue = resetOffset ? resetOffset.offset : 15;

@@ -14,7 +14,7 @@ internal static class CharacterStatePointingUtils {
     /// toward the target and queues any transition animations. No side decision is made while a
     /// queued transition is still playing.
     /// </summary>
-    internal static void SetTargetSideIfNeeded(CharacterStatePointing characterStatePointing) {
+    internal static void SetTargetSideIfNeeded(this CharacterStatePointing characterStatePointing) {
       CharacterPointingSideData currentSideData = characterStatePointing.GetSideData(characterStatePointing.currentSide);
 
       var lookDirectionAngleRaw = characterStatePointing.character.animationPlayer.ConvertMovementToOutputLookDirAngleInternal(

@@ -7,7 +7,7 @@ internal static class CharacterStateWalkRunUtils {
     /// Plays the animation for the step from the current state to the next one. It falls back to a
     /// random stand animation when there is no sequence, no cached step or no pair.
     /// </summary>
-    public static void PlayCurrentAnim(CharacterStateWalkRun movementStateData, SpriteAnimationPlayer animationPlayer) {
+    public static void PlayCurrentAnim(this CharacterStateWalkRun movementStateData, SpriteAnimationPlayer animationPlayer) {
       SpriteAnimation currentAnim = null;
 
       if (movementStateData.activeSequence != null) {
@@ -139,7 +139,7 @@ internal static class CharacterStateWalkRunUtils {
       return currentStepStateId;
     }
 
-    public static void UpdateMovementMode(CharacterMovementSettings movementSettings, SpriteAnimationMovement animationPlayerMovement) {
+    public static void UpdateMovementMode(this CharacterMovementSettings movementSettings, SpriteAnimationMovement animationPlayerMovement) {
       animationPlayerMovement.maxDistanceToTarget = movementSettings.maxTargetDistance;
       // Sliding allows reaching the target directly from 0.3 units instead of 0.01.
       animationPlayerMovement.alwaysDirectlyReachTargetDist = movementSettings.allowSlide ? 0.3f : 0.01f;
@@ -153,7 +153,7 @@ internal static class CharacterStateWalkRunUtils {
     /// Always reads the fastest sequence, whatever sequence is active. The state index is clamped
     /// to 1..Count-1; for example, current 3 plus offset 2 in a 5-entry sequence gives 4.
     /// </summary>
-    public static float GetMaxSpeed(CharacterStateWalkRun movementStateData, CharacterMovementSettings movementSettings) {
+    public static float GetMaxSpeed(this CharacterStateWalkRun movementStateData, CharacterMovementSettings movementSettings) {
       var maxSpeedSequence = movementSettings.steps.GetFastestSequence();
       
       var optimalState = movementStateData.currentStepStateId + movementSettings.maxSpeedStateOffset;
@@ -163,11 +163,11 @@ internal static class CharacterStateWalkRunUtils {
       return maxSpeedSequence.GetCached(optimalState).targetSpeed * movementSettings.maxSpeedMultiplier;
     }
 
-    public static float GetFriction(CharacterMovementSettings movementSettings) {
+    public static float GetFriction(this CharacterMovementSettings movementSettings) {
       return !movementSettings.useFriction ? 0 : 15;
     }
 
-    public static void UpdateActiveSequence(CharacterStateWalkRun state, CharacterMovementSettings movementSettings, 
+    public static void UpdateActiveSequence(this CharacterStateWalkRun state, CharacterMovementSettings movementSettings, 
       CharacterVisualTargetState visualTargetState) {
       // A sequence is chosen only when there is none yet or the next step is 0, so the sequence is
       // never swapped mid-walk.
@@ -213,7 +213,7 @@ internal static class CharacterStateWalkRunUtils {
     /// Runs once per completed step. The side switch must read the old current/next pair before the
     /// board shifts it.
     /// </summary>
-    public static void UpdateActiveStep(CharacterStateWalkRun state, CharacterMovementSettings movementSettings, 
+    public static void UpdateActiveStep(this CharacterStateWalkRun state, CharacterMovementSettings movementSettings, 
       CharacterVisualTargetState visualTargetState, SpriteAnimationDirection animationPlayerDirection) {
       if (state.activeSequence == null) return;
 

@@ -49,12 +49,12 @@ public class StepSequenceCollection {
 
 internal static class StepSequenceCollectionUtils {
 	
-	public static float GetMinMoveSpeed(StepSequenceCollection stepSequenceCollection) {
+	public static float GetMinMoveSpeed(this StepSequenceCollection stepSequenceCollection) {
 		CheckCache(stepSequenceCollection);
 		return stepSequenceCollection.minMoveSpeed;
 	}
 	
-	public static float GetMinMoveDist(StepSequenceCollection stepSequenceCollection) {
+	public static float GetMinMoveDist(this StepSequenceCollection stepSequenceCollection) {
 		CheckCache(stepSequenceCollection);
 		return stepSequenceCollection.minMoveDistance;
 	}
@@ -64,7 +64,7 @@ internal static class StepSequenceCollectionUtils {
 		return stepSequenceCollection.possibleMaxSpeed;
 	}
 	
-	public static StepSequence GetFastestSequence(StepSequenceCollection stepSequenceCollection) {
+	public static StepSequence GetFastestSequence(this StepSequenceCollection stepSequenceCollection) {
 		CheckCache(stepSequenceCollection);
 		return stepSequenceCollection.fastestSequence;
 	}
@@ -182,7 +182,7 @@ internal static class StepSequenceUtils {
 	/// <summary>
 	/// Requires at least one stage, since stepData[0] throws on an empty list.
 	/// </summary>
-	public static void CheckCache(StepSequence stepSequence) {
+	public static void CheckCache(this StepSequence stepSequence) {
 		if(stepSequence.cached) {
 			return;
 		}
@@ -212,7 +212,7 @@ internal static class StepSequenceUtils {
 	/// <summary>
 	/// Out-of-range ids return null before the cache is touched.
 	/// </summary>
-	public static StepSequenceElementData GetCached(StepSequence stepSequence, int id) {
+	public static StepSequenceElementData GetCached(this StepSequence stepSequence, int id) {
 		if(id < 0 || id >= stepSequence.stepData.Count) {
 			return null;
 		}
@@ -224,12 +224,12 @@ internal static class StepSequenceUtils {
 	/// The midpoint between the previous and current stage targets. With targets [2, 4, 6], stage 1
 	/// spans 3 to 5, and stage 2 spans 5 to 6 because the id past the end clamps to the last stage.
 	/// </summary>
-	public static float GetMinSpeedInState(StepSequence activeSequence, int currentStepStateId) {
+	public static float GetMinSpeedInState(this StepSequence activeSequence, int currentStepStateId) {
 		float targetSpeed = GetTargetSpeedForState(activeSequence, currentStepStateId);
 		return Mathf.Lerp(GetTargetSpeedForState(activeSequence, currentStepStateId - 1), targetSpeed, 0.5f);
 	}
 
-	public static float GetMaxSpeedInState(StepSequence activeSequence, int currentStepStateId) {
+	public static float GetMaxSpeedInState(this StepSequence activeSequence, int currentStepStateId) {
 		float currentTargetSpeed = GetTargetSpeedForState(activeSequence, currentStepStateId);
 		float nextTargetSpeed = GetTargetSpeedForState(activeSequence, currentStepStateId + 1);
 		return Mathf.Lerp(currentTargetSpeed, nextTargetSpeed, 0.5f);

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 internal static class CharacterVisualTargetStateUtils {
-    public static void UpdateVisualTargetState(Character character) {
+    public static void UpdateVisualTargetState(this Character character) {
       var physicsObject = (CharacterPhysicsObject)character.physicsRigidbodyState.physicsObject;
 
       // Without a physics object the previous visual state is left as it was.

@@ -39,7 +39,7 @@ static class DestroyStateUtils
     /// <summary>
     /// Adds DestroyState on demand. Repeat calls only set the same flag again.
     /// </summary>
-    public static void MarkForDestroy(UnityEngine.GameObject targetObject)
+    public static void MarkForDestroy(this UnityEngine.GameObject targetObject)
     {
         var destroyState = targetObject.GetComponent<DestroyState>();
         if (!destroyState)

@@ -39,7 +39,7 @@ public class Input_NewClapExtend : InputScheme
 					var clap = gameObject.GetComponent<NewClap>();
 					if (clap)
 					{
-						if (clap.currentState == NewClapState.Idle 
+						if (clap.currentState == NewClap.State.Standing 
 							|| clap.clapCount == -1)
 						{
 							if (!waveObjectList.targetObjects.Contains(gameObject))
@@ -82,7 +82,7 @@ public class Input_NewClapExtend : InputScheme
 			var clap = targets[i].GetComponent<NewClap>();
 			clap.clapCount = 0;
 			
-			if (clap.currentState == NewClapState.Idle)
+			if (clap.currentState == NewClap.State.Standing)
 			{
 				clap.requestedClapPosition = ClapPosition.Mid;
 				clap.clapEndMode = ClapEndMode.Ready;

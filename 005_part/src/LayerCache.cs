@@ -45,7 +45,7 @@ public class LayerManager : AutoSystemData<LayerManager>
 
 static class LayerManagerUtils
 {
-    public static int GetUnityLayer(LayerManager layerManager, CharacterPhysicsLayer physicsLayer)
+    public static int GetUnityLayer(this LayerManager layerManager, CharacterPhysicsLayer physicsLayer)
     {
         return layerManager.layers.layerIds[(int)physicsLayer];
     }

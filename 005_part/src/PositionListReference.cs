@@ -12,7 +12,7 @@ internal static class PositionsListReferenceUtils
     /// Returns the object itself when there is no reference. With a reference, it returns the
     /// referenced object even if that object is unset.
     /// </summary>
-    public static GameObject GetPositionsList(GameObject gameObject)
+    public static GameObject GetPositionsList(this GameObject gameObject)
     {
         var posListRef = gameObject.GetComponent<PositionsListReference>();
         if (!posListRef)

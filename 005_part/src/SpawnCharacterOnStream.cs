@@ -38,7 +38,7 @@ public class SpawnCharacterOnStream : AutoSystemData<SpawnCharacterOnStream> {
 					var c = instances[i].GetComponent<Character>();
 					c.animationPlayerDirection.lookDirVector = direction.direction;
 					c.ResetToRunStep();
-					c.animationFsm.ChangeStateNow();
+					ComponentFSM.ChangeStateNow(c.animationFsm);
 				}
 
 				positions.Dispose();

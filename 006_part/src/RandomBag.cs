@@ -8,7 +8,7 @@ public class RandomBag<T> where T : IEquatable<T>
 	public List<T> options = new List<T>();
 	public List<T> activeBag = new List<T>();
 	
-	public RandomBag(T[] values)
+	public RandomBag(params T[] values)
 	{
 		options.AddRange(values);
 	}

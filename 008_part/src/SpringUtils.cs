@@ -74,7 +74,7 @@ public static class SpringUtils {
         spring.prevState = spring.state;
     }
 
-    public static void ResetAtPosition(ref SpringState1D spring, float resetPos) {
+    public static void ResetAtPosition(this ref SpringState1D spring, float resetPos) {
         spring.state.position = resetPos;
         spring.state.velocity = 0f;
         spring.prevState = spring.state;

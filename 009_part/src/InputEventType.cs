@@ -16,5 +16,19 @@ public enum InputEventType {
     OutPressed,
     OverPressed,
     OutUnpressed,
-    OverUnpressed
+    OverUnpressed,
+    // The names the game's input schemes read for the same events.
+    MouseDown = Down,
+    MouseUp = Up,
+    OnOver = Over,
+    OnOut = Out,
+    PointerDown = Down,
+    PointerUp = Up,
+    PointerEnter = Over,
+    PointerExit = Out,
+    PointerMoved = Over,
+    Tap = Click,
+    DragStart = StartGrab,
+    SecondaryDown = Down,
+    SecondaryPressed = Touch
 }

@@ -22,7 +22,7 @@ public static class SoundInstanceUtils
 			null);
 	}
 
-	public static SoundInstance Play(SoundDefinition def, GameObject owner, Vector3 position, float volume = 1, float pitch = 1)
+	public static SoundInstance Play(this SoundDefinition def, GameObject owner, Vector3 position, float volume = 1, float pitch = 1)
 	{
 		return Play(def, owner, position,
 			volume, pitch, 

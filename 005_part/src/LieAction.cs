@@ -1,0 +1,6 @@
+/// <summary>
+/// Specific intent – lie down.
+/// </summary>
+public struct LieAction
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Specific intent – sit down.
+/// </summary>
+public struct SitAction
+{
+}
