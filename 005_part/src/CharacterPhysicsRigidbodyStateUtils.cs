@@ -92,7 +92,7 @@ public static class CharacterPhysicsRigidbodyStateUtils
         SyncKinematic(physicsRigidbodyState);
     }
 
-    public static void AddForce(CharacterPhysicsRigidbodyState physicsRigidbodyState, Vector2 force)
+    public static void AddForce(this CharacterPhysicsRigidbodyState physicsRigidbodyState, Vector2 force)
     {
         // Kinematic bodies ignore force, so nothing is gathered while either kinematic flag is
         // set.

@@ -11,7 +11,7 @@ public class CharacterWrapper : AutoSystemData<CharacterWrapper>
 
 internal static class CharacterWrapperUtils
 {
-    public static void DestroyWrapper(CharacterWrapper obj)
+    public static void DestroyWrapper(this CharacterWrapper obj)
     {
         // Assumes a representation exists; both it and the wrapper are destroyed.
         InstantiatorUtils.Destroy(obj.representation.gameObject);

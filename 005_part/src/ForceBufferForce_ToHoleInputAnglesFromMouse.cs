@@ -28,7 +28,7 @@ public class ForceBufferForce_ToHoleInputAnglesFromMouse : AutoSystemData<ForceB
                 {
                     // Angle of the pointer measured from the world origin, not from the hole
                     // centre.
-                    var dirToMouseCenter = (handle.GetComponent<InputHandlePositionState>().position - Vector2.zero);
+                    var dirToMouseCenter = ((Vector2)handle.GetComponent<InputHandlePositionState>().position - Vector2.zero);
                     var angle = mathutils.vectorToAngle(dirToMouseCenter);
                     forceBuffer.inputAngles.Add(angle);
                 }

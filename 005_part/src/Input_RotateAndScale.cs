@@ -19,7 +19,7 @@ public class Input_RotateAndScale : InputScheme
 
 		var rs = rotateAndScaleObject.GetComponent<RotateAndScalePositions>();
 		var v = e.inputHandleObject.GetComponent<InputHandlePositionState>().position;
-		rs.angle = mathutils.vectorToAngle(e.inputHandleObject.GetComponent<InputHandlePositionState>().position);
+		rs.angle = mathutils.vectorToAngle((Vector2)e.inputHandleObject.GetComponent<InputHandlePositionState>().position);
 		rs.scale = Mathf.Max(minScale, new Vector2(v.x, v.y).magnitude * scaleMultiplier);
 	}
 }

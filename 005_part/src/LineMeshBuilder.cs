@@ -58,7 +58,7 @@ namespace Playables.LineMeshGenerator
             data.uvs.Add(new Vector2(1f, 0.5f));
             for (int i = 0; i <= segments; i++)
             {
-                float angle = math.PI * i / segments;
+                float angle = Mathf.PI * i / segments;
                 var offset = (side * math.cos(angle) + forward * math.sin(angle)) * radius;
                 data.vertices.Add(ToMesh(meshTransform, lineObject, centre + offset));
                 data.uvs.Add(new Vector2(1f, 0.5f - 0.5f * math.cos(angle)));
