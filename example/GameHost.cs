@@ -101,8 +101,8 @@ public static class GameHost
         var characterManager = characters.AddComponent<CharacterManager>();
         characterManager.resources = ScriptableObject.CreateInstance<CharacterResources>();
         characterManager.defaultMovementSettings = characters.AddComponent<CharacterMovementSettings>();
-        characterManager.physicsObjectPool = Pool("Physics Objects", characters.transform, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(CharacterPhysicsObject));
-        characterManager.inputObjectPool = Pool("Input Objects", characters.transform, typeof(BoxCollider2D), typeof(CharacterInputObject));
+        characterManager.physicsObjectPool = Pool("Physics Objects", characters.transform, typeof(Rigidbody2D), typeof(FrictionJoint2D), typeof(CircleCollider2D), typeof(InputRedirect), typeof(CharacterPhysicsObject));
+        characterManager.inputObjectPool = Pool("Input Objects", characters.transform, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(InputRedirect), typeof(CharacterInputObject));
         characters.SetActive(true);
 
         var settings = Add("Settings", managers).AddComponent<GameSettings>();
