@@ -137,7 +137,7 @@ namespace UnityEngine
 
         private static bool IsSerialized(FieldInfo field)
         {
-            return !field.IsInitOnly && !field.IsNotSerialized
+            return !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false)
                 && (field.IsPublic || field.IsDefined(typeof(SerializeField), false))
                 && !typeof(Delegate).IsAssignableFrom(field.FieldType);
         }
@@ -167,7 +167,7 @@ namespace UnityEngine
                 default:
                 {
                     var type = value.GetType();
-                    if (type.IsValueType || !type.IsSerializable || typeof(Delegate).IsAssignableFrom(type)) return value;
+                    if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false) || typeof(Delegate).IsAssignableFrom(type)) return value;
                     var copy = Activator.CreateInstance(type, true);
                     CopyFields(value, copy, map);
                     return copy;
