@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine, written for this project: Instantiate. A GameObject is copied
 // with its children and components; the copied fields are the ones Unity serializes (public or
 // [SerializeField], not [NonSerialized]), arrays, lists and [Serializable] classes copied deeply,
-// and references into the copied hierarchy pointed at the copies; serialization callback
+// and references into the copied hierarchy pointed at the copies (the engine's own components
+// copy every field but their [NonSerialized] run-time state); serialization callback
 // receivers hear OnBeforeSerialize on the original and OnAfterDeserialize on the copy.
 using System;
 using System.Collections;
@@ -128,7 +129,7 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engineType && !IsSerialized(field)) continue;
+                    if (field.IsNotSerialized || !engineType && !IsSerialized(field)) continue;
                     field.SetValue(to, CopyValue(field.GetValue(from), map));
                 }
             }

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Events), written for this project: events that call
-// their listeners, in the order added, when invoked.
+// their listeners, in the order added, when invoked. Listeners added at run time are not copied
+// by Instantiate.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
@@ -7,9 +9,10 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
+    [Serializable]
     public class UnityEvent
     {
-        private readonly List<UnityAction> listeners = new List<UnityAction>();
+        [NonSerialized] private readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
@@ -19,9 +22,10 @@ namespace UnityEngine.Events
         }
     }
 
+    [Serializable]
     public class UnityEvent<T0>
     {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+        [NonSerialized] private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);

@@ -66,7 +66,7 @@ namespace UnityEngine
 
     public abstract partial class Collider2D
     {
-        internal readonly List<ContactPoint2D> lastContacts = new List<ContactPoint2D>();
+        [System.NonSerialized] internal readonly List<ContactPoint2D> lastContacts = new List<ContactPoint2D>();
 
         public int OverlapCollider(ContactFilter2D contactFilter, Collider2D[] results) => Physics2D.OverlapCollider(this, contactFilter, results);
 

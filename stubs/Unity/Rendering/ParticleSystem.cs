@@ -7,8 +7,8 @@ namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
     {
-        private Particle[] particles = new Particle[0];
-        private float startTime = Time.time;
+        [System.NonSerialized] private Particle[] particles = new Particle[0];
+        [System.NonSerialized] private float startTime = Time.time;
         private bool playing = true;
         private float duration = 5f;
         private bool loop = true;

@@ -17,7 +17,7 @@ namespace UnityEngine
 
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 
-        private readonly MaterialPropertyBlock propertyBlock = new MaterialPropertyBlock();
+        [System.NonSerialized] private readonly MaterialPropertyBlock propertyBlock = new MaterialPropertyBlock();
 
         public void SetPropertyBlock(MaterialPropertyBlock properties) => propertyBlock.CopyFrom(properties);
         public void GetPropertyBlock(MaterialPropertyBlock dest) => dest.CopyFrom(propertyBlock);
