@@ -92,4 +92,39 @@ public class ShellLogicTests
         Assert.False(delayed.GetComponent<BoolValue>().isTrue);
         Assert.True(door.activeSelf);
     }
+
+    [Fact]
+    public void D2_StopwatchTimerDoMathAndMapsFollowTime()
+    {
+        Shell.Start();
+        var running = Shell.Add<DefaultBoolValue>(null, typeof(BoolValue));
+        running.isTrue = true;
+        var watch = Shell.Add<Stopwatch>(null, typeof(FloatValue), typeof(StopwatchSelectSpeed));
+        watch.GetComponent<StopwatchSelectSpeed>().boolObject = running.gameObject;
+        var timer = Shell.Add<TimeCounter>(null, typeof(TimeCounterToIntValue), typeof(IntValue));
+        timer.tickInterval = 0.25f;
+        var two = Shell.Add<IntValue>(null);
+        two.value = 2;
+        var doubled = Shell.Add<DoMath>(null, typeof(IntValue));
+        var sum = Shell.Add<DoMath>(null, typeof(FloatValue));
+        (sum.sourceObject1, sum.sourceObject2, sum.operation) = (doubled.gameObject, watch.gameObject, DoMath.Operation.Add);
+        (doubled.sourceObject1, doubled.sourceObject2, doubled.operation) = (timer.gameObject, two.gameObject, DoMath.Operation.Multiply);
+        var hundred = Shell.Add<IntValue>(null);
+        hundred.value = 100;
+        var mapped = Shell.Add<MapValue>(null, typeof(ValueMappingComponent), typeof(ValueMappingComponentSource), typeof(FloatValue));
+        mapped.inputObject = watch.gameObject;
+        mapped.GetComponent<ValueMappingComponentSource>().outputMaxObject = hundred.gameObject;
+
+        FrameLoop.Seconds(0.6f);
+        float time = watch.GetComponent<FloatValue>().value;
+        Assert.InRange(time, 0.55f, 0.65f);
+        Assert.Equal(3, timer.GetComponent<IntValue>().value);
+        Assert.Equal(6, doubled.GetComponent<IntValue>().value);
+        Assert.Equal(6 + time, sum.GetComponent<FloatValue>().value, 4);
+        Assert.Equal(time * 100, mapped.GetComponent<FloatValue>().value, 3);
+
+        running.isTrue = false;
+        FrameLoop.Seconds(0.2f);
+        Assert.InRange(watch.GetComponent<FloatValue>().value, time - 0.25f, time - 0.15f);
+    }
 }
