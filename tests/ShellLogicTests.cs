@@ -9,12 +9,15 @@ using Object = UnityEngine.Object;
 /// <summary>Starts the game as the host does, plays it into Level 1 and builds scene objects in code.</summary>
 static class Shell
 {
-    /// <summary>Starts the game; <paramref name="level1"/> adds objects to Level 1's scene as its file would hold them.</summary>
-    public static void Start(Action<GameObject> level1 = null, Action beforeLoad = null)
+    /// <summary>
+    /// Starts the game with the saved preferences <paramref name="prefs"/> sets; <paramref name="baseScene"/> adds to
+    /// scene 0 once it is built, before the first load; <paramref name="level1"/> adds to Level 1's scene.
+    /// </summary>
+    public static void Start(Action<GameObject> level1 = null, Action baseScene = null, Action prefs = null)
     {
         PlayerPrefs.DeleteAll();
+        prefs?.Invoke();
         GameHost.Start();
-        beforeLoad?.Invoke();
         if (level1 != null)
         {
             SceneManager.RegisterScene(1, "Level 1", () =>
@@ -27,11 +30,15 @@ static class Shell
                 level1(scene);
             });
         }
+        for (int i = 0; i < 10 && !Object.FindObjectOfType<Game>(); i++) FrameLoop.Frame();
+        baseScene?.Invoke();
         for (int i = 0; i < 300 && !InGame; i++) FrameLoop.Frame();
         Assert.True(InGame);
     }
 
     static bool InGame => Object.FindObjectOfType<ObjectFSM>()?.currentState?.name == "Ingame";
+
+    public static Camera Camera => Object.FindObjectOfType<GameCameraManager>().cam;
 
     public static GameScene Scene => FirstInstance<GameSceneManager>.Object.rootScene.currentScene;
 
@@ -126,5 +133,47 @@ public class ShellLogicTests
         running.isTrue = false;
         FrameLoop.Seconds(0.2f);
         Assert.InRange(watch.GetComponent<FloatValue>().value, time - 0.25f, time - 0.15f);
+    }
+
+    [Fact]
+    public void C1_BaseZoomFromTheScreenSizeAndASpringZoomSetTheOrthoSizeAndViewport()
+    {
+        FloatValue gameplay = null;
+        Shell.Start(baseScene: () =>
+        {
+            var camera = Shell.Camera.gameObject;
+            camera.AddComponent<CameraZoom>();
+            camera.AddComponent<CameraZoomWorldSettings>();
+            camera.AddComponent<CameraOrthoSizeFromZoom>();
+            var config = ScriptableObject.CreateInstance<CameraZoomConfig>();
+            config.zoomSetups = new List<CameraZoomSetup>
+            {
+                new CameraZoomSetup { name = "phone", physicalSmallerSizeInInches = 5, baseZoom = 2 },
+                new CameraZoomSetup { name = "tablet", physicalSmallerSizeInInches = 12, baseZoom = 1.5f },
+                new CameraZoomSetup { name = "desktop", physicalSmallerSizeInInches = -1, baseZoom = 1 },
+            };
+            camera.AddComponent<CameraBaseZoomFromScreenSize>().zoomConfig = config;
+            camera.AddComponent<CameraReferenceObject>().targetCamera = camera;
+            camera.AddComponent<CameraRenderZoom>();
+            camera.AddComponent<CameraZoomSpring>();
+            gameplay = Shell.Add<FloatValue>(null);
+            var toZoom = camera.AddComponent<FloatValueToZoom>();
+            (toZoom.floatValueObject, toZoom.zoomRange) = (gameplay.gameObject, new FloatRange(1, 2));
+        });
+        // 1920x1080 at 96 dpi: the smaller side is 11.25 inches, a tablet.
+        var cam = Shell.Camera;
+        Assert.Equal(1.5f, cam.GetComponent<CameraZoom>().baseZoom);
+        Assert.Equal(14.0625f / 1.5f, cam.orthographicSize, 4);
+        var view = FirstInstance<CameraGroup>.Object.viewport.viewRect.rectangle;
+        Assert.Equal(2 * 14.0625f / 1.5f, view.height, 3);
+        Assert.Equal(view.height * 16 / 9, view.width, 3);
+
+        gameplay.value = 1;
+        FrameLoop.Frames(3);
+        float zoom = cam.GetComponent<CameraZoom>().zoom;
+        Assert.InRange(zoom, 1.01f, 1.9f);
+        FrameLoop.Seconds(1);
+        Assert.Equal(2, cam.GetComponent<CameraZoom>().zoom, 2);
+        Assert.Equal(14.0625f / 3, cam.orthographicSize, 2);
     }
 }

@@ -15,7 +15,7 @@ public class ShellSettingsTests
     [Fact]
     public void B1_SettingsAreReadFromPrefsAndAToggleWritesThemBack()
     {
-        Shell.Start(beforeLoad: () =>
+        Shell.Start(prefs: () =>
         {
             PlayerPrefs.SetInt("exhibitionMode", 1);
             PlayerPrefs.SetInt("progress", 1);
