@@ -53,6 +53,17 @@ static class Shell
 
     public static T Add<T>(GameObject parent, params Type[] more) where T : Component
         => Add(typeof(T).Name, parent, more.Prepend(typeof(T)).ToArray()).GetComponent<T>();
+
+    /// <summary>As a scene file loads it: the components get their fields before they are enabled.</summary>
+    public static T Add<T>(Action<T> set, GameObject parent, params Type[] more) where T : Component
+    {
+        var go = Add(typeof(T).Name, parent);
+        go.SetActive(false);
+        foreach (var type in more.Prepend(typeof(T))) go.AddComponent(type);
+        set(go.GetComponent<T>());
+        go.SetActive(true);
+        return go.GetComponent<T>();
+    }
 }
 
 public class ShellLogicTests
@@ -175,5 +186,50 @@ public class ShellLogicTests
         FrameLoop.Seconds(1);
         Assert.Equal(2, cam.GetComponent<CameraZoom>().zoom, 2);
         Assert.Equal(14.0625f / 3, cam.orthographicSize, 2);
+    }
+
+    [Fact]
+    public void C2_TheCameraFollowsWeightedTargetsAPositionScreenSlotsAndTheSceneAngle()
+    {
+        Shell.Start(baseScene: () => Shell.Camera.gameObject.AddComponent<Rotation2D>());
+        var camera = Shell.Camera.transform;
+        var group = Shell.Add<GameCameraWeightedTargetGroup>(null, typeof(CameraReferenceObject));
+        group.GetComponent<CameraReferenceObject>().targetCamera = camera.gameObject;
+        Shell.Add<GameCameraWeightedTarget>(group.gameObject).weight = 1;
+        var followed = Shell.Add<GameCameraWeightedTarget>(group.gameObject);
+        (followed.weight, followed.targetObject) = (3, Shell.Add("Target", null));
+        followed.targetObject.transform.position = new Vector3(4, 8, 0);
+        FrameLoop.Frame();
+        Assert.Equal(new Vector3(3, 6, 0), camera.position);
+
+        group.gameObject.SetActive(false);
+        var position = Shell.Add<ApplyPositionToCamera>(null, typeof(CameraReferenceObject), typeof(Position2D));
+        position.GetComponent<CameraReferenceObject>().targetCamera = camera.gameObject;
+        position.GetComponent<Position2D>().position = new Vector2(-5, 1);
+        FrameLoop.Frame();
+        Assert.Equal(new Vector3(-5, 1, 0), camera.position);
+
+        // A slot is a viewport width (ortho size 5 at 16:9) plus the padding: 20 units.
+        position.gameObject.SetActive(false);
+        var walker = Shell.Add("Walker", null);
+        walker.transform.position = new Vector3(25, 3, 0);
+        var body = Shell.Add<Rigidbody2D>(walker);
+        body.velocity = new Vector2(4, 0);
+        Shell.Add<CameraSlotMovement>(slots =>
+        {
+            (slots.targetObject, slots.padding, slots.yPos) = (walker, 20 - 2 * 5 * 16f / 9, 2);
+            slots.GetComponent<SlowDownOnCameraSlotChange>().multiplier = 0.5f;
+        }, null, typeof(SlowDownOnCameraSlotChange));
+        Assert.Equal(new Vector3(20, 2, 0), camera.position);
+        walker.transform.position = new Vector3(45, 3, 0);
+        FrameLoop.Frame();
+        Assert.Equal(new Vector3(40, 2, 0), camera.position);
+        Assert.Equal(2, body.velocity.x, 3);
+
+        var angle = Shell.Add<CameraRotationFromSceneAngle>(null, typeof(GameSceneReference), typeof(SetCameraRotation));
+        angle.GetComponent<GameSceneReference>().sceneObject = FirstInstance<GameSceneManager>.Object.rootScene.gameObject;
+        FirstInstance<GameSceneManager>.Object.rootScene.GetComponent<SceneState_Angle>().angle = 30;
+        FrameLoop.Frame();
+        Assert.Equal(-30, Mathf.DeltaAngle(0, camera.eulerAngles.z), 3);
     }
 }
