@@ -232,4 +232,50 @@ public class ShellLogicTests
         FrameLoop.Frame();
         Assert.Equal(-30, Mathf.DeltaAngle(0, camera.eulerAngles.z), 3);
     }
+
+    static SoundDefinition Sound(string name)
+    {
+        var sound = ScriptableObject.CreateInstance<SoundDefinition>();
+        sound.name = name;
+        sound.clips = new List<AudioClip> { AudioClip.Create(name, 441000, 1, 44100, false) };
+        return sound;
+    }
+
+    static SoundInstance Playing(SoundDefinition sound) =>
+        Object.FindObjectsOfType<SoundInstance>().SingleOrDefault(s => s.definition == sound && s.audioSource.isPlaying);
+
+    [Fact]
+    public void D5_EnteringAndLeavingACutRunItsSceneActions()
+    {
+        SoundDefinition enterSound = Sound("enter"), leaveSound = Sound("leave"), atmo = Sound("atmo");
+        GameObject door = null;
+        ActionState action = null;
+        Shell.Start(level1: cut =>
+        {
+            cut.AddComponent<SceneFinishedState>();
+            door = Shell.Add("Door", cut);
+            door.SetActive(false);
+            var show = cut.AddComponent<EnterScene_SetObjectActiveState>();
+            (show.targetObject, show.activeState) = (door, true);
+            cut.AddComponent<EnterScene_PlaySound>().sound = enterSound;
+            cut.AddComponent<EnterScene_SetAtmo>().sound = atmo;
+            cut.AddComponent<LeaveScene_PlaySound>().sound = leaveSound;
+            var next = Shell.Add("Level 1 Cut 2", null, typeof(GameScene));
+            next.SetActive(false);
+            action = Shell.Add<ActionState>(next);
+            next.AddComponent<EnterScene_RequestAction>().targetObject = action.gameObject;
+        });
+        Assert.True(door.activeSelf);
+        Assert.NotNull(Playing(enterSound));
+        Assert.NotNull(Playing(atmo));
+        Assert.Null(Playing(leaveSound));
+        Assert.Equal(ActionState.State.Idle, action.state);
+
+        Shell.Scene.GetComponent<SceneFinishedState>().waitingForFinish = true;
+        FrameLoop.Frames(3);
+        Assert.Equal("Level 1 Cut 2", Shell.Scene.name);
+        Assert.Equal(ActionState.State.Requested, action.state);
+        Assert.NotNull(Playing(leaveSound));
+        Assert.Null(Playing(enterSound));
+    }
 }
