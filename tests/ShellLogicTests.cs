@@ -278,4 +278,32 @@ public class ShellLogicTests
         Assert.NotNull(Playing(leaveSound));
         Assert.Null(Playing(enterSound));
     }
+
+    [Fact]
+    public void D6_SceneScriptsAreUpdatedEveryFrameWhileTheirCutIsOn()
+    {
+        UpdatableSceneScript_StreamMigrateSaveAngle script = null;
+        Shell.Start(level1: cut =>
+        {
+            cut.AddComponent<SceneState_Angle>().getAngleFromParent = false;
+            script = Shell.Add<UpdatableSceneScript_StreamMigrateSaveAngle>(s =>
+            {
+                s.GetComponent<GameSceneReference>().sceneObject = cut;
+                s.group1Object = Shell.Add("Group 1", s.gameObject);
+                s.group2Object = Shell.Add("Group 2", s.gameObject);
+                s.group1DirectionObject = Shell.Add<Direction2D>(s.gameObject).gameObject;
+                s.group2DirectionObject = Shell.Add<Direction2D>(s.gameObject).gameObject;
+                s.group1DirectionObject.GetComponent<Direction2D>().direction = Vector2.left;
+                s.group2DirectionObject.GetComponent<Direction2D>().direction = Vector2.up;
+                Shell.Add("Walker", s.group1Object);
+            }, cut, typeof(GameSceneReference));
+        });
+        var angle = Shell.Scene.GetComponent<SceneState_Angle>();
+        Assert.Equal(180, angle.angle, 3);
+
+        Shell.Add("Walker", script.group2Object);
+        Shell.Add("Walker", script.group2Object);
+        FrameLoop.Frame();
+        Assert.Equal(90, angle.angle, 3);
+    }
 }
