@@ -22,8 +22,8 @@ static class Shell
         {
             SceneManager.RegisterScene(1, "Level 1", () =>
             {
+                // A scene file holds its cuts active: the setup gathers their state handlers, then hides them.
                 var scene = new GameObject("Level 1");
-                scene.SetActive(false);
                 scene.AddComponent<GameScene>();
                 scene.AddComponent<EntryPointMarker>();
                 scene.AddComponent<EntryPointAddressComponent>().address = new EntryPointAddress { localId = 0, sceneId = 1 };
@@ -261,7 +261,6 @@ public class ShellLogicTests
             cut.AddComponent<EnterScene_SetAtmo>().sound = atmo;
             cut.AddComponent<LeaveScene_PlaySound>().sound = leaveSound;
             var next = Shell.Add("Level 1 Cut 2", null, typeof(GameScene));
-            next.SetActive(false);
             action = Shell.Add<ActionState>(next);
             next.AddComponent<EnterScene_RequestAction>().targetObject = action.gameObject;
         });
@@ -305,5 +304,29 @@ public class ShellLogicTests
         Shell.Add("Walker", script.group2Object);
         FrameLoop.Frame();
         Assert.Equal(90, angle.angle, 3);
+    }
+
+    [Fact]
+    public void D7_FrameTickPhysicsLimitsTheGameFpsWhileInGameAndTicksAtTheTickRate()
+    {
+        Shell.Start(level1: cut => cut.AddComponent<SceneState_PhysicsFrequency>());
+        var tick = FirstInstance<FrameTickManager>.Object;
+        FrameLoop.Frame();
+        // 24 ticks a second on a 60 Hz display: every second refresh, 30 frames a second.
+        Assert.Equal((30, 2), (Application.targetFrameRate, QualitySettings.vSyncCount));
+        FrameLoop.frameTime = 1f / Application.targetFrameRate;
+        int ticks = 0, start = tick.tickCount;
+        for (int i = 0; i < 30; i++)
+        {
+            FrameLoop.Frame();
+            ticks += tick.isTick ? 1 : 0;
+        }
+        Assert.Equal(ticks, tick.tickCount - start);
+        Assert.InRange(ticks, 24, 30);
+        Assert.Equal(1f / 24, SpriteAnimationTickTime.deltaTime);
+
+        ObjectFSMUtils.ChangeToState(Object.FindObjectOfType<ObjectFSM>().transform.Find("Menu").gameObject);
+        FrameLoop.Frames(2);
+        Assert.Equal((60, 1), (Application.targetFrameRate, QualitySettings.vSyncCount));
     }
 }
