@@ -10,14 +10,14 @@ using Object = UnityEngine.Object;
 static class Shell
 {
     /// <summary>
-    /// Starts the game with the saved preferences <paramref name="prefs"/> sets; <paramref name="baseScene"/> adds to
+    /// Starts the game on the device (saved preferences, screen, platform) <paramref name="device"/> sets; <paramref name="baseScene"/> adds to
     /// scene 0 once it is built, before the first load; <paramref name="level1"/> adds to Level 1's scene.
     /// </summary>
-    public static void Start(Action<GameObject> level1 = null, Action baseScene = null, Action prefs = null)
+    public static void Start(Action<GameObject> level1 = null, Action baseScene = null, Action device = null)
     {
         PlayerPrefs.DeleteAll();
-        prefs?.Invoke();
         GameHost.Start();
+        device?.Invoke();
         if (level1 != null)
         {
             SceneManager.RegisterScene(1, "Level 1", () =>
@@ -42,12 +42,14 @@ static class Shell
 
     public static GameScene Scene => FirstInstance<GameSceneManager>.Object.rootScene.currentScene;
 
-    /// <summary>A new object (under <paramref name="parent"/>) with the given components.</summary>
+    /// <summary>A new object (under <paramref name="parent"/>) with the given components, enabled once all are on.</summary>
     public static GameObject Add(string name, GameObject parent, params Type[] components)
     {
         var go = new GameObject(name);
         if (parent) go.transform.SetParent(parent.transform, false);
+        go.SetActive(false);
         foreach (var type in components) go.AddComponent(type);
+        go.SetActive(true);
         return go;
     }
 

@@ -15,7 +15,7 @@ public class ShellSettingsTests
     [Fact]
     public void B1_SettingsAreReadFromPrefsAndAToggleWritesThemBack()
     {
-        Shell.Start(prefs: () =>
+        Shell.Start(device: () =>
         {
             PlayerPrefs.SetInt("exhibitionMode", 1);
             PlayerPrefs.SetInt("progress", 1);
@@ -104,5 +104,32 @@ public class ShellSettingsTests
         {
             Application.systemLanguage = systemLanguage;
         }
+    }
+
+    [Theory]
+    [InlineData(1920, 1080, 96, 20, 11.25f, 1, 1080f / 1536)]
+    [InlineData(1080, 1920, 96, 11.25f, 20, 0.5625f, 1920f / 1536)]
+    [InlineData(1920, 1080, 526, 1920f / 526, 1080f / 526, 1, 2 * 1080f / 1920)]
+    public void B4_ScreenMetricsSetTheZoomUIScalePaddingAndButtons(int width, int height, float dpi, float inchesWide, float inchesHigh, float orientationZoom, float uiScale)
+    {
+        Shell.Start(device: () => (Screen.width, Screen.height, Screen.dpi) = (width, height, dpi));
+        var canvas = Shell.Add<UICanvasScaleOutputMultiplierFromScreenSize>(null, typeof(Canvas)).GetComponent<Canvas>();
+        var screenPadding = Shell.Add<PaddingFromScreen>(null, typeof(PaddingComponent));
+        screenPadding.paddingMultiplier = new Padding { left = 1, right = 1, top = 2, bottom = 0 };
+        var pivotPadding = Shell.Add<PaddingFromRectTransform>(null, typeof(RectTransform), typeof(PaddingComponent));
+        var rect = pivotPadding.GetComponent<RectTransform>();
+        (rect.sizeDelta, rect.pivot) = (new Vector2(100, 20), new Vector2(0.25f, 0.5f));
+        var resume = Shell.Add<UIEnableButtonIfSceneLoaded>(null, typeof(Button)).GetComponent<Button>();
+        FrameLoop.Frame();
+
+        var screen = FirstInstance<ScreenManager>.Object;
+        Assert.Equal((inchesWide, inchesHigh, orientationZoom), (screen.physicalWidth, screen.physicalHeight, screen.orientationBasedZoom));
+        Assert.Equal(uiScale, canvas.scaleFactor, 4);
+        var view = FirstInstance<CameraGroup>.Object.viewport.viewRect.boundsRect.size;
+        var padding = screenPadding.GetComponent<PaddingComponent>().padding;
+        Assert.Equal((view.x / 2, view.x / 2, view.y, 0f), (padding.left, padding.right, padding.top, padding.bottom));
+        padding = pivotPadding.GetComponent<PaddingComponent>().padding;
+        Assert.Equal((25f, 75f, 10f, 10f), (padding.left, padding.right, padding.top, padding.bottom));
+        Assert.True(resume.interactable);
     }
 }
