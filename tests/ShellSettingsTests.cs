@@ -132,4 +132,33 @@ public class ShellSettingsTests
         Assert.Equal((25f, 75f, 10f, 10f), (padding.left, padding.right, padding.top, padding.bottom));
         Assert.True(resume.interactable);
     }
+
+    [Theory]
+    [InlineData(RuntimePlatform.WebGLPlayer, 1024, true, false, 0, 1, 256, 0)]
+    [InlineData(RuntimePlatform.IPhonePlayer, 1024, false, false, 120, 0, 256, 1)]
+    [InlineData(RuntimePlatform.Android, 4096, false, true, 60, 1, 256, 0)]
+    [InlineData(RuntimePlatform.WindowsPlayer, 1024, false, false, 60, 1, 1024, 1)]
+    public void B3_ThePlatformPicksObjectsMasksFrameRateAudioBufferAndTextures(RuntimePlatform platform, int memory, bool webObjectShown, bool plainMask, int targetFps, int vsync, int dspBuffer, int textureLimit)
+    {
+        var (platformBefore, memoryBefore) = (Application.platform, SystemInfo.systemMemorySize);
+        try
+        {
+            Shell.Start(device: () => (Application.platform, SystemInfo.systemMemorySize) = (platform, memory));
+            var webOnly = Shell.Add("Web Link", null);
+            Shell.Add<UIEnableObjectInPlatformsTarget>(null, typeof(UIEnableObjectInPlatformsSettings)).targetObject = webOnly;
+            Object.FindObjectOfType<UIEnableObjectInPlatformsSettings>().platforms.Add(RuntimePlatform.WebGLPlayer);
+            var mask = Shell.Add<UIDisableSoftmaskOnPlatform>(null, typeof(SoftMasking.SoftMask), typeof(Mask), typeof(Image));
+            FrameLoop.Frame();
+
+            Assert.Equal(platform, FirstInstance<GamePlatform>.Object.platform);
+            Assert.Equal(webObjectShown, webOnly.activeSelf);
+            Assert.Equal((!plainMask, plainMask, plainMask), (mask.GetComponent<SoftMasking.SoftMask>().enabled, mask.GetComponent<Mask>().enabled, mask.GetComponent<Image>().enabled));
+            Assert.Equal((targetFps, vsync), (Application.targetFrameRate, QualitySettings.vSyncCount));
+            Assert.Equal((dspBuffer, textureLimit), (AudioSettings.GetConfiguration().dspBufferSize, QualitySettings.masterTextureLimit));
+        }
+        finally
+        {
+            (Application.platform, SystemInfo.systemMemorySize) = (platformBefore, memoryBefore);
+        }
+    }
 }

@@ -11,8 +11,7 @@ public class GamePlatform : AutoSystemData<GamePlatform>
     {
         public override void OnUpdate()
         {
-            // Runs only on objects that carry both GamePlatformOverride and GamePlatform.
-            ForEach<GamePlatformOverride, GamePlatform>((obj, platform) => { platform.platform = Application.platform; });
+            ForEach((GamePlatform platform) => { platform.platform = Application.platform; });
         }
     }
 }
