@@ -42,8 +42,26 @@ static class Pipes
         go.AddComponent<Fluid1DSizeFromLine>();
         go.AddComponent<LineSimulationItem>();
         go.AddComponent<LineNormalPhysics>();
+        go.AddComponent<LineInputState>();
+        go.AddComponent<InputEventCollection>();
         go.SetActive(true);
         return go;
+    }
+
+    /// <summary>
+    /// Drags the pointer in a straight line over the given frames, pressed, then lets go.
+    /// </summary>
+    public static void Drag(Vector2 from, Vector2 to, int frames)
+    {
+        Input.mousePosition = Camera.main.WorldToScreenPoint(from);
+        FrameLoop.Frame();
+        Input.SetMouseButton(0, true);
+        for (int i = 1; i <= frames; i++)
+        {
+            Input.mousePosition = Camera.main.WorldToScreenPoint(Vector2.Lerp(from, to, (float)i / frames));
+            FrameLoop.Frame();
+        }
+        Input.SetMouseButton(0, false);
     }
 
     public static Fluid1DCell Cell(GameObject channel, int index) => channel.GetComponent<Fluid1D>().cell[index];
@@ -78,5 +96,28 @@ public class WorldFluidTests
         FrameLoop.Seconds(1);
 
         Assert.InRange(fluid.cell.AsArray().Average(c => c.x), min, max);
+    }
+
+    [Theory]
+    [InlineData(1, "Up")]
+    [InlineData(-1, "Down")]
+    public void DraggingPushesTheFluidAndPicksTheBranchAtAFork(float up, string branch)
+    {
+        Pipes.Start();
+        var upBranch = Pipes.Channel("Up", new Vector2(10, 0), new Vector2(15, 5));
+        var downBranch = Pipes.Channel("Down", new Vector2(10, 0), new Vector2(15, -5));
+        var main = Pipes.Channel("Main", Vector2.zero, new Vector2(10, 0), upBranch, downBranch);
+        main.AddComponent<GraphSwitcher>();
+        main.AddComponent<GraphFluidSwitcher>();
+        var input = new GameObject("Fluid Input");
+        input.AddComponent<Fluid1DGroupTarget>().targetGroup = Pipes.root;
+        input.AddComponent<FluidLineInput>().influenceRange = new FloatRange(2, 0);
+        input.AddComponent<CopyInputEventsToLines>();
+        FrameLoop.Frame();
+
+        Pipes.Drag(new Vector2(6, 0), new Vector2(9.5f, 0.5f * up), 5);
+
+        Assert.True(Pipes.Cell(main, 8).velocity > 10);
+        Assert.Equal(branch, main.GetComponent<GraphNode>().openOutputObjects[main.GetComponent<GraphSwitcher>().nextOutput].name);
     }
 }
