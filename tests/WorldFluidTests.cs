@@ -1,5 +1,6 @@
 using System.Linq;
 using Playables.Bezier;
+using Playables.LineMeshGenerator;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
@@ -44,6 +45,11 @@ static class Pipes
         go.AddComponent<LineNormalPhysics>();
         go.AddComponent<LineInputState>();
         go.AddComponent<InputEventCollection>();
+        go.AddComponent<ObjectOnLineGroup>();
+        go.AddComponent<ObjectOnLineSimulationGroup>();
+        go.AddComponent<PhysicsBody1DGroup>();
+        go.AddComponent<World1DExtents>();
+        go.AddComponent<LineLengthToPhysics1DWorldExtents>();
         go.SetActive(true);
         return go;
     }
@@ -62,6 +68,20 @@ static class Pipes
             FrameLoop.Frame();
         }
         Input.SetMouseButton(0, false);
+    }
+
+    /// <summary>
+    /// The simplest body that rides a channel: what the 1D physics and the line systems read.
+    /// </summary>
+    public static GameObject Body(string name, GameObject channel, float position)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<PhysicsBody1D>().position = position;
+        go.AddComponent<Position1D>().position = position;
+        go.AddComponent<PhysicsBody1DInterpolation>();
+        go.AddComponent<ObjectOnLine>().lineObject = channel;
+        go.AddComponent<Fluid1DCellAtPosition>();
+        return go;
     }
 
     public static Fluid1DCell Cell(GameObject channel, int index) => channel.GetComponent<Fluid1D>().cell[index];
@@ -119,5 +139,36 @@ public class WorldFluidTests
 
         Assert.True(Pipes.Cell(main, 8).velocity > 10);
         Assert.Equal(branch, main.GetComponent<GraphNode>().openOutputObjects[main.GetComponent<GraphSwitcher>().nextOutput].name);
+    }
+
+    [Fact]
+    public void WallsSwellWithPressureAndAroundACharacterAndTheMeshFollowsThem()
+    {
+        Pipes.Start();
+        var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(20, 0));
+        channel.GetComponent<Fluid1D>().pressurePoolStart.pressure = 40000;
+        channel.AddComponent<LineWidthReset>();
+        channel.AddComponent<LineWidthFromFluid>().settings = new LineWidthFromFluid.LineFluidWidthSettings { defaultPressure = 20000, overPressurePerWidthUnit = 10000 };
+        channel.AddComponent<LineSettings_Width>().startToEndWidth = new FloatRange(1, 1);
+        var bulge = ScriptableObject.CreateInstance<LineBulgeCurve>();
+        bulge.pressureCurve = new AnimationCurve(new Keyframe(-2, 0), new Keyframe(0, 1), new Keyframe(2, 0));
+        SampledAnimationCurveUtils.Sample(bulge.pressureCurve, bulge.pressureCurveSampled);
+        bulge.pressureCurveRange = new FloatRange(-2, 2);
+        Pipes.Body("Character", channel, 15).AddComponent<LineBulgeObject>().pressureCurveAsset = bulge;
+        var mesh = new GameObject("Channel Mesh");
+        mesh.AddComponent<MeshFilter>();
+        mesh.AddComponent<GeneratedMeshData>();
+        mesh.AddComponent<GenerateLineMesh>().lineObject = channel;
+        FrameLoop.Frames(3);
+
+        var widths = channel.GetComponent<LineWidth>().widths;
+        var pressure = channel.GetComponent<Fluid1D>().interpolatedCell[5].x;
+        Assert.True(pressure > 25000);
+        Assert.Equal(1 + (pressure - 20000) / 10000, widths[5], 0.001f);
+        Assert.Equal(3, widths[15], 0.05f);
+        var vertices = mesh.GetComponent<MeshFilter>().sharedMesh.vertices;
+        Assert.Equal(2 * widths.Length, vertices.Length);
+        for (int i = 0; i < widths.Length; i++)
+            Assert.Equal(widths[i], Vector3.Distance(vertices[2 * i], vertices[2 * i + 1]), 0.001f);
     }
 }
