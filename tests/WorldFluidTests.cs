@@ -171,4 +171,32 @@ public class WorldFluidTests
         for (int i = 0; i < widths.Length; i++)
             Assert.Equal(widths[i], Vector3.Distance(vertices[2 * i], vertices[2 * i + 1]), 0.001f);
     }
+
+    [Fact]
+    public void DraggingThePlugToTheEndOpensTheChannelOutput()
+    {
+        Pipes.Start();
+        var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(30, 0));
+        channel.GetComponent<ChannelOpenState>().isOutputOpen = false;
+        channel.AddComponent<LineWidthFadeIn>().enabled = false;
+        var plug = Pipes.Body("Plug", channel, 10);
+        plug.AddComponent<PhysicsCollider1D>().physicsBodyObject = plug;
+        plug.AddComponent<PhysicsSpring1D>();
+        plug.AddComponent<SpringTargetToLastCharacter>();
+        plug.AddComponent<LineOpener>().targetLineObject = channel;
+        plug.AddComponent<LineOpenerInput>();
+        var input = new GameObject("Line Input");
+        input.AddComponent<Fluid1DGroupTarget>().targetGroup = Pipes.root;
+        input.AddComponent<CopyInputEventsToLines>();
+        FrameLoop.Frames(10);
+        Assert.False(channel.GetComponent<ChannelOpenState>().isOutputOpen);
+
+        Pipes.Drag(new Vector2(10, 0), new Vector2(28, 0), 30);
+        FrameLoop.Frames(30);
+
+        Assert.True(channel.GetComponent<ChannelOpenState>().isOutputOpen);
+        Assert.True(channel.GetComponent<LineWidthFadeIn>().enabled);
+        Assert.False(plug.GetComponent<PhysicsCollider1D>().enabled);
+        Assert.InRange(plug.GetComponent<PhysicsBody1D>().position, 25, 31);
+    }
 }

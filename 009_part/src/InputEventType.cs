@@ -18,7 +18,7 @@ public enum InputEventType {
     OutUnpressed,
     OverUnpressed,
     // The names the game's input schemes read for the same events.
-    MouseDown = Down,
+    MouseDown = Pressed,
     MouseUp = Up,
     OnOver = Over,
     OnOut = Out,
