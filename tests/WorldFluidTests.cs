@@ -97,7 +97,7 @@ public class WorldFluidTests
         var closed = Pipes.Channel("Closed", new Vector2(10, 0), new Vector2(20, -5));
         closed.GetComponent<ChannelOpenState>().isInputOpen = false;
         var source = Pipes.Channel("Source", Vector2.zero, new Vector2(10, 0), open, closed);
-        source.GetComponent<Fluid1D>().pressurePoolStart.pressure = 60000;
+        source.GetComponent<Fluid1D>().pressurePoolStart.pressure = 100000;
         FrameLoop.Seconds(1);
 
         Assert.True(Pipes.Cell(open, 0).velocity > 1);
@@ -198,5 +198,44 @@ public class WorldFluidTests
         Assert.True(channel.GetComponent<LineWidthFadeIn>().enabled);
         Assert.False(plug.GetComponent<PhysicsCollider1D>().enabled);
         Assert.InRange(plug.GetComponent<PhysicsBody1D>().position, 25, 31);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BodiesRideTheFluidAcrossTheJunctionAndLeaveOrWrapAtTheOpenEnd(bool wrap)
+    {
+        Pipes.Start();
+        var up = Pipes.Channel("Up", new Vector2(10, 0), new Vector2(15, 5));
+        var down = Pipes.Channel("Down", new Vector2(10, 0), new Vector2(15, -5));
+        var main = Pipes.Channel("Main", Vector2.zero, new Vector2(10, 0), up, down);
+        main.GetComponent<Fluid1D>().pressurePoolStart.pressure = 100000;
+        foreach (var channel in new[] { main, up, down })
+        {
+            channel.AddComponent<ForceBuffer1D>();
+            channel.AddComponent<ForceBuffer1DForce_FluidForce>();
+        }
+        var riders = new GameObject("Riders");
+        riders.AddComponent<LeavingLineObjects>().groupObject = riders;
+        if (wrap) riders.AddComponent<LeavingLineObjectsWrap>();
+        else riders.AddComponent<LeavingLineObjectsDestroy>();
+        var count = riders.AddComponent<IntValue>();
+        var body = Pipes.Body("Rider", main, 8);
+        body.transform.SetParent(riders.transform, false);
+        body.AddComponent<LineGraphGroupTransfer>();
+        body.AddComponent<LineGraphSelectionInput>();
+
+        var visited = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < 300 && count.value == 0; i++)
+        {
+            FrameLoop.Frame();
+            var line = body ? body.GetComponent<ObjectOnLine>().lineObject.name : null;
+            if (line != null && visited.LastOrDefault() != line) visited.Add(line);
+        }
+
+        Assert.Equal(1, count.value);
+        Assert.Equal(wrap, (bool)body);
+        Assert.Equal(wrap ? new[] { "Main", "Up", "Main" } : new[] { "Main", "Up" }, visited);
+        if (wrap) Assert.InRange(body.GetComponent<PhysicsBody1D>().position, -10, 0);
     }
 }
