@@ -1,0 +1,204 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Starts the game as the host does and builds the objects a scene would hold for a job.</summary>
+static class World
+{
+    public static void Start()
+    {
+        PlayerPrefs.DeleteAll();
+        GameHost.Start();
+        FrameLoop.Frames(30);
+    }
+
+    public static GameObject Add(string name, Transform parent = null, params System.Type[] components)
+    {
+        var go = new GameObject(name);
+        if (parent) go.transform.SetParent(parent, false);
+        foreach (var type in components) go.AddComponent(type);
+        return go;
+    }
+
+    /// <summary>A body without gravity at the given position.</summary>
+    public static Rigidbody2D Body(Vector2 position, Transform parent = null)
+    {
+        var body = Add("Body", parent).AddComponent<Rigidbody2D>();
+        body.gravityScale = 0f;
+        body.position = position;
+        return body;
+    }
+
+    /// <summary>A world rectangle that follows the camera's view.</summary>
+    public static WorldRectangle ScreenRectangle()
+    {
+        var screen = Add("Screen Rectangle", null, typeof(WorldRectangle), typeof(WorldRectangleFromScreen));
+        return screen.GetComponent<WorldRectangle>();
+    }
+
+    /// <summary>A group of bodies under one object with a force buffer that reads and writes them.</summary>
+    public static GameObject ForceGroup(params Vector2[] positions)
+    {
+        var group = Add("Force Group", null, typeof(Rigidbody2DGroup), typeof(Rigidbody2DGroupFromChildren), typeof(ForceBuffer), typeof(ForceBuffer_Integrate));
+        foreach (var position in positions) Body(position, group.transform);
+        return group;
+    }
+}
+
+public class WorldForceTests
+{
+    static Vector2 Moved(GameObject group, int index, int frames = 10) => Moved(group.GetComponentsInChildren<Rigidbody2D>()[index], frames);
+
+    static Vector2 Moved(Rigidbody2D body, int frames = 10)
+    {
+        var start = body.position;
+        FrameLoop.Frames(frames);
+        return body.position - start;
+    }
+
+    static void AssertDirection(Vector2 expected, Vector2 moved)
+    {
+        Assert.True(moved.magnitude > 0.01f, $"not moved: {moved}");
+        Assert.True(Vector2.Angle(expected, moved) < 2f, $"moved {moved}, expected along {expected}");
+    }
+
+    [Theory]
+    [InlineData("Direction", 1, 0, 0, 1)]
+    [InlineData("DirectionFromPoint", -3, 0, -1, 0)]
+    [InlineData("DirectionFaded", 5, 0, -1, 0)]
+    [InlineData("ToTargetSimple", 3, 4, -3, -4)]
+    [InlineData("ToTargetFaded", 3, 4, -3, -4)]
+    [InlineData("Tangent", 15, 0, 0, 1)]
+    [InlineData("SurfaceTension", 5, 10, -48, -21.333f)]
+    [InlineData("ToHole", 5, 0, -1, 0)]
+    [InlineData("Push", 3, 0, 1, 0)]
+    [InlineData("Flocking", 2, 0, -1, 0)]
+    [InlineData("Line", 5, 0, -1, 0)]
+    public void EachForceMovesTheBodiesOfItsGroupAsItsCodeSays(string force, float x, float y, float dirX, float dirY)
+    {
+        World.Start();
+        var group = World.ForceGroup(new Vector2(x, y));
+        var body = group.GetComponentInChildren<Rigidbody2D>();
+        switch (force)
+        {
+            case "Direction": group.AddComponent<ForceBufferForce_Direction>().angle = 90; break;
+            case "DirectionFromPoint": group.AddComponent<ForceBufferForce_DirectionFromPoint>().force = 50; break;
+            case "DirectionFaded": group.AddComponent<ForceBufferForce_DirectionFaded>(); break;
+            case "ToTargetSimple": group.AddComponent<ForceBufferForce_ToTargetSimple>(); break;
+            case "ToTargetFaded": group.AddComponent<ForceBufferForce_ToTargetFaded>().settings.forceToPosition = new FloatRange(5, 5); break;
+            case "Tangent": group.AddComponent<ForceBufferForce_Tangent>().settings.tangentForce = new FloatRange(50, 50); break;
+            case "SurfaceTension": group.AddComponent<ForceBufferForce_SurfaceTension>(); break;
+            case "ToHole": group.AddComponent<ForceBufferForce_ToHole>().inputAngles.Add(0); break;
+            case "Push":
+                var source = World.ForceGroup(Vector2.zero);
+                source.GetComponentInChildren<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+                group.AddComponent<ForceBufferForce_Push>().sourceGroupObject = source;
+                break;
+            case "Flocking":
+                // A neighbour at the origin, beyond the separation distance: cohesion pulls the two together.
+                World.Body(Vector2.zero, group.transform);
+                group.AddComponent<ForceBufferForce_Flocking>().forceWeights.alignForceMultiplier = 0;
+                break;
+            case "Line":
+                // The leader comes first; each body after it is pulled towards the one before.
+                World.Body(Vector2.zero, group.transform).transform.SetAsFirstSibling();
+                group.AddComponent<ForceBufferForce_Line>();
+                break;
+        }
+        AssertDirection(new Vector2(dirX, dirY), Moved(body));
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void BodiesOffScreenArePushedBackAndThoseOnItAreLeft(bool separateAxis)
+    {
+        World.Start();
+        var screen = World.ScreenRectangle();
+        var outside = new Vector2(screen.rect.xMax + 10, 5);
+        var group = World.ForceGroup(outside, new Vector2(1, 1));
+        foreach (var body in group.GetComponentsInChildren<Rigidbody2D>()) body.gameObject.AddComponent<BoundsState>().containerBounds = screen;
+        if (separateAxis) group.AddComponent<ForceBufferForce_KeepOnScreenSeparateAxis>();
+        else group.AddComponent<ForceBufferForce_KeepOnScreen>();
+
+        var inside = group.GetComponentsInChildren<Rigidbody2D>()[1];
+        AssertDirection(separateAxis ? Vector2.left : -outside, Moved(group, 0, 3));
+        Assert.Equal(new Vector2(1, 1), inside.position);
+    }
+
+    [Theory]
+    [InlineData("Multiply", 0.5f)]
+    [InlineData("MultiplyPerObject", 0f)]
+    [InlineData("FadeInOnDirection", 0.25f)]
+    [InlineData("FadeInOnDirectionAbs", 0.25f)]
+    public void ModifiersScaleTheForcesAddedBeforeThem(string modifier, float scale)
+    {
+        World.Start();
+        var plain = World.ForceGroup(new Vector2(-5, 0));
+        var modified = World.ForceGroup(new Vector2(-5, 0));
+        foreach (var group in new[] { plain, modified }) group.AddComponent<ForceBufferForce_Direction>().angle = 90;
+        switch (modifier)
+        {
+            case "Multiply": modified.AddComponent<ForceBufferMultiply>().multiplier = 0.5f; break;
+            case "MultiplyPerObject":
+                modified.AddComponent<ForceBufferMultiplyPerObject>();
+                modified.GetComponentInChildren<Rigidbody2D>().gameObject.AddComponent<PerObjectForceMultiplier>().multiplier = 0;
+                break;
+            case "FadeInOnDirection": modified.AddComponent<ForceBufferFadeInOnDirection>().inputRange = new FloatRange(-10, 10); break;
+            case "FadeInOnDirectionAbs": modified.AddComponent<ForceBufferFadeInOnDirectionAbs>().inputRange = new FloatRange(0, 20); break;
+        }
+        var modifiedBody = modified.GetComponentInChildren<Rigidbody2D>();
+        var plainMoved = Moved(plain, 0);
+        Assert.Equal(scale * plainMoved.y, modifiedBody.position.y, 3);
+    }
+
+    [Fact]
+    public void NoiseForcesMoveEachBodyItsOwnWay()
+    {
+        World.Start();
+        Random.InitState(1);
+        var random = World.ForceGroup(new Vector2(0, 0), new Vector2(30, 0));
+        random.AddComponent<ForceBufferForce_Random>().forceMultiplier = 50;
+        var perlin = World.ForceGroup(new Vector2(0.3f, 0.6f), new Vector2(30.7f, 10.2f));
+        perlin.AddComponent<ForceBufferForce_PerlinNoise>();
+        FrameLoop.Frames(5);
+        foreach (var group in new[] { random, perlin })
+        {
+            var bodies = group.GetComponentsInChildren<Rigidbody2D>();
+            Assert.All(bodies, b => Assert.True(b.velocity.magnitude > 0.01f));
+            Assert.True(Vector2.Angle(bodies[0].velocity, bodies[1].velocity) > 5f);
+        }
+    }
+
+    [Fact]
+    public void AForceOnAParticleSystemChangesItsParticlesVelocities()
+    {
+        World.Start();
+        var particles = World.Add("Particles", null, typeof(ParticleSystem), typeof(ParticleSystemState), typeof(ForceBuffer), typeof(ForceBuffer_Integrate));
+        var ps = particles.GetComponent<ParticleSystem>();
+        ps.SetParticles(new[] { new ParticleSystem.Particle { position = new Vector3(1, 2, 0) }, new ParticleSystem.Particle { position = new Vector3(3, 4, 0) } }, 2);
+        particles.AddComponent<ForceBufferForce_Direction>().angle = 90;
+        FrameLoop.Frames(3);
+        var read = new ParticleSystem.Particle[4];
+        Assert.Equal(2, ps.GetParticles(read));
+        Assert.All(read.Take(2), p => { Assert.Equal(0, p.velocity.x, 4); Assert.True(p.velocity.y > 1f); });
+    }
+
+    [Fact]
+    public void APressedPointerPushesNearbyBodiesAwayAlongY()
+    {
+        World.Start();
+        var cursor = Camera.main.ScreenToWorldPoint(new Vector3(960, 540, 0));
+        var group = World.ForceGroup((Vector2)cursor + new Vector2(5, 10), (Vector2)cursor + new Vector2(5, -10), (Vector2)cursor + new Vector2(0, 10));
+        group.AddComponent<InputList2D>();
+        group.AddComponent<InputList_MouseInput>();
+        group.AddComponent<ForceBufferForce_DirectionalInput>().maxForce = 1000;
+        var bodies = group.GetComponentsInChildren<Rigidbody2D>();
+        Input.mousePosition = new Vector3(960, 540, 0);
+        Input.SetMouseButton(0, true);
+        FrameLoop.Frames(5);
+        Assert.True(bodies[0].velocity.y > 1f);
+        Assert.True(bodies[1].velocity.y < -1f);
+        Assert.Equal(Vector2.zero, bodies[2].velocity);
+    }
+}
