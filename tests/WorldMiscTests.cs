@@ -1,0 +1,172 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WorldMiscTests
+{
+    static Rect CameraView()
+    {
+        var cam = Camera.main;
+        Vector2 min = cam.ViewportToWorldPoint(Vector3.zero), max = cam.ViewportToWorldPoint(Vector3.one);
+        Assert.True(max.x - min.x > max.y - min.y && max.y - min.y > 1);
+        return Rect.MinMaxRect(min.x, min.y, max.x, max.y);
+    }
+
+    static void AssertRect(Rect expected, Rect actual)
+    {
+        Assert.Equal(expected.xMin, actual.xMin, 3);
+        Assert.Equal(expected.yMin, actual.yMin, 3);
+        Assert.Equal(expected.xMax, actual.xMax, 3);
+        Assert.Equal(expected.yMax, actual.yMax, 3);
+    }
+
+    // E12: each source fills the world rectangle as frames play.
+    [Theory]
+    [InlineData("Screen")]
+    [InlineData("NormalizedPaddedOffsetScreen")]
+    [InlineData("Colliders")]
+    [InlineData("Children")]
+    [InlineData("Local")]
+    public void WorldRectanglesFollowTheirSource(string source)
+    {
+        World.Start();
+        var go = World.Add("Rectangle", null, typeof(WorldRectangle));
+        go.SetActive(false);
+        go.transform.position = new Vector3(10, 20, 0);
+        var view = CameraView();
+        Rect expected = default;
+        switch (source)
+        {
+            case "Screen":
+                go.AddComponent<WorldRectangleFromScreen>();
+                expected = view;
+                break;
+            case "NormalizedPaddedOffsetScreen":
+                go.AddComponent<NormalizedRectangle>().normalizedRectangle = Rect.MinMaxRect(0, 0, 0.5f, 0.25f);
+                go.AddComponent<PaddingComponent>().padding = new Padding { left = 1, right = 2, top = 3, bottom = 4 };
+                go.AddComponent<RectangleOffset>().offset = new Vector2(5, 6);
+                go.AddComponent<WorldRectangleFromScreen>();
+                expected = Rect.MinMaxRect(view.xMin - 1 + 5, view.yMin - 4 + 6, view.center.x + 2 + 5, view.yMin + view.height / 4 + 3 + 6);
+                break;
+            case "Colliders":
+                var box = World.Add("Box", go.transform).AddComponent<BoxCollider2D>();
+                box.size = new Vector2(2, 4);
+                var fromColliders = go.AddComponent<WorldRectangleFromColliders>();
+                fromColliders.colliders = new System.Collections.Generic.List<Collider2D> { box };
+                fromColliders.padding = new Vector2(1, 1);
+                expected = Rect.MinMaxRect(8, 17, 12, 23);
+                break;
+            case "Children":
+                World.Add("A", go.transform).transform.localPosition = new Vector3(-3, 1, 0);
+                World.Add("B", go.transform).transform.localPosition = new Vector3(2, 5, 0);
+                go.AddComponent<WorldRectangleFromChildren>();
+                expected = Rect.MinMaxRect(7, 21, 12, 25);
+                break;
+            case "Local":
+                go.transform.localScale = new Vector3(2, 2, 1);
+                go.AddComponent<LocalRectangle>().rect = new Rect(-1, -1, 2, 2);
+                expected = Rect.MinMaxRect(8, 18, 12, 22);
+                break;
+        }
+        go.SetActive(true);
+        FrameLoop.Frames(2);
+        AssertRect(expected, go.GetComponent<WorldRectangle>().rect);
+        go.transform.position += new Vector3(1, 0, 0);
+        FrameLoop.Frames(1);
+        if (!source.EndsWith("Screen")) expected.x += 1;
+        AssertRect(expected, go.GetComponent<WorldRectangle>().rect);
+    }
+
+    [Fact]
+    public void AnObjectIsPlacedAtItsNormalizedPointInARectangle()
+    {
+        World.Start();
+        var screen = World.ScreenRectangle();
+        var placed = World.Add("Placed");
+        var set = placed.AddComponent<SetPositionInRectangle>();
+        set.rectangleObject = screen.gameObject;
+        set.normalizedPosition = new Vector2(1, 0.5f);
+        FrameLoop.Frames(2);
+        var view = CameraView();
+        Assert.Equal(view.xMax, placed.transform.position.x, 3);
+        Assert.Equal(view.center.y, placed.transform.position.y, 3);
+    }
+
+    [Theory]
+    [InlineData(FitOnScreen.Mode.Fill, true, false)]
+    [InlineData(FitOnScreen.Mode.Fit, false, true)]
+    [InlineData(FitOnScreen.Mode.Stretch, true, true)]
+    public void FitOnScreenScalesItsSizeToTheViewOnce(FitOnScreen.Mode mode, bool widthFromViewWidth, bool heightFromViewHeight)
+    {
+        World.Start();
+        var go = World.Add("Fit");
+        var rt = go.AddComponent<RectTransform>();
+        go.AddComponent<Size>().size = new Vector2(10, 10);
+        go.AddComponent<FitOnScreen>().mode = mode;
+        FrameLoop.Frames(2);
+        var view = CameraView().size;
+        Assert.Equal(widthFromViewWidth ? view.x : view.y, rt.sizeDelta.x, 3);
+        Assert.Equal(heightFromViewHeight ? view.y : view.x, rt.sizeDelta.y, 3);
+        rt.sizeDelta = Vector2.one;
+        FrameLoop.Frames(1);
+        Assert.Equal(Vector2.one, rt.sizeDelta);
+    }
+
+    /// <summary>A group of 1x1 objects whose bounds are the screen, and an object acting on those that leave it.</summary>
+    static (GameObject inside, GameObject outside, GameObject action) BoundsScene(Rect view)
+    {
+        var screen = World.ScreenRectangle();
+        var group = World.Add("Group");
+        GameObject Member(Vector2 position)
+        {
+            var member = World.Add("Member", group.transform, typeof(WorldRectangle));
+            member.AddComponent<LocalRectangle>().rect = new Rect(-0.5f, -0.5f, 1, 1);
+            member.transform.position = position;
+            member.AddComponent<BoundsState>().containerBounds = screen;
+            return member;
+        }
+        var inside = Member(view.center);
+        var outside = Member(new Vector2(view.xMax + 3, view.center.y));
+        var action = World.Add("Action");
+        action.SetActive(false);
+        var target = action.AddComponent<BoundsActionTarget>();
+        target.targetObject = group;
+        target.isGroup = true;
+        action.AddComponent<BoundsActionResults>();
+        return (inside, outside, action);
+    }
+
+    // E11: an object wholly outside its bounds is destroyed, wrapped by the bounds' width or reset.
+    [Theory]
+    [InlineData("Destroy", false)]
+    [InlineData("Wrap", false)]
+    [InlineData("Reset", false)]
+    [InlineData("Destroy", true)]
+    public void ObjectsLeavingTheScreenAreActedOn(string action, bool filteredToTheOtherSide)
+    {
+        World.Start();
+        var view = CameraView();
+        var (inside, outside, actor) = BoundsScene(view);
+        switch (action)
+        {
+            case "Destroy": actor.AddComponent<DestroyAtExternalBounds>(); break;
+            case "Wrap": actor.AddComponent<WrapAtExternalBounds>(); break;
+            case "Reset":
+                actor.transform.position = new Vector3(3, 4, 0);
+                actor.AddComponent<ResetToPositionAtBounds>();
+                break;
+        }
+        if (filteredToTheOtherSide) actor.AddComponent<BoundsActionFilter>().outXMin = true;
+        var start = outside.transform.position;
+        FrameLoop.Frames(1);
+        actor.SetActive(true);
+        FrameLoop.Frames(1);
+        Assert.Equal(filteredToTheOtherSide ? new GameObject[0] : new[] { outside }, actor.GetComponent<BoundsActionResults>().results);
+        FrameLoop.Frames(1);
+
+        Assert.True(inside && inside.transform.position == (Vector3)view.center);
+        var expected = action == "Wrap" ? start - new Vector3(view.width + 1, 0, 0) : action == "Reset" ? new Vector3(3, 4, 0) : start;
+        Assert.Equal(action == "Destroy" && !filteredToTheOtherSide, !outside);
+        if (outside) Assert.Equal(expected, outside.transform.position);
+    }
+}
