@@ -169,4 +169,116 @@ public class WorldMiscTests
         Assert.Equal(action == "Destroy" && !filteredToTheOtherSide, !outside);
         if (outside) Assert.Equal(expected, outside.transform.position);
     }
+
+    // E14: each way of following moves its object to the target, a spring over time, a jump at once.
+    [Theory]
+    [InlineData("Spring2D", false)]
+    [InlineData("SpringToTargetPosition", false)]
+    [InlineData("FollowWithSpring", false)]
+    [InlineData("FollowWithJump", true)]
+    [InlineData("Follow", true)]
+    public void FollowersReachTheirTarget(string kind, bool atOnce)
+    {
+        World.Start();
+        var target = World.Add("Target");
+        target.transform.position = new Vector3(4, 3, 0);
+        var follower = World.Add("Follower");
+        follower.SetActive(false);
+        var settings = new SpringSettings { spring = 50, dampingRatio = 1 };
+        switch (kind)
+        {
+            case "Spring2D":
+                follower.AddComponent<SpringSettingsComponent>().springSettings = settings;
+                follower.AddComponent<SpringState2DComponent>();
+                follower.AddComponent<SpringStateSimulate>();
+                follower.AddComponent<Spring2DTarget>().targetObject = target;
+                follower.AddComponent<InterpolateSpring2DPos>();
+                break;
+            case "SpringToTargetPosition":
+                var spring = follower.AddComponent<SpringToTargetPosition>();
+                spring.targetPosition = target.transform.position;
+                spring.springSettings = settings;
+                break;
+            case "FollowWithSpring":
+            case "FollowWithJump":
+                follower.AddComponent<FollowTarget>();
+                follower.AddComponent<FollowTargetObject>().target = target;
+                follower.AddComponent<FollowTargetOffset>().offset = new Vector2(-4, -3);
+                target.transform.position += new Vector3(4, 3, 0);
+                if (kind == "FollowWithJump") follower.AddComponent<FollowWithJump>();
+                else
+                {
+                    follower.AddComponent<SpringSettingsComponent>().springSettings = settings;
+                    follower.AddComponent<Velocity2D>();
+                    follower.AddComponent<Acceleration2D>();
+                    follower.AddComponent<FollowWithSpring>();
+                    follower.AddComponent<IntergrateInLateUpdate>();
+                }
+                break;
+            case "Follow":
+                var follow = follower.AddComponent<Follow>();
+                follow.target = World.Add("Below", target.transform);
+                follow.target.transform.localPosition = new Vector3(0, -1, 0);
+                follow.offset = new Vector3(0, 1, 0);
+                break;
+        }
+        follower.SetActive(true);
+        FrameLoop.Frames(2);
+        var early = follower.transform.position;
+        Assert.Equal(atOnce, Vector3.Distance(early, new Vector3(4, 3, 0)) < 0.01f);
+        Assert.True(early.magnitude > 0.01f);
+        FrameLoop.Seconds(2);
+        Assert.True(Vector3.Distance(follower.transform.position, new Vector3(4, 3, 0)) < 0.05f, follower.transform.position.ToString());
+    }
+
+    [Fact]
+    public void ASpringComponentSettlesOnItsTarget()
+    {
+        World.Start();
+        var spring = World.Add("Spring").AddComponent<Spring1DComponent>();
+        spring.springState.targetPos = 2;
+        FrameLoop.Frames(3);
+        Assert.InRange(spring.springState.state.position, 0.01f, 1.9f);
+        FrameLoop.Seconds(3);
+        Assert.Equal(2, spring.springState.state.position, 2);
+    }
+
+    [Fact]
+    public void BodiesTouchingAnEffectorAreItsGroupAndFeelItsForce()
+    {
+        World.Start();
+        var effector = World.Add("Effector", null, typeof(Rigidbody2DGroup), typeof(Effector2D), typeof(ForceBuffer), typeof(ForceBuffer_Integrate));
+        var trigger = effector.AddComponent<CircleCollider2D>();
+        trigger.isTrigger = true;
+        trigger.usedByEffector = true;
+        trigger.radius = 2;
+        effector.AddComponent<ForceBufferForce_Direction>();
+        Rigidbody2D Body(Vector2 position)
+        {
+            var body = World.Body(position);
+            body.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+            return body;
+        }
+        var near = Body(new Vector2(0, 1));
+        var far = Body(new Vector2(0, 10));
+        FrameLoop.Frames(3);
+        Assert.Equal(new[] { near }, effector.GetComponent<Rigidbody2DGroup>().bodies);
+        Assert.True(near.velocity.x > 1f);
+        Assert.Equal(Vector2.zero, far.velocity);
+    }
+
+    [Fact]
+    public void TheSpeedOfABodyIsClampedAndItsVelocityRead()
+    {
+        World.Start();
+        var body = World.Body(Vector2.zero);
+        body.gameObject.AddComponent<Rigidbody2DClampMaxSpeed>().maxSpeed = 2;
+        var moved = World.Add("Moved", null, typeof(Velocity2D), typeof(Velocity2DFromMovementSinceLastFrame));
+        body.velocity = new Vector2(30, 40);
+        FrameLoop.Frames(2);
+        Assert.Equal(2, body.velocity.magnitude, 3);
+        moved.transform.position = new Vector3(1, 0, 0);
+        FrameLoop.Frames(1);
+        Assert.Equal(1 / Time.deltaTime, moved.GetComponent<Velocity2D>().velocity.x, 1);
+    }
 }
