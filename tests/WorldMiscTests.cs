@@ -281,4 +281,92 @@ public class WorldMiscTests
         FrameLoop.Frames(1);
         Assert.Equal(1 / Time.deltaTime, moved.GetComponent<Velocity2D>().velocity.x, 1);
     }
+
+    // E15: a gate counts each owner that entered it once, whatever its colliders.
+    [Fact]
+    public void AGateCountsTheOwnersPassingThroughIt()
+    {
+        World.Start();
+        var gate = World.Add("Gate");
+        gate.SetActive(false);
+        var box = gate.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(1, 4);
+        foreach (var type in new[] { typeof(TriggerOverlapCollector), typeof(TriggerColliderOwnerCollector), typeof(TriggerColliderOwnerChangeCollector), typeof(TriggerColliderOwnerChangeCounter), typeof(IntValue) })
+            gate.AddComponent(type);
+        gate.SetActive(true);
+
+        // A body with two colliders passes through; a loose collider stands for its owner and stays.
+        var body = World.Body(new Vector2(-3, 0));
+        body.gameObject.AddComponent<CircleCollider2D>().radius = 0.3f;
+        body.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        body.velocity = new Vector2(10, 0);
+        var owner = World.Add("Owner");
+        var part = World.Add("Part");
+        part.AddComponent<CircleCollider2D>().radius = 0.3f;
+        part.AddComponent<TriggerColliderOwnerReference>().ownerObject = owner;
+        part.transform.position = new Vector3(0, 1, 0);
+
+        FrameLoop.Seconds(0.3f);
+        Assert.Equal(new[] { body.gameObject, owner }.OrderBy(o => o.GetInstanceID()), gate.GetComponent<TriggerColliderOwnerCollector>().objects.OrderBy(o => o.GetInstanceID()));
+        FrameLoop.Seconds(0.5f);
+        var counter = gate.GetComponent<TriggerColliderOwnerChangeCounter>();
+        Assert.Equal(2, gate.GetComponent<IntValue>().value);
+        Assert.Equal(1, counter.removedCount);
+        Assert.Equal(new[] { owner }, gate.GetComponent<TriggerColliderOwnerCollector>().objects);
+    }
+
+    /// <summary>A circle of radius 2 at (1, 1), or the rectangle (-1, -1)..(3, 3).</summary>
+    static GameObject Shape(bool circle)
+    {
+        var shape = World.Add("Shape");
+        if (circle) shape.AddComponent<CircleComponent>().circle = new Circle { center = new Vector2(1, 1), radius = 2 };
+        else shape.AddComponent<WorldRectangle>().rect = Rect.MinMaxRect(-1, -1, 3, 3);
+        return shape;
+    }
+
+    // E13: an object constrained by a shape is kept inside it; a position in a shape is reported inside.
+    [Theory]
+    [InlineData(true, false, 10, 1, 3, 1)]
+    [InlineData(false, false, 10, 5, 3, 3)]
+    [InlineData(false, true, 10, 5, 10, 3)]
+    public void ConstrainedObjectsStayInsideTheirShape(bool circle, bool freeMaxX, float x, float y, float expectedX, float expectedY)
+    {
+        World.Start();
+        var shape = Shape(circle);
+        var constrainer = World.Add("Constrainer");
+        var target = World.Add("Target");
+        constrainer.SetActive(false);
+        constrainer.AddComponent<ConstrainByShape>().shapeObject = shape;
+        constrainer.AddComponent<ConstrainTarget>().targetObject = target;
+        if (freeMaxX)
+        {
+            var settings = constrainer.AddComponent<ConstrainByShapeRectSettings>();
+            settings.constrainMinX = settings.constrainMinY = settings.constrainMaxY = true;
+        }
+        constrainer.SetActive(true);
+        target.transform.position = new Vector3(x, y, 0);
+        FrameLoop.Frames(1);
+        Assert.Equal(expectedX, target.transform.position.x, 3);
+        Assert.Equal(expectedY, target.transform.position.y, 3);
+        Assert.Equal(Vector3.zero, constrainer.transform.position);
+    }
+
+    [Theory]
+    [InlineData(true, 2, 2, true)]
+    [InlineData(true, 3, 3, false)]
+    [InlineData(false, 2.9f, -1, true)]
+    [InlineData(false, 3, 0, false)]
+    public void AShapeStateTellsWhetherAPositionIsInside(bool circle, float x, float y, bool inside)
+    {
+        World.Start();
+        var state = World.Add("State", null, typeof(Position2D));
+        state.SetActive(false);
+        state.AddComponent<ShapeObjectReference>().shapeObject = Shape(circle);
+        state.AddComponent<GeometryShapeState>().isInside = !inside;
+        state.GetComponent<Position2D>().position = new Vector2(x, y);
+        state.SetActive(true);
+        FrameLoop.Frames(1);
+        Assert.Equal(inside, state.GetComponent<GeometryShapeState>().isInside);
+    }
 }
