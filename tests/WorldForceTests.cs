@@ -29,6 +29,39 @@ static class World
         return body;
     }
 
+    /// <summary>A sound with one blank clip, as the sound assets hold.</summary>
+    public static SoundDefinition Sound(string name)
+    {
+        var sound = ScriptableObject.CreateInstance<SoundDefinition>();
+        sound.clips = new System.Collections.Generic.List<AudioClip> { AudioClip.Create(name, 4410, 1, 44100, false) };
+        return sound;
+    }
+
+    /// <summary>An instantiator making copies of a blank prefab.</summary>
+    public static InstantiatorComponent Instantiator(string name)
+    {
+        var prefab = FrameLoop.MakePrefab(new GameObject(name + " Prefab"));
+        var instantiator = Add(name, null, typeof(BasicInstantiatorComponent)).AddComponent<InstantiatorComponent>();
+        instantiator.prefab = prefab;
+        return instantiator;
+    }
+
+    /// <summary>Singers under one group, with the tone and note the character manager holds for them.</summary>
+    public static Singer[] Singers(params Vector2[] positions)
+    {
+        var characters = FirstInstance<CharacterManager>.Object;
+        characters.soundScale = ScriptableObject.CreateInstance<SoundScale>();
+        characters.soundScale.tones = new System.Collections.Generic.List<Tone> { new Tone { sound = Sound("Tone") } };
+        characters.singInstantiator = Instantiator("Notes");
+        var group = Add("Singers");
+        return positions.Select(p =>
+        {
+            var singer = Add("Singer", group.transform);
+            singer.transform.position = p;
+            return singer.AddComponent<Singer>();
+        }).ToArray();
+    }
+
     /// <summary>A world rectangle that follows the camera's view.</summary>
     public static WorldRectangle ScreenRectangle()
     {

@@ -369,4 +369,43 @@ public class WorldMiscTests
         FrameLoop.Frames(1);
         Assert.Equal(inside, state.GetComponent<GeometryShapeState>().isInside);
     }
+
+    // E17: a requested wave reaches each member of the group after its delay, then the action is idle.
+    [Theory]
+    [InlineData("Linear", new[] { 0f, 0.5f, 1f })]
+    [InlineData("FromPoint", new[] { 0.1f, 0.6f, 1.1f })]
+    [InlineData("LinearInverted", new[] { 1f, 0.5f, 0f })]
+    public void AWaveMakesTheGroupSingOneAfterAnother(string delay, float[] delays)
+    {
+        World.Start();
+        var singers = World.Singers(new Vector2(0, 0), new Vector2(5, 0), new Vector2(10, 0));
+        var wave = World.Add("Wave", null, typeof(WaveComponent), typeof(Wave_Sing));
+        if (delay == "FromPoint")
+        {
+            wave.AddComponent<WaveDelayFromPoint>().speed = 10;
+            wave.AddComponent<WaveDelayImmediateInteractionDistance>().distance = 1;
+        }
+        else wave.AddComponent<WaveDelayLinear>();
+        if (delay == "LinearInverted") wave.AddComponent<WaveDelayInverter>();
+        var action = World.Add("Action", null, typeof(ActionState));
+        action.SetActive(false);
+        action.AddComponent<Action_CreateWave>().waveObject = wave;
+        action.AddComponent<ActionTarget>().targetObject = singers[0].transform.parent.gameObject;
+        action.AddComponent<Position2D>().position = delay == "FromPoint" ? new Vector2(-2, 0) : Vector2.zero;
+        action.SetActive(true);
+        var state = action.GetComponent<ActionState>();
+        state.state = ActionState.State.Requested;
+
+        float start = Time.time;
+        var started = new float[3];
+        while (Time.time - start < 1.5f)
+        {
+            FrameLoop.Frame();
+            for (int i = 0; i < 3; i++)
+                if (started[i] == 0 && singers[i].isSinging) started[i] = Time.time - start;
+        }
+        for (int i = 0; i < 3; i++) Assert.InRange(started[i], delays[i], delays[i] + 0.05f);
+        Assert.Equal(new[] { true, false, false }, singers.OrderBy(s => started[System.Array.IndexOf(singers, s)]).Select(s => s.showNote));
+        Assert.Equal((ActionState.State.Idle, 1, 1), (state.state, state.startCount, state.finishCount));
+    }
 }
