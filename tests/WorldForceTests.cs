@@ -30,9 +30,10 @@ static class World
     }
 
     /// <summary>A sound with one blank clip, as the sound assets hold.</summary>
-    public static SoundDefinition Sound(string name)
+    public static SoundDefinition Sound(string name, bool loop = false)
     {
         var sound = ScriptableObject.CreateInstance<SoundDefinition>();
+        sound.loop = loop;
         sound.clips = new System.Collections.Generic.List<AudioClip> { AudioClip.Create(name, 4410, 1, 44100, false) };
         return sound;
     }

@@ -408,4 +408,109 @@ public class WorldMiscTests
         Assert.Equal(new[] { true, false, false }, singers.OrderBy(s => started[System.Array.IndexOf(singers, s)]).Select(s => s.showNote));
         Assert.Equal((ActionState.State.Idle, 1, 1), (state.state, state.startCount, state.finishCount));
     }
+
+    static SoundInstance[] Playing(SoundDefinition sound) =>
+        Object.FindObjectsOfType<SoundInstance>().Where(i => i.isAlive && i.definition == sound && i.audioSource.isPlaying).ToArray();
+
+    // E18: a looping sound plays from the start at its volume; on a 1D body the volume follows its speed.
+    [Theory]
+    [InlineData(false, 0.25f)]
+    [InlineData(true, 0.5f)]
+    public void ALoopingSoundPlaysAtItsVolume(bool fromVelocity, float volume)
+    {
+        World.Start();
+        var sound = World.Sound("Loop", true);
+        var source = World.Add("Source");
+        source.SetActive(false);
+        source.AddComponent<LoopingSound>().sound = sound;
+        source.AddComponent<AudioVolume>().volume = 0.25f;
+        if (fromVelocity)
+        {
+            source.AddComponent<PhysicsBody1D>().velocity = -5;
+            source.AddComponent<Velocity1DSound>().velocityRange = new FloatRange(0, 10);
+        }
+        source.SetActive(true);
+        FrameLoop.Frames(2);
+        var instance = Assert.Single(Playing(sound));
+        Assert.Equal(volume, instance.normalizedVolume, 3);
+        Assert.Same(source.transform, instance.owner);
+    }
+
+    [Fact]
+    public void ALinearSoundPlaysOnceAndThenIsFinished()
+    {
+        World.Start();
+        var sound = World.Sound("Once");
+        var source = World.Add("Source", null, typeof(FinishedState));
+        source.AddComponent<LinearSound>().sound = sound;
+        FrameLoop.Frames(2);
+        Assert.Single(Playing(sound));
+        Assert.False(source.GetComponent<FinishedState>().isFinished);
+        FrameLoop.Seconds(0.5f);
+        Assert.Empty(Playing(sound));
+        Assert.True(source.GetComponent<FinishedState>().isFinished);
+    }
+
+    // A body falling onto a floor sounds once on impact, louder the harder it hits; sliding on it sounds while it slides.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ABodyHittingAFloorSounds(bool stay)
+    {
+        World.Start();
+        var sound = World.Sound("Impact", stay);
+        World.Add("Floor").AddComponent<BoxCollider2D>().size = new Vector2(100, 1);
+        var body = World.Body(new Vector2(0, 3));
+        body.gameObject.SetActive(false);
+        body.gravityScale = 1;
+        body.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+        if (stay)
+        {
+            body.gameObject.AddComponent<OnCollisionStayCollector>();
+            body.gameObject.AddComponent<SoundOnCollisionStay>().sound = sound;
+        }
+        else
+        {
+            body.gameObject.AddComponent<OnCollisionEnterCollector>();
+            body.gameObject.AddComponent<SoundOnCollisionEnter>().sound = sound;
+        }
+        body.gameObject.SetActive(true);
+        FrameLoop.Seconds(0.5f);
+        Assert.Empty(Playing(sound));
+        for (int i = 0; i < 60 && Playing(sound).Length == 0; i++) FrameLoop.Frame();
+        if (!stay)
+        {
+            var impact = Assert.Single(Playing(sound));
+            Assert.InRange(impact.normalizedVolume, 0.2f, 0.8f);
+            return;
+        }
+        body.velocity = new Vector2(8, 0);
+        FrameLoop.Seconds(0.3f);
+        Assert.True(Assert.Single(Playing(sound)).normalizedVolume > 0.01f);
+        body.velocity = Vector2.zero;
+        body.gravityScale = 0;
+        FrameLoop.Seconds(1);
+        Assert.Empty(Playing(sound));
+    }
+
+    [Fact]
+    public void SaturatedSoundsPlayTheNearestRequestsUpToTheLimitPerFrame()
+    {
+        World.Start();
+        var steps = FirstInstance<SaturatedSoundManagerList>.Object.stepPlayer;
+        steps.maxPlayCountPerFrame = 3;
+        var camera = (Vector2)Camera.main.transform.position;
+        var owners = Enumerable.Range(0, 5).Select(i => World.Add("Walker " + i)).ToArray();
+        for (int i = 0; i < owners.Length; i++)
+        {
+            owners[i].transform.position = camera + new Vector2(5 - i, 0);
+            steps.requests.Add(new SaturatedSoundRequest { owner = owners[i], volumeMultiplier = 1 });
+        }
+        FrameLoop.Frames(1);
+        Assert.Empty(steps.requests);
+        Assert.Equal(owners.Skip(2).Reverse().Select(o => o.transform), FindObjectsOwners(steps.sound));
+    }
+
+    static Transform[] FindObjectsOwners(SoundDefinition sound) =>
+        Object.FindObjectsOfType<SoundInstance>().Where(i => i.definition == sound && i.isAlive).Select(i => i.owner).OrderBy(t => t.position.x).ToArray();
 }
