@@ -1,0 +1,516 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class WorldMiscTests
+{
+    static Rect CameraView()
+    {
+        var cam = Camera.main;
+        Vector2 min = cam.ViewportToWorldPoint(Vector3.zero), max = cam.ViewportToWorldPoint(Vector3.one);
+        Assert.True(max.x - min.x > max.y - min.y && max.y - min.y > 1);
+        return Rect.MinMaxRect(min.x, min.y, max.x, max.y);
+    }
+
+    static void AssertRect(Rect expected, Rect actual)
+    {
+        Assert.Equal(expected.xMin, actual.xMin, 3);
+        Assert.Equal(expected.yMin, actual.yMin, 3);
+        Assert.Equal(expected.xMax, actual.xMax, 3);
+        Assert.Equal(expected.yMax, actual.yMax, 3);
+    }
+
+    // E12: each source fills the world rectangle as frames play.
+    [Theory]
+    [InlineData("Screen")]
+    [InlineData("NormalizedPaddedOffsetScreen")]
+    [InlineData("Colliders")]
+    [InlineData("Children")]
+    [InlineData("Local")]
+    public void WorldRectanglesFollowTheirSource(string source)
+    {
+        World.Start();
+        var go = World.Add("Rectangle", null, typeof(WorldRectangle));
+        go.SetActive(false);
+        go.transform.position = new Vector3(10, 20, 0);
+        var view = CameraView();
+        Rect expected = default;
+        switch (source)
+        {
+            case "Screen":
+                go.AddComponent<WorldRectangleFromScreen>();
+                expected = view;
+                break;
+            case "NormalizedPaddedOffsetScreen":
+                go.AddComponent<NormalizedRectangle>().normalizedRectangle = Rect.MinMaxRect(0, 0, 0.5f, 0.25f);
+                go.AddComponent<PaddingComponent>().padding = new Padding { left = 1, right = 2, top = 3, bottom = 4 };
+                go.AddComponent<RectangleOffset>().offset = new Vector2(5, 6);
+                go.AddComponent<WorldRectangleFromScreen>();
+                expected = Rect.MinMaxRect(view.xMin - 1 + 5, view.yMin - 4 + 6, view.center.x + 2 + 5, view.yMin + view.height / 4 + 3 + 6);
+                break;
+            case "Colliders":
+                var box = World.Add("Box", go.transform).AddComponent<BoxCollider2D>();
+                box.size = new Vector2(2, 4);
+                var fromColliders = go.AddComponent<WorldRectangleFromColliders>();
+                fromColliders.colliders = new System.Collections.Generic.List<Collider2D> { box };
+                fromColliders.padding = new Vector2(1, 1);
+                expected = Rect.MinMaxRect(8, 17, 12, 23);
+                break;
+            case "Children":
+                World.Add("A", go.transform).transform.localPosition = new Vector3(-3, 1, 0);
+                World.Add("B", go.transform).transform.localPosition = new Vector3(2, 5, 0);
+                go.AddComponent<WorldRectangleFromChildren>();
+                expected = Rect.MinMaxRect(7, 21, 12, 25);
+                break;
+            case "Local":
+                go.transform.localScale = new Vector3(2, 2, 1);
+                go.AddComponent<LocalRectangle>().rect = new Rect(-1, -1, 2, 2);
+                expected = Rect.MinMaxRect(8, 18, 12, 22);
+                break;
+        }
+        go.SetActive(true);
+        FrameLoop.Frames(2);
+        AssertRect(expected, go.GetComponent<WorldRectangle>().rect);
+        go.transform.position += new Vector3(1, 0, 0);
+        FrameLoop.Frames(1);
+        if (!source.EndsWith("Screen")) expected.x += 1;
+        AssertRect(expected, go.GetComponent<WorldRectangle>().rect);
+    }
+
+    [Fact]
+    public void AnObjectIsPlacedAtItsNormalizedPointInARectangle()
+    {
+        World.Start();
+        var screen = World.ScreenRectangle();
+        var placed = World.Add("Placed");
+        var set = placed.AddComponent<SetPositionInRectangle>();
+        set.rectangleObject = screen.gameObject;
+        set.normalizedPosition = new Vector2(1, 0.5f);
+        FrameLoop.Frames(2);
+        var view = CameraView();
+        Assert.Equal(view.xMax, placed.transform.position.x, 3);
+        Assert.Equal(view.center.y, placed.transform.position.y, 3);
+    }
+
+    [Theory]
+    [InlineData(FitOnScreen.Mode.Fill, true, false)]
+    [InlineData(FitOnScreen.Mode.Fit, false, true)]
+    [InlineData(FitOnScreen.Mode.Stretch, true, true)]
+    public void FitOnScreenScalesItsSizeToTheViewOnce(FitOnScreen.Mode mode, bool widthFromViewWidth, bool heightFromViewHeight)
+    {
+        World.Start();
+        var go = World.Add("Fit");
+        var rt = go.AddComponent<RectTransform>();
+        go.AddComponent<Size>().size = new Vector2(10, 10);
+        go.AddComponent<FitOnScreen>().mode = mode;
+        FrameLoop.Frames(2);
+        var view = CameraView().size;
+        Assert.Equal(widthFromViewWidth ? view.x : view.y, rt.sizeDelta.x, 3);
+        Assert.Equal(heightFromViewHeight ? view.y : view.x, rt.sizeDelta.y, 3);
+        rt.sizeDelta = Vector2.one;
+        FrameLoop.Frames(1);
+        Assert.Equal(Vector2.one, rt.sizeDelta);
+    }
+
+    /// <summary>A group of 1x1 objects whose bounds are the screen, and an object acting on those that leave it.</summary>
+    static (GameObject inside, GameObject outside, GameObject action) BoundsScene(Rect view)
+    {
+        var screen = World.ScreenRectangle();
+        var group = World.Add("Group");
+        GameObject Member(Vector2 position)
+        {
+            var member = World.Add("Member", group.transform, typeof(WorldRectangle));
+            member.AddComponent<LocalRectangle>().rect = new Rect(-0.5f, -0.5f, 1, 1);
+            member.transform.position = position;
+            member.AddComponent<BoundsState>().containerBounds = screen;
+            return member;
+        }
+        var inside = Member(view.center);
+        var outside = Member(new Vector2(view.xMax + 3, view.center.y));
+        var action = World.Add("Action");
+        action.SetActive(false);
+        var target = action.AddComponent<BoundsActionTarget>();
+        target.targetObject = group;
+        target.isGroup = true;
+        action.AddComponent<BoundsActionResults>();
+        return (inside, outside, action);
+    }
+
+    // E11: an object wholly outside its bounds is destroyed, wrapped by the bounds' width or reset.
+    [Theory]
+    [InlineData("Destroy", false)]
+    [InlineData("Wrap", false)]
+    [InlineData("Reset", false)]
+    [InlineData("Destroy", true)]
+    public void ObjectsLeavingTheScreenAreActedOn(string action, bool filteredToTheOtherSide)
+    {
+        World.Start();
+        var view = CameraView();
+        var (inside, outside, actor) = BoundsScene(view);
+        switch (action)
+        {
+            case "Destroy": actor.AddComponent<DestroyAtExternalBounds>(); break;
+            case "Wrap": actor.AddComponent<WrapAtExternalBounds>(); break;
+            case "Reset":
+                actor.transform.position = new Vector3(3, 4, 0);
+                actor.AddComponent<ResetToPositionAtBounds>();
+                break;
+        }
+        if (filteredToTheOtherSide) actor.AddComponent<BoundsActionFilter>().outXMin = true;
+        var start = outside.transform.position;
+        FrameLoop.Frames(1);
+        actor.SetActive(true);
+        FrameLoop.Frames(1);
+        Assert.Equal(filteredToTheOtherSide ? new GameObject[0] : new[] { outside }, actor.GetComponent<BoundsActionResults>().results);
+        FrameLoop.Frames(1);
+
+        Assert.True(inside && inside.transform.position == (Vector3)view.center);
+        var expected = action == "Wrap" ? start - new Vector3(view.width + 1, 0, 0) : action == "Reset" ? new Vector3(3, 4, 0) : start;
+        Assert.Equal(action == "Destroy" && !filteredToTheOtherSide, !outside);
+        if (outside) Assert.Equal(expected, outside.transform.position);
+    }
+
+    // E14: each way of following moves its object to the target, a spring over time, a jump at once.
+    [Theory]
+    [InlineData("Spring2D", false)]
+    [InlineData("SpringToTargetPosition", false)]
+    [InlineData("FollowWithSpring", false)]
+    [InlineData("FollowWithJump", true)]
+    [InlineData("Follow", true)]
+    public void FollowersReachTheirTarget(string kind, bool atOnce)
+    {
+        World.Start();
+        var target = World.Add("Target");
+        target.transform.position = new Vector3(4, 3, 0);
+        var follower = World.Add("Follower");
+        follower.SetActive(false);
+        var settings = new SpringSettings { spring = 50, dampingRatio = 1 };
+        switch (kind)
+        {
+            case "Spring2D":
+                follower.AddComponent<SpringSettingsComponent>().springSettings = settings;
+                follower.AddComponent<SpringState2DComponent>();
+                follower.AddComponent<SpringStateSimulate>();
+                follower.AddComponent<Spring2DTarget>().targetObject = target;
+                follower.AddComponent<InterpolateSpring2DPos>();
+                break;
+            case "SpringToTargetPosition":
+                var spring = follower.AddComponent<SpringToTargetPosition>();
+                spring.targetPosition = target.transform.position;
+                spring.springSettings = settings;
+                break;
+            case "FollowWithSpring":
+            case "FollowWithJump":
+                follower.AddComponent<FollowTarget>();
+                follower.AddComponent<FollowTargetObject>().target = target;
+                follower.AddComponent<FollowTargetOffset>().offset = new Vector2(-4, -3);
+                target.transform.position += new Vector3(4, 3, 0);
+                if (kind == "FollowWithJump") follower.AddComponent<FollowWithJump>();
+                else
+                {
+                    follower.AddComponent<SpringSettingsComponent>().springSettings = settings;
+                    follower.AddComponent<Velocity2D>();
+                    follower.AddComponent<Acceleration2D>();
+                    follower.AddComponent<FollowWithSpring>();
+                    follower.AddComponent<IntergrateInLateUpdate>();
+                }
+                break;
+            case "Follow":
+                var follow = follower.AddComponent<Follow>();
+                follow.target = World.Add("Below", target.transform);
+                follow.target.transform.localPosition = new Vector3(0, -1, 0);
+                follow.offset = new Vector3(0, 1, 0);
+                break;
+        }
+        follower.SetActive(true);
+        FrameLoop.Frames(2);
+        var early = follower.transform.position;
+        Assert.Equal(atOnce, Vector3.Distance(early, new Vector3(4, 3, 0)) < 0.01f);
+        Assert.True(early.magnitude > 0.01f);
+        FrameLoop.Seconds(2);
+        Assert.True(Vector3.Distance(follower.transform.position, new Vector3(4, 3, 0)) < 0.05f, follower.transform.position.ToString());
+    }
+
+    [Fact]
+    public void ASpringComponentSettlesOnItsTarget()
+    {
+        World.Start();
+        var spring = World.Add("Spring").AddComponent<Spring1DComponent>();
+        spring.springState.targetPos = 2;
+        FrameLoop.Frames(3);
+        Assert.InRange(spring.springState.state.position, 0.01f, 1.9f);
+        FrameLoop.Seconds(3);
+        Assert.Equal(2, spring.springState.state.position, 2);
+    }
+
+    [Fact]
+    public void BodiesTouchingAnEffectorAreItsGroupAndFeelItsForce()
+    {
+        World.Start();
+        var effector = World.Add("Effector", null, typeof(Rigidbody2DGroup), typeof(Effector2D), typeof(ForceBuffer), typeof(ForceBuffer_Integrate));
+        var trigger = effector.AddComponent<CircleCollider2D>();
+        trigger.isTrigger = true;
+        trigger.usedByEffector = true;
+        trigger.radius = 2;
+        effector.AddComponent<ForceBufferForce_Direction>();
+        Rigidbody2D Body(Vector2 position)
+        {
+            var body = World.Body(position);
+            body.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+            return body;
+        }
+        var near = Body(new Vector2(0, 1));
+        var far = Body(new Vector2(0, 10));
+        FrameLoop.Frames(3);
+        Assert.Equal(new[] { near }, effector.GetComponent<Rigidbody2DGroup>().bodies);
+        Assert.True(near.velocity.x > 1f);
+        Assert.Equal(Vector2.zero, far.velocity);
+    }
+
+    [Fact]
+    public void TheSpeedOfABodyIsClampedAndItsVelocityRead()
+    {
+        World.Start();
+        var body = World.Body(Vector2.zero);
+        body.gameObject.AddComponent<Rigidbody2DClampMaxSpeed>().maxSpeed = 2;
+        var moved = World.Add("Moved", null, typeof(Velocity2D), typeof(Velocity2DFromMovementSinceLastFrame));
+        body.velocity = new Vector2(30, 40);
+        FrameLoop.Frames(2);
+        Assert.Equal(2, body.velocity.magnitude, 3);
+        moved.transform.position = new Vector3(1, 0, 0);
+        FrameLoop.Frames(1);
+        Assert.Equal(1 / Time.deltaTime, moved.GetComponent<Velocity2D>().velocity.x, 1);
+    }
+
+    // E15: a gate counts each owner that entered it once, whatever its colliders.
+    [Fact]
+    public void AGateCountsTheOwnersPassingThroughIt()
+    {
+        World.Start();
+        var gate = World.Add("Gate");
+        gate.SetActive(false);
+        var box = gate.AddComponent<BoxCollider2D>();
+        box.isTrigger = true;
+        box.size = new Vector2(1, 4);
+        foreach (var type in new[] { typeof(TriggerOverlapCollector), typeof(TriggerColliderOwnerCollector), typeof(TriggerColliderOwnerChangeCollector), typeof(TriggerColliderOwnerChangeCounter), typeof(IntValue) })
+            gate.AddComponent(type);
+        gate.SetActive(true);
+
+        // A body with two colliders passes through; a loose collider stands for its owner and stays.
+        var body = World.Body(new Vector2(-3, 0));
+        body.gameObject.AddComponent<CircleCollider2D>().radius = 0.3f;
+        body.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        body.velocity = new Vector2(10, 0);
+        var owner = World.Add("Owner");
+        var part = World.Add("Part");
+        part.AddComponent<CircleCollider2D>().radius = 0.3f;
+        part.AddComponent<TriggerColliderOwnerReference>().ownerObject = owner;
+        part.transform.position = new Vector3(0, 1, 0);
+
+        FrameLoop.Seconds(0.3f);
+        Assert.Equal(new[] { body.gameObject, owner }.OrderBy(o => o.GetInstanceID()), gate.GetComponent<TriggerColliderOwnerCollector>().objects.OrderBy(o => o.GetInstanceID()));
+        FrameLoop.Seconds(0.5f);
+        var counter = gate.GetComponent<TriggerColliderOwnerChangeCounter>();
+        Assert.Equal(2, gate.GetComponent<IntValue>().value);
+        Assert.Equal(1, counter.removedCount);
+        Assert.Equal(new[] { owner }, gate.GetComponent<TriggerColliderOwnerCollector>().objects);
+    }
+
+    /// <summary>A circle of radius 2 at (1, 1), or the rectangle (-1, -1)..(3, 3).</summary>
+    static GameObject Shape(bool circle)
+    {
+        var shape = World.Add("Shape");
+        if (circle) shape.AddComponent<CircleComponent>().circle = new Circle { center = new Vector2(1, 1), radius = 2 };
+        else shape.AddComponent<WorldRectangle>().rect = Rect.MinMaxRect(-1, -1, 3, 3);
+        return shape;
+    }
+
+    // E13: an object constrained by a shape is kept inside it; a position in a shape is reported inside.
+    [Theory]
+    [InlineData(true, false, 10, 1, 3, 1)]
+    [InlineData(false, false, 10, 5, 3, 3)]
+    [InlineData(false, true, 10, 5, 10, 3)]
+    public void ConstrainedObjectsStayInsideTheirShape(bool circle, bool freeMaxX, float x, float y, float expectedX, float expectedY)
+    {
+        World.Start();
+        var shape = Shape(circle);
+        var constrainer = World.Add("Constrainer");
+        var target = World.Add("Target");
+        constrainer.SetActive(false);
+        constrainer.AddComponent<ConstrainByShape>().shapeObject = shape;
+        constrainer.AddComponent<ConstrainTarget>().targetObject = target;
+        if (freeMaxX)
+        {
+            var settings = constrainer.AddComponent<ConstrainByShapeRectSettings>();
+            settings.constrainMinX = settings.constrainMinY = settings.constrainMaxY = true;
+        }
+        constrainer.SetActive(true);
+        target.transform.position = new Vector3(x, y, 0);
+        FrameLoop.Frames(1);
+        Assert.Equal(expectedX, target.transform.position.x, 3);
+        Assert.Equal(expectedY, target.transform.position.y, 3);
+        Assert.Equal(Vector3.zero, constrainer.transform.position);
+    }
+
+    [Theory]
+    [InlineData(true, 2, 2, true)]
+    [InlineData(true, 3, 3, false)]
+    [InlineData(false, 2.9f, -1, true)]
+    [InlineData(false, 3, 0, false)]
+    public void AShapeStateTellsWhetherAPositionIsInside(bool circle, float x, float y, bool inside)
+    {
+        World.Start();
+        var state = World.Add("State", null, typeof(Position2D));
+        state.SetActive(false);
+        state.AddComponent<ShapeObjectReference>().shapeObject = Shape(circle);
+        state.AddComponent<GeometryShapeState>().isInside = !inside;
+        state.GetComponent<Position2D>().position = new Vector2(x, y);
+        state.SetActive(true);
+        FrameLoop.Frames(1);
+        Assert.Equal(inside, state.GetComponent<GeometryShapeState>().isInside);
+    }
+
+    // E17: a requested wave reaches each member of the group after its delay, then the action is idle.
+    [Theory]
+    [InlineData("Linear", new[] { 0f, 0.5f, 1f })]
+    [InlineData("FromPoint", new[] { 0.1f, 0.6f, 1.1f })]
+    [InlineData("LinearInverted", new[] { 1f, 0.5f, 0f })]
+    public void AWaveMakesTheGroupSingOneAfterAnother(string delay, float[] delays)
+    {
+        World.Start();
+        var singers = World.Singers(new Vector2(0, 0), new Vector2(5, 0), new Vector2(10, 0));
+        var wave = World.Add("Wave", null, typeof(WaveComponent), typeof(Wave_Sing));
+        if (delay == "FromPoint")
+        {
+            wave.AddComponent<WaveDelayFromPoint>().speed = 10;
+            wave.AddComponent<WaveDelayImmediateInteractionDistance>().distance = 1;
+        }
+        else wave.AddComponent<WaveDelayLinear>();
+        if (delay == "LinearInverted") wave.AddComponent<WaveDelayInverter>();
+        var action = World.Add("Action", null, typeof(ActionState));
+        action.SetActive(false);
+        action.AddComponent<Action_CreateWave>().waveObject = wave;
+        action.AddComponent<ActionTarget>().targetObject = singers[0].transform.parent.gameObject;
+        action.AddComponent<Position2D>().position = delay == "FromPoint" ? new Vector2(-2, 0) : Vector2.zero;
+        action.SetActive(true);
+        var state = action.GetComponent<ActionState>();
+        state.state = ActionState.State.Requested;
+
+        float start = Time.time;
+        var started = new float[3];
+        while (Time.time - start < 1.5f)
+        {
+            FrameLoop.Frame();
+            for (int i = 0; i < 3; i++)
+                if (started[i] == 0 && singers[i].isSinging) started[i] = Time.time - start;
+        }
+        for (int i = 0; i < 3; i++) Assert.InRange(started[i], delays[i], delays[i] + 0.05f);
+        Assert.Equal(new[] { true, false, false }, singers.OrderBy(s => started[System.Array.IndexOf(singers, s)]).Select(s => s.showNote));
+        Assert.Equal((ActionState.State.Idle, 1, 1), (state.state, state.startCount, state.finishCount));
+    }
+
+    static SoundInstance[] Playing(SoundDefinition sound) =>
+        Object.FindObjectsOfType<SoundInstance>().Where(i => i.isAlive && i.definition == sound && i.audioSource.isPlaying).ToArray();
+
+    // E18: a looping sound plays from the start at its volume; on a 1D body the volume follows its speed.
+    [Theory]
+    [InlineData(false, 0.25f)]
+    [InlineData(true, 0.5f)]
+    public void ALoopingSoundPlaysAtItsVolume(bool fromVelocity, float volume)
+    {
+        World.Start();
+        var sound = World.Sound("Loop", true);
+        var source = World.Add("Source");
+        source.SetActive(false);
+        source.AddComponent<LoopingSound>().sound = sound;
+        source.AddComponent<AudioVolume>().volume = 0.25f;
+        if (fromVelocity)
+        {
+            source.AddComponent<PhysicsBody1D>().velocity = -5;
+            source.AddComponent<Velocity1DSound>().velocityRange = new FloatRange(0, 10);
+        }
+        source.SetActive(true);
+        FrameLoop.Frames(2);
+        var instance = Assert.Single(Playing(sound));
+        Assert.Equal(volume, instance.normalizedVolume, 3);
+        Assert.Same(source.transform, instance.owner);
+    }
+
+    [Fact]
+    public void ALinearSoundPlaysOnceAndThenIsFinished()
+    {
+        World.Start();
+        var sound = World.Sound("Once");
+        var source = World.Add("Source", null, typeof(FinishedState));
+        source.AddComponent<LinearSound>().sound = sound;
+        FrameLoop.Frames(2);
+        Assert.Single(Playing(sound));
+        Assert.False(source.GetComponent<FinishedState>().isFinished);
+        FrameLoop.Seconds(0.5f);
+        Assert.Empty(Playing(sound));
+        Assert.True(source.GetComponent<FinishedState>().isFinished);
+    }
+
+    // A body falling onto a floor sounds once on impact, louder the harder it hits; sliding on it sounds while it slides.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ABodyHittingAFloorSounds(bool stay)
+    {
+        World.Start();
+        var sound = World.Sound("Impact", stay);
+        World.Add("Floor").AddComponent<BoxCollider2D>().size = new Vector2(100, 1);
+        var body = World.Body(new Vector2(0, 3));
+        body.gameObject.SetActive(false);
+        body.gravityScale = 1;
+        body.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+        if (stay)
+        {
+            body.gameObject.AddComponent<OnCollisionStayCollector>();
+            body.gameObject.AddComponent<SoundOnCollisionStay>().sound = sound;
+        }
+        else
+        {
+            body.gameObject.AddComponent<OnCollisionEnterCollector>();
+            body.gameObject.AddComponent<SoundOnCollisionEnter>().sound = sound;
+        }
+        body.gameObject.SetActive(true);
+        FrameLoop.Seconds(0.5f);
+        Assert.Empty(Playing(sound));
+        for (int i = 0; i < 60 && Playing(sound).Length == 0; i++) FrameLoop.Frame();
+        if (!stay)
+        {
+            var impact = Assert.Single(Playing(sound));
+            Assert.InRange(impact.normalizedVolume, 0.2f, 0.8f);
+            return;
+        }
+        body.velocity = new Vector2(8, 0);
+        FrameLoop.Seconds(0.3f);
+        Assert.True(Assert.Single(Playing(sound)).normalizedVolume > 0.01f);
+        body.velocity = Vector2.zero;
+        body.gravityScale = 0;
+        FrameLoop.Seconds(1);
+        Assert.Empty(Playing(sound));
+    }
+
+    [Fact]
+    public void SaturatedSoundsPlayTheNearestRequestsUpToTheLimitPerFrame()
+    {
+        World.Start();
+        var steps = FirstInstance<SaturatedSoundManagerList>.Object.stepPlayer;
+        steps.maxPlayCountPerFrame = 3;
+        var camera = (Vector2)Camera.main.transform.position;
+        var owners = Enumerable.Range(0, 5).Select(i => World.Add("Walker " + i)).ToArray();
+        for (int i = 0; i < owners.Length; i++)
+        {
+            owners[i].transform.position = camera + new Vector2(5 - i, 0);
+            steps.requests.Add(new SaturatedSoundRequest { owner = owners[i], volumeMultiplier = 1 });
+        }
+        FrameLoop.Frames(1);
+        Assert.Empty(steps.requests);
+        Assert.Equal(owners.Skip(2).Reverse().Select(o => o.transform), FindObjectsOwners(steps.sound));
+    }
+
+    static Transform[] FindObjectsOwners(SoundDefinition sound) =>
+        Object.FindObjectsOfType<SoundInstance>().Where(i => i.definition == sound && i.isAlive).Select(i => i.owner).OrderBy(t => t.position.x).ToArray();
+}
