@@ -11,8 +11,11 @@ public class GamePlatform : AutoSystemData<GamePlatform>
     {
         public override void OnUpdate()
         {
-            // Runs only on objects that carry both GamePlatformOverride and GamePlatform.
-            ForEach<GamePlatformOverride, GamePlatform>((obj, platform) => { platform.platform = Application.platform; });
+            // Every GamePlatform follows the running platform; GamePlatformOverride.Sys, which runs
+            // after this one, replaces it in the editor. (Copying it only into objects that also
+            // carry an override left the platform at its default, OSXEditor, in every build, so
+            // a WebGL build never read its URL.)
+            ForEach<GamePlatform>(platform => { platform.platform = Application.platform; });
         }
     }
 }

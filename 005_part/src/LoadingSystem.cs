@@ -190,6 +190,10 @@ public class LoadingSystem : UpdateSystem
 				// very early nodes are active by default and won't call any Onload system
 				yield return loadState.StartCoroutine(GameSceneGroupUtils.SetupCoroutine(scene));
 			}
+
+			// Every scene is set up: the bar is full. (Each step above sets the value reached before
+			// its scene, so without this the bar would stop one scene short of the end.)
+			progress.progress = 1f;
 		}
 
 
