@@ -103,6 +103,10 @@ public static class GameHost
         characterManager.defaultMovementSettings = characters.AddComponent<CharacterMovementSettings>();
         characterManager.physicsObjectPool = Pool("Physics Objects", characters.transform, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(CharacterPhysicsObject));
         characterManager.inputObjectPool = Pool("Input Objects", characters.transform, typeof(BoxCollider2D), typeof(CharacterInputObject));
+        // The character instantiators every load after the first cleans up (the walking and the
+        // clapping characters); their prefabs are bare objects here.
+        characterManager.walkRunInstantiator = Instantiator("Walk Run Characters", characters.transform);
+        characterManager.clapInstantiator = Instantiator("Clap Characters", characters.transform);
         characters.SetActive(true);
 
         var settings = Add("Settings", managers).AddComponent<GameSettings>();
@@ -154,6 +158,17 @@ public static class GameHost
         var pool = Add(name, parent).AddComponent<PhysicsRigidbodyPool>();
         pool.prefab = prefab;
         return pool;
+    }
+
+    static InstantiatorComponent Instantiator(string name, Transform parent)
+    {
+        var prefab = FrameLoop.MakePrefab(new GameObject(name + " Prefab"));
+        var go = Add(name, parent);
+        go.AddComponent<PoolInstantiatorComponent>();
+        var instantiator = go.AddComponent<InstantiatorComponent>();
+        instantiator.prefab = prefab;
+        instantiator.objectName = name;
+        return instantiator;
     }
 
     static GameObject State(string name, ObjectFSM fsm)

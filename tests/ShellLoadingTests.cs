@@ -62,6 +62,38 @@ public static class Shell
         throw new Exception("the load did not finish in " + maxFrames + " frames");
     }
 
+    /// <summary>
+    /// A level scene as its scene file would hold it: sibling GameScenes (one cut each, named
+    /// "L{buildIndex} S{k}"), the first carrying the level's entry point (localId = buildIndex - 1),
+    /// the others an address filled from that marker; each with a SceneFinishedState. decorate
+    /// adds the job's components to each cut.
+    /// </summary>
+    public static void BuildLevel(int buildIndex, int cuts, Action<GameObject, int> decorate = null, bool active = false)
+    {
+        for (int k = 0; k < cuts; k++)
+        {
+            var scene = Add($"L{buildIndex} S{k}");
+            scene.SetActive(false);
+            scene.AddComponent<GameScene>();
+            scene.AddComponent<SceneFinishedState>();
+            var address = scene.AddComponent<EntryPointAddressComponent>();
+            if (k == 0)
+            {
+                scene.AddComponent<EntryPointMarker>();
+                address.address = new EntryPointAddress { localId = buildIndex - 1, sceneId = buildIndex };
+            }
+            decorate?.Invoke(scene, k);
+            scene.SetActive(active);
+        }
+    }
+
+    /// <summary>Finishes the current cut as a gameplay condition would, and plays the frames of the cut.</summary>
+    public static void FinishCurrentCut()
+    {
+        Group.currentScene.GetComponent<SceneFinishedState>().waitingForFinish = true;
+        FrameLoop.Frames(2);
+    }
+
     public static GameObject Add(string name, Transform parent = null)
     {
         var go = new GameObject(name);
@@ -160,5 +192,62 @@ public class ShellFirstLoadTests : IDisposable
         Assert.Equal("Level 2", EnteredLevel());
         Assert.True(Shell.Group.currentScene.gameObject.activeSelf);
         Assert.Equal(2, SceneManager.sceneCount);
+    }
+}
+
+/// <summary>A2: cuts between the GameScenes of a level, and the next level after the last cut.</summary>
+public class ShellSceneCutTests
+{
+    [Fact]
+    public void CutLeavesAndEntersScenesThenTheNextLevelLoadsAfterTheLast()
+    {
+        var flags = new Dictionary<string, GameObject>();
+        Shell.Start(savedProgress: 0, levels: b => Shell.BuildLevel(b, 3, (scene, k) =>
+        {
+            // Entering a cut switches a flag object on (an enter system), and each cut is tracked
+            // by LevelProgress, whose leave system reports the cut's end.
+            var enter = scene.AddComponent<EnterScene_SetObjectActiveState>();
+            enter.targetObject = flags["Flag " + b + " " + k];
+            enter.activeState = true;
+            scene.AddComponent<LevelProgress>();
+        }), onBaseScene: () =>
+        {
+            for (int b = 1; b <= 2; b++)
+                for (int k = 0; k < 3; k++)
+                    (flags["Flag " + b + " " + k] = Shell.Add("Flag " + b + " " + k)).SetActive(false);
+        });
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        var group = Shell.Group;
+        Assert.Equal(new[] { "L1 S0", "L1 S1", "L1 S2" }, group.scenes.Select(s => s.name));
+        Assert.Equal("L1 S0", group.currentScene.name);
+        Assert.True(flags["Flag 1 0"].activeSelf);
+
+        // A runtime instance in the splash container is destroyed on leave.
+        var splashes = new BasicInstantiator { prefab = FrameLoop.MakePrefab(new GameObject("Splash")) };
+        var splash = InstantiatorUtils.Create(splashes, FirstInstance<SplashManager>.Object.container.transform, Vector3.zero, Quaternion.identity);
+        UnityEngine.Analytics.AnalyticsEvent.sent.Clear();
+        Shell.FinishCurrentCut();
+        Assert.Equal("L1 S1", group.currentScene.name);
+        Assert.False(group.scenes[0].gameObject.activeSelf);
+        Assert.True(group.scenes[1].gameObject.activeSelf);
+        Assert.True(flags["Flag 1 1"].activeSelf);
+        Assert.True(splash == null);
+        // The left cut completed (leave system), the entered one started (enter system).
+        Assert.Equal(new[] { "level_complete", "level_start" }, UnityEngine.Analytics.AnalyticsEvent.sent.Select(e => e.name));
+
+        Shell.FinishCurrentCut();
+        Assert.Equal("L1 S2", group.currentScene.name);
+
+        // After the last cut the group hands over to the loading state, which loads build scene 2.
+        Shell.FinishCurrentCut();
+        Assert.Null(group.currentScene);
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        Assert.Equal(2, Shell.Loading.lastLoadedSceneId);
+        Assert.Equal(new[] { "Base", "Level 2" }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
+        Assert.Equal("L2 S0", Shell.Group.currentScene.name);
+        Assert.True(flags["Flag 2 0"].activeSelf);
+        Assert.Equal("Ingame", Shell.Ui.currentState.name);
     }
 }
