@@ -251,3 +251,118 @@ public class ShellSceneCutTests
         Assert.Equal("Ingame", Shell.Ui.currentState.name);
     }
 }
+
+/// <summary>A5: level progress raised on entering a level, and its analytics events.</summary>
+public class ShellLevelProgressTests
+{
+    static (string name, Dictionary<string, object> parameters)[] Sent() => UnityEngine.Analytics.AnalyticsEvent.sent.ToArray();
+
+    [Fact]
+    public void EnteringRaisesProgressOnlyUpwardAndLeavingReportsCompleteOrQuit()
+    {
+        Shell.Start(savedProgress: 0, levels: b => Shell.BuildLevel(b, 2, (scene, k) =>
+        {
+            scene.AddComponent<LevelProgress>();
+            // The second cut of level 1 unlocks the next level.
+            if (b == 1 && k == 1) scene.AddComponent<ProgressOffset>().offset = 1;
+        }), onBaseScene: () => Shell.Add("Analytics").AddComponent<AnalyticsStart>());
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        Assert.True(UnityEngine.Analytics.Analytics.initialized);
+        Assert.True(UnityEngine.Analytics.Analytics.limitUserTracking);
+        // Entering level 1 (localId 0) with progress 0 starts it and unlocks nothing.
+        Assert.Equal(new[] { ("level_start", 0) }, Sent().Select(e => (e.name, (int)e.parameters["level_index"])));
+
+        UnityEngine.Analytics.AnalyticsEvent.sent.Clear();
+        FrameLoop.Seconds(2);
+        Shell.FinishCurrentCut();
+        Assert.Equal("L1 S1", Shell.Group.currentScene.name);
+        var sent = Sent();
+        Assert.Equal(new[] { "level_complete", "level_up", "level_start" }, sent.Select(e => e.name));
+        Assert.InRange((float)sent[0].parameters["seconds_played"], 2f, 2.2f);
+        Assert.Equal(1, sent[1].parameters["new_level_index"]);
+        FrameLoop.Frame();
+        Assert.Equal(1, PlayerPrefs.GetInt("progress"));
+
+        // Loading level 2 while level 1 runs quits it; entering level 2 (localId 1) raises nothing.
+        UnityEngine.Analytics.AnalyticsEvent.sent.Clear();
+        Shell.Loading.entryPointAddress = new EntryPointAddress { localId = 1, sceneId = 2 };
+        ObjectFSMUtils.ChangeToState(Shell.Loading.gameObject);
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        Assert.Equal("L2 S0", Shell.Group.currentScene.name);
+        Assert.Equal(new[] { ("level_quit", 0), ("level_start", 1) }, Sent().Select(e => (e.name, (int)e.parameters["level_index"])));
+        Assert.Equal(1, PlayerPrefs.GetInt("progress"));
+
+        // Going back to level 1 does not lower the progress.
+        Shell.Loading.entryPointAddress = new EntryPointAddress { localId = 0, sceneId = 1 };
+        ObjectFSMUtils.ChangeToState(Shell.Loading.gameObject);
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        Assert.Equal("L1 S0", Shell.Group.currentScene.name);
+        Assert.Equal(1, PlayerPrefs.GetInt("progress"));
+    }
+}
+
+/// <summary>A6: auto reset after the idle time reloads scene 0, whose startup enters the first level.</summary>
+public class ShellAutoResetTests : IDisposable
+{
+    public ShellAutoResetTests() => AutoResetStaticState.wasAutoResetting = false;
+    public void Dispose() => AutoResetStaticState.wasAutoResetting = false;
+
+    static Game StartInLevel2WithAutoReset(bool blocked)
+    {
+        Shell.Start(savedProgress: 1, onBaseScene: () =>
+        {
+            var autoReset = FirstInstance<AutoReset>.Object.gameObject;
+            autoReset.AddComponent<EnableDisableCheck>();
+            autoReset.AddComponent<ChangeUIStateWhenAutoResetting>().uiLoadingState = Shell.UiState("Loading");
+            if (blocked) Shell.Add("Attract Loop").AddComponent<BlockAutoReset>();
+        });
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        Assert.Equal("Level 2", Shell.Group.currentScene.name);
+        // A touch: pressed for a few frames, then released. The idle time counts from here.
+        Input.mousePosition = new Vector3(100, 100, 0);
+        Input.SetMouseButton(0, true);
+        FrameLoop.Frames(3);
+        Input.SetMouseButton(0, false);
+        FrameLoop.Frames(3);
+        return Object.FindObjectOfType<Game>();
+    }
+
+    [Fact]
+    public void IdleTimeReloadsSceneZeroAndStartsAtTheFirstLevel()
+    {
+        var game = StartInLevel2WithAutoReset(blocked: false);
+        FrameLoop.Seconds(9);
+        Assert.False(FirstInstance<AutoReset>.Object.isResetting);
+        Assert.Same(game, Object.FindObjectOfType<Game>());
+
+        FrameLoop.Seconds(1.5f);
+        Assert.True(AutoResetStaticState.wasAutoResetting);
+        FrameLoop.Frames(3);
+        // Scene 0 was loaded again: a new root object, the level scene gone.
+        var newGame = Object.FindObjectOfType<Game>();
+        Assert.NotNull(newGame);
+        Assert.NotSame(game, newGame);
+        Assert.True(game == null);
+
+        // Its startup picks entry 0 over the saved progress.
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        Assert.Equal("Level 1", Shell.Group.currentScene.name);
+        Assert.Equal(1, PlayerPrefs.GetInt("progress"));
+        Assert.False(FirstInstance<AutoReset>.Object.isResetting);
+    }
+
+    [Fact]
+    public void BlockAutoResetKeepsTheGameRunning()
+    {
+        var game = StartInLevel2WithAutoReset(blocked: true);
+        FrameLoop.Seconds(15);
+        Assert.False(AutoResetStaticState.wasAutoResetting);
+        Assert.Same(game, Object.FindObjectOfType<Game>());
+        Assert.Equal("Level 2", Shell.Group.currentScene.name);
+    }
+}
