@@ -58,7 +58,9 @@ public static class GameHost
         var input = Add("Input", managers);
         input.AddComponent<InputManager>();
         input.AddComponent<InputEventCollection>();
-        Add("Event System", managers).AddComponent<UnityEngine.EventSystems.EventSystem>();
+        var eventSystem = Add("Event System", managers);
+        eventSystem.AddComponent<UnityEngine.EventSystems.EventSystem>();
+        eventSystem.AddComponent<UnityEngine.EventSystems.StandaloneInputModule>();
         var audio = Add("Audio", managers);
         audio.AddComponent<AudioListener>();
         audio.AddComponent<AudioSystemManager>();

@@ -94,7 +94,7 @@ namespace UnityEngine
         None = 0,
         Space = 32,
         Escape = 27,
-        F = 102,
-        T = 116,
+        // The letter keys, which scripts also parse from text by name.
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
     }
 }

@@ -16,7 +16,9 @@ namespace UnityEngine.EventSystems
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 
+        public int pointerId { get; set; }
         public Vector2 position { get; set; }
+        public Vector2 pressPosition { get; set; }
         public bool eligibleForClick { get; set; }
     }
 

@@ -2,7 +2,8 @@
 // the first enabled EventSystem. RaycastAll stands for the GraphicRaycaster of a Screen Space -
 // Overlay canvas, where world units are screen pixels: it hits every enabled UI Graphic with
 // raycastTarget whose RectTransform contains the screen point, the one drawn last (latest in
-// hierarchy order) first. No canvas or raycaster component is needed.
+// hierarchy order) first. No canvas or raycaster component is needed. Each Update it lets the
+// input module on its object (StandaloneInputModule) process the frame's input.
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
@@ -23,6 +24,13 @@ namespace UnityEngine.EventSystems
         {
             systems.Remove(this);
             base.OnDisable();
+        }
+
+        /// <summary>Lets the input module on this object turn the frame's input into UI events.</summary>
+        protected virtual void Update()
+        {
+            var module = GetComponent<BaseInputModule>();
+            if (module && module.isActiveAndEnabled && current == this) module.Process();
         }
 
         public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)

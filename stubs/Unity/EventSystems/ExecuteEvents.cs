@@ -40,6 +40,16 @@ namespace UnityEngine.EventSystems
             return null;
         }
 
+        /// <summary>The object, root or a parent of it, that would handle T: the first with a receiving component.</summary>
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (var t = root ? root.transform : null; t != null; t = t.parent)
+            {
+                if (GetEventList<T>(t.gameObject).Count > 0) return t.gameObject;
+            }
+            return null;
+        }
+
         private static List<T> GetEventList<T>(GameObject go) where T : IEventSystemHandler
         {
             var results = new List<T>();
