@@ -44,7 +44,12 @@ public static class Ui
         return state;
     }
 
-    /// <summary>Presses the mouse at a screen point for a frame, then releases it at another (the same by default).</summary>
+    /// <summary>
+    /// Presses the mouse at a screen point for a frame, then releases it at another (the same by
+    /// default), and plays the frames that carry the click through: the release frame (the event
+    /// system clicks after the game's update), the frame whose UI systems read the click, and the
+    /// next, where the scene cut or settings read they asked for happen.
+    /// </summary>
     public static void Click(Vector2 at, Vector2? releaseAt = null)
     {
         Input.mousePosition = at;
@@ -52,7 +57,7 @@ public static class Ui
         FrameLoop.Frame();
         Input.mousePosition = releaseAt ?? at;
         Input.SetMouseButton(0, false);
-        FrameLoop.Frames(2);
+        FrameLoop.Frames(3);
     }
 
     public static void Click(GameObject button) => Click(button.transform.position);
@@ -326,5 +331,126 @@ public class ShellButtonInputTests : IDisposable
         Input.touches.Clear();
         FrameLoop.Frame();
         Assert.Single(Application.openedUrls);
+    }
+}
+
+/// <summary>A10 quit, A11 web link, A12 the utility buttons.</summary>
+public class ShellUtilityButtonTests
+{
+    static GameObject canvas;
+
+    static void Start(int savedProgress, Action<Transform> buttons, Action<int> levels = null)
+    {
+        Shell.Start(savedProgress: savedProgress, levels: levels, onBaseScene: () =>
+        {
+            canvas = Shell.Add("Canvas");
+            buttons(canvas.transform);
+        });
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+    }
+
+    [Fact]
+    public void QuitButtonQuitsTheApplication()
+    {
+        GameObject quit = null;
+        Start(0, c => quit = Ui.Button("Quit", c, new Vector2(100, 100), typeof(QuitOnClick)));
+        Assert.Equal(0, Application.quitCount);
+        Ui.Click(quit);
+        Assert.Equal(1, Application.quitCount);
+        Assert.Contains(Debug.messages, m => m.message.Contains("Quit application"));
+    }
+
+    [Fact]
+    public void WebLinkButtonOpensItsUrl()
+    {
+        GameObject studio = null, shop = null;
+        Start(0, c =>
+        {
+            studio = Ui.Button("Studio", c, new Vector2(100, 100), typeof(UIButton_WebLink));
+            shop = Ui.Button("Shop", c, new Vector2(300, 100), typeof(UIButton_WebLink));
+            shop.GetComponent<UIButton_WebLink>().url = "https://shop.example/game";
+        });
+        Ui.Click(studio);
+        Ui.Click(shop);
+        Assert.Equal(new[] { "https://studio.example", "https://shop.example/game" }, Application.openedUrls);
+    }
+
+    [Fact]
+    public void SetProgressAndResetAllWriteAndWipeTheSavedProgress()
+    {
+        GameObject unlock = null, reset = null;
+        Start(0, c =>
+        {
+            unlock = Ui.Button("Unlock All", c, new Vector2(100, 100), typeof(UIButton_SetProgress));
+            unlock.GetComponent<UIButton_SetProgress>().progress = 7;
+            reset = Ui.Button("Reset All", c, new Vector2(300, 100), typeof(UIButton_ResetAll));
+        });
+        var progress = FirstInstance<GameSettings>.Object.progress;
+        PlayerPrefs.SetString("other", "kept until reset");
+        Ui.Click(unlock);
+        Assert.Equal(7, GameSettingsUtils.GetInt(progress));
+        Assert.Equal(7, PlayerPrefs.GetInt("progress"));
+
+        Ui.Click(reset);
+        Assert.Equal(0, GameSettingsUtils.GetInt(progress));
+        Assert.False(PlayerPrefs.HasKey("progress"));
+        Assert.False(PlayerPrefs.HasKey("other"));
+    }
+
+    [Fact]
+    public void SkipAndNextSceneButtonsCutToTheNextScene()
+    {
+        GameObject skip = null, next = null;
+        Start(0, c =>
+        {
+            skip = Ui.Button("Skip", c, new Vector2(100, 100), typeof(UIButton_SkipCurrentScene));
+            next = Ui.Button("Next", c, new Vector2(300, 100), typeof(UIButton_LoadNextScene), typeof(GameSceneReference));
+        }, levels: b => Shell.BuildLevel(b, 3));
+        Assert.Equal("L1 S0", Shell.Group.currentScene.name);
+        Ui.Click(skip);
+        Assert.Equal("L1 S1", Shell.Group.currentScene.name);
+        // The next-scene button finishes the scene it points at (as a scene's own button would).
+        next.GetComponent<GameSceneReference>().sceneObject = Shell.Group.currentScene.gameObject;
+        Ui.Click(next);
+        FrameLoop.Frame();
+        Assert.Equal("L1 S2", Shell.Group.currentScene.name);
+    }
+
+    [Fact]
+    public void UnloadButtonEndsTheLastLevelAndShowsTheCredits()
+    {
+        GameObject unload = null, credits = null;
+        Start(1, c =>
+        {
+            credits = Ui.State("Credits");
+            Shell.Loading.GetComponent<UIStateLoading>().creditsState = credits;
+            unload = Ui.Button("End", c, new Vector2(100, 100), typeof(UIButton_Unload), typeof(GameSceneReference));
+            unload.GetComponent<UIButton_Unload>().showCredits = true;
+        }, levels: b => Shell.BuildLevel(b, 2));
+        Assert.Equal("L2 S0", Shell.Group.currentScene.name);
+        unload.GetComponent<GameSceneReference>().sceneObject = Shell.Group.currentScene.gameObject;
+        Ui.Click(unload);
+        for (int i = 0; i < 100 && Shell.Ui.currentState != credits; i++) FrameLoop.Frame();
+        Assert.Equal("Credits", Shell.Ui.currentState.name);
+        Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.sceneCount);
+        Assert.Null(FirstInstance<GameSceneManager>.Object.rootScene);
+        Assert.False(Shell.Loading.anySceneIsLoaded);
+    }
+
+    [Fact]
+    public void ToggleObjectButtonSwitchesItsObject()
+    {
+        GameObject toggle = null, help = null;
+        Start(0, c =>
+        {
+            help = Shell.Add("Help");
+            toggle = Ui.Button("Help Button", c, new Vector2(100, 100), typeof(UIButton_ToggleObjectActive));
+            toggle.GetComponent<UIButton_ToggleObjectActive>().targetObject = help;
+        });
+        Ui.Click(toggle);
+        Assert.False(help.activeSelf);
+        Ui.Click(toggle);
+        Assert.True(help.activeSelf);
     }
 }
