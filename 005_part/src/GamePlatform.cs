@@ -11,7 +11,9 @@ public class GamePlatform : AutoSystemData<GamePlatform>
     {
         public override void OnUpdate()
         {
-            ForEach((GamePlatform platform) => { platform.platform = Application.platform; });
+            // Every GamePlatform follows the running platform; GamePlatformOverride.Sys, which runs
+            // after this one, replaces it in the editor.
+            ForEach<GamePlatform>(platform => { platform.platform = Application.platform; });
         }
     }
 }
