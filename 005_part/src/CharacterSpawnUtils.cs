@@ -37,6 +37,11 @@ public static class CharacterSpawnUtils
         for (int i = 0; i < positions.Length; i++)
         {
             GameObject resultObject = InstantiatorUtils.Create(instantiator, targetGroup.targetGroupObject.transform, positions[i]);
+            // A character joins the target group's list as well as its transform.
+            Character character = resultObject.GetComponent<Character>();
+            CharacterGroup group = targetGroup.targetGroupObject.GetComponent<CharacterGroup>();
+            if (character && group)
+                CharacterGroupUtils.Add(group, character);
             list.Add(resultObject);
         }
 

@@ -1,0 +1,238 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Shared character set-up: starts the game as the host does, plays the first load, then fills the
+/// CharacterManager the host built as a scene file would: blank placeholder animations for every
+/// list of its resources, the punch sounds, the pool prefabs and the instantiators with a walking
+/// character prefab. Characters are spawned through the game's own spawn path.
+/// </summary>
+static class CharacterHarness
+{
+    public static CharacterManager Manager => FirstInstance<CharacterManager>.Object;
+
+    /// <summary>
+    /// A blank placeholder animation: frameCount frames, each moving by offset, with one sprite per
+    /// renderer for a few look directions; eventName is sent on frame eventFrame.
+    /// </summary>
+    public static SpriteAnimation Anim(string name, int frameCount = 3, Vector2 offset = default, string eventName = null, int eventFrame = 1)
+    {
+        var anim = ScriptableObject.CreateInstance<SpriteAnimation>();
+        anim.name = anim.baseName = name;
+        for (int i = 0; i < frameCount; i++)
+        {
+            var frame = new SpriteAnimationFrame { worldOffset = offset };
+            foreach (var angle in new[] { 0f, 90f, 180f, 270f })
+                frame.spriteData.Add(new SpriteData { lookDirectionAngle = angle, sprites = { new Sprite(), new Sprite() }, spriteHasVertices = { true, true } });
+            if (eventName != null && i == eventFrame) frame.events.Add(eventName);
+            anim.frames.Add(frame);
+        }
+        return anim;
+    }
+
+    public static SoundDefinition Sound(string name)
+    {
+        var sound = ScriptableObject.CreateInstance<SoundDefinition>();
+        sound.name = name;
+        sound.clips = new List<AudioClip> { AudioClip.Create(name, 4410, 1, 44100, false) };
+        return sound;
+    }
+
+    /// <summary>
+    /// Starts the game; a level builder given here replaces Level 1's. Plays frames until the first
+    /// load has entered the level, filling the character manager as soon as the base scene exists.
+    /// </summary>
+    public static void Start(System.Action buildLevel1 = null)
+    {
+        PlayerPrefs.DeleteAll();
+        GameHost.Start();
+        if (buildLevel1 != null) SceneManager.RegisterScene(1, "Level 1", buildLevel1);
+        for (int i = 0; i < 300 && !Manager; i++) FrameLoop.Frame();
+        FillManager();
+        var scenes = FirstInstance<GameSceneManager>.Object;
+        for (int i = 0; i < 300 && !(scenes.rootScene && scenes.rootScene.currentScene); i++) FrameLoop.Frame();
+        FrameLoop.Frames(2);
+    }
+
+    static void FillManager()
+    {
+        var manager = Manager;
+        var resources = manager.resources;
+        // Every animation list of the resources gets one variant named after the list.
+        foreach (var field in typeof(CharacterResources).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            if (field.FieldType == typeof(List<SpriteAnimation>))
+                ((List<SpriteAnimation>)field.GetValue(resources)).Add(Anim(field.Name, field.Name == "standToHitAnims" ? 4 : 3, eventName: field.Name == "standToHitAnims" ? "impact" : null, eventFrame: 2));
+        }
+        resources.punchHitSound = Sound("punchHit");
+        resources.punchMissSound = Sound("punchMiss");
+
+        var characters = manager.transform;
+        manager.physicsObjectPool.prefab = PhysicsObjectPrefab();
+        manager.inputObjectPool.prefab = InputObjectPrefab();
+        // The manager reads the input collider defaults when it is enabled.
+        manager.gameObject.SetActive(false);
+        manager.gameObject.SetActive(true);
+
+        manager.defaultMovementSettings.steps = Steps();
+        manager.walkRunInstantiator = Instantiator("Walk Run", characters, CharacterPrefab());
+    }
+
+    static GameObject Prefab(string name, System.Action<GameObject> build)
+    {
+        var prefab = new GameObject(name);
+        prefab.SetActive(false);
+        build(prefab);
+        FrameLoop.MakePrefab(prefab);
+        prefab.SetActive(true);
+        return prefab;
+    }
+
+    static GameObject PhysicsObjectPrefab() => Prefab("Physics Object", go =>
+    {
+        var physicsObject = go.AddComponent<CharacterPhysicsObject>();
+        physicsObject.physicsRigidbody = go.AddComponent<Rigidbody2D>();
+        physicsObject.effectorTriggerPhysicsObj = go.AddComponent<CircleCollider2D>();
+        physicsObject.frictionJoint = go.AddComponent<FrictionJoint2D>();
+        go.AddComponent<InputRedirect>();
+    });
+
+    static GameObject InputObjectPrefab() => Prefab("Input Object", go =>
+    {
+        var inputObject = go.AddComponent<CharacterInputObject>();
+        inputObject.physicsRigidbody = go.AddComponent<Rigidbody2D>();
+        inputObject.physicsRigidbody.isKinematic = true;
+        inputObject.inputCollider = go.AddComponent<BoxCollider2D>();
+        inputObject.inputCollider.isTrigger = true;
+        inputObject.inputCollider.size = new Vector2(2, 4);
+        inputObject.inputCollider.offset = new Vector2(0, 1);
+        go.AddComponent<InputRedirect>();
+    });
+
+    /// <summary>
+    /// One walk sequence: a speed-up, keep and slow-down step pair, each step moving 0.1 a frame.
+    /// </summary>
+    static StepSequenceCollection Steps()
+    {
+        StepPair Pair(string name)
+        {
+            var pair = ScriptableObject.CreateInstance<StepPair>();
+            pair.leftStepAnimations = Anim(name + "Left", 4, new Vector2(0.1f, 0), "walkstep");
+            pair.rightStepAnimations = Anim(name + "Right", 4, new Vector2(0.1f, 0), "walkstep");
+            return pair;
+        }
+        var walk = ScriptableObject.CreateInstance<StepSequence>();
+        walk.stepData.Add(new StepSequenceElementData { speedupStep = Pair("walkStart"), keepSpeedStep = Pair("walk"), slowdownStep = Pair("walkStop") });
+        var steps = new StepSequenceCollection();
+        steps.stepSequences.Add(walk);
+        return steps;
+    }
+
+    /// <summary>
+    /// A walking character as characters.md section 0 lists it, Character first so its Awake finds
+    /// the siblings before the state components subscribe to them.
+    /// </summary>
+    static GameObject CharacterPrefab() => Prefab("Character", go =>
+    {
+        go.AddComponent<Character>();
+        go.AddComponent<CharacterStateManager>();
+        go.AddComponent<ComponentFSM>();
+        go.AddComponent<CharacterStateIdle>();
+        go.AddComponent<CharacterStateWalkRun>();
+        go.AddComponent<CharacterStateLie>();
+        go.AddComponent<CharacterStateSitting>();
+        go.AddComponent<CharacterStatePunching>();
+        go.AddComponent<CharacterStateTalking>();
+        var pointing = go.AddComponent<CharacterStatePointing>();
+        pointing.leftSideData = PointingSide("left", 90, 180);
+        pointing.rightSideData = PointingSide("right", 0, 90);
+        go.AddComponent<CharacterStateFallFromSky>();
+        go.AddComponent<CharacterStateFallToGround>();
+        go.AddComponent<CharacterStateJumpIntoHole>();
+        go.AddComponent<IntentReceiver>();
+        go.AddComponent<SpriteAnimationMovement>();
+        go.AddComponent<SpriteAnimationDirection>();
+        var rendering = go.AddComponent<SpriteAnimationRendering>();
+        for (int i = 0; i < 2; i++)
+        {
+            var renderer = new GameObject("Renderer " + i);
+            renderer.transform.SetParent(go.transform, false);
+            rendering.renderers.Add(renderer.AddComponent<SpriteRenderer>());
+        }
+        go.AddComponent<SpriteAnimationPlayer>();
+        go.AddComponent<CharacterPhysicsRigidbodyState>();
+        go.AddComponent<CharacterPhysicsTargetState>();
+        go.AddComponent<CharacterPhysicsTargetForceFromTargetState>();
+        go.AddComponent<CharacterVisualTargetState>();
+        go.AddComponent<CharacterTargetSettings>();
+        go.AddComponent<CharacterMovementSettingsManager>();
+        go.AddComponent<InputEventCollection>();
+        go.AddComponent<InputState>();
+        go.AddComponent<CharacterInputObjectState>().rotationReferenceObject = go;
+        go.AddComponent<TalkingObject>();
+        go.AddComponent<CharacterPointingState>();
+        go.AddComponent<BoundsState>();
+        go.AddComponent<GroupItem>();
+        go.AddComponent<Radius>().value = CharacterPhysicsRigidbodyState.defaultRadius;
+        var material = go.AddComponent<CharacterMaterial>();
+        material.defaultMaterial = new Material();
+        material.maskedMaterial = new Material();
+        go.AddComponent<InputFeedback>();
+        go.AddComponent<DestroyState>();
+        go.AddComponent<RandomValue>();
+        go.AddComponent<Punchable>();
+    });
+
+    static CharacterPointingSideData PointingSide(string name, float min, float max)
+    {
+        var side = ScriptableObject.CreateInstance<CharacterPointingSideData>();
+        side.minBase = min;
+        side.maxBase = max;
+        side.pointingAnim = Anim(name + "Pointing");
+        side.standToPointingAnim = Anim(name + "StandToPointing");
+        side.pointingToStandAnim = Anim(name + "PointingToStand");
+        side.minExitAnim = Anim(name + "MinExit");
+        side.maxExitAnim = Anim(name + "MaxExit");
+        side.pointingBoilAnim = Anim(name + "PointingBoil");
+        return side;
+    }
+
+    static InstantiatorComponent Instantiator(string name, Transform parent, GameObject prefab)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(parent, false);
+        go.AddComponent<PoolInstantiatorComponent>();
+        var instantiator = go.AddComponent<InstantiatorComponent>();
+        instantiator.prefab = prefab;
+        instantiator.objectName = name;
+        go.SetActive(true);
+        return instantiator;
+    }
+
+    /// <summary>
+    /// A CharacterGroup under the current game scene.
+    /// </summary>
+    public static CharacterGroup Group(string name = "Group")
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(FirstInstance<GameSceneManager>.Object.rootScene.currentScene.transform, false);
+        return go.AddComponent<CharacterGroup>();
+    }
+
+    /// <summary>
+    /// Spawns a walking character at position into the group through the game's spawn path.
+    /// </summary>
+    public static Character Spawn(CharacterGroup group, Vector2 position)
+    {
+        var spawner = new GameObject("Spawner");
+        spawner.AddComponent<SpawnInstantiatorReference>().instantiatorObject = Manager.walkRunInstantiator.gameObject;
+        spawner.AddComponent<SpawnGroupTarget>().targetGroupObject = group.gameObject;
+        spawner.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+        var character = CharacterSpawnUtils.Spawn(spawner, position).GetComponent<Character>();
+        Object.Destroy(spawner);
+        return character;
+    }
+}
