@@ -23,4 +23,42 @@ public class CharacterBasicJobTests
         Assert.Equal(new Vector2(2, 1), (Vector2)character.transform.position);
         Assert.Equal(new[] { character }, group.groupObjects);
     }
+    [Fact]
+    public void J3_ClickedCharacterLiesDownAndIsCounted()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1));
+        var scheme = CharacterHarness.Scheme<Input_LieOnClick>();
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Tap(new Vector2(2, 1.5f));
+        FrameLoop.Frames(40);
+
+        Assert.IsType<CharacterStateLie>(character.animationFsm.currentState);
+        Assert.Same(CharacterHarness.Manager.resources.lieAnims[0], character.animationPlayer.currentAnim);
+        Assert.False(character.animationPlayer.isPlaying);
+        Assert.Null(character.intentReceiver.currentIntent);
+        Assert.True(character.physicsRigidbodyState.physicsObject.physicsRigidbody.isKinematic);
+        Assert.Equal(1, scheme.GetComponent<IntValue>().value);
+        Assert.True(CharacterHarness.Played(scheme.GetComponent<InputFeedbackAudio>().soundDefinitions[0]));
+    }
+    [Fact]
+    public void J4_PressedLyingCharacterGetsUp()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1), s => s.AddComponent<CharacterSpawnSetting_State>().state = CharacterSpawnSetting_State.State.Lie);
+        var scheme = CharacterHarness.Scheme<Input_GetUpIfLying>();
+        FrameLoop.Frames(20);
+        Assert.IsType<CharacterStateLie>(character.animationFsm.currentState);
+
+        CharacterHarness.Pointer(new Vector2(2, 1), true);
+        Assert.IsType<CharacterIntent<IdleAction>>(character.intentReceiver.currentIntent);
+        FrameLoop.Frames(40);
+
+        Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
+        Assert.Null(character.intentReceiver.currentIntent);
+        Assert.Same(CharacterHarness.Manager.resources.standAnims[0], character.animationPlayer.currentAnim);
+        Assert.False(character.physicsRigidbodyState.physicsObject.physicsRigidbody.isKinematic);
+        Assert.Equal(1, scheme.GetComponent<IntValue>().value);
+    }
 }

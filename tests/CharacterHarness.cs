@@ -223,16 +223,51 @@ static class CharacterHarness
     }
 
     /// <summary>
-    /// Spawns a walking character at position into the group through the game's spawn path.
+    /// Spawns a walking character at position into the group through the game's spawn path;
+    /// settings adds spawn setting components to the spawner.
     /// </summary>
-    public static Character Spawn(CharacterGroup group, Vector2 position)
+    public static Character Spawn(CharacterGroup group, Vector2 position, System.Action<GameObject> settings = null)
     {
         var spawner = new GameObject("Spawner");
+        settings?.Invoke(spawner);
         spawner.AddComponent<SpawnInstantiatorReference>().instantiatorObject = Manager.walkRunInstantiator.gameObject;
         spawner.AddComponent<SpawnGroupTarget>().targetGroupObject = group.gameObject;
         spawner.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
         var character = CharacterSpawnUtils.Spawn(spawner, position).GetComponent<Character>();
         Object.Destroy(spawner);
         return character;
+    }
+    /// <summary>
+    /// An input scheme of type T under the current game scene, counting into an IntValue and
+    /// playing one feedback sound.
+    /// </summary>
+    public static T Scheme<T>() where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        go.transform.SetParent(FirstInstance<GameSceneManager>.Object.rootScene.currentScene.transform, false);
+        go.AddComponent<IntValue>();
+        go.AddComponent<InputFeedbackAudio>().soundDefinitions = new List<SoundDefinition> { Sound("feedback") };
+        var scheme = go.AddComponent<T>();
+        go.SetActive(true);
+        return scheme;
+    }
+
+    public static bool Played(SoundDefinition sound) => sound.playerInstance && sound.playerInstance.lastPlayTime >= 0;
+
+    /// <summary>
+    /// Moves the mouse to a world point, sets the button and plays a frame.
+    /// </summary>
+    public static void Pointer(Vector2 world, bool pressed)
+    {
+        Input.mousePosition = Camera.main.WorldToScreenPoint(world);
+        Input.SetMouseButton(0, pressed);
+        FrameLoop.Frame();
+    }
+
+    public static void Tap(Vector2 world)
+    {
+        Pointer(world, true);
+        Pointer(world, false);
     }
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// After an animation finished and nothing else was asked to play: the next queue item plays, or
-/// past the queue's end its queueEndMode applies (ReplayLast plays the last item again); without
+/// past the queue's end its queueEndMode applies (ReplayLast empties the queue and plays the last item again); without
 /// a queue the endMode applies: Loop plays the animation again, the other modes stay on its last
 /// frame.
 /// </summary>
@@ -17,6 +17,8 @@ public class SpriteAnimationPlayer_ApplyEndModeSystem : FrameTickSystem<SpriteAn
             if (isLastItem && obj.queueEndMode == SpriteAnimationPlayer.QueueEndMode.ReplayLast)
             {
                 var item = obj.animQueue[obj.currentQueueItemId];
+                // The queue drains, so an owner waiting for it to empty sees the end.
+                SpriteAnimationPlayerUtils.ClearQueue(obj);
                 SpriteAnimationPlayerUtils.PlayInternal(obj, item.animation, item.playDirection, item.startFrame, item.onFinished);
                 return;
             }
