@@ -61,4 +61,39 @@ public class CharacterBasicJobTests
         Assert.False(character.physicsRigidbodyState.physicsObject.physicsRigidbody.isKinematic);
         Assert.Equal(1, scheme.GetComponent<IntValue>().value);
     }
+    [Fact]
+    public void J2_IdleCharactersLieDownByThemselves()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var characters = new[] { CharacterHarness.Spawn(group, new Vector2(-2, 0)), CharacterHarness.Spawn(group, new Vector2(2, 0)) };
+        CharacterHarness.SceneObject<AutoLieDownUpdatableSceneScript>(s => s.groupTargetForAutoLieDown = group.gameObject);
+        FrameLoop.Frames(10);
+        Assert.All(characters, c => Assert.IsType<CharacterStateIdle>(c.animationFsm.currentState));
+
+        FrameLoop.Frames(60);
+
+        Assert.All(characters, c => Assert.IsType<CharacterStateLie>(c.animationFsm.currentState));
+        Assert.All(characters, c => Assert.False(c.animationPlayer.isPlaying));
+        Assert.All(characters, c => Assert.Null(c.intentReceiver.currentIntent));
+    }
+    [Fact]
+    public void J7_TappedCharacterLeavesItsSlotAndWalksAway()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(3, 0));
+        var slot = CharacterHarness.SceneObject<Slot>(s => s.content = character.gameObject);
+        var scheme = CharacterHarness.Scheme<Input_LeaveAndRemoveFromSlot>();
+        scheme.slotGroup = CharacterHarness.SceneObject<SlotGroup>(g => slot.transform.SetParent(g.transform));
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Tap(new Vector2(3, 0.5f));
+        FrameLoop.Frames(120);
+
+        Assert.Null(slot.content);
+        Assert.IsType<CharacterIntent<MoveDirectionAction>>(character.intentReceiver.currentIntent);
+        Assert.IsType<CharacterStateWalkRun>(character.animationFsm.currentState);
+        Assert.True(character.transform.position.x > 6, character.transform.position.ToString());
+        Assert.Equal(1, scheme.GetComponent<IntValue>().value);
+    }
 }

@@ -212,15 +212,7 @@ static class CharacterHarness
         return instantiator;
     }
 
-    /// <summary>
-    /// A CharacterGroup under the current game scene.
-    /// </summary>
-    public static CharacterGroup Group(string name = "Group")
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(FirstInstance<GameSceneManager>.Object.rootScene.currentScene.transform, false);
-        return go.AddComponent<CharacterGroup>();
-    }
+    public static CharacterGroup Group() => SceneObject<CharacterGroup>();
 
     /// <summary>
     /// Spawns a walking character at position into the group through the game's spawn path;
@@ -238,20 +230,27 @@ static class CharacterHarness
         return character;
     }
     /// <summary>
-    /// An input scheme of type T under the current game scene, counting into an IntValue and
-    /// playing one feedback sound.
+    /// An object with a T under the current game scene, set up while it is inactive.
     /// </summary>
-    public static T Scheme<T>() where T : Component
+    public static T SceneObject<T>(System.Action<T> setup = null) where T : Component
     {
         var go = new GameObject(typeof(T).Name);
         go.SetActive(false);
         go.transform.SetParent(FirstInstance<GameSceneManager>.Object.rootScene.currentScene.transform, false);
-        go.AddComponent<IntValue>();
-        go.AddComponent<InputFeedbackAudio>().soundDefinitions = new List<SoundDefinition> { Sound("feedback") };
-        var scheme = go.AddComponent<T>();
+        var component = go.AddComponent<T>();
+        setup?.Invoke(component);
         go.SetActive(true);
-        return scheme;
+        return component;
     }
+
+    /// <summary>
+    /// An input scheme of type T counting into an IntValue and playing one feedback sound.
+    /// </summary>
+    public static T Scheme<T>() where T : Component => SceneObject<T>(scheme =>
+    {
+        scheme.gameObject.AddComponent<IntValue>();
+        scheme.gameObject.AddComponent<InputFeedbackAudio>().soundDefinitions = new List<SoundDefinition> { Sound("feedback") };
+    });
 
     public static bool Played(SoundDefinition sound) => sound.playerInstance && sound.playerInstance.lastPlayTime >= 0;
 
