@@ -96,4 +96,31 @@ public class CharacterBasicJobTests
         Assert.True(character.transform.position.x > 6, character.transform.position.ToString());
         Assert.Equal(1, scheme.GetComponent<IntValue>().value);
     }
+    [Fact]
+    public void J8_EverybodyLeavesOutwardOnceTheBoolIsTrue()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var left = CharacterHarness.Spawn(group, new Vector2(-3, 0));
+        var up = CharacterHarness.Spawn(group, new Vector2(0, 3));
+        // A condition whose value stays false until the test sets it.
+        var condition = CharacterHarness.SceneObject<DefaultBoolValue>(c => c.gameObject.AddComponent<BoolValue>());
+        CharacterHarness.SceneObject<UpdatableSceneScript_LeaveIfBoolIsTrue>(s =>
+        {
+            s.boolValueObject = condition.gameObject;
+            s.targetObject = group.gameObject;
+            s.gameObject.AddComponent<GameSceneReference>();
+            s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
+        });
+        FrameLoop.Frames(30);
+        Assert.All(group.groupObjects, c => Assert.IsType<CharacterStateIdle>(c.animationFsm.currentState));
+
+        condition.isTrue = true;
+        FrameLoop.Frames(90);
+
+        Assert.All(group.groupObjects, c => Assert.IsType<CharacterStateWalkRun>(c.animationFsm.currentState));
+        Assert.True(left.transform.position.x < -5, left.transform.position.ToString());
+        Assert.True(up.transform.position.y > 5, up.transform.position.ToString());
+        Assert.Equal(90f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 3);
+    }
 }

@@ -53,8 +53,12 @@ static class CharacterHarness
         FillManager();
         var scenes = FirstInstance<GameSceneManager>.Object;
         for (int i = 0; i < 300 && !(scenes.rootScene && scenes.rootScene.currentScene); i++) FrameLoop.Frame();
+        // The character scenes keep the angle their scripts save.
+        if (!Scene.GetComponent<SceneState_Angle>()) Scene.gameObject.AddComponent<SceneState_Angle>();
         FrameLoop.Frames(2);
     }
+
+    public static GameScene Scene => FirstInstance<GameSceneManager>.Object.rootScene.currentScene;
 
     static void FillManager()
     {
@@ -236,7 +240,7 @@ static class CharacterHarness
     {
         var go = new GameObject(typeof(T).Name);
         go.SetActive(false);
-        go.transform.SetParent(FirstInstance<GameSceneManager>.Object.rootScene.currentScene.transform, false);
+        go.transform.SetParent(Scene.transform, false);
         var component = go.AddComponent<T>();
         setup?.Invoke(component);
         go.SetActive(true);
