@@ -123,4 +123,22 @@ public class CharacterBasicJobTests
         Assert.True(up.transform.position.y > 5, up.transform.position.ToString());
         Assert.Equal(90f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 3);
     }
+    [Fact]
+    public void J9_CharacterFollowsThePressedPointer()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var character = CharacterHarness.Spawn(group, Vector2.zero);
+        CharacterHarness.SceneObject<DirectCharacterControl>(c => c.targetGroupObject = group.gameObject);
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Pointer(new Vector2(5, 2), true);
+        FrameLoop.Frames(40);
+        Assert.IsType<CharacterStateWalkRun>(character.animationFsm.currentState);
+        CharacterHarness.Pointer(new Vector2(5, 2), false);
+        FrameLoop.Frames(150);
+
+        Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
+        Assert.True(Vector2.Distance(character.transform.position, new Vector2(5, 2)) < 1, character.transform.position.ToString());
+    }
 }
