@@ -141,4 +141,25 @@ public class CharacterBasicJobTests
         Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
         Assert.True(Vector2.Distance(character.transform.position, new Vector2(5, 2)) < 1, character.transform.position.ToString());
     }
+    [Fact]
+    public void J6_FinishedIdleCharactersRespawnInPlace()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        CharacterHarness.Spawn(group, new Vector2(-2, 0));
+        CharacterHarness.Spawn(group, new Vector2(2, 0));
+        CharacterHarness.SceneObject<CharacterReplaceIdleSpawner>(s =>
+        {
+            s.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = group.gameObject;
+            s.gameObject.AddComponent<SpawnInstantiatorReference>();
+            s.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+            s.gameObject.AddComponent<CharacterSpawnSetting_SetLookDirAngle>().angle = 90;
+        });
+        // Long enough for the pooled characters to be replaced twice.
+        FrameLoop.Frames(30);
+
+        Assert.Equal(new[] { new Vector2(-2, 0), new Vector2(2, 0) }, group.groupObjects.Select(c => (Vector2)c.transform.position).OrderBy(p => p.x));
+        Assert.All(group.groupObjects, c => Assert.Equal(90f, c.animationPlayerDirection.lookDirectionAngle));
+        Assert.All(group.groupObjects, c => Assert.True(c.gameObject.activeInHierarchy));
+    }
 }
