@@ -162,4 +162,35 @@ public class CharacterBasicJobTests
         Assert.All(group.groupObjects, c => Assert.Equal(90f, c.animationPlayerDirection.lookDirectionAngle));
         Assert.All(group.groupObjects, c => Assert.True(c.gameObject.activeInHierarchy));
     }
+    [Fact]
+    public void J5_LyingCharacterBecomesARagdollAndARagdollRefillsAnEmptyGroup()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var character = CharacterHarness.Spawn(group, new Vector2(2, 1), s => s.AddComponent<CharacterSpawnSetting_State>().state = CharacterSpawnSetting_State.State.Lie);
+        CharacterHarness.SceneObject<ReplaceLyingByRagdollSpawner>(s =>
+        {
+            s.groupObject = group.gameObject;
+            s.gameObject.AddComponent<RagdollSpawnerSettings_LinearVelocity>().velocity = new Vector2(0, 4);
+        });
+        var emptyGroup = CharacterHarness.Group();
+        var refill = CharacterHarness.SceneObject<RagdollCharacterSpawner>(s =>
+        {
+            s.targetGroup = emptyGroup.gameObject;
+            s.minDelay = 1;
+            s.transform.position = new Vector3(-3, 0, 0);
+        });
+        FrameLoop.Frames(30);
+        Assert.Equal(0, emptyGroup.transform.childCount);
+
+        FrameLoop.Frames(60);
+
+        Assert.Empty(group.groupObjects);
+        Assert.False(character.gameObject.activeInHierarchy);
+        var ragdoll = Assert.Single(group.GetComponentsInChildren<Rigidbody2D>().Where(b => b.name.StartsWith("Ragdoll")));
+        Assert.True(ragdoll.position.y > 1, ragdoll.position.ToString());
+        Assert.Equal(2, ragdoll.position.x, 3);
+        var refilled = Assert.Single(emptyGroup.GetComponentsInChildren<Rigidbody2D>().Where(b => b.name.StartsWith("Ragdoll")));
+        Assert.Equal(new Vector2(-3, 0), refilled.position);
+    }
 }

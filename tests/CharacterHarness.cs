@@ -82,7 +82,22 @@ static class CharacterHarness
 
         manager.defaultMovementSettings.steps = Steps();
         manager.walkRunInstantiator = Instantiator("Walk Run", characters, CharacterPrefab());
+        manager.ragdollInstantiator = Instantiator("Ragdoll", characters, RagdollPrefab());
     }
+
+    /// <summary>
+    /// A placeholder ragdoll: a body with a head body on it, seen from above (no gravity).
+    /// </summary>
+    static GameObject RagdollPrefab() => Prefab("Ragdoll", go =>
+    {
+        go.AddComponent<Rigidbody2D>().gravityScale = 0;
+        go.AddComponent<CircleCollider2D>();
+        var head = new GameObject("Head");
+        head.transform.SetParent(go.transform, false);
+        head.transform.localPosition = new Vector3(0, 1, 0);
+        head.AddComponent<Rigidbody2D>().gravityScale = 0;
+        head.AddComponent<CircleCollider2D>().radius = 0.4f;
+    });
 
     static GameObject Prefab(string name, System.Action<GameObject> build)
     {
