@@ -111,22 +111,21 @@ static class CharacterHarness
 
     static GameObject PhysicsObjectPrefab() => Prefab("Physics Object", go =>
     {
-        var physicsObject = go.AddComponent<CharacterPhysicsObject>();
-        physicsObject.physicsRigidbody = go.AddComponent<Rigidbody2D>();
-        physicsObject.effectorTriggerPhysicsObj = go.AddComponent<CircleCollider2D>();
-        physicsObject.frictionJoint = go.AddComponent<FrictionJoint2D>();
+        go.AddComponent<Rigidbody2D>();
+        go.AddComponent<CircleCollider2D>();
+        go.AddComponent<FrictionJoint2D>();
         go.AddComponent<InputRedirect>();
+        go.AddComponent<CharacterPhysicsObject>();
     });
 
     static GameObject InputObjectPrefab() => Prefab("Input Object", go =>
     {
-        var inputObject = go.AddComponent<CharacterInputObject>();
-        inputObject.physicsRigidbody = go.AddComponent<Rigidbody2D>();
-        inputObject.physicsRigidbody.isKinematic = true;
-        inputObject.inputCollider = go.AddComponent<BoxCollider2D>();
-        inputObject.inputCollider.isTrigger = true;
-        inputObject.inputCollider.size = new Vector2(2, 4);
-        inputObject.inputCollider.offset = new Vector2(0, 1);
+        go.AddComponent<Rigidbody2D>().isKinematic = true;
+        var inputCollider = go.AddComponent<BoxCollider2D>();
+        inputCollider.isTrigger = true;
+        inputCollider.size = new Vector2(2, 4);
+        inputCollider.offset = new Vector2(0, 1);
+        go.AddComponent<CharacterInputObject>();
         go.AddComponent<InputRedirect>();
     });
 
