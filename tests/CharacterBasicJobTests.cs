@@ -193,4 +193,37 @@ public class CharacterBasicJobTests
         var refilled = Assert.Single(emptyGroup.GetComponentsInChildren<Rigidbody2D>().Where(b => b.name.StartsWith("Ragdoll")));
         Assert.Equal(new Vector2(-3, 0), refilled.position);
     }
+    [Fact]
+    public void J1_TappedCharacterGreetsAndTheOtherWalksOverPunchesItDownAndGreets()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var left = CharacterHarness.Spawn(group, new Vector2(-4, 0));
+        var right = CharacterHarness.Spawn(group, new Vector2(4, 0));
+        var script = CharacterHarness.SceneObject<UpdatableSceneScript_HiHello>(s =>
+        {
+            s.groupObject = group.gameObject;
+            s.gameObject.AddComponent<GameSceneReference>();
+            s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
+            s.gameObject.AddComponent<FinishedState>();
+        });
+        FrameLoop.Frames(10);
+        Assert.Equal(TalkingObject.State.Input, left.talkingObject.state);
+        Assert.Equal(TalkingObject.State.Input, right.talkingObject.state);
+
+        CharacterHarness.Tap(new Vector2(-4, 0.5f));
+        FrameLoop.Frame();
+        Assert.Equal(TalkingObject.State.Talking, left.talkingObject.state);
+        Assert.Equal(TalkingObject.State.Idle, right.talkingObject.state);
+        for (int i = 0; i < 1500 && !script.GetComponent<FinishedState>().isFinished; i++) FrameLoop.Frame();
+
+        Assert.True(script.GetComponent<FinishedState>().isFinished);
+        Assert.Equal("talk_hi", left.GetComponentInChildren<LocalizedText>(true).key);
+        Assert.Equal("talk_hello", right.GetComponentInChildren<LocalizedText>(true).key);
+        Assert.IsType<CharacterStateLie>(left.animationFsm.currentState);
+        Assert.True(Vector2.Distance(left.transform.position, right.transform.position) < 5);
+        Assert.True(CharacterHarness.Played(CharacterHarness.Manager.resources.punchHitSound));
+        Assert.False(CharacterHarness.Played(CharacterHarness.Manager.resources.punchMissSound));
+        Assert.Equal(180f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 0);
+    }
 }

@@ -113,6 +113,8 @@ static class CharacterHarness
     {
         var physicsObject = go.AddComponent<CharacterPhysicsObject>();
         physicsObject.physicsRigidbody = go.AddComponent<Rigidbody2D>();
+        // Walking characters are seen from above: gravity does not pull their bodies.
+        physicsObject.physicsRigidbody.gravityScale = 0;
         physicsObject.effectorTriggerPhysicsObj = go.AddComponent<CircleCollider2D>();
         physicsObject.frictionJoint = go.AddComponent<FrictionJoint2D>();
         go.AddComponent<InputRedirect>();
@@ -191,6 +193,8 @@ static class CharacterHarness
         go.AddComponent<InputState>();
         go.AddComponent<CharacterInputObjectState>().rotationReferenceObject = go;
         go.AddComponent<TalkingObject>();
+        go.AddComponent<BubbleClicker>();
+        Bubble(go.transform);
         go.AddComponent<CharacterPointingState>();
         go.AddComponent<BoundsState>();
         go.AddComponent<GroupItem>();
@@ -203,6 +207,28 @@ static class CharacterHarness
         go.AddComponent<RandomValue>();
         go.AddComponent<Punchable>();
     });
+
+    /// <summary>
+    /// The talk bubble under a character: a text and the button a press on the character clicks.
+    /// </summary>
+    static void Bubble(Transform character)
+    {
+        GameObject Child(string name, Transform parent)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            child.AddComponent<RectTransform>();
+            return child;
+        }
+        var bubble = Child("Bubble", character).AddComponent<UITalkBubble>();
+        bubble.textObject = Child("Text", bubble.transform);
+        bubble.textObject.AddComponent<TMPro.TextMeshProUGUI>();
+        bubble.textObject.AddComponent<LocalizedText>();
+        bubble.buttonObject = Child("Button", bubble.transform);
+        bubble.buttonObject.AddComponent<UnityEngine.UI.Button>();
+        bubble.buttonObject.AddComponent<ButtonClickState>();
+        bubble.buttonObject.AddComponent<UIButtonClickedEvent>();
+    }
 
     static CharacterPointingSideData PointingSide(string name, float min, float max)
     {
