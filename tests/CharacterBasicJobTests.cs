@@ -226,4 +226,93 @@ public class CharacterBasicJobTests
         Assert.False(CharacterHarness.Played(CharacterHarness.Manager.resources.punchMissSound));
         Assert.Equal(180f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 0);
     }
+    [Theory]
+    [InlineData(typeof(Input_LieOnClick), CharacterSpawnSetting_State.State.Lie, typeof(CharacterStateLie))]
+    [InlineData(typeof(Input_GetUpIfLying), CharacterSpawnSetting_State.State.Idle, typeof(CharacterStateIdle))]
+    public void TapOnACharacterInTheWrongStateIsIgnored(System.Type schemeType, CharacterSpawnSetting_State.State spawnState, System.Type state)
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1), s => s.AddComponent<CharacterSpawnSetting_State>().state = spawnState);
+        var scheme = CharacterHarness.Scheme(schemeType);
+        FrameLoop.Frames(20);
+
+        CharacterHarness.Tap(new Vector2(2, 1));
+        FrameLoop.Frames(40);
+
+        Assert.IsType(state, character.animationFsm.currentState);
+        Assert.Null(character.intentReceiver.currentIntent);
+        Assert.Equal(0, scheme.GetComponent<IntValue>().value);
+    }
+
+    [Fact]
+    public void CharacterLeavesAlongTheSetDirectionAndFurtherTapsOnItAreIgnored()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(3, 0));
+        var scheme = CharacterHarness.Scheme<Input_LeaveAndRemoveFromSlot>();
+        scheme.useDirection = true;
+        scheme.directionAngle = 90;
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Tap(new Vector2(3, 0.5f));
+        FrameLoop.Frames(30);
+        CharacterHarness.Tap((Vector2)character.transform.position + new Vector2(0, 0.5f));
+        FrameLoop.Frames(60);
+
+        Assert.Equal(3, character.transform.position.x, 1);
+        Assert.True(character.transform.position.y > 2, character.transform.position.ToString());
+        Assert.Equal(1, scheme.GetComponent<IntValue>().value);
+    }
+
+    [Fact]
+    public void WithRequireClickOnEmptyAPressOnTheCharacterDoesNotMoveIt()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var character = CharacterHarness.Spawn(group, Vector2.zero);
+        CharacterHarness.SceneObject<DirectCharacterControl>(c =>
+        {
+            c.targetGroupObject = group.gameObject;
+            c.requireClickOnEmpty = true;
+        });
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Pointer(new Vector2(0, 0.5f), true);
+        FrameLoop.Frames(60);
+        Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
+        Assert.Equal(Vector2.zero, (Vector2)character.transform.position);
+        CharacterHarness.Pointer(new Vector2(0, 0.5f), false);
+
+        CharacterHarness.Pointer(new Vector2(-4, 0), true);
+        FrameLoop.Frames(60);
+        Assert.True(character.transform.position.x < -1, character.transform.position.ToString());
+    }
+
+    [Fact]
+    public void HiHelloPunchMissesATargetFartherThanFiveUnits()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var left = CharacterHarness.Spawn(group, new Vector2(-4, 0));
+        var right = CharacterHarness.Spawn(group, new Vector2(4, 0));
+        var script = CharacterHarness.SceneObject<UpdatableSceneScript_HiHello>(s =>
+        {
+            s.groupObject = group.gameObject;
+            s.gameObject.AddComponent<GameSceneReference>();
+            s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
+            s.gameObject.AddComponent<FinishedState>();
+        });
+        FrameLoop.Frames(10);
+        CharacterHarness.Tap(new Vector2(4, 0.5f));
+        for (int i = 0; i < 1500 && !(left.intentReceiver.currentIntent is CharacterIntent<PunchAction>); i++) FrameLoop.Frame();
+
+        // The punched one is carried away before the blow lands.
+        CharacterPhysicsRigidbodyStateUtils.ResetPosition(right.physicsRigidbodyState, right.outOfScreen, right.inputObjectState, new Vector2(9, 0));
+        for (int i = 0; i < 1500 && !script.GetComponent<FinishedState>().isFinished; i++) FrameLoop.Frame();
+
+        Assert.True(script.GetComponent<FinishedState>().isFinished);
+        Assert.True(CharacterHarness.Played(CharacterHarness.Manager.resources.punchMissSound));
+        Assert.False(CharacterHarness.Played(CharacterHarness.Manager.resources.punchHitSound));
+        Assert.IsType<CharacterStateIdle>(right.animationFsm.currentState);
+    }
 }

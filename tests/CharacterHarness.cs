@@ -274,28 +274,34 @@ static class CharacterHarness
         Object.Destroy(spawner);
         return character;
     }
+
     /// <summary>
-    /// An object with a T under the current game scene, set up while it is inactive.
+    /// An object with a component of the given type under the current game scene, set up while it
+    /// is inactive.
     /// </summary>
-    public static T SceneObject<T>(System.Action<T> setup = null) where T : Component
+    public static Component SceneObject(System.Type type, System.Action<Component> setup = null)
     {
-        var go = new GameObject(typeof(T).Name);
+        var go = new GameObject(type.Name);
         go.SetActive(false);
         go.transform.SetParent(Scene.transform, false);
-        var component = go.AddComponent<T>();
+        var component = go.AddComponent(type);
         setup?.Invoke(component);
         go.SetActive(true);
         return component;
     }
 
+    public static T SceneObject<T>(System.Action<T> setup = null) where T : Component => (T)SceneObject(typeof(T), c => setup?.Invoke((T)c));
+
     /// <summary>
-    /// An input scheme of type T counting into an IntValue and playing one feedback sound.
+    /// An input scheme of the given type counting into an IntValue and playing one feedback sound.
     /// </summary>
-    public static T Scheme<T>() where T : Component => SceneObject<T>(scheme =>
+    public static Component Scheme(System.Type type) => SceneObject(type, scheme =>
     {
         scheme.gameObject.AddComponent<IntValue>();
         scheme.gameObject.AddComponent<InputFeedbackAudio>().soundDefinitions = new List<SoundDefinition> { Sound("feedback") };
     });
+
+    public static T Scheme<T>() where T : Component => (T)Scheme(typeof(T));
 
     public static bool Played(SoundDefinition sound) => sound.playerInstance && sound.playerInstance.lastPlayTime >= 0;
 
