@@ -23,6 +23,7 @@ public class CharacterBasicJobTests
         Assert.Equal(new Vector2(2, 1), (Vector2)character.transform.position);
         Assert.Equal(new[] { character }, group.groupObjects);
     }
+
     [Fact]
     public void J3_ClickedCharacterLiesDownAndIsCounted()
     {
@@ -42,6 +43,7 @@ public class CharacterBasicJobTests
         Assert.Equal(1, scheme.GetComponent<IntValue>().value);
         Assert.True(CharacterHarness.Played(scheme.GetComponent<InputFeedbackAudio>().soundDefinitions[0]));
     }
+
     [Fact]
     public void J4_PressedLyingCharacterGetsUp()
     {
@@ -61,6 +63,7 @@ public class CharacterBasicJobTests
         Assert.False(character.physicsRigidbodyState.physicsObject.physicsRigidbody.isKinematic);
         Assert.Equal(1, scheme.GetComponent<IntValue>().value);
     }
+
     [Fact]
     public void J2_IdleCharactersLieDownByThemselves()
     {
@@ -77,6 +80,7 @@ public class CharacterBasicJobTests
         Assert.All(characters, c => Assert.False(c.animationPlayer.isPlaying));
         Assert.All(characters, c => Assert.Null(c.intentReceiver.currentIntent));
     }
+
     [Fact]
     public void J7_TappedCharacterLeavesItsSlotAndWalksAway()
     {
@@ -96,6 +100,7 @@ public class CharacterBasicJobTests
         Assert.True(character.transform.position.x > 6, character.transform.position.ToString());
         Assert.Equal(1, scheme.GetComponent<IntValue>().value);
     }
+
     [Fact]
     public void J8_EverybodyLeavesOutwardOnceTheBoolIsTrue()
     {
@@ -123,6 +128,7 @@ public class CharacterBasicJobTests
         Assert.True(up.transform.position.y > 5, up.transform.position.ToString());
         Assert.Equal(90f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 3);
     }
+
     [Fact]
     public void J9_CharacterFollowsThePressedPointer()
     {
@@ -141,6 +147,7 @@ public class CharacterBasicJobTests
         Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
         Assert.True(Vector2.Distance(character.transform.position, new Vector2(5, 2)) < 1, character.transform.position.ToString());
     }
+
     [Fact]
     public void J6_FinishedIdleCharactersRespawnInPlace()
     {
@@ -162,6 +169,7 @@ public class CharacterBasicJobTests
         Assert.All(group.groupObjects, c => Assert.Equal(90f, c.animationPlayerDirection.lookDirectionAngle));
         Assert.All(group.groupObjects, c => Assert.True(c.gameObject.activeInHierarchy));
     }
+
     [Fact]
     public void J5_LyingCharacterBecomesARagdollAndARagdollRefillsAnEmptyGroup()
     {
@@ -193,13 +201,16 @@ public class CharacterBasicJobTests
         var refilled = Assert.Single(emptyGroup.GetComponentsInChildren<Rigidbody2D>().Where(b => b.name.StartsWith("Ragdoll")));
         Assert.Equal(new Vector2(-3, 0), refilled.position);
     }
-    [Fact]
-    public void J1_TappedCharacterGreetsAndTheOtherWalksOverPunchesItDownAndGreets()
+
+    /// <summary>
+    /// The HiHello scene: two characters 8 apart in a group the script greets with.
+    /// </summary>
+    static FinishedState HiHello(out Character left, out Character right)
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
-        var left = CharacterHarness.Spawn(group, new Vector2(-4, 0));
-        var right = CharacterHarness.Spawn(group, new Vector2(4, 0));
+        left = CharacterHarness.Spawn(group, new Vector2(-4, 0));
+        right = CharacterHarness.Spawn(group, new Vector2(4, 0));
         var script = CharacterHarness.SceneObject<UpdatableSceneScript_HiHello>(s =>
         {
             s.groupObject = group.gameObject;
@@ -208,6 +219,13 @@ public class CharacterBasicJobTests
             s.gameObject.AddComponent<FinishedState>();
         });
         FrameLoop.Frames(10);
+        return script.GetComponent<FinishedState>();
+    }
+
+    [Fact]
+    public void J1_TappedCharacterGreetsAndTheOtherWalksOverPunchesItDownAndGreets()
+    {
+        var finished = HiHello(out var left, out var right);
         Assert.Equal(TalkingObject.State.Input, left.talkingObject.state);
         Assert.Equal(TalkingObject.State.Input, right.talkingObject.state);
 
@@ -215,9 +233,9 @@ public class CharacterBasicJobTests
         FrameLoop.Frame();
         Assert.Equal(TalkingObject.State.Talking, left.talkingObject.state);
         Assert.Equal(TalkingObject.State.Idle, right.talkingObject.state);
-        for (int i = 0; i < 1500 && !script.GetComponent<FinishedState>().isFinished; i++) FrameLoop.Frame();
+        for (int i = 0; i < 1500 && !finished.isFinished; i++) FrameLoop.Frame();
 
-        Assert.True(script.GetComponent<FinishedState>().isFinished);
+        Assert.True(finished.isFinished);
         Assert.Equal("talk_hi", left.GetComponentInChildren<LocalizedText>(true).key);
         Assert.Equal("talk_hello", right.GetComponentInChildren<LocalizedText>(true).key);
         Assert.IsType<CharacterStateLie>(left.animationFsm.currentState);
@@ -226,6 +244,7 @@ public class CharacterBasicJobTests
         Assert.False(CharacterHarness.Played(CharacterHarness.Manager.resources.punchMissSound));
         Assert.Equal(180f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 0);
     }
+
     [Theory]
     [InlineData(typeof(Input_LieOnClick), CharacterSpawnSetting_State.State.Lie, typeof(CharacterStateLie))]
     [InlineData(typeof(Input_GetUpIfLying), CharacterSpawnSetting_State.State.Idle, typeof(CharacterStateIdle))]
@@ -291,26 +310,15 @@ public class CharacterBasicJobTests
     [Fact]
     public void HiHelloPunchMissesATargetFartherThanFiveUnits()
     {
-        CharacterHarness.Start();
-        var group = CharacterHarness.Group();
-        var left = CharacterHarness.Spawn(group, new Vector2(-4, 0));
-        var right = CharacterHarness.Spawn(group, new Vector2(4, 0));
-        var script = CharacterHarness.SceneObject<UpdatableSceneScript_HiHello>(s =>
-        {
-            s.groupObject = group.gameObject;
-            s.gameObject.AddComponent<GameSceneReference>();
-            s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
-            s.gameObject.AddComponent<FinishedState>();
-        });
-        FrameLoop.Frames(10);
+        var finished = HiHello(out var left, out var right);
         CharacterHarness.Tap(new Vector2(4, 0.5f));
         for (int i = 0; i < 1500 && !(left.intentReceiver.currentIntent is CharacterIntent<PunchAction>); i++) FrameLoop.Frame();
 
         // The punched one is carried away before the blow lands.
         CharacterPhysicsRigidbodyStateUtils.ResetPosition(right.physicsRigidbodyState, right.outOfScreen, right.inputObjectState, new Vector2(9, 0));
-        for (int i = 0; i < 1500 && !script.GetComponent<FinishedState>().isFinished; i++) FrameLoop.Frame();
+        for (int i = 0; i < 1500 && !finished.isFinished; i++) FrameLoop.Frame();
 
-        Assert.True(script.GetComponent<FinishedState>().isFinished);
+        Assert.True(finished.isFinished);
         Assert.True(CharacterHarness.Played(CharacterHarness.Manager.resources.punchMissSound));
         Assert.False(CharacterHarness.Played(CharacterHarness.Manager.resources.punchHitSound));
         Assert.IsType<CharacterStateIdle>(right.animationFsm.currentState);
