@@ -228,6 +228,8 @@ public class CharacterBasicJobTests
         var finished = HiHello(out var left, out var right);
         Assert.Equal(TalkingObject.State.Input, left.talkingObject.state);
         Assert.Equal(TalkingObject.State.Input, right.talkingObject.state);
+        Assert.InRange(left.talkingObject.bubble.transform.position.x, 0, Screen.width / 2f);
+        Assert.InRange(right.talkingObject.bubble.transform.position.x, Screen.width / 2f, Screen.width);
 
         CharacterHarness.Tap(new Vector2(-4, 0.5f));
         FrameLoop.Frame();
