@@ -1,8 +1,8 @@
 /// <summary>
 /// After an animation finished and nothing else was asked to play: the next queue item plays, or
-/// past the queue's end its queueEndMode applies (ReplayLast empties the queue and plays the last item again); without
-/// a queue the endMode applies: Loop plays the animation again, the other modes stay on its last
-/// frame.
+/// past the queue's end its queueEndMode applies (ReplayLast empties the queue and plays the last
+/// item again); without a queue the endMode applies: Loop plays the animation again, the other
+/// modes stay on its last frame.
 /// </summary>
 public class SpriteAnimationPlayer_ApplyEndModeSystem : FrameTickSystem<SpriteAnimationPlayer>
 {
