@@ -23,6 +23,7 @@ public class CharacterBasicJobTests
         Assert.Equal(new Vector2(2, 1), (Vector2)character.transform.position);
         Assert.Equal(new[] { character }, group.groupObjects);
     }
+
     [Fact]
     public void J3_ClickedCharacterLiesDownAndIsCounted()
     {
@@ -42,6 +43,7 @@ public class CharacterBasicJobTests
         Assert.Equal(1, scheme.GetComponent<IntValue>().value);
         Assert.True(CharacterHarness.Played(scheme.GetComponent<InputFeedbackAudio>().soundDefinitions[0]));
     }
+
     [Fact]
     public void J4_PressedLyingCharacterGetsUp()
     {
@@ -61,6 +63,7 @@ public class CharacterBasicJobTests
         Assert.False(character.physicsRigidbodyState.physicsObject.physicsRigidbody.isKinematic);
         Assert.Equal(1, scheme.GetComponent<IntValue>().value);
     }
+
     [Fact]
     public void J2_IdleCharactersLieDownByThemselves()
     {
@@ -77,6 +80,7 @@ public class CharacterBasicJobTests
         Assert.All(characters, c => Assert.False(c.animationPlayer.isPlaying));
         Assert.All(characters, c => Assert.Null(c.intentReceiver.currentIntent));
     }
+
     [Fact]
     public void J7_TappedCharacterLeavesItsSlotAndWalksAway()
     {
@@ -96,6 +100,7 @@ public class CharacterBasicJobTests
         Assert.True(character.transform.position.x > 6, character.transform.position.ToString());
         Assert.Equal(1, scheme.GetComponent<IntValue>().value);
     }
+
     [Fact]
     public void J8_EverybodyLeavesOutwardOnceTheBoolIsTrue()
     {
@@ -123,6 +128,7 @@ public class CharacterBasicJobTests
         Assert.True(up.transform.position.y > 5, up.transform.position.ToString());
         Assert.Equal(90f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 3);
     }
+
     [Fact]
     public void J9_CharacterFollowsThePressedPointer()
     {
@@ -141,6 +147,7 @@ public class CharacterBasicJobTests
         Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
         Assert.True(Vector2.Distance(character.transform.position, new Vector2(5, 2)) < 1, character.transform.position.ToString());
     }
+
     [Fact]
     public void J6_FinishedIdleCharactersRespawnInPlace()
     {
@@ -162,6 +169,7 @@ public class CharacterBasicJobTests
         Assert.All(group.groupObjects, c => Assert.Equal(90f, c.animationPlayerDirection.lookDirectionAngle));
         Assert.All(group.groupObjects, c => Assert.True(c.gameObject.activeInHierarchy));
     }
+
     [Fact]
     public void J5_LyingCharacterBecomesARagdollAndARagdollRefillsAnEmptyGroup()
     {
@@ -192,5 +200,129 @@ public class CharacterBasicJobTests
         Assert.Equal(2, ragdoll.position.x, 3);
         var refilled = Assert.Single(emptyGroup.GetComponentsInChildren<Rigidbody2D>().Where(b => b.name.StartsWith("Ragdoll")));
         Assert.Equal(new Vector2(-3, 0), refilled.position);
+    }
+
+    /// <summary>
+    /// The HiHello scene: two characters 8 apart in a group the script greets with.
+    /// </summary>
+    static FinishedState HiHello(out Character left, out Character right)
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        left = CharacterHarness.Spawn(group, new Vector2(-4, 0));
+        right = CharacterHarness.Spawn(group, new Vector2(4, 0));
+        var script = CharacterHarness.SceneObject<UpdatableSceneScript_HiHello>(s =>
+        {
+            s.groupObject = group.gameObject;
+            s.gameObject.AddComponent<GameSceneReference>();
+            s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
+            s.gameObject.AddComponent<FinishedState>();
+        });
+        FrameLoop.Frames(10);
+        return script.GetComponent<FinishedState>();
+    }
+
+    [Fact]
+    public void J1_TappedCharacterGreetsAndTheOtherWalksOverPunchesItDownAndGreets()
+    {
+        var finished = HiHello(out var left, out var right);
+        Assert.Equal(TalkingObject.State.Input, left.talkingObject.state);
+        Assert.Equal(TalkingObject.State.Input, right.talkingObject.state);
+        Assert.InRange(left.talkingObject.bubble.transform.position.x, 0, Screen.width / 2f);
+        Assert.InRange(right.talkingObject.bubble.transform.position.x, Screen.width / 2f, Screen.width);
+
+        CharacterHarness.Tap(new Vector2(-4, 0.5f));
+        FrameLoop.Frame();
+        Assert.Equal(TalkingObject.State.Talking, left.talkingObject.state);
+        Assert.Equal(TalkingObject.State.Idle, right.talkingObject.state);
+        for (int i = 0; i < 1500 && !finished.isFinished; i++) FrameLoop.Frame();
+
+        Assert.True(finished.isFinished);
+        Assert.Equal("talk_hi", left.GetComponentInChildren<LocalizedText>(true).key);
+        Assert.Equal("talk_hello", right.GetComponentInChildren<LocalizedText>(true).key);
+        Assert.IsType<CharacterStateLie>(left.animationFsm.currentState);
+        Assert.True(Vector2.Distance(left.transform.position, right.transform.position) < 5);
+        Assert.True(CharacterHarness.Played(CharacterHarness.Manager.resources.punchHitSound));
+        Assert.False(CharacterHarness.Played(CharacterHarness.Manager.resources.punchMissSound));
+        Assert.Equal(180f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 0);
+    }
+
+    [Theory]
+    [InlineData(typeof(Input_LieOnClick), CharacterSpawnSetting_State.State.Lie, typeof(CharacterStateLie))]
+    [InlineData(typeof(Input_GetUpIfLying), CharacterSpawnSetting_State.State.Idle, typeof(CharacterStateIdle))]
+    public void TapOnACharacterInTheWrongStateIsIgnored(System.Type schemeType, CharacterSpawnSetting_State.State spawnState, System.Type state)
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1), s => s.AddComponent<CharacterSpawnSetting_State>().state = spawnState);
+        var scheme = CharacterHarness.Scheme(schemeType);
+        FrameLoop.Frames(20);
+
+        CharacterHarness.Tap(new Vector2(2, 1));
+        FrameLoop.Frames(40);
+
+        Assert.IsType(state, character.animationFsm.currentState);
+        Assert.Null(character.intentReceiver.currentIntent);
+        Assert.Equal(0, scheme.GetComponent<IntValue>().value);
+    }
+
+    [Fact]
+    public void CharacterLeavesAlongTheSetDirectionAndFurtherTapsOnItAreIgnored()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(3, 0));
+        var scheme = CharacterHarness.Scheme<Input_LeaveAndRemoveFromSlot>();
+        scheme.useDirection = true;
+        scheme.directionAngle = 90;
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Tap(new Vector2(3, 0.5f));
+        FrameLoop.Frames(30);
+        CharacterHarness.Tap((Vector2)character.transform.position + new Vector2(0, 0.5f));
+        FrameLoop.Frames(60);
+
+        Assert.Equal(3, character.transform.position.x, 1);
+        Assert.True(character.transform.position.y > 2, character.transform.position.ToString());
+        Assert.Equal(1, scheme.GetComponent<IntValue>().value);
+    }
+
+    [Fact]
+    public void WithRequireClickOnEmptyAPressOnTheCharacterDoesNotMoveIt()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var character = CharacterHarness.Spawn(group, Vector2.zero);
+        CharacterHarness.SceneObject<DirectCharacterControl>(c =>
+        {
+            c.targetGroupObject = group.gameObject;
+            c.requireClickOnEmpty = true;
+        });
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Pointer(new Vector2(0, 0.5f), true);
+        FrameLoop.Frames(60);
+        Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
+        Assert.Equal(Vector2.zero, (Vector2)character.transform.position);
+        CharacterHarness.Pointer(new Vector2(0, 0.5f), false);
+
+        CharacterHarness.Pointer(new Vector2(-4, 0), true);
+        FrameLoop.Frames(60);
+        Assert.True(character.transform.position.x < -1, character.transform.position.ToString());
+    }
+
+    [Fact]
+    public void HiHelloPunchMissesATargetFartherThanFiveUnits()
+    {
+        var finished = HiHello(out var left, out var right);
+        CharacterHarness.Tap(new Vector2(4, 0.5f));
+        for (int i = 0; i < 1500 && !(left.intentReceiver.currentIntent is CharacterIntent<PunchAction>); i++) FrameLoop.Frame();
+
+        // The punched one is carried away before the blow lands.
+        CharacterPhysicsRigidbodyStateUtils.ResetPosition(right.physicsRigidbodyState, right.outOfScreen, right.inputObjectState, new Vector2(9, 0));
+        for (int i = 0; i < 1500 && !finished.isFinished; i++) FrameLoop.Frame();
+
+        Assert.True(finished.isFinished);
+        Assert.True(CharacterHarness.Played(CharacterHarness.Manager.resources.punchMissSound));
+        Assert.False(CharacterHarness.Played(CharacterHarness.Manager.resources.punchHitSound));
+        Assert.IsType<CharacterStateIdle>(right.animationFsm.currentState);
     }
 }

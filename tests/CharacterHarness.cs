@@ -111,7 +111,8 @@ static class CharacterHarness
 
     static GameObject PhysicsObjectPrefab() => Prefab("Physics Object", go =>
     {
-        go.AddComponent<Rigidbody2D>();
+        // Walking characters are seen from above: gravity does not pull their bodies.
+        go.AddComponent<Rigidbody2D>().gravityScale = 0;
         go.AddComponent<CircleCollider2D>();
         go.AddComponent<FrictionJoint2D>();
         go.AddComponent<InputRedirect>();
@@ -190,6 +191,8 @@ static class CharacterHarness
         go.AddComponent<InputState>();
         go.AddComponent<CharacterInputObjectState>().rotationReferenceObject = go;
         go.AddComponent<TalkingObject>();
+        go.AddComponent<BubbleClicker>();
+        Bubble(go.transform);
         go.AddComponent<CharacterPointingState>();
         go.AddComponent<BoundsState>();
         go.AddComponent<GroupItem>();
@@ -202,6 +205,28 @@ static class CharacterHarness
         go.AddComponent<RandomValue>();
         go.AddComponent<Punchable>();
     });
+
+    /// <summary>
+    /// The talk bubble under a character: a text and the button a press on the character clicks.
+    /// </summary>
+    static void Bubble(Transform character)
+    {
+        GameObject Child(string name, Transform parent)
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent, false);
+            child.AddComponent<RectTransform>();
+            return child;
+        }
+        var bubble = Child("Bubble", character).AddComponent<UITalkBubble>();
+        bubble.textObject = Child("Text", bubble.transform);
+        bubble.textObject.AddComponent<TMPro.TextMeshProUGUI>();
+        bubble.textObject.AddComponent<LocalizedText>();
+        bubble.buttonObject = Child("Button", bubble.transform);
+        bubble.buttonObject.AddComponent<UnityEngine.UI.Button>();
+        bubble.buttonObject.AddComponent<ButtonClickState>();
+        bubble.buttonObject.AddComponent<UIButtonClickedEvent>();
+    }
 
     static CharacterPointingSideData PointingSide(string name, float min, float max)
     {
@@ -247,28 +272,34 @@ static class CharacterHarness
         Object.Destroy(spawner);
         return character;
     }
+
     /// <summary>
-    /// An object with a T under the current game scene, set up while it is inactive.
+    /// An object with a component of the given type under the current game scene, set up while it
+    /// is inactive.
     /// </summary>
-    public static T SceneObject<T>(System.Action<T> setup = null) where T : Component
+    public static Component SceneObject(System.Type type, System.Action<Component> setup = null)
     {
-        var go = new GameObject(typeof(T).Name);
+        var go = new GameObject(type.Name);
         go.SetActive(false);
         go.transform.SetParent(Scene.transform, false);
-        var component = go.AddComponent<T>();
+        var component = go.AddComponent(type);
         setup?.Invoke(component);
         go.SetActive(true);
         return component;
     }
 
+    public static T SceneObject<T>(System.Action<T> setup = null) where T : Component => (T)SceneObject(typeof(T), c => setup?.Invoke((T)c));
+
     /// <summary>
-    /// An input scheme of type T counting into an IntValue and playing one feedback sound.
+    /// An input scheme of the given type counting into an IntValue and playing one feedback sound.
     /// </summary>
-    public static T Scheme<T>() where T : Component => SceneObject<T>(scheme =>
+    public static Component Scheme(System.Type type) => SceneObject(type, scheme =>
     {
         scheme.gameObject.AddComponent<IntValue>();
         scheme.gameObject.AddComponent<InputFeedbackAudio>().soundDefinitions = new List<SoundDefinition> { Sound("feedback") };
     });
+
+    public static T Scheme<T>() where T : Component => (T)Scheme(typeof(T));
 
     public static bool Played(SoundDefinition sound) => sound.playerInstance && sound.playerInstance.lastPlayTime >= 0;
 
