@@ -454,3 +454,214 @@ public class ShellUtilityButtonTests
         Assert.True(help.activeSelf);
     }
 }
+
+/// <summary>A7: the level select list of the menu.</summary>
+public class ShellLevelSelectTests
+{
+    static readonly Color unlocked = Color.white, locked = new Color(0.3f, 0.3f, 0.3f, 1f);
+
+    class Menu
+    {
+        public GameObject menuButton, list, content, capture;
+        public GameObject[] jumps = new GameObject[3];
+        public Sprite[] sprites = new Sprite[3];
+    }
+
+    /// <summary>
+    /// The menu as the base scene holds it: a horizontal scroll list whose content makes one item
+    /// per entry point from a template, and a row of buttons that jump to the items.
+    /// </summary>
+    static Menu BuildMenu()
+    {
+        var m = new Menu();
+        var ingame = Shell.UiState("Ingame");
+        var menu = Shell.UiState("Menu");
+        var loading = Shell.UiState("Loading");
+        m.menuButton = Ui.Button("Menu Button", ingame.transform, new Vector2(1850, 1030), typeof(ChangeStateOnClick));
+        m.menuButton.GetComponent<ChangeStateOnClick>().targetState = menu;
+
+        var canvas = Shell.Add("Menu Canvas", menu.transform);
+        var canvasRect = canvas.AddComponent<RectTransform>();
+        canvasRect.sizeDelta = new Vector2(1920, 1080);
+        canvasRect.anchoredPosition = new Vector2(960, 540);
+
+        // The scroll view: its own rect is the viewport, 1000 wide from x 460 on screen.
+        m.list = new GameObject("Level List");
+        m.list.SetActive(false);
+        m.list.transform.SetParent(menu.transform, false);
+        var listRect = m.list.AddComponent<RectTransform>();
+        listRect.pivot = new Vector2(0, 0.5f);
+        listRect.sizeDelta = new Vector2(1000, 300);
+        listRect.anchoredPosition = new Vector2(460, 540);
+        m.content = Shell.Add("Content", m.list.transform);
+        var contentRect = m.content.AddComponent<RectTransform>();
+        contentRect.pivot = new Vector2(0, 0.5f);
+        contentRect.sizeDelta = new Vector2(1600, 300);
+        m.content.AddComponent<HorizontalLayoutGroup>();
+        var scroll = m.list.AddComponent<ScrollRect>();
+        scroll.content = contentRect;
+        scroll.viewport = listRect;
+        m.list.AddComponent<EnableDisableCheck>();
+        m.list.AddComponent<UIScrollIsDragging>();
+        m.list.AddComponent<UIScrollMoveToTarget>();
+        m.list.AddComponent<UILockVerticalScrollVelocity>();
+        m.list.AddComponent<UIScrollAutoMovementType>();
+        m.list.AddComponent<UIScrollContentHorizontalListPadding>().listObject = m.content;
+        m.list.AddComponent<UIRebuildLayoutForScrollOnEnable>();
+        m.list.AddComponent<UIScrollTargetFromActiveScene>();
+
+        // The live preview: a camera render taken when the menu opens.
+        m.capture = Shell.Add("Preview Capture", menu.transform);
+        m.capture.SetActive(false);
+        m.capture.AddComponent<EnableDisableCheck>();
+        var mainCamera = Camera.main.gameObject;
+        if (!mainCamera.GetComponent<CameraZoom>()) mainCamera.AddComponent<CameraZoom>();
+        m.capture.AddComponent<CameraReferenceObject>().targetCamera = mainCamera;
+        m.capture.AddComponent<GameCameraTextureCapture>().canvasObject = canvas;
+        m.capture.SetActive(true);
+
+        // The item template: a thumbnail button that scrolls to itself, then loads its level.
+        var item = Shell.Add("Item Template", m.content.transform);
+        item.SetActive(false);
+        item.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 300);
+        item.AddComponent<Image>();
+        item.AddComponent<Button>();
+        item.AddComponent<ButtonClickState>();
+        item.AddComponent<UIButtonClickedEvent>();
+        item.AddComponent<EntryPointAddressComponent>();
+        item.AddComponent<UnlockedState>();
+        var tint = item.AddComponent<UnlockToImageColor>();
+        (tint.targetGraphic, tint.unlockedColor, tint.lockedColor) = (item, unlocked, locked);
+        var load = item.AddComponent<UIButtonLoadScene>();
+        (load.scrollRectObject, load.ingameState, load.loadingState) = (m.list, ingame, loading);
+        var still = Shell.Add("Still", item.transform);
+        still.AddComponent<RectTransform>();
+        still.AddComponent<Image>().raycastTarget = false;
+        var live = Shell.Add("Live", item.transform);
+        live.AddComponent<RectTransform>();
+        live.AddComponent<RawImage>().raycastTarget = false;
+        live.AddComponent<AspectRatioFitter>();
+        var preview = item.AddComponent<UIScenePreview>();
+        (preview.previewStaticImageObject, preview.previewLiveImageObject, preview.gameCameraTextureCaptureObject) = (still, live, m.capture);
+        // The running level's item pulses.
+        item.AddComponent<PulsateScale>().amplitude = 0.05f;
+        item.AddComponent<PulsateWhenEntryPointIsCurrentScene>().addressObject = item;
+        m.content.AddComponent<LevelItemInstantiator>().prefab = item;
+        m.content.AddComponent<LevelListButtonActiveTracker>();
+        m.list.SetActive(true);
+
+        // The jump row: one small button per level, tinted while locked.
+        for (int i = 0; i < 3; i++)
+        {
+            var jump = Ui.Button("Jump " + (i + 1), menu.transform, new Vector2(860 + 100 * i, 200),
+                typeof(EntryPointAddressComponent), typeof(UnlockedState), typeof(UnlockToImageColor), typeof(UIButtonJumpToSceneButton));
+            jump.GetComponent<EntryPointAddressComponent>().address = new EntryPointAddress { localId = i, sceneId = i + 1 };
+            var jumpTint = jump.GetComponent<UnlockToImageColor>();
+            (jumpTint.targetGraphic, jumpTint.unlockedColor, jumpTint.lockedColor) = (jump, unlocked, locked);
+            var jumpTo = jump.GetComponent<UIButtonJumpToSceneButton>();
+            (jumpTo.scrollRectObject, jumpTo.sceneButtonList) = (m.list, m.content);
+            m.jumps[i] = jump;
+        }
+        return m;
+    }
+
+    static GameObject Item(Menu m, string level) => Enumerable.Range(0, m.content.transform.childCount)
+        .Select(i => m.content.transform.GetChild(i).gameObject).Single(g => g.name.EndsWith(" " + level));
+
+    static void PlayUntilCentred(Menu m)
+    {
+        var mover = m.list.GetComponent<UIScrollMoveToTarget>();
+        for (int i = 0; i < 300; i++)
+        {
+            FrameLoop.Frame();
+            if (mover.hasReachedTarget && m.list.GetComponent<ScrollRect>().velocity.magnitude < 50) return;
+        }
+        throw new Exception("the list did not reach its target");
+    }
+
+    [Fact]
+    public void LevelListShowsUnlockedLevelsScrollsToAnItemAndLoadsIt()
+    {
+        Menu m = null;
+        Shell.Start(savedProgress: 1, levelCount: 3, levels: b => Shell.BuildLevel(b, 1, (scene, k) =>
+        {
+            if (k == 0) scene.GetComponent<EntryPointMarker>().sprite = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
+        }), onBaseScene: () => m = BuildMenu());
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        Assert.Equal("L2 S0", Shell.Group.currentScene.name);
+        var sprites = FirstInstance<EntryPointManager>.Object.entryPoints.Select(e => e.sprite).ToArray();
+
+        Ui.Click(m.menuButton);
+        Assert.Equal("Menu", Shell.Ui.currentState.name);
+        // One item per entry point, the template gone; the locked third level hidden.
+        var items = Enumerable.Range(0, m.content.transform.childCount).Select(i => m.content.transform.GetChild(i).gameObject).ToArray();
+        Assert.Equal(3, items.Length);
+        Assert.Equal(new[] { true, true, false }, items.Select(i => i.activeSelf));
+        Assert.Equal(new[] { 0, 1, 2 }, items.Select(i => i.GetComponent<EntryPointAddressComponent>().address.localId));
+        Assert.Equal(sprites.Take(2), items.Take(2).Select(i => i.transform.Find("Still").GetComponent<Image>().sprite));
+        // The jump buttons of locked levels are tinted.
+        Assert.Equal(new[] { unlocked, unlocked, locked }, m.jumps.Select(j => j.GetComponent<Image>().color));
+        // The list opened centred on the running level, whose item shows the live render.
+        var level2 = Item(m, "L2 S0");
+        Assert.Same(level2, m.list.GetComponent<UIScrollMoveToTarget>().targetObject);
+        Assert.Equal(960f, level2.transform.position.x, 1f);
+        Assert.True(level2.GetComponentInChildren<RawImage>().enabled);
+        Assert.False(level2.transform.Find("Still").GetComponent<Image>().enabled);
+        Assert.NotNull(level2.GetComponentInChildren<RawImage>().texture);
+        Assert.False(Item(m, "L1 S0").GetComponentInChildren<RawImage>().enabled);
+        Assert.Equal(new[] { unlocked, unlocked }, items.Take(2).Select(i => i.GetComponent<Image>().color));
+        var scales = new List<float>();
+        for (int i = 0; i < 30; i++)
+        {
+            FrameLoop.Frame();
+            scales.Add(level2.transform.localScale.x);
+        }
+        Assert.InRange(scales.Max() - scales.Min(), 0.05f, 0.1f);
+        Assert.Equal(1f, Item(m, "L1 S0").transform.localScale.x);
+
+        // The running level's item, centred: back to the game without a load.
+        Ui.Click(level2);
+        Assert.Equal("Ingame", Shell.Ui.currentState.name);
+        Assert.Equal(LoadingState.State.Finished, Shell.Loading.state);
+        Ui.Click(m.menuButton);
+
+        // A locked jump button does nothing; the first level's scrolls to its item.
+        Ui.Click(m.jumps[2]);
+        Assert.Same(level2, m.list.GetComponent<UIScrollMoveToTarget>().targetObject);
+        Ui.Click(m.jumps[0]);
+        var level1 = Item(m, "L1 S0");
+        Assert.Same(level1, m.list.GetComponent<UIScrollMoveToTarget>().targetObject);
+        PlayUntilCentred(m);
+        Assert.Equal(960f, level1.transform.position.x, 15f);
+
+        // Clicked once centred, the item loads its level.
+        Ui.Click(level1);
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        Assert.Equal("L1 S0", Shell.Group.currentScene.name);
+        Assert.Equal("Ingame", Shell.Ui.currentState.name);
+    }
+
+    [Fact]
+    public void ClickingAnItemOffCentreFirstScrollsToIt()
+    {
+        Menu m = null;
+        Shell.Start(savedProgress: 1, levelCount: 3, levels: b => Shell.BuildLevel(b, 1), onBaseScene: () => m = BuildMenu());
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        Ui.Click(m.menuButton);
+        var level1 = Item(m, "L1 S0");
+        Assert.Equal(760f, level1.transform.position.x, 1f);
+        Ui.Click(level1);
+        Assert.Same(level1, m.list.GetComponent<UIScrollMoveToTarget>().targetObject);
+        Assert.Equal("Menu", Shell.Ui.currentState.name);
+        PlayUntilCentred(m);
+        Assert.Equal(960f, level1.transform.position.x, 15f);
+        Assert.Equal("Menu", Shell.Ui.currentState.name);
+        Ui.Click(level1);
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        Assert.Equal("L1 S0", Shell.Group.currentScene.name);
+    }
+}

@@ -129,6 +129,8 @@ namespace UnityEngine
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!engineType && !IsSerialized(field)) continue;
+                    // What an engine type keeps only at run time (an event's listeners) is not copied.
+                    if (engineType && field.IsNotSerialized) continue;
                     field.SetValue(to, CopyValue(field.GetValue(from), map));
                 }
             }
