@@ -366,3 +366,119 @@ public class ShellAutoResetTests : IDisposable
         Assert.Equal("Level 2", Shell.Group.currentScene.name);
     }
 }
+
+/// <summary>A3: scene setup, with prewarm: the scene starts already in motion.</summary>
+public class ShellScenePrewarmTests
+{
+    [Fact]
+    public void PrewarmRunsPhysicsAndFramesBeforeTheSceneIsShown()
+    {
+        var balls = new Dictionary<int, Rigidbody2D>();
+        var clocks = new Dictionary<int, FloatValue>();
+        Shell.Start(savedProgress: 0, levels: b => Shell.BuildLevel(b, 1, (scene, k) =>
+        {
+            // Level 1 prewarms 1 s of physics and 0.5 s of frames; level 2 has its prewarm switched off.
+            var prewarm = scene.AddComponent<PrewarmSettings>();
+            (prewarm.physicsPrewarmTime, prewarm.prewarmTime) = (1f, 0.5f);
+            prewarm.enabled = b == 1;
+            var ball = Shell.Add("Ball", scene.transform);
+            balls[b] = ball.AddComponent<Rigidbody2D>();
+            ball.AddComponent<CircleCollider2D>();
+            var clock = Shell.Add("Clock", scene.transform);
+            clocks[b] = clock.AddComponent<FloatValue>();
+            clock.AddComponent<Stopwatch>();
+        }));
+        var loading = Shell.Loading;
+        while (loading.state != LoadingState.State.Finished) FrameLoop.Frame();
+
+        // Set up, saved and hidden until entered; the clock back to real frames.
+        var scene1 = Shell.Group.scenes[0];
+        Assert.Equal(SceneSetupState.SetupFinished, scene1.setupState);
+        Assert.False(scene1.gameObject.activeSelf);
+        Assert.Equal(0, Time.captureFramerate);
+        // The ball fell for the second of physics prewarm, then one fixed step (0.02 s) in each of
+        // the 12 prewarm frames, and the fixed steps of the one real frame the scene was shown to
+        // its scripts first: about 1.28 s, so g/2 * 1.28^2 = 8.0.
+        Assert.InRange(balls[1].position.y, -8.5f, -7.5f);
+        // Half a second of frames at the tick rate (24 a second), plus that one frame.
+        Assert.InRange(clocks[1].value, 0.5f, 0.5f + 1.5f / 24f);
+
+        FrameLoop.Frames(3);
+        Assert.True(scene1.gameObject.activeSelf);
+        Assert.True(balls[1].position.y < -4.5f);
+
+        // Without prewarm the scene starts at rest.
+        Shell.Loading.entryPointAddress = new EntryPointAddress { localId = 1, sceneId = 2 };
+        ObjectFSMUtils.ChangeToState(Shell.Loading.gameObject);
+        while (!(loading.state == LoadingState.State.Finished && Shell.Group)) FrameLoop.Frame();
+        Assert.InRange(balls[2].position.y, -0.1f, 0f);
+        Assert.InRange(clocks[2].value, 0f, 0.05f);
+    }
+}
+
+/// <summary>A4: per-scene state carried between cuts: angle, camera tilt, location, physics frequency.</summary>
+public class ShellSceneStateTests
+{
+    [Fact]
+    public void EachCutLoadsItsStateAndTheAngleCarriesOver()
+    {
+        Transform tilt = null;
+        Shell.Start(savedProgress: 0, levels: b => Shell.BuildLevel(b, 3, (scene, k) =>
+        {
+            var angle = scene.AddComponent<SceneState_Angle>();
+            if (k == 0)
+            {
+                // The first cut turns the world by 30 degrees, flat camera, inside, physics on the
+                // frame tick.
+                (angle.angle, angle.getAngleFromParent) = (30f, false);
+                scene.AddComponent<SceneState_CameraTilt>().tilt = CameraTilt.Flat;
+                scene.AddComponent<SceneState_Location>().location = Location.Inside;
+                scene.AddComponent<SceneState_PhysicsFrequency>().physicsFrequency = PhysicsUpdateFrequency.FrameTick;
+            }
+            else if (k == 1)
+            {
+                // The second takes the angle over and states only its location.
+                scene.AddComponent<SceneState_Location>().location = Location.Outside;
+            }
+            else
+            {
+                // The third keeps an angle of its own.
+                (angle.angle, angle.getAngleFromParent) = (-10f, false);
+            }
+        }), onBaseScene: () =>
+        {
+            var camera = Camera.main.gameObject;
+            tilt = camera.transform;
+            camera.AddComponent<GameCameraTilt>().rotationTransform = tilt;
+        });
+        Shell.PlayUntilLoaded();
+        FrameLoop.Frames(2);
+        var group = Shell.Group;
+        float Angle(GameObject o) => o.GetComponent<SceneState_Angle>().angle;
+        var physics = FirstInstance<PhysicsManager>.Object;
+        var location = FirstInstance<LocationManager>.Object;
+
+        Assert.Equal("L1 S0", group.currentScene.name);
+        Assert.Equal(30f, Angle(group.currentScene.gameObject));
+        Assert.Equal(0f, tilt.eulerAngles.x, 1e-3f);
+        Assert.Equal(Location.Inside, location.currentLocation);
+        Assert.Equal(PhysicsUpdateFrequency.FrameTick, physics.physicsUpdateUpdateFrequency);
+        Assert.True(FirstInstance<FpsManager>.Object.limitGameFps);
+
+        Shell.FinishCurrentCut();
+        Assert.Equal("L1 S1", group.currentScene.name);
+        // The angle came over through the group; tilt and physics went back to their defaults.
+        Assert.Equal(30f, Angle(group.gameObject));
+        Assert.Equal(30f, Angle(group.currentScene.gameObject));
+        Assert.Equal(315f, tilt.eulerAngles.x, 1e-3f);
+        Assert.Equal(Location.Outside, location.currentLocation);
+        Assert.Equal(PhysicsUpdateFrequency.FixedUpdate, physics.physicsUpdateUpdateFrequency);
+        Assert.False(FirstInstance<FpsManager>.Object.limitGameFps);
+
+        Shell.FinishCurrentCut();
+        Assert.Equal("L1 S2", group.currentScene.name);
+        Assert.Equal(-10f, Angle(group.currentScene.gameObject));
+        // A location no cut states stays as the last one set.
+        Assert.Equal(Location.Outside, location.currentLocation);
+    }
+}

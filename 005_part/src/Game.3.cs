@@ -525,10 +525,22 @@ public static class GameSceneUtils
     public static List<T> GetHandlers<T>(GameScene gameScene)
     {
         var list = new List<T>();
-        // Includes the scene object itself; inactive children are skipped by this overload's
-        // default.
-        gameScene.gameObject.GetComponentsInChildren<T>(list);
+        // Includes the scene object itself, and the children that are active in it; inactive
+        // children are skipped. The scene object is always inactive here (setup and enter gather
+        // the handlers before they activate it), so GetComponentsInChildren without
+        // includeInactive would find nothing at all and no scene state would ever be loaded.
+        AddHandlers(gameScene.gameObject, list);
         return list;
+    }
+
+    static void AddHandlers<T>(GameObject obj, List<T> list)
+    {
+        list.AddRange(obj.GetComponents<T>());
+        foreach (Transform child in obj.transform)
+        {
+            if (child.gameObject.activeSelf)
+                AddHandlers(child.gameObject, list);
+        }
     }
 }
 /// <summary>
