@@ -335,13 +335,19 @@ public class ShellAutoResetTests : IDisposable
     public void IdleTimeReloadsSceneZeroAndStartsAtTheFirstLevel()
     {
         var game = StartInLevel2WithAutoReset(blocked: false);
+        float lastTouch = Time.realtimeSinceStartup - 3 * FrameLoop.frameTime;
         FrameLoop.Seconds(9);
         Assert.False(FirstInstance<AutoReset>.Object.isResetting);
         Assert.Same(game, Object.FindObjectOfType<Game>());
 
-        FrameLoop.Seconds(1.5f);
+        var ui = Shell.Ui;
+        for (int i = 0; i < 120 && !AutoResetStaticState.wasAutoResetting; i++) FrameLoop.Frame();
         Assert.True(AutoResetStaticState.wasAutoResetting);
-        FrameLoop.Frames(3);
+        Assert.InRange(Time.realtimeSinceStartup - lastTouch, 10f, 10.1f);
+        // The UI shows the loading screen (the next frame) while scene 0 loads again.
+        FrameLoop.Frame();
+        Assert.Equal("Loading", ui.currentState.name);
+        FrameLoop.Frames(2);
         // Scene 0 was loaded again: a new root object, the level scene gone.
         var newGame = Object.FindObjectOfType<Game>();
         Assert.NotNull(newGame);

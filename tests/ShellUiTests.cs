@@ -665,3 +665,69 @@ public class ShellLevelSelectTests
         Assert.Equal("L1 S0", Shell.Group.currentScene.name);
     }
 }
+
+/// <summary>A13 the screenshot key, A14 the version label.</summary>
+public class ShellScreenshotAndVersionTests
+{
+    [Fact]
+    public void ScreenshotKeyWritesAPngOnTheDesktop()
+    {
+        var home = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "shell-screenshot-" + Guid.NewGuid().ToString("N"));
+        var oldHome = Environment.GetEnvironmentVariable("HOME");
+        var oldConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+        Environment.SetEnvironmentVariable("HOME", home);
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
+        try
+        {
+            Shell.Start(savedProgress: 0, onBaseScene: () => Shell.Add("Screenshots").AddComponent<SimpleScreenshot>().key = KeyCode.P);
+            Shell.PlayUntilLoaded();
+            // A home without a desktop folder yet: the screenshots go to its Desktop all the same.
+            var folder = System.IO.Path.Combine(home, "Desktop", "screenshots");
+            Assert.False(System.IO.Directory.Exists(folder));
+            FrameLoop.Frames(5);
+            Assert.False(System.IO.Directory.Exists(folder));
+
+            Ui.Key(KeyCode.P);
+            var files = System.IO.Directory.GetFiles(folder);
+            var file = Assert.Single(files);
+            Assert.Matches(@"screen_\d{4}-\d{2}-\d{2}_\d{2}-\d{2}-\d{2}\.png$", file);
+            var bytes = System.IO.File.ReadAllBytes(file);
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, bytes.Take(4));
+            Assert.Contains(Debug.messages, m => m.message == "Capture screenshot, size: 1920 1080");
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("HOME", oldHome);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldConfig);
+            if (System.IO.Directory.Exists(home)) System.IO.Directory.Delete(home, true);
+        }
+    }
+
+    static string Label(string commit)
+    {
+        Shell.Start(savedProgress: 0, onBaseScene: () =>
+        {
+            if (commit != null) Resources.Register("commit", new TextAsset(commit));
+            Application.version = "2.3.1";
+            var label = Shell.Add("Version", Shell.UiState("Menu").transform);
+            label.AddComponent<RectTransform>();
+            label.AddComponent<TMPro.TextMeshProUGUI>();
+            label.AddComponent<UIVersionString>();
+        });
+        Shell.PlayUntilLoaded();
+        // The label is woken when the menu first shows.
+        ObjectFSMUtils.ChangeToState(Shell.UiState("Menu"));
+        FrameLoop.Frames(2);
+        var text = Shell.UiState("Menu").transform.Find("Version").GetComponent<TMPro.TextMeshProUGUI>().text;
+        Application.version = "1.0";
+        return text;
+    }
+
+    [Fact]
+    public void VersionLabelShowsTheVersionAndTheCommit()
+    {
+        Assert.Equal("2.3.1 / 9f2c41d07a", Label("9f2c41d07ab355e1c0ffee"));
+        Assert.Equal("2.3.1 / 9f2c", Label("9f2c"));
+        Assert.Equal("2.3.1 / 0", Label(null));
+    }
+}

@@ -23,7 +23,10 @@ public class SimpleScreenshot : MonoBehaviour {
     }
 
     public string GetName() {
-        var folder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+        // DoNotVerify: where the desktop folder does not exist yet, its path is still given (and
+        // the folder made above), instead of an empty one that would put the screenshots in
+        // "/screenshots" at the root of the file system.
+        var folder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop, Environment.SpecialFolderOption.DoNotVerify);
         return string.Format("{0}/screenshots/screen_{1}.png", folder, System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
     }
 }
