@@ -11,7 +11,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>Starting the game and playing it, shared by the shell tests.</summary>
-public static class Shell
+public static class ShellPlay
 {
     public static LoadingState Loading => UiState("Loading").GetComponent<LoadingState>();
     public static ObjectFSM Ui => Object.FindObjectOfType<ObjectFSM>();
@@ -115,18 +115,18 @@ public class ShellFirstLoadTests : IDisposable
         Application.absoluteURL = "";
     }
 
-    static string EnteredLevel() => Shell.Group.currentScene.name;
+    static string EnteredLevel() => ShellPlay.Group.currentScene.name;
 
     [Fact]
     public void AutoResetFlagPicksTheFirstEntryBeforeUrlAndProgress()
     {
         AutoResetStaticState.wasAutoResetting = true;
         Application.platform = RuntimePlatform.WebGLPlayer;
-        Shell.Start(savedProgress: 1, url: "https://game.example/?scene=1");
-        Shell.PlayUntilLoaded();
+        ShellPlay.Start(savedProgress: 1, url: "https://game.example/?scene=1");
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
         Assert.Equal("Level 1", EnteredLevel());
-        Assert.Equal(1, Shell.Loading.lastLoadedSceneId);
+        Assert.Equal(1, ShellPlay.Loading.lastLoadedSceneId);
     }
 
     [Theory]
@@ -135,8 +135,8 @@ public class ShellFirstLoadTests : IDisposable
     public void UrlSceneParameterPicksTheEntryBeforeSavedProgress(RuntimePlatform platform, bool isEditor)
     {
         Application.platform = platform;
-        Shell.Start(savedProgress: 0, url: "https://game.example/index.html?scene=1", isEditor: isEditor);
-        Shell.PlayUntilLoaded();
+        ShellPlay.Start(savedProgress: 0, url: "https://game.example/index.html?scene=1", isEditor: isEditor);
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
         Assert.Equal("Level 2", EnteredLevel());
     }
@@ -145,8 +145,8 @@ public class ShellFirstLoadTests : IDisposable
     public void UrlIsIgnoredOutsideWebAndEditor()
     {
         Application.platform = RuntimePlatform.LinuxPlayer;
-        Shell.Start(savedProgress: 0, url: "https://game.example/index.html?scene=1");
-        Shell.PlayUntilLoaded();
+        ShellPlay.Start(savedProgress: 0, url: "https://game.example/index.html?scene=1");
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
         Assert.Equal("Level 1", EnteredLevel());
     }
@@ -154,11 +154,11 @@ public class ShellFirstLoadTests : IDisposable
     [Fact]
     public void ProgressAboveTheLastLevelLoadsNoLevelAndShowsTheMenu()
     {
-        Shell.Start(savedProgress: 5);
-        Shell.PlayUntilLoaded();
-        Assert.False(Shell.Loading.anySceneIsLoaded);
+        ShellPlay.Start(savedProgress: 5);
+        ShellPlay.PlayUntilLoaded();
+        Assert.False(ShellPlay.Loading.anySceneIsLoaded);
         Assert.Equal(1, SceneManager.sceneCount);
-        Assert.Equal("Menu", Shell.Ui.currentState.name);
+        Assert.Equal("Menu", ShellPlay.Ui.currentState.name);
     }
 
     [Fact]
@@ -166,16 +166,16 @@ public class ShellFirstLoadTests : IDisposable
     {
         var seen = new List<float>();
         RectTransform bar = null;
-        Shell.Start(savedProgress: 1, onBaseScene: () =>
+        ShellPlay.Start(savedProgress: 1, onBaseScene: () =>
         {
             // The loading screen's bar, as the base scene would hold it under the loading state.
-            var loading = Shell.UiState("Loading");
-            var go = Shell.Add("Loading Bar", loading.transform);
+            var loading = ShellPlay.UiState("Loading");
+            var go = ShellPlay.Add("Loading Bar", loading.transform);
             bar = go.AddComponent<RectTransform>();
             go.AddComponent<UILoadingBar>().loadingStateObject = loading;
         });
-        var loadingState = Shell.Loading;
-        for (int i = 0; i < 400 && Shell.Ui.currentState == loadingState.gameObject; i++)
+        var loadingState = ShellPlay.Loading;
+        for (int i = 0; i < 400 && ShellPlay.Ui.currentState == loadingState.gameObject; i++)
         {
             FrameLoop.Frame();
             seen.Add(bar.anchorMax.x);
@@ -187,10 +187,10 @@ public class ShellFirstLoadTests : IDisposable
         Assert.Contains(seen, p => p > 0f && p < 0.25f);
         for (int i = 1; i < seen.Count; i++) Assert.True(seen[i] >= seen[i - 1], $"the bar went back at {i}: {seen[i - 1]} -> {seen[i]}");
         Assert.False(loadingState.gameObject.activeSelf);
-        Assert.True(Shell.UiState("Ingame").activeSelf);
+        Assert.True(ShellPlay.UiState("Ingame").activeSelf);
         FrameLoop.Frames(2);
         Assert.Equal("Level 2", EnteredLevel());
-        Assert.True(Shell.Group.currentScene.gameObject.activeSelf);
+        Assert.True(ShellPlay.Group.currentScene.gameObject.activeSelf);
         Assert.Equal(2, SceneManager.sceneCount);
     }
 }
@@ -202,7 +202,7 @@ public class ShellSceneCutTests
     public void CutLeavesAndEntersScenesThenTheNextLevelLoadsAfterTheLast()
     {
         var flags = new Dictionary<string, GameObject>();
-        Shell.Start(savedProgress: 0, levels: b => Shell.BuildLevel(b, 3, (scene, k) =>
+        ShellPlay.Start(savedProgress: 0, levels: b => ShellPlay.BuildLevel(b, 3, (scene, k) =>
         {
             // Entering a cut switches a flag object on (an enter system), and each cut is tracked
             // by LevelProgress, whose leave system reports the cut's end.
@@ -214,11 +214,11 @@ public class ShellSceneCutTests
         {
             for (int b = 1; b <= 2; b++)
                 for (int k = 0; k < 3; k++)
-                    (flags["Flag " + b + " " + k] = Shell.Add("Flag " + b + " " + k)).SetActive(false);
+                    (flags["Flag " + b + " " + k] = ShellPlay.Add("Flag " + b + " " + k)).SetActive(false);
         });
-        Shell.PlayUntilLoaded();
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        var group = Shell.Group;
+        var group = ShellPlay.Group;
         Assert.Equal(new[] { "L1 S0", "L1 S1", "L1 S2" }, group.scenes.Select(s => s.name));
         Assert.Equal("L1 S0", group.currentScene.name);
         Assert.True(flags["Flag 1 0"].activeSelf);
@@ -227,7 +227,7 @@ public class ShellSceneCutTests
         var splashes = new BasicInstantiator { prefab = FrameLoop.MakePrefab(new GameObject("Splash")) };
         var splash = InstantiatorUtils.Create(splashes, FirstInstance<SplashManager>.Object.container.transform, Vector3.zero, Quaternion.identity);
         UnityEngine.Analytics.AnalyticsEvent.sent.Clear();
-        Shell.FinishCurrentCut();
+        ShellPlay.FinishCurrentCut();
         Assert.Equal("L1 S1", group.currentScene.name);
         Assert.False(group.scenes[0].gameObject.activeSelf);
         Assert.True(group.scenes[1].gameObject.activeSelf);
@@ -236,19 +236,19 @@ public class ShellSceneCutTests
         // The left cut completed (leave system), the entered one started (enter system).
         Assert.Equal(new[] { "level_complete", "level_start" }, UnityEngine.Analytics.AnalyticsEvent.sent.Select(e => e.name));
 
-        Shell.FinishCurrentCut();
+        ShellPlay.FinishCurrentCut();
         Assert.Equal("L1 S2", group.currentScene.name);
 
         // After the last cut the group hands over to the loading state, which loads build scene 2.
-        Shell.FinishCurrentCut();
+        ShellPlay.FinishCurrentCut();
         Assert.Null(group.currentScene);
-        Shell.PlayUntilLoaded();
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        Assert.Equal(2, Shell.Loading.lastLoadedSceneId);
+        Assert.Equal(2, ShellPlay.Loading.lastLoadedSceneId);
         Assert.Equal(new[] { "Base", "Level 2" }, Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name));
-        Assert.Equal("L2 S0", Shell.Group.currentScene.name);
+        Assert.Equal("L2 S0", ShellPlay.Group.currentScene.name);
         Assert.True(flags["Flag 2 0"].activeSelf);
-        Assert.Equal("Ingame", Shell.Ui.currentState.name);
+        Assert.Equal("Ingame", ShellPlay.Ui.currentState.name);
     }
 }
 
@@ -260,13 +260,13 @@ public class ShellLevelProgressTests
     [Fact]
     public void EnteringRaisesProgressOnlyUpwardAndLeavingReportsCompleteOrQuit()
     {
-        Shell.Start(savedProgress: 0, levels: b => Shell.BuildLevel(b, 2, (scene, k) =>
+        ShellPlay.Start(savedProgress: 0, levels: b => ShellPlay.BuildLevel(b, 2, (scene, k) =>
         {
             scene.AddComponent<LevelProgress>();
             // The second cut of level 1 unlocks the next level.
             if (b == 1 && k == 1) scene.AddComponent<ProgressOffset>().offset = 1;
-        }), onBaseScene: () => Shell.Add("Analytics").AddComponent<AnalyticsStart>());
-        Shell.PlayUntilLoaded();
+        }), onBaseScene: () => ShellPlay.Add("Analytics").AddComponent<AnalyticsStart>());
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
         Assert.True(UnityEngine.Analytics.Analytics.initialized);
         Assert.True(UnityEngine.Analytics.Analytics.limitUserTracking);
@@ -275,8 +275,8 @@ public class ShellLevelProgressTests
 
         UnityEngine.Analytics.AnalyticsEvent.sent.Clear();
         FrameLoop.Seconds(2);
-        Shell.FinishCurrentCut();
-        Assert.Equal("L1 S1", Shell.Group.currentScene.name);
+        ShellPlay.FinishCurrentCut();
+        Assert.Equal("L1 S1", ShellPlay.Group.currentScene.name);
         var sent = Sent();
         Assert.Equal(new[] { "level_complete", "level_up", "level_start" }, sent.Select(e => e.name));
         Assert.InRange((float)sent[0].parameters["seconds_played"], 2f, 2.2f);
@@ -286,20 +286,20 @@ public class ShellLevelProgressTests
 
         // Loading level 2 while level 1 runs quits it; entering level 2 (localId 1) raises nothing.
         UnityEngine.Analytics.AnalyticsEvent.sent.Clear();
-        Shell.Loading.entryPointAddress = new EntryPointAddress { localId = 1, sceneId = 2 };
-        ObjectFSMUtils.ChangeToState(Shell.Loading.gameObject);
-        Shell.PlayUntilLoaded();
+        ShellPlay.Loading.entryPointAddress = new EntryPointAddress { localId = 1, sceneId = 2 };
+        ObjectFSMUtils.ChangeToState(ShellPlay.Loading.gameObject);
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        Assert.Equal("L2 S0", Shell.Group.currentScene.name);
+        Assert.Equal("L2 S0", ShellPlay.Group.currentScene.name);
         Assert.Equal(new[] { ("level_quit", 0), ("level_start", 1) }, Sent().Select(e => (e.name, (int)e.parameters["level_index"])));
         Assert.Equal(1, PlayerPrefs.GetInt("progress"));
 
         // Going back to level 1 does not lower the progress.
-        Shell.Loading.entryPointAddress = new EntryPointAddress { localId = 0, sceneId = 1 };
-        ObjectFSMUtils.ChangeToState(Shell.Loading.gameObject);
-        Shell.PlayUntilLoaded();
+        ShellPlay.Loading.entryPointAddress = new EntryPointAddress { localId = 0, sceneId = 1 };
+        ObjectFSMUtils.ChangeToState(ShellPlay.Loading.gameObject);
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        Assert.Equal("L1 S0", Shell.Group.currentScene.name);
+        Assert.Equal("L1 S0", ShellPlay.Group.currentScene.name);
         Assert.Equal(1, PlayerPrefs.GetInt("progress"));
     }
 }
@@ -312,16 +312,16 @@ public class ShellAutoResetTests : IDisposable
 
     static Game StartInLevel2WithAutoReset(bool blocked)
     {
-        Shell.Start(savedProgress: 1, onBaseScene: () =>
+        ShellPlay.Start(savedProgress: 1, onBaseScene: () =>
         {
             var autoReset = FirstInstance<AutoReset>.Object.gameObject;
             autoReset.AddComponent<EnableDisableCheck>();
-            autoReset.AddComponent<ChangeUIStateWhenAutoResetting>().uiLoadingState = Shell.UiState("Loading");
-            if (blocked) Shell.Add("Attract Loop").AddComponent<BlockAutoReset>();
+            autoReset.AddComponent<ChangeUIStateWhenAutoResetting>().uiLoadingState = ShellPlay.UiState("Loading");
+            if (blocked) ShellPlay.Add("Attract Loop").AddComponent<BlockAutoReset>();
         });
-        Shell.PlayUntilLoaded();
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        Assert.Equal("Level 2", Shell.Group.currentScene.name);
+        Assert.Equal("Level 2", ShellPlay.Group.currentScene.name);
         // A touch: pressed for a few frames, then released. The idle time counts from here.
         Input.mousePosition = new Vector3(100, 100, 0);
         Input.SetMouseButton(0, true);
@@ -340,7 +340,7 @@ public class ShellAutoResetTests : IDisposable
         Assert.False(FirstInstance<AutoReset>.Object.isResetting);
         Assert.Same(game, Object.FindObjectOfType<Game>());
 
-        var ui = Shell.Ui;
+        var ui = ShellPlay.Ui;
         for (int i = 0; i < 120 && !AutoResetStaticState.wasAutoResetting; i++) FrameLoop.Frame();
         Assert.True(AutoResetStaticState.wasAutoResetting);
         Assert.InRange(Time.realtimeSinceStartup - lastTouch, 10f, 10.1f);
@@ -355,9 +355,9 @@ public class ShellAutoResetTests : IDisposable
         Assert.True(game == null);
 
         // Its startup picks entry 0 over the saved progress.
-        Shell.PlayUntilLoaded();
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        Assert.Equal("Level 1", Shell.Group.currentScene.name);
+        Assert.Equal("Level 1", ShellPlay.Group.currentScene.name);
         Assert.Equal(1, PlayerPrefs.GetInt("progress"));
         Assert.False(FirstInstance<AutoReset>.Object.isResetting);
     }
@@ -369,7 +369,7 @@ public class ShellAutoResetTests : IDisposable
         FrameLoop.Seconds(15);
         Assert.False(AutoResetStaticState.wasAutoResetting);
         Assert.Same(game, Object.FindObjectOfType<Game>());
-        Assert.Equal("Level 2", Shell.Group.currentScene.name);
+        Assert.Equal("Level 2", ShellPlay.Group.currentScene.name);
     }
 }
 
@@ -381,24 +381,24 @@ public class ShellScenePrewarmTests
     {
         var balls = new Dictionary<int, Rigidbody2D>();
         var clocks = new Dictionary<int, FloatValue>();
-        Shell.Start(savedProgress: 0, levels: b => Shell.BuildLevel(b, 1, (scene, k) =>
+        ShellPlay.Start(savedProgress: 0, levels: b => ShellPlay.BuildLevel(b, 1, (scene, k) =>
         {
             // Level 1 prewarms 1 s of physics and 0.5 s of frames; level 2 has its prewarm switched off.
             var prewarm = scene.AddComponent<PrewarmSettings>();
             (prewarm.physicsPrewarmTime, prewarm.prewarmTime) = (1f, 0.5f);
             prewarm.enabled = b == 1;
-            var ball = Shell.Add("Ball", scene.transform);
+            var ball = ShellPlay.Add("Ball", scene.transform);
             balls[b] = ball.AddComponent<Rigidbody2D>();
             ball.AddComponent<CircleCollider2D>();
-            var clock = Shell.Add("Clock", scene.transform);
+            var clock = ShellPlay.Add("Clock", scene.transform);
             clocks[b] = clock.AddComponent<FloatValue>();
             clock.AddComponent<Stopwatch>();
         }));
-        var loading = Shell.Loading;
+        var loading = ShellPlay.Loading;
         while (loading.state != LoadingState.State.Finished) FrameLoop.Frame();
 
         // Set up, saved and hidden until entered; the clock back to real frames.
-        var scene1 = Shell.Group.scenes[0];
+        var scene1 = ShellPlay.Group.scenes[0];
         Assert.Equal(SceneSetupState.SetupFinished, scene1.setupState);
         Assert.False(scene1.gameObject.activeSelf);
         Assert.Equal(0, Time.captureFramerate);
@@ -414,9 +414,9 @@ public class ShellScenePrewarmTests
         Assert.True(balls[1].position.y < -4.5f);
 
         // Without prewarm the scene starts at rest.
-        Shell.Loading.entryPointAddress = new EntryPointAddress { localId = 1, sceneId = 2 };
-        ObjectFSMUtils.ChangeToState(Shell.Loading.gameObject);
-        while (!(loading.state == LoadingState.State.Finished && Shell.Group)) FrameLoop.Frame();
+        ShellPlay.Loading.entryPointAddress = new EntryPointAddress { localId = 1, sceneId = 2 };
+        ObjectFSMUtils.ChangeToState(ShellPlay.Loading.gameObject);
+        while (!(loading.state == LoadingState.State.Finished && ShellPlay.Group)) FrameLoop.Frame();
         Assert.InRange(balls[2].position.y, -0.1f, 0f);
         Assert.InRange(clocks[2].value, 0f, 0.05f);
     }
@@ -429,7 +429,7 @@ public class ShellSceneStateTests
     public void EachCutLoadsItsStateAndTheAngleCarriesOver()
     {
         Transform tilt = null;
-        Shell.Start(savedProgress: 0, levels: b => Shell.BuildLevel(b, 3, (scene, k) =>
+        ShellPlay.Start(savedProgress: 0, levels: b => ShellPlay.BuildLevel(b, 3, (scene, k) =>
         {
             var angle = scene.AddComponent<SceneState_Angle>();
             if (k == 0)
@@ -457,9 +457,9 @@ public class ShellSceneStateTests
             tilt = camera.transform;
             camera.AddComponent<GameCameraTilt>().rotationTransform = tilt;
         });
-        Shell.PlayUntilLoaded();
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        var group = Shell.Group;
+        var group = ShellPlay.Group;
         float Angle(GameObject o) => o.GetComponent<SceneState_Angle>().angle;
         var physics = FirstInstance<PhysicsManager>.Object;
         var location = FirstInstance<LocationManager>.Object;
@@ -471,7 +471,7 @@ public class ShellSceneStateTests
         Assert.Equal(PhysicsUpdateFrequency.FrameTick, physics.physicsUpdateUpdateFrequency);
         Assert.True(FirstInstance<FpsManager>.Object.limitGameFps);
 
-        Shell.FinishCurrentCut();
+        ShellPlay.FinishCurrentCut();
         Assert.Equal("L1 S1", group.currentScene.name);
         // The angle came over through the group; tilt and physics went back to their defaults.
         Assert.Equal(30f, Angle(group.gameObject));
@@ -481,7 +481,7 @@ public class ShellSceneStateTests
         Assert.Equal(PhysicsUpdateFrequency.FixedUpdate, physics.physicsUpdateUpdateFrequency);
         Assert.False(FirstInstance<FpsManager>.Object.limitGameFps);
 
-        Shell.FinishCurrentCut();
+        ShellPlay.FinishCurrentCut();
         Assert.Equal("L1 S2", group.currentScene.name);
         Assert.Equal(-10f, Angle(group.currentScene.gameObject));
         // A location no cut states stays as the last one set.

@@ -11,7 +11,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>UI objects and pointer input, shared by the interface tests.</summary>
-public static class Ui
+public static class UiInput
 {
     /// <summary>
     /// A button as the scenes hold one: a raycast image, the Button, the click state and the event
@@ -38,9 +38,9 @@ public static class Ui
     /// <summary>A UI state of the state machine, inactive until entered.</summary>
     public static GameObject State(string name)
     {
-        var state = Shell.Add(name, Shell.Ui.transform);
+        var state = ShellPlay.Add(name, ShellPlay.Ui.transform);
         state.SetActive(false);
-        state.AddComponent<ObjectFSMState>().fsmObject = Shell.Ui.gameObject;
+        state.AddComponent<ObjectFSMState>().fsmObject = ShellPlay.Ui.gameObject;
         return state;
     }
 
@@ -81,10 +81,10 @@ public class ShellUiStateTests
         AudioMixerSnapshot Snapshot() => new AudioMixerSnapshot { audioMixer = mixer };
         GameObject pause = null, pauseButton = null, resumeButton = null;
         AudioMixerSnapshot ingameMix = Snapshot(), pauseMix = Snapshot();
-        Shell.Start(savedProgress: 0, onBaseScene: () =>
+        ShellPlay.Start(savedProgress: 0, onBaseScene: () =>
         {
-            var ingame = Shell.UiState("Ingame");
-            pause = Ui.State("Pause");
+            var ingame = ShellPlay.UiState("Ingame");
+            pause = UiInput.State("Pause");
             void Effects(GameObject state, float timeScale, bool input, bool mouse, AudioMixerSnapshot mix)
             {
                 state.AddComponent<EnterState_TimeScale>().timeScale = timeScale;
@@ -96,29 +96,29 @@ public class ShellUiStateTests
             }
             Effects(ingame, 1, true, false, ingameMix);
             Effects(pause, 0, false, true, pauseMix);
-            pauseButton = Ui.Button("Pause Button", ingame.transform, new Vector2(1800, 1000), typeof(ChangeStateOnClick));
+            pauseButton = UiInput.Button("Pause Button", ingame.transform, new Vector2(1800, 1000), typeof(ChangeStateOnClick));
             pauseButton.GetComponent<ChangeStateOnClick>().targetState = pause;
-            resumeButton = Ui.Button("Resume Button", pause.transform, new Vector2(960, 540), typeof(ChangeStateOnClick));
+            resumeButton = UiInput.Button("Resume Button", pause.transform, new Vector2(960, 540), typeof(ChangeStateOnClick));
             resumeButton.GetComponent<ChangeStateOnClick>().targetState = ingame;
         });
-        Shell.PlayUntilLoaded();
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
         var inputManager = FirstInstance<InputManager>.Object;
-        Assert.Equal("Ingame", Shell.Ui.currentState.name);
+        Assert.Equal("Ingame", ShellPlay.Ui.currentState.name);
         Assert.Equal((1f, true, false, ingameMix, 0.5f), (Time.timeScale, inputManager.enableInput, Cursor.visible, mixer.transitionSnapshots[0], mixer.transitionTime));
 
-        Ui.Click(pauseButton);
-        Assert.Equal("Pause", Shell.Ui.currentState.name);
+        UiInput.Click(pauseButton);
+        Assert.Equal("Pause", ShellPlay.Ui.currentState.name);
         Assert.True(pause.activeSelf);
-        Assert.False(Shell.UiState("Ingame").activeSelf);
+        Assert.False(ShellPlay.UiState("Ingame").activeSelf);
         Assert.Equal((0f, false, true, pauseMix, 0.25f), (Time.timeScale, inputManager.enableInput, Cursor.visible, mixer.transitionSnapshots[0], mixer.transitionTime));
         // Paused: game time stands still while frames play.
         float time = Time.time;
         FrameLoop.Frames(10);
         Assert.Equal(time, Time.time);
 
-        Ui.Click(resumeButton);
-        Assert.Equal("Ingame", Shell.Ui.currentState.name);
+        UiInput.Click(resumeButton);
+        Assert.Equal("Ingame", ShellPlay.Ui.currentState.name);
         Assert.False(pause.activeSelf);
         Assert.Equal((1f, true, false, ingameMix), (Time.timeScale, inputManager.enableInput, Cursor.visible, mixer.transitionSnapshots[0]));
     }
@@ -134,12 +134,12 @@ public class ShellButtonInputTests : IDisposable
     /// <summary>Starts the game in its first level with a canvas in the base scene.</summary>
     static void StartWithCanvas(Action<Transform> buttons)
     {
-        Shell.Start(savedProgress: 0, onBaseScene: () =>
+        ShellPlay.Start(savedProgress: 0, onBaseScene: () =>
         {
-            canvas = Shell.Add("Canvas");
+            canvas = ShellPlay.Add("Canvas");
             buttons(canvas.transform);
         });
-        Shell.PlayUntilLoaded();
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
         Application.openedUrls.Clear();
     }
@@ -156,10 +156,10 @@ public class ShellButtonInputTests : IDisposable
         GameObject a = null, b = null;
         StartWithCanvas(c =>
         {
-            a = Link(Ui.Button("A", c, new Vector2(200, 200), typeof(UIButton_WebLink)), "a");
-            b = Link(Ui.Button("B", c, new Vector2(400, 200), typeof(UIButton_WebLink)), "b");
+            a = Link(UiInput.Button("A", c, new Vector2(200, 200), typeof(UIButton_WebLink)), "a");
+            b = Link(UiInput.Button("B", c, new Vector2(400, 200), typeof(UIButton_WebLink)), "b");
         });
-        Ui.Click(a);
+        UiInput.Click(a);
         Assert.Equal(new[] { "a" }, Application.openedUrls);
         // Held for many frames: still one click, on release.
         Input.mousePosition = b.transform.position;
@@ -170,15 +170,15 @@ public class ShellButtonInputTests : IDisposable
         FrameLoop.Frames(2);
         Assert.Equal(new[] { "a", "b" }, Application.openedUrls);
         // Pressed on one button and released on the other, or on nothing: no click.
-        Ui.Click(a.transform.position, b.transform.position);
-        Ui.Click(a.transform.position, new Vector2(1000, 1000));
-        Ui.Click(new Vector2(1000, 1000));
+        UiInput.Click(a.transform.position, b.transform.position);
+        UiInput.Click(a.transform.position, new Vector2(1000, 1000));
+        UiInput.Click(new Vector2(1000, 1000));
         Assert.Equal(2, Application.openedUrls.Count);
         // A button that is not interactable, or inactive, is not clicked.
         a.GetComponent<Button>().interactable = false;
-        Ui.Click(a);
+        UiInput.Click(a);
         b.SetActive(false);
-        Ui.Click(b);
+        UiInput.Click(b);
         Assert.Equal(2, Application.openedUrls.Count);
     }
 
@@ -188,8 +188,8 @@ public class ShellButtonInputTests : IDisposable
         GameObject toggle = null, target = null;
         StartWithCanvas(c =>
         {
-            target = Shell.Add("Sound Icon");
-            toggle = Shell.Add("Toggle", c);
+            target = ShellPlay.Add("Sound Icon");
+            toggle = ShellPlay.Add("Toggle", c);
             toggle.SetActive(false);
             toggle.AddComponent<RectTransform>().anchoredPosition = new Vector2(300, 300);
             toggle.AddComponent<Image>();
@@ -202,11 +202,11 @@ public class ShellButtonInputTests : IDisposable
         });
         // The toggle starts off, so its object is switched off (A12 toggle object).
         Assert.False(target.activeSelf);
-        Ui.Click(toggle);
+        UiInput.Click(toggle);
         Assert.True(toggle.GetComponent<Toggle>().isOn);
         Assert.True(target.activeSelf);
         Assert.Equal(new[] { "toggled" }, Application.openedUrls);
-        Ui.Click(toggle);
+        UiInput.Click(toggle);
         Assert.False(toggle.GetComponent<Toggle>().isOn);
         Assert.False(target.activeSelf);
         Assert.Equal(2, Application.openedUrls.Count);
@@ -219,7 +219,7 @@ public class ShellButtonInputTests : IDisposable
         StartWithCanvas(c =>
         {
             // A button that reacts to the touch, not to the click that follows it.
-            touched = Link(Ui.Button("Touched", c, new Vector2(500, 500), typeof(UIButton_WebLink), typeof(UIButtonTouchedEvent)), "touched");
+            touched = Link(UiInput.Button("Touched", c, new Vector2(500, 500), typeof(UIButton_WebLink), typeof(UIButtonTouchedEvent)), "touched");
             Object.DestroyImmediate(touched.GetComponent<UIButtonClickedEvent>());
         });
         void Touch(TouchPhase phase, Vector2 at)
@@ -258,8 +258,8 @@ public class ShellButtonInputTests : IDisposable
         GameObject space = null, escape = null;
         StartWithCanvas(c =>
         {
-            space = Link(Ui.Button("Space", c, new Vector2(100, 900), typeof(UIButton_WebLink), typeof(ClickButtonWithKeyboard)), "space");
-            escape = Link(Ui.Button("Escape", c, new Vector2(300, 900), typeof(UIButton_WebLink), typeof(ClickButtonWithKeyboard)), "escape");
+            space = Link(UiInput.Button("Space", c, new Vector2(100, 900), typeof(UIButton_WebLink), typeof(ClickButtonWithKeyboard)), "space");
+            escape = Link(UiInput.Button("Escape", c, new Vector2(300, 900), typeof(UIButton_WebLink), typeof(ClickButtonWithKeyboard)), "escape");
             escape.GetComponent<ClickButtonWithKeyboard>().key = KeyCode.Escape;
         });
         Input.SetKey(KeyCode.Space, true);
@@ -267,22 +267,22 @@ public class ShellButtonInputTests : IDisposable
         Input.SetKey(KeyCode.Space, false);
         FrameLoop.Frame();
         Assert.Equal(new[] { "space" }, Application.openedUrls);
-        Ui.Key(KeyCode.Escape);
+        UiInput.Key(KeyCode.Escape);
         Assert.Equal(new[] { "space", "escape" }, Application.openedUrls);
 
         // Not while the button cannot be used.
         space.GetComponent<Button>().interactable = false;
-        Ui.Key(KeyCode.Space);
+        UiInput.Key(KeyCode.Space);
         Assert.Equal(2, Application.openedUrls.Count);
 
         // Fast-forwarding (the editor's F key) makes the tick manager block Escape.
         FirstInstance<FrameTickManager>.Object.fastForward = true;
-        Ui.Key(KeyCode.Escape);
+        UiInput.Key(KeyCode.Escape);
         Assert.True(FirstInstance<FrameTickManager>.Object.blockEscape);
         FirstInstance<FrameTickManager>.Object.fastForward = false;
         Application.platform = RuntimePlatform.WebGLPlayer;
         FrameLoop.Frame();
-        Ui.Key(KeyCode.Escape);
+        UiInput.Key(KeyCode.Escape);
         Assert.Equal(2, Application.openedUrls.Count);
     }
 
@@ -291,12 +291,12 @@ public class ShellButtonInputTests : IDisposable
     {
         StartWithCanvas(c =>
         {
-            var debug = Link(Ui.Button("Debug", c, new Vector2(100, 100), typeof(UIButton_WebLink)), "debug");
+            var debug = Link(UiInput.Button("Debug", c, new Vector2(100, 100), typeof(UIButton_WebLink)), "debug");
             debug.AddComponent<ClickButtonDebugKeySequence>();
         });
         void Type(string text)
         {
-            foreach (var ch in text) Ui.Key((KeyCode)Enum.Parse(typeof(KeyCode), ch.ToString(), true));
+            foreach (var ch in text) UiInput.Key((KeyCode)Enum.Parse(typeof(KeyCode), ch.ToString(), true));
         }
         Type("debugke");
         Assert.Empty(Application.openedUrls);
@@ -314,7 +314,7 @@ public class ShellButtonInputTests : IDisposable
     {
         StartWithCanvas(c =>
         {
-            var debug = Link(Ui.Button("Debug", c, new Vector2(100, 100), typeof(UIButton_WebLink)), "three fingers");
+            var debug = Link(UiInput.Button("Debug", c, new Vector2(100, 100), typeof(UIButton_WebLink)), "three fingers");
             debug.AddComponent<TouchDebugInput>();
         });
         Input.touches.Clear();
@@ -341,12 +341,12 @@ public class ShellUtilityButtonTests
 
     static void Start(int savedProgress, Action<Transform> buttons, Action<int> levels = null)
     {
-        Shell.Start(savedProgress: savedProgress, levels: levels, onBaseScene: () =>
+        ShellPlay.Start(savedProgress: savedProgress, levels: levels, onBaseScene: () =>
         {
-            canvas = Shell.Add("Canvas");
+            canvas = ShellPlay.Add("Canvas");
             buttons(canvas.transform);
         });
-        Shell.PlayUntilLoaded();
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
     }
 
@@ -354,9 +354,9 @@ public class ShellUtilityButtonTests
     public void QuitButtonQuitsTheApplication()
     {
         GameObject quit = null;
-        Start(0, c => quit = Ui.Button("Quit", c, new Vector2(100, 100), typeof(QuitOnClick)));
+        Start(0, c => quit = UiInput.Button("Quit", c, new Vector2(100, 100), typeof(QuitOnClick)));
         Assert.Equal(0, Application.quitCount);
-        Ui.Click(quit);
+        UiInput.Click(quit);
         Assert.Equal(1, Application.quitCount);
         Assert.Contains(Debug.messages, m => m.message.Contains("Quit application"));
     }
@@ -367,12 +367,12 @@ public class ShellUtilityButtonTests
         GameObject studio = null, shop = null;
         Start(0, c =>
         {
-            studio = Ui.Button("Studio", c, new Vector2(100, 100), typeof(UIButton_WebLink));
-            shop = Ui.Button("Shop", c, new Vector2(300, 100), typeof(UIButton_WebLink));
+            studio = UiInput.Button("Studio", c, new Vector2(100, 100), typeof(UIButton_WebLink));
+            shop = UiInput.Button("Shop", c, new Vector2(300, 100), typeof(UIButton_WebLink));
             shop.GetComponent<UIButton_WebLink>().url = "https://shop.example/game";
         });
-        Ui.Click(studio);
-        Ui.Click(shop);
+        UiInput.Click(studio);
+        UiInput.Click(shop);
         Assert.Equal(new[] { "https://studio.example", "https://shop.example/game" }, Application.openedUrls);
     }
 
@@ -382,17 +382,17 @@ public class ShellUtilityButtonTests
         GameObject unlock = null, reset = null;
         Start(0, c =>
         {
-            unlock = Ui.Button("Unlock All", c, new Vector2(100, 100), typeof(UIButton_SetProgress));
+            unlock = UiInput.Button("Unlock All", c, new Vector2(100, 100), typeof(UIButton_SetProgress));
             unlock.GetComponent<UIButton_SetProgress>().progress = 7;
-            reset = Ui.Button("Reset All", c, new Vector2(300, 100), typeof(UIButton_ResetAll));
+            reset = UiInput.Button("Reset All", c, new Vector2(300, 100), typeof(UIButton_ResetAll));
         });
         var progress = FirstInstance<GameSettings>.Object.progress;
         PlayerPrefs.SetString("other", "kept until reset");
-        Ui.Click(unlock);
+        UiInput.Click(unlock);
         Assert.Equal(7, GameSettingsUtils.GetInt(progress));
         Assert.Equal(7, PlayerPrefs.GetInt("progress"));
 
-        Ui.Click(reset);
+        UiInput.Click(reset);
         Assert.Equal(0, GameSettingsUtils.GetInt(progress));
         Assert.False(PlayerPrefs.HasKey("progress"));
         Assert.False(PlayerPrefs.HasKey("other"));
@@ -404,17 +404,17 @@ public class ShellUtilityButtonTests
         GameObject skip = null, next = null;
         Start(0, c =>
         {
-            skip = Ui.Button("Skip", c, new Vector2(100, 100), typeof(UIButton_SkipCurrentScene));
-            next = Ui.Button("Next", c, new Vector2(300, 100), typeof(UIButton_LoadNextScene), typeof(GameSceneReference));
-        }, levels: b => Shell.BuildLevel(b, 3));
-        Assert.Equal("L1 S0", Shell.Group.currentScene.name);
-        Ui.Click(skip);
-        Assert.Equal("L1 S1", Shell.Group.currentScene.name);
+            skip = UiInput.Button("Skip", c, new Vector2(100, 100), typeof(UIButton_SkipCurrentScene));
+            next = UiInput.Button("Next", c, new Vector2(300, 100), typeof(UIButton_LoadNextScene), typeof(GameSceneReference));
+        }, levels: b => ShellPlay.BuildLevel(b, 3));
+        Assert.Equal("L1 S0", ShellPlay.Group.currentScene.name);
+        UiInput.Click(skip);
+        Assert.Equal("L1 S1", ShellPlay.Group.currentScene.name);
         // The next-scene button finishes the scene it points at (as a scene's own button would).
-        next.GetComponent<GameSceneReference>().sceneObject = Shell.Group.currentScene.gameObject;
-        Ui.Click(next);
+        next.GetComponent<GameSceneReference>().sceneObject = ShellPlay.Group.currentScene.gameObject;
+        UiInput.Click(next);
         FrameLoop.Frame();
-        Assert.Equal("L1 S2", Shell.Group.currentScene.name);
+        Assert.Equal("L1 S2", ShellPlay.Group.currentScene.name);
     }
 
     [Fact]
@@ -423,19 +423,19 @@ public class ShellUtilityButtonTests
         GameObject unload = null, credits = null;
         Start(1, c =>
         {
-            credits = Ui.State("Credits");
-            Shell.Loading.GetComponent<UIStateLoading>().creditsState = credits;
-            unload = Ui.Button("End", c, new Vector2(100, 100), typeof(UIButton_Unload), typeof(GameSceneReference));
+            credits = UiInput.State("Credits");
+            ShellPlay.Loading.GetComponent<UIStateLoading>().creditsState = credits;
+            unload = UiInput.Button("End", c, new Vector2(100, 100), typeof(UIButton_Unload), typeof(GameSceneReference));
             unload.GetComponent<UIButton_Unload>().showCredits = true;
-        }, levels: b => Shell.BuildLevel(b, 2));
-        Assert.Equal("L2 S0", Shell.Group.currentScene.name);
-        unload.GetComponent<GameSceneReference>().sceneObject = Shell.Group.currentScene.gameObject;
-        Ui.Click(unload);
-        for (int i = 0; i < 100 && Shell.Ui.currentState != credits; i++) FrameLoop.Frame();
-        Assert.Equal("Credits", Shell.Ui.currentState.name);
+        }, levels: b => ShellPlay.BuildLevel(b, 2));
+        Assert.Equal("L2 S0", ShellPlay.Group.currentScene.name);
+        unload.GetComponent<GameSceneReference>().sceneObject = ShellPlay.Group.currentScene.gameObject;
+        UiInput.Click(unload);
+        for (int i = 0; i < 100 && ShellPlay.Ui.currentState != credits; i++) FrameLoop.Frame();
+        Assert.Equal("Credits", ShellPlay.Ui.currentState.name);
         Assert.Equal(1, UnityEngine.SceneManagement.SceneManager.sceneCount);
         Assert.Null(FirstInstance<GameSceneManager>.Object.rootScene);
-        Assert.False(Shell.Loading.anySceneIsLoaded);
+        Assert.False(ShellPlay.Loading.anySceneIsLoaded);
     }
 
     [Fact]
@@ -444,13 +444,13 @@ public class ShellUtilityButtonTests
         GameObject toggle = null, help = null;
         Start(0, c =>
         {
-            help = Shell.Add("Help");
-            toggle = Ui.Button("Help Button", c, new Vector2(100, 100), typeof(UIButton_ToggleObjectActive));
+            help = ShellPlay.Add("Help");
+            toggle = UiInput.Button("Help Button", c, new Vector2(100, 100), typeof(UIButton_ToggleObjectActive));
             toggle.GetComponent<UIButton_ToggleObjectActive>().targetObject = help;
         });
-        Ui.Click(toggle);
+        UiInput.Click(toggle);
         Assert.False(help.activeSelf);
-        Ui.Click(toggle);
+        UiInput.Click(toggle);
         Assert.True(help.activeSelf);
     }
 }
@@ -474,13 +474,13 @@ public class ShellLevelSelectTests
     static Menu BuildMenu()
     {
         var m = new Menu();
-        var ingame = Shell.UiState("Ingame");
-        var menu = Shell.UiState("Menu");
-        var loading = Shell.UiState("Loading");
-        m.menuButton = Ui.Button("Menu Button", ingame.transform, new Vector2(1850, 1030), typeof(ChangeStateOnClick));
+        var ingame = ShellPlay.UiState("Ingame");
+        var menu = ShellPlay.UiState("Menu");
+        var loading = ShellPlay.UiState("Loading");
+        m.menuButton = UiInput.Button("Menu Button", ingame.transform, new Vector2(1850, 1030), typeof(ChangeStateOnClick));
         m.menuButton.GetComponent<ChangeStateOnClick>().targetState = menu;
 
-        var canvas = Shell.Add("Menu Canvas", menu.transform);
+        var canvas = ShellPlay.Add("Menu Canvas", menu.transform);
         var canvasRect = canvas.AddComponent<RectTransform>();
         canvasRect.sizeDelta = new Vector2(1920, 1080);
         canvasRect.anchoredPosition = new Vector2(960, 540);
@@ -493,7 +493,7 @@ public class ShellLevelSelectTests
         listRect.pivot = new Vector2(0, 0.5f);
         listRect.sizeDelta = new Vector2(1000, 300);
         listRect.anchoredPosition = new Vector2(460, 540);
-        m.content = Shell.Add("Content", m.list.transform);
+        m.content = ShellPlay.Add("Content", m.list.transform);
         var contentRect = m.content.AddComponent<RectTransform>();
         contentRect.pivot = new Vector2(0, 0.5f);
         contentRect.sizeDelta = new Vector2(1600, 300);
@@ -511,7 +511,7 @@ public class ShellLevelSelectTests
         m.list.AddComponent<UIScrollTargetFromActiveScene>();
 
         // The live preview: a camera render taken when the menu opens.
-        m.capture = Shell.Add("Preview Capture", menu.transform);
+        m.capture = ShellPlay.Add("Preview Capture", menu.transform);
         m.capture.SetActive(false);
         m.capture.AddComponent<EnableDisableCheck>();
         var mainCamera = Camera.main.gameObject;
@@ -521,7 +521,7 @@ public class ShellLevelSelectTests
         m.capture.SetActive(true);
 
         // The item template: a thumbnail button that scrolls to itself, then loads its level.
-        var item = Shell.Add("Item Template", m.content.transform);
+        var item = ShellPlay.Add("Item Template", m.content.transform);
         item.SetActive(false);
         item.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 300);
         item.AddComponent<Image>();
@@ -534,10 +534,10 @@ public class ShellLevelSelectTests
         (tint.targetGraphic, tint.unlockedColor, tint.lockedColor) = (item, unlocked, locked);
         var load = item.AddComponent<UIButtonLoadScene>();
         (load.scrollRectObject, load.ingameState, load.loadingState) = (m.list, ingame, loading);
-        var still = Shell.Add("Still", item.transform);
+        var still = ShellPlay.Add("Still", item.transform);
         still.AddComponent<RectTransform>();
         still.AddComponent<Image>().raycastTarget = false;
-        var live = Shell.Add("Live", item.transform);
+        var live = ShellPlay.Add("Live", item.transform);
         live.AddComponent<RectTransform>();
         live.AddComponent<RawImage>().raycastTarget = false;
         live.AddComponent<AspectRatioFitter>();
@@ -553,7 +553,7 @@ public class ShellLevelSelectTests
         // The jump row: one small button per level, tinted while locked.
         for (int i = 0; i < 3; i++)
         {
-            var jump = Ui.Button("Jump " + (i + 1), menu.transform, new Vector2(860 + 100 * i, 200),
+            var jump = UiInput.Button("Jump " + (i + 1), menu.transform, new Vector2(860 + 100 * i, 200),
                 typeof(EntryPointAddressComponent), typeof(UnlockedState), typeof(UnlockToImageColor), typeof(UIButtonJumpToSceneButton));
             jump.GetComponent<EntryPointAddressComponent>().address = new EntryPointAddress { localId = i, sceneId = i + 1 };
             var jumpTint = jump.GetComponent<UnlockToImageColor>();
@@ -583,17 +583,17 @@ public class ShellLevelSelectTests
     public void LevelListShowsUnlockedLevelsScrollsToAnItemAndLoadsIt()
     {
         Menu m = null;
-        Shell.Start(savedProgress: 1, levelCount: 3, levels: b => Shell.BuildLevel(b, 1, (scene, k) =>
+        ShellPlay.Start(savedProgress: 1, levelCount: 3, levels: b => ShellPlay.BuildLevel(b, 1, (scene, k) =>
         {
             if (k == 0) scene.GetComponent<EntryPointMarker>().sprite = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
         }), onBaseScene: () => m = BuildMenu());
-        Shell.PlayUntilLoaded();
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        Assert.Equal("L2 S0", Shell.Group.currentScene.name);
+        Assert.Equal("L2 S0", ShellPlay.Group.currentScene.name);
         var sprites = FirstInstance<EntryPointManager>.Object.entryPoints.Select(e => e.sprite).ToArray();
 
-        Ui.Click(m.menuButton);
-        Assert.Equal("Menu", Shell.Ui.currentState.name);
+        UiInput.Click(m.menuButton);
+        Assert.Equal("Menu", ShellPlay.Ui.currentState.name);
         // One item per entry point, the template gone; the locked third level hidden.
         var items = Enumerable.Range(0, m.content.transform.childCount).Select(i => m.content.transform.GetChild(i).gameObject).ToArray();
         Assert.Equal(3, items.Length);
@@ -621,48 +621,48 @@ public class ShellLevelSelectTests
         Assert.Equal(1f, Item(m, "L1 S0").transform.localScale.x);
 
         // The running level's item, centred: back to the game without a load.
-        Ui.Click(level2);
-        Assert.Equal("Ingame", Shell.Ui.currentState.name);
-        Assert.Equal(LoadingState.State.Finished, Shell.Loading.state);
-        Ui.Click(m.menuButton);
+        UiInput.Click(level2);
+        Assert.Equal("Ingame", ShellPlay.Ui.currentState.name);
+        Assert.Equal(LoadingState.State.Finished, ShellPlay.Loading.state);
+        UiInput.Click(m.menuButton);
 
         // A locked jump button does nothing; the first level's scrolls to its item.
-        Ui.Click(m.jumps[2]);
+        UiInput.Click(m.jumps[2]);
         Assert.Same(level2, m.list.GetComponent<UIScrollMoveToTarget>().targetObject);
-        Ui.Click(m.jumps[0]);
+        UiInput.Click(m.jumps[0]);
         var level1 = Item(m, "L1 S0");
         Assert.Same(level1, m.list.GetComponent<UIScrollMoveToTarget>().targetObject);
         PlayUntilCentred(m);
         Assert.Equal(960f, level1.transform.position.x, 15f);
 
         // Clicked once centred, the item loads its level.
-        Ui.Click(level1);
-        Shell.PlayUntilLoaded();
+        UiInput.Click(level1);
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        Assert.Equal("L1 S0", Shell.Group.currentScene.name);
-        Assert.Equal("Ingame", Shell.Ui.currentState.name);
+        Assert.Equal("L1 S0", ShellPlay.Group.currentScene.name);
+        Assert.Equal("Ingame", ShellPlay.Ui.currentState.name);
     }
 
     [Fact]
     public void ClickingAnItemOffCentreFirstScrollsToIt()
     {
         Menu m = null;
-        Shell.Start(savedProgress: 1, levelCount: 3, levels: b => Shell.BuildLevel(b, 1), onBaseScene: () => m = BuildMenu());
-        Shell.PlayUntilLoaded();
+        ShellPlay.Start(savedProgress: 1, levelCount: 3, levels: b => ShellPlay.BuildLevel(b, 1), onBaseScene: () => m = BuildMenu());
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        Ui.Click(m.menuButton);
+        UiInput.Click(m.menuButton);
         var level1 = Item(m, "L1 S0");
         Assert.Equal(760f, level1.transform.position.x, 1f);
-        Ui.Click(level1);
+        UiInput.Click(level1);
         Assert.Same(level1, m.list.GetComponent<UIScrollMoveToTarget>().targetObject);
-        Assert.Equal("Menu", Shell.Ui.currentState.name);
+        Assert.Equal("Menu", ShellPlay.Ui.currentState.name);
         PlayUntilCentred(m);
         Assert.Equal(960f, level1.transform.position.x, 15f);
-        Assert.Equal("Menu", Shell.Ui.currentState.name);
-        Ui.Click(level1);
-        Shell.PlayUntilLoaded();
+        Assert.Equal("Menu", ShellPlay.Ui.currentState.name);
+        UiInput.Click(level1);
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
-        Assert.Equal("L1 S0", Shell.Group.currentScene.name);
+        Assert.Equal("L1 S0", ShellPlay.Group.currentScene.name);
     }
 }
 
@@ -679,15 +679,15 @@ public class ShellScreenshotAndVersionTests
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
         try
         {
-            Shell.Start(savedProgress: 0, onBaseScene: () => Shell.Add("Screenshots").AddComponent<SimpleScreenshot>().key = KeyCode.P);
-            Shell.PlayUntilLoaded();
+            ShellPlay.Start(savedProgress: 0, onBaseScene: () => ShellPlay.Add("Screenshots").AddComponent<SimpleScreenshot>().key = KeyCode.P);
+            ShellPlay.PlayUntilLoaded();
             // A home without a desktop folder yet: the screenshots go to its Desktop all the same.
             var folder = System.IO.Path.Combine(home, "Desktop", "screenshots");
             Assert.False(System.IO.Directory.Exists(folder));
             FrameLoop.Frames(5);
             Assert.False(System.IO.Directory.Exists(folder));
 
-            Ui.Key(KeyCode.P);
+            UiInput.Key(KeyCode.P);
             var files = System.IO.Directory.GetFiles(folder);
             var file = Assert.Single(files);
             Assert.Matches(@"screen_\d{4}-\d{2}-\d{2}_\d{2}-\d{2}-\d{2}\.png$", file);
@@ -705,20 +705,20 @@ public class ShellScreenshotAndVersionTests
 
     static string Label(string commit)
     {
-        Shell.Start(savedProgress: 0, onBaseScene: () =>
+        ShellPlay.Start(savedProgress: 0, onBaseScene: () =>
         {
             if (commit != null) Resources.Register("commit", new TextAsset(commit));
             Application.version = "2.3.1";
-            var label = Shell.Add("Version", Shell.UiState("Menu").transform);
+            var label = ShellPlay.Add("Version", ShellPlay.UiState("Menu").transform);
             label.AddComponent<RectTransform>();
             label.AddComponent<TMPro.TextMeshProUGUI>();
             label.AddComponent<UIVersionString>();
         });
-        Shell.PlayUntilLoaded();
+        ShellPlay.PlayUntilLoaded();
         // The label is woken when the menu first shows.
-        ObjectFSMUtils.ChangeToState(Shell.UiState("Menu"));
+        ObjectFSMUtils.ChangeToState(ShellPlay.UiState("Menu"));
         FrameLoop.Frames(2);
-        var text = Shell.UiState("Menu").transform.Find("Version").GetComponent<TMPro.TextMeshProUGUI>().text;
+        var text = ShellPlay.UiState("Menu").transform.Find("Version").GetComponent<TMPro.TextMeshProUGUI>().text;
         Application.version = "1.0";
         return text;
     }
