@@ -129,7 +129,7 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsNotSerialized || !engineType && !IsSerialized(field)) continue;
+                    if (field.IsDefined(typeof(NonSerializedAttribute), false) || !engineType && !IsSerialized(field)) continue;
                     field.SetValue(to, CopyValue(field.GetValue(from), map));
                 }
             }
