@@ -161,4 +161,36 @@ public class ShellSettingsTests
             (Application.platform, SystemInfo.systemMemorySize) = (platformBefore, memoryBefore);
         }
     }
+
+    [Fact]
+    public void B5_TheCursorShowsUIButtonsPressesAndTheSceneMode()
+    {
+        Shell.Start();
+        var cursors = FirstInstance<CursorManager>.Object;
+        (cursors.cursorNormal, cursors.cursorInteractive, cursors.cursorInteractivePressed, cursors.manualTexture) =
+            (new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1));
+        var button = Shell.Add("Button", Shell.Add("Canvas", null, typeof(RectTransform), typeof(Canvas)), typeof(RectTransform), typeof(Image), typeof(Button));
+        button.transform.position = new Vector3(100, 100, 0);
+        Input.mousePosition = new Vector3(1000, 500, 0);
+        FrameLoop.Frame();
+        Assert.Equal((cursors.cursorNormal, CursorLockMode.Confined), (Cursor.texture, Cursor.lockState));
+
+        Input.mousePosition = new Vector3(120, 90, 0);
+        FrameLoop.Frame();
+        Assert.Equal(cursors.cursorInteractive, Cursor.texture);
+
+        var mode = Shell.Add<SetCursorUpdateMode>(null);
+        mode.updateMode = CursorUpdateMode.HandCursor;
+        Input.mousePosition = new Vector3(1000, 500, 0);
+        Input.SetMouseButton(0, true);
+        FrameLoop.Frames(2);
+        Assert.Equal(cursors.cursorInteractivePressed, Cursor.texture);
+        Input.SetMouseButton(0, false);
+        FrameLoop.Frames(2);
+        Assert.Equal(cursors.cursorInteractive, Cursor.texture);
+
+        mode.updateMode = CursorUpdateMode.Manual;
+        FrameLoop.Frame();
+        Assert.Equal(cursors.manualTexture, Cursor.texture);
+    }
 }
