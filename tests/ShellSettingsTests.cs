@@ -193,4 +193,31 @@ public class ShellSettingsTests
         FrameLoop.Frame();
         Assert.Equal(cursors.manualTexture, Cursor.texture);
     }
+
+    [Fact]
+    public void B6_TheCutsLocationSetsMaterialsCameraBackgroundAndUIColours()
+    {
+        Shell.Start(level1: cut =>
+        {
+            cut.AddComponent<SceneFinishedState>();
+            cut.AddComponent<SceneState_Location>().location = Location.Inside;
+            Shell.Add("Level 1 Outside", null, typeof(GameScene), typeof(SceneState_Location));
+        }, baseScene: () => FirstInstance<CameraGroup>.Object.gameObject.AddComponent<CameraGroupLocation>());
+        var insideMaterial = new Material();
+        var wall = Shell.Add<LocationBasedMaterial>(m => m.insideMaterial = insideMaterial, null, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        var panel = Shell.Add<UIGraphicColorFromLocation>(c => c.mode = UIGraphicColorFromLocation.Mode.Background, null, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+        var label = Shell.Add<UIGraphicColorFromLocation>(null, typeof(RectTransform), typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
+        FrameLoop.Frame();
+        Assert.Equal(Location.Inside, FirstInstance<LocationManager>.Object.currentLocation);
+        Assert.Equal((true, insideMaterial), (wall.enabled, wall.sharedMaterial));
+        Assert.Equal(Color.white, Shell.Camera.backgroundColor);
+        Assert.Equal((Color.black, Color.white, Color.white), (panel.color, label.color, label.faceColor));
+
+        Shell.Scene.GetComponent<SceneFinishedState>().waitingForFinish = true;
+        FrameLoop.Frames(3);
+        Assert.Equal(Location.Outside, FirstInstance<LocationManager>.Object.currentLocation);
+        Assert.False(wall.enabled);
+        Assert.Equal(Color.black, Shell.Camera.backgroundColor);
+        Assert.Equal((Color.white, Color.black, Color.white), (panel.color, label.faceColor, label.outlineColor));
+    }
 }
