@@ -331,4 +331,49 @@ public class ShellLogicTests
         FrameLoop.Frames(2);
         Assert.Equal((60, 1), (Application.targetFrameRate, QualitySettings.vSyncCount));
     }
+
+    static GameObject Group(int children)
+    {
+        var group = Shell.Add("Group", null);
+        for (int i = 0; i < children; i++) Shell.Add("Member", group);
+        return group;
+    }
+
+    [Fact]
+    public void D3_SpawnCountsFollowTargetsLimitsEmptyGroupsValuesAndSceneEntry()
+    {
+        SpawnCount onEnter = null;
+        Shell.Start(level1: cut =>
+        {
+            onEnter = Shell.Add<SpawnCount>(cut);
+            var set = cut.AddComponent<EnterScene_SetSpawnCount>();
+            (set.spawnCount, set.count) = (onEnter, 7);
+        });
+        Assert.Equal(7, onEnter.count);
+
+        var target = Shell.Add<IntValue>(null);
+        target.value = 5;
+        var kept = Shell.Add<SpawnCount>(null, typeof(SpawnGroupTarget), typeof(KeepGroupCount), typeof(IntValueToKeepGroupCount), typeof(MaxGroupCount), typeof(Condition_SpawnCountZero), typeof(BoolValue));
+        var group = Group(1);
+        kept.GetComponent<SpawnGroupTarget>().targetGroupObject = kept.GetComponent<KeepGroupCount>().groupObject = group;
+        kept.GetComponent<IntValueToKeepGroupCount>().sourceObject = target.gameObject;
+        (kept.GetComponent<MaxGroupCount>().spawnerObject, kept.GetComponent<MaxGroupCount>().maxCount) = (kept.gameObject, 3);
+        kept.GetComponent<Condition_SpawnCountZero>().groupObject = kept.gameObject;
+        var refill = Shell.Add<SetSpawnCountWhenGroupIsEmpty>(null, typeof(SpawnCount), typeof(SpawnGroupTarget));
+        (refill.spawnerObject, refill.GetComponent<SpawnGroupTarget>().targetGroupObject) = (refill.gameObject, Group(0));
+        var adding = Shell.Add<IntValueToSpawnCount>(null, typeof(SpawnCount));
+        (adding.sourceObject, adding.mode) = (target.gameObject, IntValueToSpawnCount.Mode.Add);
+        FrameLoop.Frames(2);
+        // Five wanted, one there, at most three: two more.
+        Assert.Equal(2, kept.count);
+        Assert.False(kept.GetComponent<BoolValue>().isTrue);
+        Assert.Equal(1, refill.GetComponent<SpawnCount>().count);
+        Assert.Equal(10, adding.GetComponent<SpawnCount>().count);
+
+        Shell.Add("Member", group);
+        Shell.Add("Member", group);
+        FrameLoop.Frame();
+        Assert.Equal(0, kept.count);
+        Assert.True(kept.GetComponent<BoolValue>().isTrue);
+    }
 }
