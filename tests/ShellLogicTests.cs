@@ -376,4 +376,52 @@ public class ShellLogicTests
         Assert.Equal(0, kept.count);
         Assert.True(kept.GetComponent<BoolValue>().isTrue);
     }
+
+    static GameObject Grid(GameObject cut, int columns, int rows)
+    {
+        var grid = Shell.Add<GridPositionsGenerator>(cut, typeof(Position2DList), typeof(Setup_GeneratePositions));
+        (grid.xCount, grid.yCount, grid.xSpacing, grid.ySpacing) = (columns, rows, 0.4f, 2);
+        return grid.gameObject;
+    }
+
+    static GameObject Spawner(GameObject cut, GameObject crowd, GameObject positions, params Type[] more)
+    {
+        var spawner = Shell.Add("Spawner", cut, more.Concat(new[] { typeof(PositionsListReference), typeof(SpawnInstantiatorReference), typeof(SpawnGroupTarget), typeof(CharacterRepresentationTypeComponent) }).ToArray());
+        spawner.GetComponent<PositionsListReference>().positionsListObject = positions;
+        spawner.GetComponent<SpawnGroupTarget>().targetGroupObject = crowd;
+        spawner.GetComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+        return spawner;
+    }
+
+    static IEnumerable<Vector2> Positions(GameObject group) =>
+        group.transform.Cast<Transform>().Select(t => new Vector2(MathF.Round(t.position.x, 3), MathF.Round(t.position.y, 3)));
+
+    [Fact]
+    public void D4_SpawnersPlaceCrowdsOnGeneratedPositionsAndRefillThem()
+    {
+        GameObject crowd = null, queue = null;
+        Shell.Start(level1: cut =>
+        {
+            crowd = Shell.Add("Crowd", cut);
+            queue = Shell.Add("Queue", cut);
+            Spawner(cut, crowd, Grid(cut, 3, 2), typeof(SpawnCharactersFromPositions_Setup));
+            var refill = Spawner(cut, queue, Grid(cut, 5, 1), typeof(SpawnCharactersFromPositionsAndSpawnCount), typeof(SpawnCount), typeof(KeepGroupCount));
+            (refill.GetComponent<KeepGroupCount>().groupObject, refill.GetComponent<KeepGroupCount>().targetCount) = (queue, 3);
+        }, baseScene: () =>
+        {
+            // The walk-run instantiator makes copies of a blank stand-in for the character prefab.
+            var prefab = new GameObject("Walker");
+            FrameLoop.MakePrefab(prefab);
+            var instantiator = Shell.Add<InstantiatorComponent>(i => i.prefab = prefab, null, typeof(BasicInstantiatorComponent));
+            FirstInstance<CharacterManager>.Object.walkRunInstantiator = instantiator;
+        });
+        // The grid's points reach its edges: one diameter (1.6) plus a diameter and spacing per step.
+        var expected = from y in new[] { -2.6f, 2.6f } from x in new[] { -2.8f, 0, 2.8f } select (x, y);
+        Assert.Equal(expected, Positions(crowd).Select(p => (p.x, p.y)));
+        Assert.Equal(new[] { -4.8f, -2.4f, 0f }, Positions(queue).Select(p => p.x));
+
+        Object.Destroy(queue.transform.GetChild(0).gameObject);
+        FrameLoop.Frames(2);
+        Assert.Equal(new[] { -2.4f, 0f, 2.4f }, Positions(queue).Select(p => p.x));
+    }
 }
