@@ -424,4 +424,63 @@ public class ShellLogicTests
         FrameLoop.Frames(2);
         Assert.Equal(new[] { -2.4f, 0f, 2.4f }, Positions(queue).Select(p => p.x));
     }
+
+    [Theory]
+    [InlineData(Condition_CompareIntValue.CompareType.Greater, 3, 2, true)]
+    [InlineData(Condition_CompareIntValue.CompareType.Greater, 2, 2, false)]
+    [InlineData(Condition_CompareIntValue.CompareType.GreaterOrEqual, 2, 2, true)]
+    [InlineData(Condition_CompareIntValue.CompareType.Equal, 2, 3, false)]
+    [InlineData(Condition_CompareIntValue.CompareType.LessOrEqual, 2, 2, true)]
+    [InlineData(Condition_CompareIntValue.CompareType.Less, 2, 2, false)]
+    [InlineData(Condition_CompareIntValue.CompareType.NotEqual, 2, 3, true)]
+    public void D1_IntComparisonsReadTheirSourcesAndAndIntoTheValue(Condition_CompareIntValue.CompareType type, int value1, int value2, bool expected)
+    {
+        Shell.Start();
+        var source = Shell.Add<IntValue>(null);
+        source.value = value2;
+        var condition = Shell.Add<Condition_CompareIntValue>(c => (c.value1, c.value2Source, c.compareType) = (value1, source.gameObject, type), null, typeof(BoolValue));
+        FrameLoop.Frame();
+        Assert.Equal(expected, condition.GetComponent<BoolValue>().isTrue);
+    }
+
+    [Fact]
+    public void D1_GroupsResolveTheirSourceGroupsFirstAndConsumersFollowAReference()
+    {
+        Shell.Start();
+        var on = Shell.Add<DefaultBoolValue>(d => d.isTrue = true, null, typeof(BoolValue));
+        var off = Shell.Add<DefaultBoolValue>(null, typeof(BoolValue));
+        var outer = Shell.Add<GameplayConditionGroup>(null, typeof(BoolValue));
+        var inner = Shell.Add<GameplayConditionGroup>(g => g.sources = new List<GameObject> { on.gameObject }, null, typeof(BoolValue));
+        outer.sources = new List<GameObject> { inner.gameObject, on.gameObject };
+        var lamp = Shell.Add("Lamp", null);
+        var consumer = Shell.Add<GameplayConditionToGameObjectActiveState>(c => (c.targetObject, c.invertActivation) = (lamp, true), null, typeof(BoolValueReference));
+        consumer.GetComponent<BoolValueReference>().boolValueObject = outer.gameObject;
+        FrameLoop.Frame();
+        Assert.True(outer.GetComponent<BoolValue>().isTrue);
+        Assert.False(lamp.activeSelf);
+
+        inner.sources.Add(off.gameObject);
+        FrameLoop.Frame();
+        Assert.False(inner.GetComponent<BoolValue>().isTrue);
+        Assert.False(outer.GetComponent<BoolValue>().isTrue);
+        Assert.True(lamp.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(DoMath.Operation.Divide, false, 3.5f)]
+    [InlineData(DoMath.Operation.Divide, true, 3)]
+    [InlineData(DoMath.Operation.Subtract, true, 5)]
+    [InlineData(DoMath.Operation.Max, false, 7)]
+    [InlineData(DoMath.Operation.Min, true, 2)]
+    public void D2_DoMathUsesIntMathOnlyWhenBothSourcesAreInts(DoMath.Operation operation, bool ints, float expected)
+    {
+        Shell.Start();
+        var seven = Shell.Add("Seven", null, ints ? typeof(IntValue) : typeof(FloatValue));
+        FloatIntValueUtils.SetValue(seven, 7);
+        var two = Shell.Add<IntValue>(null);
+        two.value = 2;
+        var result = Shell.Add<DoMath>(m => (m.sourceObject1, m.sourceObject2, m.operation) = (seven, two.gameObject, operation), null, typeof(FloatValue));
+        FrameLoop.Frame();
+        Assert.Equal(expected, result.GetComponent<FloatValue>().value);
+    }
 }
