@@ -331,4 +331,156 @@ public class ShellLogicTests
         FrameLoop.Frames(2);
         Assert.Equal((60, 1), (Application.targetFrameRate, QualitySettings.vSyncCount));
     }
+
+    static GameObject Group(int children)
+    {
+        var group = Shell.Add("Group", null);
+        for (int i = 0; i < children; i++) Shell.Add("Member", group);
+        return group;
+    }
+
+    [Fact]
+    public void D3_SpawnCountsFollowTargetsLimitsEmptyGroupsValuesAndSceneEntry()
+    {
+        SpawnCount onEnter = null;
+        Shell.Start(level1: cut =>
+        {
+            onEnter = Shell.Add<SpawnCount>(cut);
+            var set = cut.AddComponent<EnterScene_SetSpawnCount>();
+            (set.spawnCount, set.count) = (onEnter, 7);
+        });
+        Assert.Equal(7, onEnter.count);
+
+        var target = Shell.Add<IntValue>(null);
+        target.value = 5;
+        var kept = Shell.Add<SpawnCount>(null, typeof(SpawnGroupTarget), typeof(KeepGroupCount), typeof(IntValueToKeepGroupCount), typeof(MaxGroupCount), typeof(Condition_SpawnCountZero), typeof(BoolValue));
+        var group = Group(1);
+        kept.GetComponent<SpawnGroupTarget>().targetGroupObject = kept.GetComponent<KeepGroupCount>().groupObject = group;
+        kept.GetComponent<IntValueToKeepGroupCount>().sourceObject = target.gameObject;
+        (kept.GetComponent<MaxGroupCount>().spawnerObject, kept.GetComponent<MaxGroupCount>().maxCount) = (kept.gameObject, 3);
+        kept.GetComponent<Condition_SpawnCountZero>().groupObject = kept.gameObject;
+        var refill = Shell.Add<SetSpawnCountWhenGroupIsEmpty>(null, typeof(SpawnCount), typeof(SpawnGroupTarget));
+        (refill.spawnerObject, refill.GetComponent<SpawnGroupTarget>().targetGroupObject) = (refill.gameObject, Group(0));
+        var adding = Shell.Add<IntValueToSpawnCount>(null, typeof(SpawnCount));
+        (adding.sourceObject, adding.mode) = (target.gameObject, IntValueToSpawnCount.Mode.Add);
+        FrameLoop.Frames(2);
+        // Five wanted, one there, at most three: two more.
+        Assert.Equal(2, kept.count);
+        Assert.False(kept.GetComponent<BoolValue>().isTrue);
+        Assert.Equal(1, refill.GetComponent<SpawnCount>().count);
+        Assert.Equal(10, adding.GetComponent<SpawnCount>().count);
+
+        Shell.Add("Member", group);
+        Shell.Add("Member", group);
+        FrameLoop.Frame();
+        Assert.Equal(0, kept.count);
+        Assert.True(kept.GetComponent<BoolValue>().isTrue);
+    }
+
+    static GameObject Grid(GameObject cut, int columns, int rows)
+    {
+        var grid = Shell.Add<GridPositionsGenerator>(cut, typeof(Position2DList), typeof(Setup_GeneratePositions));
+        (grid.xCount, grid.yCount, grid.xSpacing, grid.ySpacing) = (columns, rows, 0.4f, 2);
+        return grid.gameObject;
+    }
+
+    static GameObject Spawner(GameObject cut, GameObject crowd, GameObject positions, params Type[] more)
+    {
+        var spawner = Shell.Add("Spawner", cut, more.Concat(new[] { typeof(PositionsListReference), typeof(SpawnInstantiatorReference), typeof(SpawnGroupTarget), typeof(CharacterRepresentationTypeComponent) }).ToArray());
+        spawner.GetComponent<PositionsListReference>().positionsListObject = positions;
+        spawner.GetComponent<SpawnGroupTarget>().targetGroupObject = crowd;
+        spawner.GetComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+        return spawner;
+    }
+
+    static IEnumerable<Vector2> Positions(GameObject group) =>
+        group.transform.Cast<Transform>().Select(t => new Vector2(MathF.Round(t.position.x, 3), MathF.Round(t.position.y, 3)));
+
+    [Fact]
+    public void D4_SpawnersPlaceCrowdsOnGeneratedPositionsAndRefillThem()
+    {
+        GameObject crowd = null, queue = null;
+        Shell.Start(level1: cut =>
+        {
+            crowd = Shell.Add("Crowd", cut);
+            queue = Shell.Add("Queue", cut);
+            Spawner(cut, crowd, Grid(cut, 3, 2), typeof(SpawnCharactersFromPositions_Setup));
+            var refill = Spawner(cut, queue, Grid(cut, 5, 1), typeof(SpawnCharactersFromPositionsAndSpawnCount), typeof(SpawnCount), typeof(KeepGroupCount));
+            (refill.GetComponent<KeepGroupCount>().groupObject, refill.GetComponent<KeepGroupCount>().targetCount) = (queue, 3);
+        }, baseScene: () =>
+        {
+            // The walk-run instantiator makes copies of a blank stand-in for the character prefab.
+            var prefab = new GameObject("Walker");
+            FrameLoop.MakePrefab(prefab);
+            var instantiator = Shell.Add<InstantiatorComponent>(i => i.prefab = prefab, null, typeof(BasicInstantiatorComponent));
+            FirstInstance<CharacterManager>.Object.walkRunInstantiator = instantiator;
+        });
+        // The grid's points reach its edges: one diameter (1.6) plus a diameter and spacing per step.
+        var expected = from y in new[] { -2.6f, 2.6f } from x in new[] { -2.8f, 0, 2.8f } select (x, y);
+        Assert.Equal(expected, Positions(crowd).Select(p => (p.x, p.y)));
+        Assert.Equal(new[] { -4.8f, -2.4f, 0f }, Positions(queue).Select(p => p.x));
+
+        Object.Destroy(queue.transform.GetChild(0).gameObject);
+        FrameLoop.Frames(2);
+        Assert.Equal(new[] { -2.4f, 0f, 2.4f }, Positions(queue).Select(p => p.x));
+    }
+
+    [Theory]
+    [InlineData(Condition_CompareIntValue.CompareType.Greater, 3, 2, true)]
+    [InlineData(Condition_CompareIntValue.CompareType.Greater, 2, 2, false)]
+    [InlineData(Condition_CompareIntValue.CompareType.GreaterOrEqual, 2, 2, true)]
+    [InlineData(Condition_CompareIntValue.CompareType.Equal, 2, 3, false)]
+    [InlineData(Condition_CompareIntValue.CompareType.LessOrEqual, 2, 2, true)]
+    [InlineData(Condition_CompareIntValue.CompareType.Less, 2, 2, false)]
+    [InlineData(Condition_CompareIntValue.CompareType.NotEqual, 2, 3, true)]
+    public void D1_IntComparisonsReadTheirSourcesAndAndIntoTheValue(Condition_CompareIntValue.CompareType type, int value1, int value2, bool expected)
+    {
+        Shell.Start();
+        var source = Shell.Add<IntValue>(null);
+        source.value = value2;
+        var condition = Shell.Add<Condition_CompareIntValue>(c => (c.value1, c.value2Source, c.compareType) = (value1, source.gameObject, type), null, typeof(BoolValue));
+        FrameLoop.Frame();
+        Assert.Equal(expected, condition.GetComponent<BoolValue>().isTrue);
+    }
+
+    [Fact]
+    public void D1_GroupsResolveTheirSourceGroupsFirstAndConsumersFollowAReference()
+    {
+        Shell.Start();
+        var on = Shell.Add<DefaultBoolValue>(d => d.isTrue = true, null, typeof(BoolValue));
+        var off = Shell.Add<DefaultBoolValue>(null, typeof(BoolValue));
+        var outer = Shell.Add<GameplayConditionGroup>(null, typeof(BoolValue));
+        var inner = Shell.Add<GameplayConditionGroup>(g => g.sources = new List<GameObject> { on.gameObject }, null, typeof(BoolValue));
+        outer.sources = new List<GameObject> { inner.gameObject, on.gameObject };
+        var lamp = Shell.Add("Lamp", null);
+        var consumer = Shell.Add<GameplayConditionToGameObjectActiveState>(c => (c.targetObject, c.invertActivation) = (lamp, true), null, typeof(BoolValueReference));
+        consumer.GetComponent<BoolValueReference>().boolValueObject = outer.gameObject;
+        FrameLoop.Frame();
+        Assert.True(outer.GetComponent<BoolValue>().isTrue);
+        Assert.False(lamp.activeSelf);
+
+        inner.sources.Add(off.gameObject);
+        FrameLoop.Frame();
+        Assert.False(inner.GetComponent<BoolValue>().isTrue);
+        Assert.False(outer.GetComponent<BoolValue>().isTrue);
+        Assert.True(lamp.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(DoMath.Operation.Divide, false, 3.5f)]
+    [InlineData(DoMath.Operation.Divide, true, 3)]
+    [InlineData(DoMath.Operation.Subtract, true, 5)]
+    [InlineData(DoMath.Operation.Max, false, 7)]
+    [InlineData(DoMath.Operation.Min, true, 2)]
+    public void D2_DoMathUsesIntMathOnlyWhenBothSourcesAreInts(DoMath.Operation operation, bool ints, float expected)
+    {
+        Shell.Start();
+        var seven = Shell.Add("Seven", null, ints ? typeof(IntValue) : typeof(FloatValue));
+        FloatIntValueUtils.SetValue(seven, 7);
+        var two = Shell.Add<IntValue>(null);
+        two.value = 2;
+        var result = Shell.Add<DoMath>(m => (m.sourceObject1, m.sourceObject2, m.operation) = (seven, two.gameObject, operation), null, typeof(FloatValue));
+        FrameLoop.Frame();
+        Assert.Equal(expected, result.GetComponent<FloatValue>().value);
+    }
 }

@@ -161,4 +161,63 @@ public class ShellSettingsTests
             (Application.platform, SystemInfo.systemMemorySize) = (platformBefore, memoryBefore);
         }
     }
+
+    [Fact]
+    public void B5_TheCursorShowsUIButtonsPressesAndTheSceneMode()
+    {
+        Shell.Start();
+        var cursors = FirstInstance<CursorManager>.Object;
+        (cursors.cursorNormal, cursors.cursorInteractive, cursors.cursorInteractivePressed, cursors.manualTexture) =
+            (new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1), new Texture2D(1, 1));
+        var button = Shell.Add("Button", Shell.Add("Canvas", null, typeof(RectTransform), typeof(Canvas)), typeof(RectTransform), typeof(Image), typeof(Button));
+        button.transform.position = new Vector3(100, 100, 0);
+        Input.mousePosition = new Vector3(1000, 500, 0);
+        FrameLoop.Frame();
+        Assert.Equal((cursors.cursorNormal, CursorLockMode.Confined), (Cursor.texture, Cursor.lockState));
+
+        Input.mousePosition = new Vector3(120, 90, 0);
+        FrameLoop.Frame();
+        Assert.Equal(cursors.cursorInteractive, Cursor.texture);
+
+        var mode = Shell.Add<SetCursorUpdateMode>(null);
+        mode.updateMode = CursorUpdateMode.HandCursor;
+        Input.mousePosition = new Vector3(1000, 500, 0);
+        Input.SetMouseButton(0, true);
+        FrameLoop.Frames(2);
+        Assert.Equal(cursors.cursorInteractivePressed, Cursor.texture);
+        Input.SetMouseButton(0, false);
+        FrameLoop.Frames(2);
+        Assert.Equal(cursors.cursorInteractive, Cursor.texture);
+
+        mode.updateMode = CursorUpdateMode.Manual;
+        FrameLoop.Frame();
+        Assert.Equal(cursors.manualTexture, Cursor.texture);
+    }
+
+    [Fact]
+    public void B6_TheCutsLocationSetsMaterialsCameraBackgroundAndUIColours()
+    {
+        Shell.Start(level1: cut =>
+        {
+            cut.AddComponent<SceneFinishedState>();
+            cut.AddComponent<SceneState_Location>().location = Location.Inside;
+            Shell.Add("Level 1 Outside", null, typeof(GameScene), typeof(SceneState_Location));
+        }, baseScene: () => FirstInstance<CameraGroup>.Object.gameObject.AddComponent<CameraGroupLocation>());
+        var insideMaterial = new Material();
+        var wall = Shell.Add<LocationBasedMaterial>(m => m.insideMaterial = insideMaterial, null, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+        var panel = Shell.Add<UIGraphicColorFromLocation>(c => c.mode = UIGraphicColorFromLocation.Mode.Background, null, typeof(RectTransform), typeof(Image)).GetComponent<Image>();
+        var label = Shell.Add<UIGraphicColorFromLocation>(null, typeof(RectTransform), typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
+        FrameLoop.Frame();
+        Assert.Equal(Location.Inside, FirstInstance<LocationManager>.Object.currentLocation);
+        Assert.Equal((true, insideMaterial), (wall.enabled, wall.sharedMaterial));
+        Assert.Equal(Color.white, Shell.Camera.backgroundColor);
+        Assert.Equal((Color.black, Color.white, Color.white), (panel.color, label.color, label.faceColor));
+
+        Shell.Scene.GetComponent<SceneFinishedState>().waitingForFinish = true;
+        FrameLoop.Frames(3);
+        Assert.Equal(Location.Outside, FirstInstance<LocationManager>.Object.currentLocation);
+        Assert.False(wall.enabled);
+        Assert.Equal(Color.black, Shell.Camera.backgroundColor);
+        Assert.Equal((Color.white, Color.black, Color.white), (panel.color, label.faceColor, label.outlineColor));
+    }
 }
