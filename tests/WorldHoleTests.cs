@@ -1,0 +1,124 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Characters as the game spawns them: a pooled walker prefab carrying the character's
+/// components, and short blank animations in the shared character resources.
+/// </summary>
+static class Walkers
+{
+    static GameObjectPoolInstantiator pool;
+
+    public static void Start()
+    {
+        PlayerPrefs.DeleteAll();
+        GameHost.Start();
+        FrameLoop.Frames(60);
+        var manager = FirstInstance<CharacterManager>.Object;
+        manager.physicsObjectPool.prefab = PhysicsObjectPrefab();
+        manager.inputObjectPool.prefab = InputObjectPrefab();
+        var resources = manager.resources;
+        resources.standAnims.Add(Animation("stand"));
+        resources.fallingFallPassiveAnims.Add(Animation("fall"));
+        var prefab = new GameObject("Walker");
+        prefab.SetActive(false);
+        foreach (var type in new[]
+        {
+            typeof(Character), typeof(SpriteAnimationPlayer), typeof(SpriteAnimationMovement), typeof(SpriteAnimationDirection),
+            typeof(SpriteAnimationRendering), typeof(ComponentFSM), typeof(IntentReceiver), typeof(CharacterStateManager),
+            typeof(CharacterPhysicsRigidbodyState), typeof(CharacterPhysicsTargetState), typeof(CharacterPhysicsTargetForceFromTargetState),
+            typeof(CharacterVisualTargetState), typeof(CharacterTargetSettings), typeof(CharacterMovementSettingsManager),
+            typeof(CharacterInputObjectState), typeof(InputState), typeof(InputEventCollection), typeof(TalkingObject), typeof(CharacterPointingState),
+            typeof(BoundsState), typeof(InputFeedback), typeof(GroupItem), typeof(Radius), typeof(DestroyState),
+            typeof(CharacterStateIdle), typeof(CharacterStateJumpIntoHole),
+        })
+            prefab.AddComponent(type);
+        prefab.GetComponent<CharacterInputObjectState>().rotationReferenceObject = prefab;
+        FrameLoop.MakePrefab(prefab);
+        prefab.SetActive(true);
+        pool = new GameObjectPoolInstantiator { prefab = prefab, containerTransform = new GameObject("Walkers").transform, objectName = "Walker" };
+    }
+
+    /// <summary>
+    /// A character's pooled body as its prefab holds it: the rigidbody, its collider, friction
+    /// joint and effector trigger wired to the physics object, and the input redirect.
+    /// </summary>
+    static GameObject PhysicsObjectPrefab()
+    {
+        var prefab = new GameObject("Physics Object");
+        prefab.SetActive(false);
+        var physicsObject = prefab.AddComponent<CharacterPhysicsObject>();
+        physicsObject.physicsRigidbody = prefab.AddComponent<Rigidbody2D>();
+        prefab.AddComponent<CircleCollider2D>();
+        physicsObject.frictionJoint = prefab.AddComponent<FrictionJoint2D>();
+        var trigger = new GameObject("Effector Trigger");
+        trigger.transform.SetParent(prefab.transform, false);
+        physicsObject.effectorTriggerPhysicsObj = trigger.AddComponent<CircleCollider2D>();
+        physicsObject.effectorTriggerPhysicsObj.isTrigger = true;
+        prefab.AddComponent<InputRedirect>();
+        FrameLoop.MakePrefab(prefab);
+        prefab.SetActive(true);
+        return prefab;
+    }
+
+    static GameObject InputObjectPrefab()
+    {
+        var prefab = new GameObject("Input Object");
+        prefab.SetActive(false);
+        var inputObject = prefab.AddComponent<CharacterInputObject>();
+        inputObject.physicsRigidbody = prefab.AddComponent<Rigidbody2D>();
+        inputObject.inputCollider = prefab.AddComponent<BoxCollider2D>();
+        prefab.AddComponent<InputRedirect>();
+        FrameLoop.MakePrefab(prefab);
+        prefab.SetActive(true);
+        return prefab;
+    }
+
+    static SpriteAnimation Animation(string name)
+    {
+        var animation = ScriptableObject.CreateInstance<SpriteAnimation>();
+        animation.baseName = name;
+        for (int i = 0; i < 4; i++) animation.frames.Add(new SpriteAnimationFrame());
+        return animation;
+    }
+
+    public static Character Spawn(Vector2 position)
+    {
+        var character = pool.Create(null, position, Quaternion.identity).GetComponent<Character>();
+        character.animationFsm.SetStateByType<CharacterStateIdle>();
+        return character;
+    }
+}
+
+public class WorldHoleTests
+{
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void CharactersTouchingTheHoleFallInAndAreCountedWhenFallingIsEnabled(bool fallInHoleEnabled)
+    {
+        Walkers.Start();
+        var hole = new GameObject("Hole");
+        hole.SetActive(false);
+        new GameObject("Hole Animation").AddComponent<SpriteAnimationPlayer>().transform.SetParent(hole.transform, false);
+        var collider = hole.AddComponent<CircleCollider2D>();
+        collider.radius = 2;
+        var holeComponent = hole.AddComponent<Hole>();
+        holeComponent.physicsCollider = collider;
+        holeComponent.fallHoleSound = ScriptableObject.CreateInstance<SoundDefinition>();
+        holeComponent.fallHoleSound.clips = new System.Collections.Generic.List<AudioClip> { AudioClip.Create("fall", 4410, 1, 44100, false) };
+        hole.SetActive(true);
+        var counter = new GameObject("Fall Count");
+        counter.AddComponent<IntValue>();
+        var count = counter.AddComponent<HoleFallCountToIntValue>();
+        count.holeObject = hole;
+        count.mode = HoleFallCountToIntValue.Mode.EndFall;
+        var character = Walkers.Spawn(new Vector2(1, 0));
+        character.stateManager.fallInHoleEnabled = fallInHoleEnabled;
+        FrameLoop.Frames(60);
+
+        Assert.Equal(fallInHoleEnabled ? 1 : 0, counter.GetComponent<IntValue>().value);
+        Assert.Equal(!fallInHoleEnabled, character.gameObject.activeSelf);
+    }
+}
