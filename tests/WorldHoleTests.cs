@@ -121,4 +121,61 @@ public class WorldHoleTests
         Assert.Equal(fallInHoleEnabled ? 1 : 0, counter.GetComponent<IntValue>().value);
         Assert.Equal(!fallInHoleEnabled, character.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void ADiveHoleOpensSwirlsTakesTheDiverAndCloses()
+    {
+        Walkers.Start();
+        var hole = new GameObject("Dive Hole");
+        hole.AddComponent<CircleCollider2D>().isTrigger = true;
+        hole.AddComponent<WorldRectangle>().rect = new Rect(-3, -1, 6, 2);
+        hole.AddComponent<SimpleHoleContents>();
+        hole.AddComponent<Spring1DComponent>();
+        hole.AddComponent<SimpleHoleOpenIfObjectsAreNear>();
+        hole.AddComponent<SimpleHoleOpenState>();
+        hole.AddComponent<SimpleHoleTransform>();
+        var taken = new GameObject("Taken Divers");
+        var handler = new GameObject("Hole Contents");
+        handler.AddComponent<SimpleHoleTakeOverContents>().holeObject = hole;
+        handler.GetComponent<SimpleHoleTakeOverContents>().holeCharactersGroup = taken;
+        handler.AddComponent<SimpleHoleDestroyContents>().holeObject = hole;
+        var vortex = new GameObject("Vortex");
+        vortex.AddComponent<ParticleSystem>();
+        vortex.AddComponent<ParticleVortex>();
+        vortex.AddComponent<SimpleHoleOpenToVortexStrength>().holeObject = hole;
+        FrameLoop.Seconds(2);
+        var open = hole.GetComponent<SimpleHoleOpenState>();
+        Assert.Equal(0.8f, open.holeOpenLerp, 0.05f);
+
+        var diver = new GameObject("Diver");
+        diver.transform.position = new Vector3(0, 5, 0);
+        var body = diver.AddComponent<Rigidbody2D>();
+        body.gravityScale = 0;
+        body.velocity = new Vector2(0, -4);
+        diver.AddComponent<SimpleHoleSelector>().layerMask = 1;
+        diver.AddComponent<SimpleHoleReference>();
+        diver.AddComponent<SimpleHoleObjectState>();
+        diver.AddComponent<SimpleHoleObjectStatePrecise>();
+        diver.AddComponent<DiveCharacterRotationSpring>();
+        var states = new System.Collections.Generic.List<SimpleHoleObjectState.State>();
+        float widest = 0;
+        bool takenOver = false;
+        for (int i = 0; i < 300 && diver; i++)
+        {
+            FrameLoop.Frame();
+            widest = Mathf.Max(widest, open.holeOpenLerp);
+            takenOver |= diver && diver.transform.parent == taken.transform;
+            var state = diver ? diver.GetComponent<SimpleHoleObjectState>().state : SimpleHoleObjectState.State.InsideCompletely;
+            if (states.LastOrDefault() != state || states.Count == 0) states.Add(state);
+        }
+
+        Assert.False(diver);
+        Assert.Equal(new[] { SimpleHoleObjectState.State.ReadyForInside, SimpleHoleObjectState.State.Inside, SimpleHoleObjectState.State.InsideCompletely }, states);
+        Assert.True(widest > 0.9f);
+        Assert.True(takenOver);
+        FrameLoop.Seconds(2);
+        Assert.Equal(0.8f, open.holeOpenLerp, 0.05f);
+        Assert.Equal(open.holeOpenLerp, vortex.GetComponent<ParticleVortex>().lerp, 0.01f);
+        Assert.Equal(Mathf.Lerp(0.1f, 1, open.holeOpenLerp), hole.transform.localScale.x, 0.001f);
+    }
 }
