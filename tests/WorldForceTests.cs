@@ -44,6 +44,7 @@ static class World
         var prefab = FrameLoop.MakePrefab(new GameObject(name + " Prefab"));
         var instantiator = Add(name, null, typeof(BasicInstantiatorComponent)).AddComponent<InstantiatorComponent>();
         instantiator.prefab = prefab;
+        instantiator.objectName = name;
         return instantiator;
     }
 

@@ -513,4 +513,78 @@ public class WorldMiscTests
 
     static Transform[] FindObjectsOwners(SoundDefinition sound) =>
         Object.FindObjectsOfType<SoundInstance>().Where(i => i.definition == sound && i.isAlive).Select(i => i.owner).OrderBy(t => t.position.x).ToArray();
+
+    // E16: a splash at the water surface pushes the bodies around it and spawns its effect in the splash container.
+    [Theory]
+    [InlineData("Splash", 1)]
+    [InlineData("Plunge", -1)]
+    [InlineData("Appear", 0)]
+    [InlineData("Wave", 0)]
+    [InlineData("SoundWave", 0)]
+    public void ASplashPushesNearbyBodiesAndSpawnsItsEffect(string kind, int push)
+    {
+        World.Start();
+        var splashes = FirstInstance<SplashManager>.Object;
+        splashes.splashInstantiator = World.Instantiator("Splash");
+        splashes.plungeInstantiator = World.Instantiator("Plunge");
+        splashes.surfaceInstantiator = World.Instantiator("Appear");
+        splashes.waveInstantiator = World.Instantiator("Wave");
+        splashes.soundWaveInstantiator = World.Instantiator("SoundWave");
+        var body = World.Body(new Vector2(13, 20));
+        body.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+        var water = World.Add("Water", null, typeof(WaterSurfaceSplashState));
+        water.transform.position = new Vector3(10, 20, 0);
+        FrameLoop.Frames(1);
+        var state = water.GetComponent<WaterSurfaceSplashState>();
+        typeof(WaterSurfaceSplashState).GetField("trigger" + kind, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(state, true);
+        FrameLoop.Frames(3);
+
+        Assert.Equal(push, System.Math.Sign(System.Math.Round(body.velocity.x, 3)));
+        Assert.Equal(0, body.velocity.y, 3);
+        var spawned = Assert.Single(splashes.container.transform.Cast<Transform>());
+        Assert.StartsWith(kind, spawned.name);
+        Assert.Equal(water.transform.position, spawned.position);
+    }
+
+    [Fact]
+    public void AVortexSwirlsItsParticlesDownAndInwards()
+    {
+        World.Start();
+        var vortex = World.Add("Vortex", null, typeof(ParticleSystem), typeof(ParticleVortex));
+        var ps = vortex.GetComponent<ParticleSystem>();
+        ps.SetParticles(new[] { new ParticleSystem.Particle { position = new Vector3(5, 0, 0) } }, 1);
+        FrameLoop.Frames(2);
+        var read = new ParticleSystem.Particle[1];
+        ps.GetParticles(read);
+        var v = read[0].velocity;
+        // At the start height: tangent 10 x (0, 0, 5), down 1, towards the axis 10 x 5.
+        Assert.True(v.x < 0 && v.y < 0 && v.z > 0);
+        Assert.Equal(-50, v.x / -v.y, 2);
+        Assert.Equal(50, v.z / -v.y, 2);
+    }
+
+    [Fact]
+    public void AFartFollowsItsObjectAndGoesWhenItsEffectAndSoundEnd()
+    {
+        World.Start();
+        var fart = World.Instantiator("Fart");
+        fart.prefab.AddComponent<SoundSource>().soundDefinition = World.Sound("Fart");
+        var particles = new GameObject("Cloud").AddComponent<ParticleSystem>();
+        var main = particles.main;
+        main.loop = false;
+        main.duration = 0.3f;
+        particles.transform.SetParent(fart.prefab.transform, false);
+        FirstInstance<CharacterManager>.Object.fartInstantiator = fart;
+        var farter = World.Add("Farter").AddComponent<Farter>();
+        farter.requested = true;
+        FrameLoop.Frames(2);
+        var instance = farter.instance;
+        Assert.True(instance);
+        farter.transform.position = new Vector3(2, 3, 0);
+        FrameLoop.Frames(1);
+        Assert.Equal(new Vector3(2, 3, 0), instance.transform.position);
+        FrameLoop.Seconds(0.5f);
+        Assert.Null(farter.instance);
+        Assert.False(instance && instance.activeInHierarchy);
+    }
 }
