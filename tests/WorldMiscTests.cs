@@ -587,4 +587,101 @@ public class WorldMiscTests
         Assert.Null(farter.instance);
         Assert.False(instance && instance.activeInHierarchy);
     }
+
+    // E19: a billboard faces the camera as it turns.
+    [Fact]
+    public void ABillboardTakesTheCamerasRotation()
+    {
+        World.Start();
+        var billboard = World.Add("Billboard", null, typeof(BillboardRotation));
+        Camera.main.transform.rotation = Quaternion.Euler(0, 0, 30);
+        FrameLoop.Frames(1);
+        Assert.Equal(30, billboard.transform.eulerAngles.z, 3);
+    }
+
+    [Fact]
+    public void APulsingObjectScalesWithTimeAndIsResetWhenDisabled()
+    {
+        World.Start();
+        var pulsate = World.Add("Pulse").AddComponent<PulsateScale>();
+        pulsate.amplitude = 0.5f;
+        pulsate.frequency = 0.25f;
+        FrameLoop.Frames(3);
+        Assert.Equal(1 + Mathf.Sin(Time.unscaledTime * Mathf.PI * 0.5f) * 0.5f, pulsate.transform.localScale.x, 4);
+        Assert.NotEqual(1, pulsate.transform.localScale.x);
+        pulsate.enabled = false;
+        Assert.Equal(Vector2.one, (Vector2)pulsate.transform.localScale);
+    }
+
+    [Theory]
+    [InlineData(1, 1, true)]
+    [InlineData(5.5f, 0.5f, true)]
+    [InlineData(-3, 0, false)]
+    public void AShadowIsCastOnTheSurfaceBelowItsSource(float height, float scale, bool visible)
+    {
+        World.Start();
+        var surface = World.Add("Surface");
+        surface.transform.position = new Vector3(0, -2, 0);
+        var source = World.Add("Source");
+        source.transform.position = new Vector3(4, -2 + height, 0);
+        var shadow = World.Add("Shadow", null, typeof(SpriteRenderer));
+        var projected = shadow.AddComponent<ProjectedShadow>();
+        projected.sourceObject = source;
+        projected.targetSurface = surface;
+        projected.enableThreshold = -2;
+        projected.enableFadeEnd = -1;
+        FrameLoop.Frames(1);
+        Assert.Equal(4, shadow.transform.position.x, 3);
+        Assert.Equal(-2 + Mathf.Clamp(height * -0.5f, -2, 2), shadow.transform.position.y, 3);
+        Assert.Equal(scale, shadow.transform.localScale.x, 3);
+        Assert.Equal(visible, shadow.GetComponent<SpriteRenderer>().enabled);
+    }
+
+    [Fact]
+    public void NoiseMovesAnObjectAroundItsStartAndBackWhenDisabled()
+    {
+        World.Start();
+        var parent = World.Add("Parent");
+        var noisy = World.Add("Noisy", parent.transform);
+        noisy.transform.localPosition = new Vector3(1, 2, 0);
+        var noise = noisy.AddComponent<NoiseMovement>();
+        noise.noiseAmplitude = 0.4f;
+        var seen = new System.Collections.Generic.HashSet<Vector3>();
+        for (int i = 0; i < 30; i++)
+        {
+            FrameLoop.Frame();
+            var offset = noisy.transform.localPosition - new Vector3(1, 2, 0);
+            Assert.InRange(Mathf.Max(Mathf.Abs(offset.x), Mathf.Abs(offset.y)), 0, 0.2f);
+            seen.Add(offset);
+        }
+        Assert.True(seen.Count > 20);
+        noisy.SetActive(false);
+        Assert.Equal(Vector3.zero, noisy.transform.localPosition);
+    }
+
+    [Fact]
+    public void ASpriteMaskGivesItsRendererTheMaskTextureAndPlace()
+    {
+        World.Start();
+        var maskSource = World.Add("Mask").AddComponent<SpriteRenderer>();
+        maskSource.sprite = Sprite.Create(new Texture2D(200, 100), new Rect(0, 0, 200, 100), new Vector2(0.5f, 0.5f));
+        maskSource.transform.position = new Vector3(3, 0, 0);
+        var masked = World.Add("Masked", null, typeof(SpriteRenderer));
+        masked.SetActive(false);
+        var mask = masked.AddComponent<SpriteMask>();
+        mask.maskSource = maskSource;
+        mask.inverted = true;
+        masked.SetActive(true);
+        FrameLoop.Frames(1);
+        var block = new MaterialPropertyBlock();
+        masked.GetComponent<SpriteRenderer>().GetPropertyBlock(block);
+        // The stand-in keeps the shader values by name; the engine hands them to the shader.
+        var values = (System.Collections.Generic.Dictionary<string, object>)typeof(MaterialPropertyBlock)
+            .GetField("values", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(block);
+        Assert.Equal(1f, values["_MaskInverted"]);
+        Assert.Same(maskSource.sprite.texture, values["_MaskTex"]);
+        Assert.Equal(new Vector4(0.5f, 1, 0, 0), values["_MaskTex_ST"]);
+        // The mask's inverse transform takes its pivot's world point, (3, 0), to the pivot, (1, 0.5).
+        Assert.Equal(new Vector3(1, 0.5f, 0), ((Matrix4x4)values["_MaskTransformInverse"]).MultiplyPoint(new Vector3(3, 0, 0)));
+    }
 }
