@@ -236,4 +236,42 @@ public class WorldForceTests
         Assert.True(bodies[1].velocity.y < -1f);
         Assert.Equal(Vector2.zero, bodies[2].velocity);
     }
+
+    // E10: singers that touch form a cluster, and the cluster force pulls each towards its cluster's centre.
+    [Fact]
+    public void SingersFormClustersThatPullTogether()
+    {
+        World.Start();
+        var singers = World.Singers(new Vector2(0, 0), new Vector2(1.5f, 0), new Vector2(3, 0), new Vector2(10, 0), new Vector2(1.5f, 1));
+        var choir = singers[0].transform.parent.gameObject;
+        choir.SetActive(false);
+        foreach (var singer in singers)
+        {
+            singer.gameObject.AddComponent<ClusterMember>();
+            singer.gameObject.AddComponent<Rigidbody2D>().gravityScale = 0;
+            singer.isSinging = singer != singers[4];
+        }
+        choir.AddComponent<ClusterCollection>().mainCluster = new Cluster();
+        choir.AddComponent<ClusterSettings>().dist = 2;
+        choir.AddComponent<ChildrenToClusterCollection>();
+        choir.AddComponent<SingToClusterMemberEnabled>();
+        foreach (var type in new[] { typeof(Rigidbody2DGroup), typeof(Rigidbody2DGroupFromChildren), typeof(ForceBuffer), typeof(ForceBuffer_Integrate), typeof(ForceBufferForce_ToCenterOfCluster) })
+            choir.AddComponent(type);
+        choir.SetActive(true);
+        FrameLoop.Frames(1);
+
+        var clusters = choir.GetComponent<ClusterCollection>().clusters;
+        Cluster ClusterOf(int i) => singers[i].GetComponent<ClusterMember>().cluster;
+        Assert.Equal(3, clusters.Count);
+        Assert.Equal(new[] { 0, 1, 2 }.Select(i => singers[i].GetComponent<ClusterMember>()), ClusterOf(0).members.OrderBy(m => m.position.x));
+        Assert.Equal(new Vector2(1.5f, 0), ClusterOf(0).center);
+        Assert.Same(ClusterOf(0), ClusterOf(2));
+        Assert.NotSame(ClusterOf(1), ClusterOf(4));
+        Assert.Single(ClusterOf(3).members);
+
+        FrameLoop.Frames(5);
+        var bodies = singers.Select(s => s.GetComponent<Rigidbody2D>()).ToArray();
+        Assert.True(bodies[0].position.x > 0 && bodies[2].position.x < 3);
+        Assert.Equal(new Vector2(10, 0), bodies[3].position);
+    }
 }
