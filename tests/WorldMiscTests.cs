@@ -684,4 +684,21 @@ public class WorldMiscTests
         // The mask's inverse transform takes its pivot's world point, (3, 0), to the pivot, (1, 0.5).
         Assert.Equal(new Vector3(1, 0.5f, 0), ((Matrix4x4)values["_MaskTransformInverse"]).MultiplyPoint(new Vector3(3, 0, 0)));
     }
+
+    // E20: the performance display shows the tick and frame rates and the frame settings.
+    [Fact]
+    public void ThePerformanceDisplayShowsTheFrameRates()
+    {
+        World.Start();
+        var display = World.Add("Performance", null, typeof(TMPro.TextMeshProUGUI), typeof(DeltaTimeDebug), typeof(FrameTickDebug), typeof(UIPerformanceDisplay));
+        FrameLoop.Frames(10);
+        var text = display.GetComponent<TMPro.TextMeshProUGUI>().text;
+        var fps = FirstInstance<FpsManager>.Object;
+        var lines = text.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+        Assert.StartsWith("Ticks: ", lines[0]);
+        Assert.StartsWith("Tick fps: ", lines[1]);
+        Assert.Equal("Unity fps: 60.00", lines[3]);
+        Assert.Equal(new[] { $"Vsync: {fps.vsyncCount}", $"Refresh Rate: {fps.refreshRate}", $"Desired fps: {fps.desiredFrameRate}", $"Target fps: {fps.targetFrameRate}" }, lines.Skip(4).Take(4));
+        Assert.Equal(10, display.GetComponent<DeltaTimeDebug>().deltaTimeHistory.valueCount);
+    }
 }
