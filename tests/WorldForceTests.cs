@@ -166,6 +166,7 @@ public class WorldForceTests
     [InlineData("MultiplyPerObject", 0f)]
     [InlineData("FadeInOnDirection", 0.25f)]
     [InlineData("FadeInOnDirectionAbs", 0.25f)]
+    [InlineData("ResetForceOfNotSinging", 0f)]
     public void ModifiersScaleTheForcesAddedBeforeThem(string modifier, float scale)
     {
         World.Start();
@@ -181,6 +182,10 @@ public class WorldForceTests
                 break;
             case "FadeInOnDirection": modified.AddComponent<ForceBufferFadeInOnDirection>().inputRange = new FloatRange(-10, 10); break;
             case "FadeInOnDirectionAbs": modified.AddComponent<ForceBufferFadeInOnDirectionAbs>().inputRange = new FloatRange(0, 20); break;
+            case "ResetForceOfNotSinging":
+                modified.AddComponent<ForceBufferResetForceOfNotSinging>();
+                modified.GetComponentInChildren<Rigidbody2D>().gameObject.AddComponent<Singer>();
+                break;
         }
         var modifiedBody = modified.GetComponentInChildren<Rigidbody2D>();
         var plainMoved = Moved(plain, 0);

@@ -170,6 +170,27 @@ public class WorldMiscTests
         if (outside) Assert.Equal(expected, outside.transform.position);
     }
 
+    [Fact]
+    public void ObjectsOutOfBoundsForLongerThanTheTimeAreDestroyed()
+    {
+        World.Start();
+        var (inside, outside, actor) = BoundsScene(CameraView());
+        foreach (var member in new[] { inside, outside })
+        {
+            member.AddComponent<BoundsStateForAction>();
+            member.AddComponent<OutOfBoundsTime>();
+        }
+        actor.AddComponent<BoundsAction_WriteState>();
+        actor.AddComponent<DestroyOutOfBoundsAfterTime>().targetGroup = inside.transform.parent.gameObject;
+        actor.GetComponent<DestroyOutOfBoundsAfterTime>().time = 0.3f;
+        actor.SetActive(true);
+        FrameLoop.Seconds(0.25f);
+        Assert.True(outside && outside.GetComponent<OutOfBoundsTime>().outOfBoundsTime > 0.2f);
+        FrameLoop.Seconds(0.25f);
+        Assert.False(outside);
+        Assert.Equal(0, inside.GetComponent<OutOfBoundsTime>().outOfBoundsTime);
+    }
+
     // E14: each way of following moves its object to the target, a spring over time, a jump at once.
     [Theory]
     [InlineData("Spring2D", false)]
