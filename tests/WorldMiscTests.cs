@@ -252,6 +252,38 @@ public class WorldMiscTests
         Assert.True(Vector3.Distance(follower.transform.position, new Vector3(4, 3, 0)) < 0.05f, follower.transform.position.ToString());
     }
 
+    // An object moves along its own axis by its 1D velocity; positions follow the children they read.
+    [Fact]
+    public void PositionHelpersFollowTheirSources()
+    {
+        World.Start();
+        var parent = World.Add("Parent");
+        parent.transform.rotation = Quaternion.Euler(0, 0, 90);
+        var mover = World.Add("Mover", parent.transform, typeof(Position1D), typeof(Direction2D));
+        mover.SetActive(false);
+        mover.AddComponent<Velocity1D>().velocity = 2;
+        mover.AddComponent<IntegrateVelocity1DUpdate>();
+        mover.AddComponent<Direction2DFromTransform>();
+        mover.AddComponent<TransformPos1dOnDirToPos2d>();
+        mover.SetActive(true);
+        var group = World.Add("Group", null, typeof(Position2D));
+        foreach (var x in new[] { 1f, 2f, 6f }) World.Add("Child", group.transform).transform.position = new Vector3(x, x, 0);
+        group.AddComponent<Position2DFromNthChild>().followId = -1;
+        var center = World.Add("Center", null, typeof(Position2D), typeof(Position2DFromChildrenCenterOfMass));
+        World.Add("A", center.transform).transform.position = new Vector3(0, 4, 0);
+        World.Add("B", center.transform).transform.position = new Vector3(2, 0, 0);
+        var turned = World.Add("Turned").AddComponent<Rotation2D>();
+        turned.rotation = 45;
+
+        FrameLoop.Seconds(1);
+        Assert.Equal(2, mover.GetComponent<Position1D>().position, 1);
+        Assert.True(Vector2.Distance(new Vector2(0, 1), mover.GetComponent<Direction2D>().direction) < 1e-4f);
+        Assert.Equal(mover.GetComponent<Position1D>().position, mover.transform.localPosition.y, 4);
+        Assert.Equal(new Vector2(1, 2), center.GetComponent<Position2D>().position);
+        Assert.Equal(new Vector2(6, 6), group.GetComponent<Position2D>().position);
+        Assert.Equal(45, turned.transform.eulerAngles.z, 3);
+    }
+
     [Fact]
     public void ASpringComponentSettlesOnItsTarget()
     {
