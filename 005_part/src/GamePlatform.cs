@@ -11,8 +11,9 @@ public class GamePlatform : AutoSystemData<GamePlatform>
     {
         public override void OnUpdate()
         {
-            // Runs only on objects that carry both GamePlatformOverride and GamePlatform.
-            ForEach<GamePlatformOverride, GamePlatform>((obj, platform) => { platform.platform = Application.platform; });
+            // Every GamePlatform follows the running platform; GamePlatformOverride.Sys, which runs
+            // after this one, replaces it in the editor.
+            ForEach<GamePlatform>(platform => { platform.platform = Application.platform; });
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine, written for this project: Instantiate. A GameObject is copied
 // with its children and components; the copied fields are the ones Unity serializes (public or
 // [SerializeField], not [NonSerialized]), arrays, lists and [Serializable] classes copied deeply,
-// and references into the copied hierarchy pointed at the copies; serialization callback
+// and references into the copied hierarchy pointed at the copies (the engine's own components
+// copy every field but their [NonSerialized] run-time state); serialization callback
 // receivers hear OnBeforeSerialize on the original and OnAfterDeserialize on the copy.
 using System;
 using System.Collections;
@@ -128,7 +129,7 @@ namespace UnityEngine
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!engineType && !IsSerialized(field)) continue;
+                    if (field.IsNotSerialized || !engineType && !IsSerialized(field)) continue;
                     field.SetValue(to, CopyValue(field.GetValue(from), map));
                 }
             }
@@ -137,7 +138,7 @@ namespace UnityEngine
 
         private static bool IsSerialized(FieldInfo field)
         {
-            return !field.IsInitOnly && !field.IsNotSerialized
+            return !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false)
                 && (field.IsPublic || field.IsDefined(typeof(SerializeField), false))
                 && !typeof(Delegate).IsAssignableFrom(field.FieldType);
         }
@@ -167,7 +168,7 @@ namespace UnityEngine
                 default:
                 {
                     var type = value.GetType();
-                    if (type.IsValueType || !type.IsSerializable || typeof(Delegate).IsAssignableFrom(type)) return value;
+                    if (type.IsValueType || !type.IsDefined(typeof(SerializableAttribute), false) || typeof(Delegate).IsAssignableFrom(type)) return value;
                     var copy = Activator.CreateInstance(type, true);
                     CopyFields(value, copy, map);
                     return copy;
