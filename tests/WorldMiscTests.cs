@@ -170,6 +170,27 @@ public class WorldMiscTests
         if (outside) Assert.Equal(expected, outside.transform.position);
     }
 
+    [Fact]
+    public void ObjectsOutOfBoundsForLongerThanTheTimeAreDestroyed()
+    {
+        World.Start();
+        var (inside, outside, actor) = BoundsScene(CameraView());
+        foreach (var member in new[] { inside, outside })
+        {
+            member.AddComponent<BoundsStateForAction>();
+            member.AddComponent<OutOfBoundsTime>();
+        }
+        actor.AddComponent<BoundsAction_WriteState>();
+        actor.AddComponent<DestroyOutOfBoundsAfterTime>().targetGroup = inside.transform.parent.gameObject;
+        actor.GetComponent<DestroyOutOfBoundsAfterTime>().time = 0.3f;
+        actor.SetActive(true);
+        FrameLoop.Seconds(0.25f);
+        Assert.True(outside && outside.GetComponent<OutOfBoundsTime>().outOfBoundsTime > 0.2f);
+        FrameLoop.Seconds(0.25f);
+        Assert.False(outside);
+        Assert.Equal(0, inside.GetComponent<OutOfBoundsTime>().outOfBoundsTime);
+    }
+
     // E14: each way of following moves its object to the target, a spring over time, a jump at once.
     [Theory]
     [InlineData("Spring2D", false)]
@@ -229,6 +250,38 @@ public class WorldMiscTests
         Assert.True(early.magnitude > 0.01f);
         FrameLoop.Seconds(2);
         Assert.True(Vector3.Distance(follower.transform.position, new Vector3(4, 3, 0)) < 0.05f, follower.transform.position.ToString());
+    }
+
+    // An object moves along its own axis by its 1D velocity; positions follow the children they read.
+    [Fact]
+    public void PositionHelpersFollowTheirSources()
+    {
+        World.Start();
+        var parent = World.Add("Parent");
+        parent.transform.rotation = Quaternion.Euler(0, 0, 90);
+        var mover = World.Add("Mover", parent.transform, typeof(Position1D), typeof(Direction2D));
+        mover.SetActive(false);
+        mover.AddComponent<Velocity1D>().velocity = 2;
+        mover.AddComponent<IntegrateVelocity1DUpdate>();
+        mover.AddComponent<Direction2DFromTransform>();
+        mover.AddComponent<TransformPos1dOnDirToPos2d>();
+        mover.SetActive(true);
+        var group = World.Add("Group", null, typeof(Position2D));
+        foreach (var x in new[] { 1f, 2f, 6f }) World.Add("Child", group.transform).transform.position = new Vector3(x, x, 0);
+        group.AddComponent<Position2DFromNthChild>().followId = -1;
+        var center = World.Add("Center", null, typeof(Position2D), typeof(Position2DFromChildrenCenterOfMass));
+        World.Add("A", center.transform).transform.position = new Vector3(0, 4, 0);
+        World.Add("B", center.transform).transform.position = new Vector3(2, 0, 0);
+        var turned = World.Add("Turned").AddComponent<Rotation2D>();
+        turned.rotation = 45;
+
+        FrameLoop.Seconds(1);
+        Assert.Equal(2, mover.GetComponent<Position1D>().position, 1);
+        Assert.True(Vector2.Distance(new Vector2(0, 1), mover.GetComponent<Direction2D>().direction) < 1e-4f);
+        Assert.Equal(mover.GetComponent<Position1D>().position, mover.transform.localPosition.y, 4);
+        Assert.Equal(new Vector2(1, 2), center.GetComponent<Position2D>().position);
+        Assert.Equal(new Vector2(6, 6), group.GetComponent<Position2D>().position);
+        Assert.Equal(45, turned.transform.eulerAngles.z, 3);
     }
 
     [Fact]
@@ -513,4 +566,192 @@ public class WorldMiscTests
 
     static Transform[] FindObjectsOwners(SoundDefinition sound) =>
         Object.FindObjectsOfType<SoundInstance>().Where(i => i.definition == sound && i.isAlive).Select(i => i.owner).OrderBy(t => t.position.x).ToArray();
+
+    // E16: a splash at the water surface pushes the bodies around it and spawns its effect in the splash container.
+    [Theory]
+    [InlineData("Splash", 1)]
+    [InlineData("Plunge", -1)]
+    [InlineData("Appear", 0)]
+    [InlineData("Wave", 0)]
+    [InlineData("SoundWave", 0)]
+    public void ASplashPushesNearbyBodiesAndSpawnsItsEffect(string kind, int push)
+    {
+        World.Start();
+        var splashes = FirstInstance<SplashManager>.Object;
+        splashes.splashInstantiator = World.Instantiator("Splash");
+        splashes.plungeInstantiator = World.Instantiator("Plunge");
+        splashes.surfaceInstantiator = World.Instantiator("Appear");
+        splashes.waveInstantiator = World.Instantiator("Wave");
+        splashes.soundWaveInstantiator = World.Instantiator("SoundWave");
+        var body = World.Body(new Vector2(13, 20));
+        body.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+        var water = World.Add("Water", null, typeof(WaterSurfaceSplashState));
+        water.transform.position = new Vector3(10, 20, 0);
+        FrameLoop.Frames(1);
+        var state = water.GetComponent<WaterSurfaceSplashState>();
+        typeof(WaterSurfaceSplashState).GetField("trigger" + kind, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(state, true);
+        FrameLoop.Frames(3);
+
+        Assert.Equal(push, System.Math.Sign(System.Math.Round(body.velocity.x, 3)));
+        Assert.Equal(0, body.velocity.y, 3);
+        var spawned = Assert.Single(splashes.container.transform.Cast<Transform>());
+        Assert.StartsWith(kind, spawned.name);
+        Assert.Equal(water.transform.position, spawned.position);
+    }
+
+    [Fact]
+    public void AVortexSwirlsItsParticlesDownAndInwards()
+    {
+        World.Start();
+        var vortex = World.Add("Vortex", null, typeof(ParticleSystem), typeof(ParticleVortex));
+        var ps = vortex.GetComponent<ParticleSystem>();
+        ps.SetParticles(new[] { new ParticleSystem.Particle { position = new Vector3(5, 0, 0) } }, 1);
+        FrameLoop.Frames(2);
+        var read = new ParticleSystem.Particle[1];
+        ps.GetParticles(read);
+        var v = read[0].velocity;
+        // At the start height: tangent 10 x (0, 0, 5), down 1, towards the axis 10 x 5.
+        Assert.True(v.x < 0 && v.y < 0 && v.z > 0);
+        Assert.Equal(-50, v.x / -v.y, 2);
+        Assert.Equal(50, v.z / -v.y, 2);
+    }
+
+    [Fact]
+    public void AFartFollowsItsObjectAndGoesWhenItsEffectAndSoundEnd()
+    {
+        World.Start();
+        var fart = World.Instantiator("Fart");
+        fart.prefab.AddComponent<SoundSource>().soundDefinition = World.Sound("Fart");
+        var particles = new GameObject("Cloud").AddComponent<ParticleSystem>();
+        var main = particles.main;
+        main.loop = false;
+        main.duration = 0.3f;
+        particles.transform.SetParent(fart.prefab.transform, false);
+        FirstInstance<CharacterManager>.Object.fartInstantiator = fart;
+        var farter = World.Add("Farter").AddComponent<Farter>();
+        farter.requested = true;
+        FrameLoop.Frames(2);
+        var instance = farter.instance;
+        Assert.True(instance);
+        farter.transform.position = new Vector3(2, 3, 0);
+        FrameLoop.Frames(1);
+        Assert.Equal(new Vector3(2, 3, 0), instance.transform.position);
+        FrameLoop.Seconds(0.5f);
+        Assert.Null(farter.instance);
+        Assert.False(instance && instance.activeInHierarchy);
+    }
+
+    // E19: a billboard faces the camera as it turns.
+    [Fact]
+    public void ABillboardTakesTheCamerasRotation()
+    {
+        World.Start();
+        var billboard = World.Add("Billboard", null, typeof(BillboardRotation));
+        Camera.main.transform.rotation = Quaternion.Euler(0, 0, 30);
+        FrameLoop.Frames(1);
+        Assert.Equal(30, billboard.transform.eulerAngles.z, 3);
+    }
+
+    [Fact]
+    public void APulsingObjectScalesWithTimeAndIsResetWhenDisabled()
+    {
+        World.Start();
+        var pulsate = World.Add("Pulse").AddComponent<PulsateScale>();
+        pulsate.amplitude = 0.5f;
+        pulsate.frequency = 0.25f;
+        FrameLoop.Frames(3);
+        Assert.Equal(1 + Mathf.Sin(Time.unscaledTime * Mathf.PI * 0.5f) * 0.5f, pulsate.transform.localScale.x, 4);
+        Assert.NotEqual(1, pulsate.transform.localScale.x);
+        pulsate.enabled = false;
+        Assert.Equal(Vector2.one, (Vector2)pulsate.transform.localScale);
+    }
+
+    [Theory]
+    [InlineData(1, 1, true)]
+    [InlineData(5.5f, 0.5f, true)]
+    [InlineData(-3, 0, false)]
+    public void AShadowIsCastOnTheSurfaceBelowItsSource(float height, float scale, bool visible)
+    {
+        World.Start();
+        var surface = World.Add("Surface");
+        surface.transform.position = new Vector3(0, -2, 0);
+        var source = World.Add("Source");
+        source.transform.position = new Vector3(4, -2 + height, 0);
+        var shadow = World.Add("Shadow", null, typeof(SpriteRenderer));
+        var projected = shadow.AddComponent<ProjectedShadow>();
+        projected.sourceObject = source;
+        projected.targetSurface = surface;
+        projected.enableThreshold = -2;
+        projected.enableFadeEnd = -1;
+        FrameLoop.Frames(1);
+        Assert.Equal(4, shadow.transform.position.x, 3);
+        Assert.Equal(-2 + Mathf.Clamp(height * -0.5f, -2, 2), shadow.transform.position.y, 3);
+        Assert.Equal(scale, shadow.transform.localScale.x, 3);
+        Assert.Equal(visible, shadow.GetComponent<SpriteRenderer>().enabled);
+    }
+
+    [Fact]
+    public void NoiseMovesAnObjectAroundItsStartAndBackWhenDisabled()
+    {
+        World.Start();
+        var parent = World.Add("Parent");
+        var noisy = World.Add("Noisy", parent.transform);
+        noisy.transform.localPosition = new Vector3(1, 2, 0);
+        var noise = noisy.AddComponent<NoiseMovement>();
+        noise.noiseAmplitude = 0.4f;
+        var seen = new System.Collections.Generic.HashSet<Vector3>();
+        for (int i = 0; i < 30; i++)
+        {
+            FrameLoop.Frame();
+            var offset = noisy.transform.localPosition - new Vector3(1, 2, 0);
+            Assert.InRange(Mathf.Max(Mathf.Abs(offset.x), Mathf.Abs(offset.y)), 0, 0.2f);
+            seen.Add(offset);
+        }
+        Assert.True(seen.Count > 20);
+        noisy.SetActive(false);
+        Assert.Equal(Vector3.zero, noisy.transform.localPosition);
+    }
+
+    [Fact]
+    public void ASpriteMaskGivesItsRendererTheMaskTextureAndPlace()
+    {
+        World.Start();
+        var maskSource = World.Add("Mask").AddComponent<SpriteRenderer>();
+        maskSource.sprite = Sprite.Create(new Texture2D(200, 100), new Rect(0, 0, 200, 100), new Vector2(0.5f, 0.5f));
+        maskSource.transform.position = new Vector3(3, 0, 0);
+        var masked = World.Add("Masked", null, typeof(SpriteRenderer));
+        masked.SetActive(false);
+        var mask = masked.AddComponent<SpriteMask>();
+        mask.maskSource = maskSource;
+        mask.inverted = true;
+        masked.SetActive(true);
+        FrameLoop.Frames(1);
+        var block = new MaterialPropertyBlock();
+        masked.GetComponent<SpriteRenderer>().GetPropertyBlock(block);
+        // The stand-in keeps the shader values by name; the engine hands them to the shader.
+        var values = (System.Collections.Generic.Dictionary<string, object>)typeof(MaterialPropertyBlock)
+            .GetField("values", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(block);
+        Assert.Equal(1f, values["_MaskInverted"]);
+        Assert.Same(maskSource.sprite.texture, values["_MaskTex"]);
+        Assert.Equal(new Vector4(0.5f, 1, 0, 0), values["_MaskTex_ST"]);
+        // The mask's inverse transform takes its pivot's world point, (3, 0), to the pivot, (1, 0.5).
+        Assert.Equal(new Vector3(1, 0.5f, 0), ((Matrix4x4)values["_MaskTransformInverse"]).MultiplyPoint(new Vector3(3, 0, 0)));
+    }
+
+    // E20: the performance display shows the tick and frame rates and the frame settings.
+    [Fact]
+    public void ThePerformanceDisplayShowsTheFrameRates()
+    {
+        World.Start();
+        var display = World.Add("Performance", null, typeof(TMPro.TextMeshProUGUI), typeof(DeltaTimeDebug), typeof(FrameTickDebug), typeof(UIPerformanceDisplay));
+        FrameLoop.Frames(10);
+        var text = display.GetComponent<TMPro.TextMeshProUGUI>().text;
+        var fps = FirstInstance<FpsManager>.Object;
+        var lines = text.Split('\n').Select(l => l.TrimEnd('\r')).ToArray();
+        Assert.StartsWith("Ticks: ", lines[0]);
+        Assert.StartsWith("Tick fps: ", lines[1]);
+        Assert.Equal("Unity fps: 60.00", lines[3]);
+        Assert.Equal(new[] { $"Vsync: {fps.vsyncCount}", $"Refresh Rate: {fps.refreshRate}", $"Desired fps: {fps.desiredFrameRate}", $"Target fps: {fps.targetFrameRate}" }, lines.Skip(4).Take(4));
+        Assert.Equal(10, display.GetComponent<DeltaTimeDebug>().deltaTimeHistory.valueCount);
+    }
 }
