@@ -7,7 +7,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>Starts the game as the host does, plays it into Level 1 and builds scene objects in code.</summary>
-static class ShellWorld
+static class Shell
 {
     /// <summary>
     /// Starts the game on the device (saved preferences, screen, platform) <paramref name="device"/> sets; <paramref name="baseScene"/> adds to
@@ -73,24 +73,24 @@ public class ShellLogicTests
     [Fact]
     public void D1_ConditionsGroupedLatchedDelayedAndInvertedDriveTheirConsumers()
     {
-        ShellWorld.Start();
-        var count = ShellWorld.Add<IntValue>(null);
-        var enough = ShellWorld.Add<Condition_CompareIntValue>(null, typeof(BoolValue));
+        Shell.Start();
+        var count = Shell.Add<IntValue>(null);
+        var enough = Shell.Add<Condition_CompareIntValue>(null, typeof(BoolValue));
         enough.value1Source = count.gameObject;
         enough.value2 = 3;
         enough.compareType = Condition_CompareIntValue.CompareType.GreaterOrEqual;
-        var always = ShellWorld.Add<DefaultBoolValue>(null, typeof(BoolValue));
+        var always = Shell.Add<DefaultBoolValue>(null, typeof(BoolValue));
         always.isTrue = true;
-        var door = ShellWorld.Add("Door", null);
-        var group = ShellWorld.Add<GameplayConditionGroup>(null, typeof(BoolValue), typeof(BoolValueLatch), typeof(GameplayConditionToGameObjectActiveState));
+        var door = Shell.Add("Door", null);
+        var group = Shell.Add<GameplayConditionGroup>(null, typeof(BoolValue), typeof(BoolValueLatch), typeof(GameplayConditionToGameObjectActiveState));
         group.sources = new List<GameObject> { enough.gameObject, always.gameObject };
         group.GetComponent<GameplayConditionToGameObjectActiveState>().targetObject = door;
-        var inverted = ShellWorld.Add<Condition_CompareIntValue>(null, typeof(BoolValue), typeof(BoolValueInverter), typeof(GameplayConditionToFloat), typeof(FloatValue));
+        var inverted = Shell.Add<Condition_CompareIntValue>(null, typeof(BoolValue), typeof(BoolValueInverter), typeof(GameplayConditionToFloat), typeof(FloatValue));
         inverted.value1Source = count.gameObject;
         inverted.value2 = 3;
         inverted.compareType = Condition_CompareIntValue.CompareType.GreaterOrEqual;
         inverted.GetComponent<GameplayConditionToFloat>().boolObject = inverted.gameObject;
-        var delayed = ShellWorld.Add<BoolValueDelayed>(null, typeof(BoolValue));
+        var delayed = Shell.Add<BoolValueDelayed>(null, typeof(BoolValue));
         delayed.sourceObject = enough.gameObject;
         delayed.delay = 0.5f;
 
@@ -116,22 +116,22 @@ public class ShellLogicTests
     [Fact]
     public void D2_StopwatchTimerDoMathAndMapsFollowTime()
     {
-        ShellWorld.Start();
-        var running = ShellWorld.Add<DefaultBoolValue>(null, typeof(BoolValue));
+        Shell.Start();
+        var running = Shell.Add<DefaultBoolValue>(null, typeof(BoolValue));
         running.isTrue = true;
-        var watch = ShellWorld.Add<Stopwatch>(null, typeof(FloatValue), typeof(StopwatchSelectSpeed));
+        var watch = Shell.Add<Stopwatch>(null, typeof(FloatValue), typeof(StopwatchSelectSpeed));
         watch.GetComponent<StopwatchSelectSpeed>().boolObject = running.gameObject;
-        var timer = ShellWorld.Add<TimeCounter>(null, typeof(TimeCounterToIntValue), typeof(IntValue));
+        var timer = Shell.Add<TimeCounter>(null, typeof(TimeCounterToIntValue), typeof(IntValue));
         timer.tickInterval = 0.25f;
-        var two = ShellWorld.Add<IntValue>(null);
+        var two = Shell.Add<IntValue>(null);
         two.value = 2;
-        var doubled = ShellWorld.Add<DoMath>(null, typeof(IntValue));
-        var sum = ShellWorld.Add<DoMath>(null, typeof(FloatValue));
+        var doubled = Shell.Add<DoMath>(null, typeof(IntValue));
+        var sum = Shell.Add<DoMath>(null, typeof(FloatValue));
         (sum.sourceObject1, sum.sourceObject2, sum.operation) = (doubled.gameObject, watch.gameObject, DoMath.Operation.Add);
         (doubled.sourceObject1, doubled.sourceObject2, doubled.operation) = (timer.gameObject, two.gameObject, DoMath.Operation.Multiply);
-        var hundred = ShellWorld.Add<IntValue>(null);
+        var hundred = Shell.Add<IntValue>(null);
         hundred.value = 100;
-        var mapped = ShellWorld.Add<MapValue>(null, typeof(ValueMappingComponent), typeof(ValueMappingComponentSource), typeof(FloatValue));
+        var mapped = Shell.Add<MapValue>(null, typeof(ValueMappingComponent), typeof(ValueMappingComponentSource), typeof(FloatValue));
         mapped.inputObject = watch.gameObject;
         mapped.GetComponent<ValueMappingComponentSource>().outputMaxObject = hundred.gameObject;
 
@@ -152,9 +152,9 @@ public class ShellLogicTests
     public void C1_BaseZoomFromTheScreenSizeAndASpringZoomSetTheOrthoSizeAndViewport()
     {
         FloatValue gameplay = null;
-        ShellWorld.Start(baseScene: () =>
+        Shell.Start(baseScene: () =>
         {
-            var camera = ShellWorld.Camera.gameObject;
+            var camera = Shell.Camera.gameObject;
             camera.AddComponent<CameraZoom>();
             camera.AddComponent<CameraZoomWorldSettings>();
             camera.AddComponent<CameraOrthoSizeFromZoom>();
@@ -169,12 +169,12 @@ public class ShellLogicTests
             camera.AddComponent<CameraReferenceObject>().targetCamera = camera;
             camera.AddComponent<CameraRenderZoom>();
             camera.AddComponent<CameraZoomSpring>();
-            gameplay = ShellWorld.Add<FloatValue>(null);
+            gameplay = Shell.Add<FloatValue>(null);
             var toZoom = camera.AddComponent<FloatValueToZoom>();
             (toZoom.floatValueObject, toZoom.zoomRange) = (gameplay.gameObject, new FloatRange(1, 2));
         });
         // 1920x1080 at 96 dpi: the smaller side is 11.25 inches, a tablet.
-        var cam = ShellWorld.Camera;
+        var cam = Shell.Camera;
         Assert.Equal(1.5f, cam.GetComponent<CameraZoom>().baseZoom);
         Assert.Equal(14.0625f / 1.5f, cam.orthographicSize, 4);
         var view = FirstInstance<CameraGroup>.Object.viewport.viewRect.rectangle;
@@ -193,19 +193,19 @@ public class ShellLogicTests
     [Fact]
     public void C2_TheCameraFollowsWeightedTargetsAPositionScreenSlotsAndTheSceneAngle()
     {
-        ShellWorld.Start(baseScene: () => ShellWorld.Camera.gameObject.AddComponent<Rotation2D>());
-        var camera = ShellWorld.Camera.transform;
-        var group = ShellWorld.Add<GameCameraWeightedTargetGroup>(null, typeof(CameraReferenceObject));
+        Shell.Start(baseScene: () => Shell.Camera.gameObject.AddComponent<Rotation2D>());
+        var camera = Shell.Camera.transform;
+        var group = Shell.Add<GameCameraWeightedTargetGroup>(null, typeof(CameraReferenceObject));
         group.GetComponent<CameraReferenceObject>().targetCamera = camera.gameObject;
-        ShellWorld.Add<GameCameraWeightedTarget>(group.gameObject).weight = 1;
-        var followed = ShellWorld.Add<GameCameraWeightedTarget>(group.gameObject);
-        (followed.weight, followed.targetObject) = (3, ShellWorld.Add("Target", null));
+        Shell.Add<GameCameraWeightedTarget>(group.gameObject).weight = 1;
+        var followed = Shell.Add<GameCameraWeightedTarget>(group.gameObject);
+        (followed.weight, followed.targetObject) = (3, Shell.Add("Target", null));
         followed.targetObject.transform.position = new Vector3(4, 8, 0);
         FrameLoop.Frame();
         Assert.Equal(new Vector3(3, 6, 0), camera.position);
 
         group.gameObject.SetActive(false);
-        var position = ShellWorld.Add<ApplyPositionToCamera>(null, typeof(CameraReferenceObject), typeof(Position2D));
+        var position = Shell.Add<ApplyPositionToCamera>(null, typeof(CameraReferenceObject), typeof(Position2D));
         position.GetComponent<CameraReferenceObject>().targetCamera = camera.gameObject;
         position.GetComponent<Position2D>().position = new Vector2(-5, 1);
         FrameLoop.Frame();
@@ -213,11 +213,11 @@ public class ShellLogicTests
 
         // A slot is a viewport width (ortho size 5 at 16:9) plus the padding: 20 units.
         position.gameObject.SetActive(false);
-        var walker = ShellWorld.Add("Walker", null);
+        var walker = Shell.Add("Walker", null);
         walker.transform.position = new Vector3(25, 3, 0);
-        var body = ShellWorld.Add<Rigidbody2D>(walker);
+        var body = Shell.Add<Rigidbody2D>(walker);
         body.velocity = new Vector2(4, 0);
-        ShellWorld.Add<CameraSlotMovement>(slots =>
+        Shell.Add<CameraSlotMovement>(slots =>
         {
             (slots.targetObject, slots.padding, slots.yPos) = (walker, 20 - 2 * 5 * 16f / 9, 2);
             slots.GetComponent<SlowDownOnCameraSlotChange>().multiplier = 0.5f;
@@ -228,7 +228,7 @@ public class ShellLogicTests
         Assert.Equal(new Vector3(40, 2, 0), camera.position);
         Assert.Equal(2, body.velocity.x, 3);
 
-        var angle = ShellWorld.Add<CameraRotationFromSceneAngle>(null, typeof(GameSceneReference), typeof(SetCameraRotation));
+        var angle = Shell.Add<CameraRotationFromSceneAngle>(null, typeof(GameSceneReference), typeof(SetCameraRotation));
         angle.GetComponent<GameSceneReference>().sceneObject = FirstInstance<GameSceneManager>.Object.rootScene.gameObject;
         FirstInstance<GameSceneManager>.Object.rootScene.GetComponent<SceneState_Angle>().angle = 30;
         FrameLoop.Frame();
@@ -252,18 +252,18 @@ public class ShellLogicTests
         SoundDefinition enterSound = Sound("enter"), leaveSound = Sound("leave"), atmo = Sound("atmo");
         GameObject door = null;
         ActionState action = null;
-        ShellWorld.Start(level1: cut =>
+        Shell.Start(level1: cut =>
         {
             cut.AddComponent<SceneFinishedState>();
-            door = ShellWorld.Add("Door", cut);
+            door = Shell.Add("Door", cut);
             door.SetActive(false);
             var show = cut.AddComponent<EnterScene_SetObjectActiveState>();
             (show.targetObject, show.activeState) = (door, true);
             cut.AddComponent<EnterScene_PlaySound>().sound = enterSound;
             cut.AddComponent<EnterScene_SetAtmo>().sound = atmo;
             cut.AddComponent<LeaveScene_PlaySound>().sound = leaveSound;
-            var next = ShellWorld.Add("Level 1 Cut 2", null, typeof(GameScene));
-            action = ShellWorld.Add<ActionState>(next);
+            var next = Shell.Add("Level 1 Cut 2", null, typeof(GameScene));
+            action = Shell.Add<ActionState>(next);
             next.AddComponent<EnterScene_RequestAction>().targetObject = action.gameObject;
         });
         Assert.True(door.activeSelf);
@@ -272,9 +272,9 @@ public class ShellLogicTests
         Assert.Null(Playing(leaveSound));
         Assert.Equal(ActionState.State.Idle, action.state);
 
-        ShellWorld.Scene.GetComponent<SceneFinishedState>().waitingForFinish = true;
+        Shell.Scene.GetComponent<SceneFinishedState>().waitingForFinish = true;
         FrameLoop.Frames(3);
-        Assert.Equal("Level 1 Cut 2", ShellWorld.Scene.name);
+        Assert.Equal("Level 1 Cut 2", Shell.Scene.name);
         Assert.Equal(ActionState.State.Requested, action.state);
         Assert.NotNull(Playing(leaveSound));
         Assert.Null(Playing(enterSound));
@@ -284,26 +284,26 @@ public class ShellLogicTests
     public void D6_SceneScriptsAreUpdatedEveryFrameWhileTheirCutIsOn()
     {
         UpdatableSceneScript_StreamMigrateSaveAngle script = null;
-        ShellWorld.Start(level1: cut =>
+        Shell.Start(level1: cut =>
         {
             cut.AddComponent<SceneState_Angle>().getAngleFromParent = false;
-            script = ShellWorld.Add<UpdatableSceneScript_StreamMigrateSaveAngle>(s =>
+            script = Shell.Add<UpdatableSceneScript_StreamMigrateSaveAngle>(s =>
             {
                 s.GetComponent<GameSceneReference>().sceneObject = cut;
-                s.group1Object = ShellWorld.Add("Group 1", s.gameObject);
-                s.group2Object = ShellWorld.Add("Group 2", s.gameObject);
-                s.group1DirectionObject = ShellWorld.Add<Direction2D>(s.gameObject).gameObject;
-                s.group2DirectionObject = ShellWorld.Add<Direction2D>(s.gameObject).gameObject;
+                s.group1Object = Shell.Add("Group 1", s.gameObject);
+                s.group2Object = Shell.Add("Group 2", s.gameObject);
+                s.group1DirectionObject = Shell.Add<Direction2D>(s.gameObject).gameObject;
+                s.group2DirectionObject = Shell.Add<Direction2D>(s.gameObject).gameObject;
                 s.group1DirectionObject.GetComponent<Direction2D>().direction = Vector2.left;
                 s.group2DirectionObject.GetComponent<Direction2D>().direction = Vector2.up;
-                ShellWorld.Add("Walker", s.group1Object);
+                Shell.Add("Walker", s.group1Object);
             }, cut, typeof(GameSceneReference));
         });
-        var angle = ShellWorld.Scene.GetComponent<SceneState_Angle>();
+        var angle = Shell.Scene.GetComponent<SceneState_Angle>();
         Assert.Equal(180, angle.angle, 3);
 
-        ShellWorld.Add("Walker", script.group2Object);
-        ShellWorld.Add("Walker", script.group2Object);
+        Shell.Add("Walker", script.group2Object);
+        Shell.Add("Walker", script.group2Object);
         FrameLoop.Frame();
         Assert.Equal(90, angle.angle, 3);
     }
@@ -311,7 +311,7 @@ public class ShellLogicTests
     [Fact]
     public void D7_FrameTickPhysicsLimitsTheGameFpsWhileInGameAndTicksAtTheTickRate()
     {
-        ShellWorld.Start(level1: cut => cut.AddComponent<SceneState_PhysicsFrequency>());
+        Shell.Start(level1: cut => cut.AddComponent<SceneState_PhysicsFrequency>());
         var tick = FirstInstance<FrameTickManager>.Object;
         FrameLoop.Frame();
         // 24 ticks a second on a 60 Hz display: every second refresh, 30 frames a second.

@@ -15,7 +15,7 @@ public class ShellSettingsTests
     [Fact]
     public void B1_SettingsAreReadFromPrefsAndAToggleWritesThemBack()
     {
-        ShellWorld.Start(device: () =>
+        Shell.Start(device: () =>
         {
             PlayerPrefs.SetInt("exhibitionMode", 1);
             PlayerPrefs.SetInt("progress", 1);
@@ -24,8 +24,8 @@ public class ShellSettingsTests
         exhibition.AddComponent<GameSettingsReadOnApplicationFocusChange>();
         Assert.True(GameSettingsUtils.GetBool(exhibition));
         Assert.Equal(1, GameSettingsUtils.GetInt(Settings.progress));
-        var panel = ShellWorld.Add("Exhibition Panel", null);
-        var toggle = ShellWorld.Add<UIToggle_Settings>(null, typeof(Toggle), typeof(ButtonClickState), typeof(UIToggleClickedEvent), typeof(ObjectActiveStateFromSetting));
+        var panel = Shell.Add("Exhibition Panel", null);
+        var toggle = Shell.Add<UIToggle_Settings>(null, typeof(Toggle), typeof(ButtonClickState), typeof(UIToggleClickedEvent), typeof(ObjectActiveStateFromSetting));
         toggle.targetObject = exhibition;
         var fromSetting = toggle.GetComponent<ObjectActiveStateFromSetting>();
         (fromSetting.targetObject, fromSetting.settingObject) = (panel, exhibition);
@@ -56,9 +56,9 @@ public class ShellSettingsTests
 
     static GameObject Flag(string language)
     {
-        var flag = ShellWorld.Add<UIButtonSelectLanguage>(null, typeof(Button), typeof(ButtonClickState), typeof(UIButtonClickedEvent), typeof(Language), typeof(ActivateObjectForLanguage));
+        var flag = Shell.Add<UIButtonSelectLanguage>(null, typeof(Button), typeof(ButtonClickState), typeof(UIButtonClickedEvent), typeof(Language), typeof(ActivateObjectForLanguage));
         flag.GetComponent<Language>().language = language;
-        flag.GetComponent<ActivateObjectForLanguage>().activeObject = ShellWorld.Add(language + " selected", flag.gameObject);
+        flag.GetComponent<ActivateObjectForLanguage>().activeObject = Shell.Add(language + " selected", flag.gameObject);
         return flag.gameObject;
     }
 
@@ -69,7 +69,7 @@ public class ShellSettingsTests
         Application.systemLanguage = SystemLanguage.German;
         try
         {
-            ShellWorld.Start();
+            Shell.Start();
             var localization = FirstInstance<Localization>.Object;
             localization.defaultLanguages.defaultLanguages.Add(new DefaultLanguage { systemLanguage = SystemLanguage.German, localizationLanguage = "de" });
             localization.data.languages.Add("en", Phrases("Hello"));
@@ -79,9 +79,9 @@ public class ShellSettingsTests
             var germanFont = ScriptableObject.CreateInstance<TMPro.TMP_FontAsset>();
             fonts.customFonts.Add(new LocalizedFontOverride { language = "de", font = new LocalizedFont { tmProFont = germanFont } });
             var germanMaterial = new Material();
-            var panel = ShellWorld.Add("Panel", null);
+            var panel = Shell.Add("Panel", null);
             panel.AddComponent<RectTransform>();
-            var text = ShellWorld.Add<TMPro.TextMeshProUGUI>(panel, typeof(LocalizedText), typeof(Language), typeof(LanguageFromCurrent), typeof(TMPMaterialOverrides));
+            var text = Shell.Add<TMPro.TextMeshProUGUI>(panel, typeof(LocalizedText), typeof(Language), typeof(LanguageFromCurrent), typeof(TMPMaterialOverrides));
             text.GetComponent<LocalizedText>().key = "hello";
             text.GetComponent<TMPMaterialOverrides>().overrides.Add(new TMPMaterialOverrides.Override { font = germanFont, overrideMaterial = germanMaterial });
             var english = Flag("en");
@@ -112,14 +112,14 @@ public class ShellSettingsTests
     [InlineData(1920, 1080, 526, 1920f / 526, 1080f / 526, 1, 2 * 1080f / 1920)]
     public void B4_ScreenMetricsSetTheZoomUIScalePaddingAndButtons(int width, int height, float dpi, float inchesWide, float inchesHigh, float orientationZoom, float uiScale)
     {
-        ShellWorld.Start(device: () => (Screen.width, Screen.height, Screen.dpi) = (width, height, dpi));
-        var canvas = ShellWorld.Add<UICanvasScaleOutputMultiplierFromScreenSize>(null, typeof(Canvas)).GetComponent<Canvas>();
-        var screenPadding = ShellWorld.Add<PaddingFromScreen>(null, typeof(PaddingComponent));
+        Shell.Start(device: () => (Screen.width, Screen.height, Screen.dpi) = (width, height, dpi));
+        var canvas = Shell.Add<UICanvasScaleOutputMultiplierFromScreenSize>(null, typeof(Canvas)).GetComponent<Canvas>();
+        var screenPadding = Shell.Add<PaddingFromScreen>(null, typeof(PaddingComponent));
         screenPadding.paddingMultiplier = new Padding { left = 1, right = 1, top = 2, bottom = 0 };
-        var pivotPadding = ShellWorld.Add<PaddingFromRectTransform>(null, typeof(RectTransform), typeof(PaddingComponent));
+        var pivotPadding = Shell.Add<PaddingFromRectTransform>(null, typeof(RectTransform), typeof(PaddingComponent));
         var rect = pivotPadding.GetComponent<RectTransform>();
         (rect.sizeDelta, rect.pivot) = (new Vector2(100, 20), new Vector2(0.25f, 0.5f));
-        var resume = ShellWorld.Add<UIEnableButtonIfSceneLoaded>(null, typeof(Button)).GetComponent<Button>();
+        var resume = Shell.Add<UIEnableButtonIfSceneLoaded>(null, typeof(Button)).GetComponent<Button>();
         FrameLoop.Frame();
 
         var screen = FirstInstance<ScreenManager>.Object;
@@ -143,11 +143,11 @@ public class ShellSettingsTests
         var (platformBefore, memoryBefore) = (Application.platform, SystemInfo.systemMemorySize);
         try
         {
-            ShellWorld.Start(device: () => (Application.platform, SystemInfo.systemMemorySize) = (platform, memory));
-            var webOnly = ShellWorld.Add("Web Link", null);
-            ShellWorld.Add<UIEnableObjectInPlatformsTarget>(null, typeof(UIEnableObjectInPlatformsSettings)).targetObject = webOnly;
+            Shell.Start(device: () => (Application.platform, SystemInfo.systemMemorySize) = (platform, memory));
+            var webOnly = Shell.Add("Web Link", null);
+            Shell.Add<UIEnableObjectInPlatformsTarget>(null, typeof(UIEnableObjectInPlatformsSettings)).targetObject = webOnly;
             Object.FindObjectOfType<UIEnableObjectInPlatformsSettings>().platforms.Add(RuntimePlatform.WebGLPlayer);
-            var mask = ShellWorld.Add<UIDisableSoftmaskOnPlatform>(null, typeof(SoftMasking.SoftMask), typeof(Mask), typeof(Image));
+            var mask = Shell.Add<UIDisableSoftmaskOnPlatform>(null, typeof(SoftMasking.SoftMask), typeof(Mask), typeof(Image));
             FrameLoop.Frame();
 
             Assert.Equal(platform, FirstInstance<GamePlatform>.Object.platform);

@@ -41,22 +41,18 @@ static class Walkers
     }
 
     /// <summary>
-    /// A character's pooled body as its prefab holds it: the rigidbody, its collider, friction
-    /// joint and effector trigger wired to the physics object, and the input redirect.
+    /// A character's pooled body as its prefab holds it: the rigidbody, its collider and friction
+    /// joint, which the physics object finds, and the input redirect.
     /// </summary>
     static GameObject PhysicsObjectPrefab()
     {
         var prefab = new GameObject("Physics Object");
         prefab.SetActive(false);
-        var physicsObject = prefab.AddComponent<CharacterPhysicsObject>();
-        physicsObject.physicsRigidbody = prefab.AddComponent<Rigidbody2D>();
+        prefab.AddComponent<Rigidbody2D>();
         prefab.AddComponent<CircleCollider2D>();
-        physicsObject.frictionJoint = prefab.AddComponent<FrictionJoint2D>();
-        var trigger = new GameObject("Effector Trigger");
-        trigger.transform.SetParent(prefab.transform, false);
-        physicsObject.effectorTriggerPhysicsObj = trigger.AddComponent<CircleCollider2D>();
-        physicsObject.effectorTriggerPhysicsObj.isTrigger = true;
+        prefab.AddComponent<FrictionJoint2D>();
         prefab.AddComponent<InputRedirect>();
+        prefab.AddComponent<CharacterPhysicsObject>();
         FrameLoop.MakePrefab(prefab);
         prefab.SetActive(true);
         return prefab;
@@ -66,10 +62,10 @@ static class Walkers
     {
         var prefab = new GameObject("Input Object");
         prefab.SetActive(false);
-        var inputObject = prefab.AddComponent<CharacterInputObject>();
-        inputObject.physicsRigidbody = prefab.AddComponent<Rigidbody2D>();
-        inputObject.inputCollider = prefab.AddComponent<BoxCollider2D>();
+        prefab.AddComponent<Rigidbody2D>();
+        prefab.AddComponent<BoxCollider2D>();
         prefab.AddComponent<InputRedirect>();
+        prefab.AddComponent<CharacterInputObject>();
         FrameLoop.MakePrefab(prefab);
         prefab.SetActive(true);
         return prefab;
