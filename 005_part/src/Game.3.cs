@@ -526,9 +526,8 @@ public static class GameSceneUtils
     {
         var list = new List<T>();
         // Includes the scene object itself, and the children that are active in it; inactive
-        // children are skipped. The scene object is always inactive here (setup and enter gather
-        // the handlers before they activate it), so GetComponentsInChildren without
-        // includeInactive would find nothing at all and no scene state would ever be loaded.
+        // children are skipped. The scene object itself is still inactive when setup and enter
+        // gather the handlers.
         AddHandlers(gameScene.gameObject, list);
         return list;
     }

@@ -191,8 +191,7 @@ public class LoadingSystem : UpdateSystem
 				yield return loadState.StartCoroutine(GameSceneGroupUtils.SetupCoroutine(scene));
 			}
 
-			// Every scene is set up: the bar is full. (Each step above sets the value reached before
-			// its scene, so without this the bar would stop one scene short of the end.)
+			// Every scene is set up: the bar is full.
 			progress.progress = 1f;
 		}
 

@@ -23,9 +23,7 @@ public class SimpleScreenshot : MonoBehaviour {
     }
 
     public string GetName() {
-        // DoNotVerify: where the desktop folder does not exist yet, its path is still given (and
-        // the folder made above), instead of an empty one that would put the screenshots in
-        // "/screenshots" at the root of the file system.
+        // DoNotVerify gives the desktop path even where that folder does not exist yet.
         var folder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop, Environment.SpecialFolderOption.DoNotVerify);
         return string.Format("{0}/screenshots/screen_{1}.png", folder, System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
     }
