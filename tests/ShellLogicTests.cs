@@ -148,31 +148,35 @@ public class ShellLogicTests
         Assert.InRange(watch.GetComponent<FloatValue>().value, time - 0.25f, time - 0.15f);
     }
 
+    /// <summary>Puts the zoom rig on the main camera, its spring driven by the returned gameplay value.</summary>
+    static FloatValue ZoomRig()
+    {
+        var camera = Shell.Camera.gameObject;
+        camera.AddComponent<CameraZoom>();
+        camera.AddComponent<CameraZoomWorldSettings>();
+        camera.AddComponent<CameraOrthoSizeFromZoom>();
+        var config = ScriptableObject.CreateInstance<CameraZoomConfig>();
+        config.zoomSetups = new List<CameraZoomSetup>
+        {
+            new CameraZoomSetup { name = "phone", physicalSmallerSizeInInches = 5, baseZoom = 2 },
+            new CameraZoomSetup { name = "tablet", physicalSmallerSizeInInches = 12, baseZoom = 1.5f },
+            new CameraZoomSetup { name = "desktop", physicalSmallerSizeInInches = -1, baseZoom = 1 },
+        };
+        camera.AddComponent<CameraBaseZoomFromScreenSize>().zoomConfig = config;
+        camera.AddComponent<CameraReferenceObject>().targetCamera = camera;
+        camera.AddComponent<CameraRenderZoom>();
+        camera.AddComponent<CameraZoomSpring>();
+        var gameplay = Shell.Add<FloatValue>(null);
+        var toZoom = camera.AddComponent<FloatValueToZoom>();
+        (toZoom.floatValueObject, toZoom.zoomRange) = (gameplay.gameObject, new FloatRange(1, 2));
+        return gameplay;
+    }
+
     [Fact]
     public void C1_BaseZoomFromTheScreenSizeAndASpringZoomSetTheOrthoSizeAndViewport()
     {
         FloatValue gameplay = null;
-        Shell.Start(baseScene: () =>
-        {
-            var camera = Shell.Camera.gameObject;
-            camera.AddComponent<CameraZoom>();
-            camera.AddComponent<CameraZoomWorldSettings>();
-            camera.AddComponent<CameraOrthoSizeFromZoom>();
-            var config = ScriptableObject.CreateInstance<CameraZoomConfig>();
-            config.zoomSetups = new List<CameraZoomSetup>
-            {
-                new CameraZoomSetup { name = "phone", physicalSmallerSizeInInches = 5, baseZoom = 2 },
-                new CameraZoomSetup { name = "tablet", physicalSmallerSizeInInches = 12, baseZoom = 1.5f },
-                new CameraZoomSetup { name = "desktop", physicalSmallerSizeInInches = -1, baseZoom = 1 },
-            };
-            camera.AddComponent<CameraBaseZoomFromScreenSize>().zoomConfig = config;
-            camera.AddComponent<CameraReferenceObject>().targetCamera = camera;
-            camera.AddComponent<CameraRenderZoom>();
-            camera.AddComponent<CameraZoomSpring>();
-            gameplay = Shell.Add<FloatValue>(null);
-            var toZoom = camera.AddComponent<FloatValueToZoom>();
-            (toZoom.floatValueObject, toZoom.zoomRange) = (gameplay.gameObject, new FloatRange(1, 2));
-        });
+        Shell.Start(baseScene: () => gameplay = ZoomRig());
         // 1920x1080 at 96 dpi: the smaller side is 11.25 inches, a tablet.
         var cam = Shell.Camera;
         Assert.Equal(1.5f, cam.GetComponent<CameraZoom>().baseZoom);
@@ -482,5 +486,16 @@ public class ShellLogicTests
         var result = Shell.Add<DoMath>(m => (m.sourceObject1, m.sourceObject2, m.operation) = (seven, two.gameObject, operation), null, typeof(FloatValue));
         FrameLoop.Frame();
         Assert.Equal(expected, result.GetComponent<FloatValue>().value);
+    }
+
+    [Theory]
+    [InlineData(1080, 1920, 96, 1.5f, 0.5625f)]
+    [InlineData(1920, 1080, 400, 2, 1)]
+    [InlineData(3840, 2160, 96, 1, 1)]
+    public void C1_TheSmallerPhysicalSidePicksTheBaseZoomAndPortraitZoomsOut(int width, int height, float dpi, float baseZoom, float orientationZoom)
+    {
+        Shell.Start(baseScene: () => ZoomRig(), device: () => (Screen.width, Screen.height, Screen.dpi) = (width, height, dpi));
+        Assert.Equal(baseZoom, Shell.Camera.GetComponent<CameraZoom>().baseZoom);
+        Assert.Equal(14.0625f / (baseZoom * orientationZoom), Shell.Camera.orthographicSize, 3);
     }
 }

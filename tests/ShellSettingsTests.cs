@@ -220,4 +220,33 @@ public class ShellSettingsTests
         Assert.Equal(Color.black, Shell.Camera.backgroundColor);
         Assert.Equal((Color.white, Color.black, Color.white), (panel.color, label.faceColor, label.outlineColor));
     }
+
+    [Theory]
+    [InlineData("", SystemLanguage.French, "en", "Hello")]
+    [InlineData("de", SystemLanguage.English, "de", "Hallo")]
+    [InlineData("fr", SystemLanguage.German, "fr", "Hello")]
+    public void B2_ASavedLanguageWinsUnmappedSystemsGetTheDefaultAndMissingPhrasesFallBackToEnglish(string saved, SystemLanguage system, string current, string shown)
+    {
+        var systemLanguage = Application.systemLanguage;
+        try
+        {
+            Shell.Start(device: () =>
+            {
+                Application.systemLanguage = system;
+                PlayerPrefs.SetString("language", saved);
+            });
+            var localization = FirstInstance<Localization>.Object;
+            localization.data.languages.Add("en", Phrases("Hello"));
+            localization.data.languages.Add("de", Phrases("Hallo"));
+            localization.data.languages.Add("fr", ScriptableObject.CreateInstance<LocalizationLanguageData>());
+            var text = Shell.Add<LocalizedText>(t => t.key = "hello", null, typeof(Language), typeof(LanguageFromCurrent), typeof(Text));
+            FrameLoop.Frame();
+            Assert.Equal(current, localization.currentLanguage);
+            Assert.Equal(shown, text.GetComponent<Text>().text);
+        }
+        finally
+        {
+            Application.systemLanguage = systemLanguage;
+        }
+    }
 }
