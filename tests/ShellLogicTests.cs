@@ -498,4 +498,21 @@ public class ShellLogicTests
         Assert.Equal(baseZoom, Shell.Camera.GetComponent<CameraZoom>().baseZoom);
         Assert.Equal(14.0625f / (baseZoom * orientationZoom), Shell.Camera.orthographicSize, 3);
     }
+
+    [Fact]
+    public void D4_GeneratedPositionsAreSortedScaledOffsetAndMovedToZeroInThatOrder()
+    {
+        Position2DList list = null;
+        Shell.Start(level1: cut =>
+        {
+            list = Shell.Add<Position2DList>(cut, typeof(Setup_GeneratePositions), typeof(TransformPositionsGenerator), typeof(SortPositions), typeof(Direction2D),
+                typeof(PositionGeneratorOutputScale), typeof(PositionGeneratorOutputOffset), typeof(PositionGeneratorResetClosestAtZero));
+            foreach (var p in new[] { new Vector3(1, 0), new Vector3(3, 0), new Vector3(2, 1) }) Shell.Add("Point", list.gameObject).transform.position = p;
+            list.GetComponent<Direction2D>().direction = Vector2.left;
+            list.GetComponent<PositionGeneratorOutputScale>().scale = new Vector2(2, 1);
+            list.GetComponent<PositionGeneratorOutputOffset>().offset = Vector2.one;
+        });
+        // Right to left (3,0) (2,1) (1,0); scaled (6,0) (4,1) (2,0); offset (7,1) (5,2) (3,1); (3,1) to zero.
+        Assert.Equal(new[] { new Vector2(4, 0), new Vector2(2, 1), Vector2.zero }, list.positions.AsArray().ToArray());
+    }
 }
