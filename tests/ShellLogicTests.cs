@@ -515,4 +515,20 @@ public class ShellLogicTests
         // Right to left (3,0) (2,1) (1,0); scaled (6,0) (4,1) (2,0); offset (7,1) (5,2) (3,1); (3,1) to zero.
         Assert.Equal(new[] { new Vector2(4, 0), new Vector2(2, 1), Vector2.zero }, list.positions.AsArray().ToArray());
     }
+
+    [Theory]
+    [InlineData(FrameTickManager.UpdateMode.OnFrame, true, false, 12)]
+    [InlineData(FrameTickManager.UpdateMode.OnFrame, false, false, 6)]
+    [InlineData(FrameTickManager.UpdateMode.OnPostPhysics, false, false, 0)]
+    [InlineData(FrameTickManager.UpdateMode.OnPostPhysics, false, true, 1)]
+    public void D7_TheTickModeDecidesWhichFramesTick(FrameTickManager.UpdateMode mode, bool everyFrame, bool skipFrame, int ticks)
+    {
+        Shell.Start();
+        var tick = FirstInstance<FrameTickManager>.Object;
+        (tick.updateMode, tick.updateEveryFrame, tick.skipFrame) = (mode, everyFrame, skipFrame);
+        int start = tick.tickCount;
+        // 12 frames at 60 Hz: a 24 Hz tick lands on every second one, as no late ticks are caught up.
+        FrameLoop.Frames(12);
+        Assert.Equal(ticks, tick.tickCount - start);
+    }
 }
