@@ -249,4 +249,20 @@ public class ShellSettingsTests
             Application.systemLanguage = systemLanguage;
         }
     }
+
+    [Theory]
+    [InlineData(null, null, false, 3)]
+    [InlineData(1, 5, true, 5)]
+    [InlineData(2, 0, false, 0)]
+    public void B1_OnResumeSettingsAreReadAgainOnlyAStoredOneIsTrueAndAbsentKeysKeepTheDefault(int? exhibition, int? progress, bool exhibitionOn, int level)
+    {
+        Shell.Start();
+        foreach (var item in new[] { Settings.exhibitionMode, Settings.progress }) item.AddComponent<GameSettingsReadOnApplicationFocusChange>();
+        Settings.progress.GetComponent<GameSettingsItemInt>().defaultValue = 3;
+        if (exhibition.HasValue) PlayerPrefs.SetInt("exhibitionMode", exhibition.Value);
+        if (progress.HasValue) PlayerPrefs.SetInt("progress", progress.Value);
+        FrameLoop.ApplicationPause(false);
+        FrameLoop.Frame();
+        Assert.Equal((exhibitionOn, level), (GameSettingsUtils.GetBool(Settings.exhibitionMode), GameSettingsUtils.GetInt(Settings.progress)));
+    }
 }
