@@ -265,4 +265,22 @@ public class ShellSettingsTests
         FrameLoop.Frame();
         Assert.Equal((exhibitionOn, level), (GameSettingsUtils.GetBool(Settings.exhibitionMode), GameSettingsUtils.GetInt(Settings.progress)));
     }
+
+    [Theory]
+    [InlineData(CursorUpdateMode.Auto, false, "interactive")]
+    [InlineData(CursorUpdateMode.Auto, true, "pressed")]
+    [InlineData(CursorUpdateMode.NormalCursor, true, "normal")]
+    public void B5_InAutoModeAnObjectUnderThePointerShowsTheInteractiveCursors(CursorUpdateMode mode, bool pressed, string cursor)
+    {
+        Shell.Start();
+        var cursors = FirstInstance<CursorManager>.Object;
+        (cursors.cursorNormal, cursors.cursorInteractive, cursors.cursorInteractivePressed) =
+            (new Texture2D(1, 1) { name = "normal" }, new Texture2D(1, 1) { name = "interactive" }, new Texture2D(1, 1) { name = "pressed" });
+        Shell.Add<SetCursorUpdateMode>(m => m.updateMode = mode, null);
+        Shell.Add<BoxCollider2D>(null).size = new Vector2(2, 2);
+        Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+        Input.SetMouseButton(0, pressed);
+        FrameLoop.Frames(2);
+        Assert.Equal(cursor, Cursor.texture.name);
+    }
 }
