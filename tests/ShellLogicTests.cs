@@ -531,4 +531,23 @@ public class ShellLogicTests
         FrameLoop.Frames(12);
         Assert.Equal(ticks, tick.tickCount - start);
     }
+
+    [Fact]
+    public void C2_ASlotTrackerStepsTheCameraAlongItsDirectionWhenTheSlotChanges()
+    {
+        Shell.Start();
+        var tracker = Shell.Add<SlotTracker1D>(t => t.width = 10, null, typeof(Position1D), typeof(Direction2D), typeof(SlotTrackerCameraMovement));
+        tracker.GetComponent<Direction2D>().direction = Vector2.up;
+        var position = tracker.GetComponent<Position1D>();
+        position.position = 14;
+        FrameLoop.Frame();
+        Assert.Equal(new Vector3(0, 10, 0), Shell.Camera.transform.position);
+        Shell.Camera.transform.position = Vector3.zero;
+        position.position = 12;
+        FrameLoop.Frame();
+        Assert.Equal(Vector3.zero, Shell.Camera.transform.position);
+        position.position = 26;
+        FrameLoop.Frame();
+        Assert.Equal(new Vector3(0, 30, 0), Shell.Camera.transform.position);
+    }
 }
