@@ -550,4 +550,30 @@ public class ShellLogicTests
         FrameLoop.Frame();
         Assert.Equal(new Vector3(0, 30, 0), Shell.Camera.transform.position);
     }
+
+    [Fact]
+    public void D5_LeavingClearsTheGroupAndEnteringBlendsTheMixerSnapshots()
+    {
+        var mixer = new UnityEngine.Audio.AudioMixer();
+        UnityEngine.Audio.AudioMixerSnapshot calm = new() { audioMixer = mixer }, loud = new() { audioMixer = mixer };
+        GameObject group = null;
+        Shell.Start(level1: cut =>
+        {
+            cut.AddComponent<SceneFinishedState>();
+            group = Shell.Add("Group", cut, typeof(LeaveScene_DestroyGroupCharacters));
+            Shell.Add("Walker", group);
+            Shell.Add("Walker", group);
+            var next = Shell.Add("Level 1 Cut 2", null, typeof(GameScene), typeof(EnterScene_SetMixerSnapshots));
+            var blend = next.GetComponent<EnterScene_SetMixerSnapshots>();
+            (blend.mixerSnapshots1, blend.mixerSnapshots2, blend.lerp, blend.transitionTime) = (calm, loud, 0.25f, 2);
+        });
+        Assert.Equal(2, group.transform.childCount);
+
+        Shell.Scene.GetComponent<SceneFinishedState>().waitingForFinish = true;
+        FrameLoop.Frames(3);
+        Assert.Equal(0, group.transform.childCount);
+        Assert.Equal(new[] { calm, loud }, mixer.transitionSnapshots);
+        Assert.Equal(new[] { 0.75f, 0.25f }, mixer.transitionWeights);
+        Assert.Equal(2, mixer.transitionTime);
+    }
 }
