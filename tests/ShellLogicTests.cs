@@ -576,4 +576,17 @@ public class ShellLogicTests
         Assert.Equal(new[] { 0.75f, 0.25f }, mixer.transitionWeights);
         Assert.Equal(2, mixer.transitionTime);
     }
+
+    [Fact]
+    public void C1_CullingSeesAWiderViewThanIsDrawnAndTheCameraTakesItsDisplayAndSorting()
+    {
+        Shell.Start(baseScene: () => Shell.Camera.gameObject.AddComponent<CameraCullingFixTag>().orthoSizeOffset = 3);
+        var cam = Shell.Camera;
+        cam.GetComponent<GameCameraManager>().cameraId = 1;
+        float drawn = cam.orthographicSize, culled = 0;
+        Camera.onPreCull += c => culled = c.orthographicSize;
+        FrameLoop.Frame();
+        Assert.Equal((drawn + 3, drawn), (culled, cam.orthographicSize));
+        Assert.Equal((1, UnityEngine.Rendering.OpaqueSortMode.NoDistanceSort), (cam.targetDisplay, cam.opaqueSortMode));
+    }
 }
