@@ -42,30 +42,28 @@ static class Shell
 
     public static GameScene Scene => FirstInstance<GameSceneManager>.Object.rootScene.currentScene;
 
-    /// <summary>A new object (under <paramref name="parent"/>) with the given components, enabled once all are on.</summary>
-    public static GameObject Add(string name, GameObject parent, params Type[] components)
+    /// <summary>
+    /// A new object under <paramref name="parent"/> with the given components, enabled once all are on and
+    /// <paramref name="set"/> has given them their fields, as a scene file loads it.
+    /// </summary>
+    static GameObject Build(string name, GameObject parent, IEnumerable<Type> components, Action<GameObject> set = null)
     {
         var go = new GameObject(name);
         if (parent) go.transform.SetParent(parent.transform, false);
         go.SetActive(false);
         foreach (var type in components) go.AddComponent(type);
+        set?.Invoke(go);
         go.SetActive(true);
         return go;
     }
 
-    public static T Add<T>(GameObject parent, params Type[] more) where T : Component
-        => Add(typeof(T).Name, parent, more.Prepend(typeof(T)).ToArray()).GetComponent<T>();
+    public static GameObject Add(string name, GameObject parent, params Type[] components) => Build(name, parent, components);
 
-    /// <summary>As a scene file loads it: the components get their fields before they are enabled.</summary>
+    public static T Add<T>(GameObject parent, params Type[] more) where T : Component
+        => Build(typeof(T).Name, parent, more.Prepend(typeof(T))).GetComponent<T>();
+
     public static T Add<T>(Action<T> set, GameObject parent, params Type[] more) where T : Component
-    {
-        var go = Add(typeof(T).Name, parent);
-        go.SetActive(false);
-        foreach (var type in more.Prepend(typeof(T))) go.AddComponent(type);
-        set(go.GetComponent<T>());
-        go.SetActive(true);
-        return go.GetComponent<T>();
-    }
+        => Build(typeof(T).Name, parent, more.Prepend(typeof(T)), go => set(go.GetComponent<T>())).GetComponent<T>();
 }
 
 public class ShellLogicTests
