@@ -587,4 +587,43 @@ public class ShellLogicTests
         Assert.Equal((drawn + 3, drawn), (culled, cam.orthographicSize));
         Assert.Equal((1, UnityEngine.Rendering.OpaqueSortMode.NoDistanceSort), (cam.targetDisplay, cam.opaqueSortMode));
     }
+
+    [Fact]
+    public void D2_ValueOperatorsMeasureLimitDifferenceMultiplyEaseAndRange()
+    {
+        Shell.Start();
+        var a = Shell.Add<Position2D>(null);
+        var b = Shell.Add("B", null);
+        b.transform.position = new Vector3(3, 4, 0);
+        var distance = Shell.Add<CalculateDistance>(d => (d.obj1, d.obj2) = (a.gameObject, b), null, typeof(FloatValue));
+        var doubled = Shell.Add<MultiplyValue>(m => (m.valueObject1, m.valueObject2) = (distance.gameObject, Shell.Add<IntValue>(null).gameObject), null, typeof(FloatValue));
+        doubled.valueObject2.GetComponent<IntValue>().value = 2;
+        var eased = Shell.Add<FloatMoveTowardsValue>(m => (m.targetFloatObject, m.maxDeltaPerSecond) = (distance.gameObject, 6), null, typeof(FloatValue));
+        var max = Shell.Add<IntValue>(null);
+        max.value = 4;
+        var limited = Shell.Add<IntValueLimiter>(null, typeof(IntValue), typeof(IntValueToIntValueMax));
+        limited.GetComponent<IntValueToIntValueMax>().sourceObject = max.gameObject;
+        var change = Shell.Add<IntValueDifference>(d => d.sourceObject = limited.gameObject, null, typeof(IntValue));
+        var range = Shell.Add<FloatValuesToRange>(r => (r.minFloatObject, r.maxFloatObject, r.padding) = (eased.gameObject, doubled.gameObject, 0.3f), null, typeof(FloatRangeComponent));
+        var length = Shell.Add<RangeToIntValue>(r => r.rangeObject = range.gameObject, null, typeof(IntValue));
+        var curve = Shell.Add<MapValueWithCurve>(m => (m.inputObject, m.curve) = (distance.gameObject, new AnimationCurve(new Keyframe(0, 0, 0.1f, 0.1f), new Keyframe(10, 1, 0.1f, 0.1f))), null, typeof(FloatValue));
+
+        limited.GetComponent<IntValue>().value = 9;
+        FrameLoop.Seconds(0.5f);
+        Assert.Equal((5f, 10f, 0.5f), (distance.GetComponent<FloatValue>().value, doubled.GetComponent<FloatValue>().value, curve.GetComponent<FloatValue>().value));
+        float easedValue = eased.GetComponent<FloatValue>().value;
+        Assert.InRange(easedValue, 2.9f, 3.2f);
+        Assert.Equal(4, limited.GetComponent<IntValue>().value);
+        Assert.Equal(0, change.GetComponent<IntValue>().value);
+        Assert.Equal(easedValue - 0.3f, range.GetComponent<FloatRangeComponent>().range.min, 3);
+        Assert.Equal(10.3f, range.GetComponent<FloatRangeComponent>().range.max, 3);
+        Assert.Equal(Mathf.RoundToInt(10.6f - easedValue), length.GetComponent<IntValue>().value);
+
+        max.value = 6;
+        limited.GetComponent<IntValue>().value = 6;
+        FrameLoop.Frame();
+        Assert.Equal(2, change.GetComponent<IntValue>().value);
+        FrameLoop.Seconds(1);
+        Assert.Equal((5f, 0), (eased.GetComponent<FloatValue>().value, change.GetComponent<IntValue>().value));
+    }
 }
