@@ -282,4 +282,22 @@ public class ShellSettingsTests
         FrameLoop.Frames(2);
         Assert.Equal(cursor, Cursor.texture.name);
     }
+
+    [Theory]
+    [InlineData(true, RuntimePlatform.Android)]
+    [InlineData(false, RuntimePlatform.LinuxPlayer)]
+    public void B3_AnOverrideSetsThePlatformOnlyInTheEditor(bool editor, RuntimePlatform expected)
+    {
+        var (platformBefore, editorBefore) = (Application.platform, Application.isEditor);
+        try
+        {
+            Shell.Start(device: () => (Application.platform, Application.isEditor) = (RuntimePlatform.LinuxPlayer, editor),
+                baseScene: () => FirstInstance<GamePlatform>.Object.gameObject.AddComponent<GamePlatformOverride>().platform = RuntimePlatform.Android);
+            Assert.Equal(expected, FirstInstance<GamePlatform>.Object.platform);
+        }
+        finally
+        {
+            (Application.platform, Application.isEditor) = (platformBefore, editorBefore);
+        }
+    }
 }
