@@ -626,4 +626,34 @@ public class ShellLogicTests
         FrameLoop.Seconds(1);
         Assert.Equal((5f, 0), (eased.GetComponent<FloatValue>().value, change.GetComponent<IntValue>().value));
     }
+
+    [Fact]
+    public void D1_ATrueConditionPlaysItsSoundRequestsTheActionOnceAndFinishesTheCut()
+    {
+        var loop = Sound("loop");
+        DefaultBoolValue done = null;
+        Shell.Start(level1: cut =>
+        {
+            done = Shell.Add<DefaultBoolValue>(cut, typeof(BoolValue), typeof(GameplayConditionToSound));
+            done.GetComponent<GameplayConditionToSound>().sound = loop;
+            cut.AddComponent<SceneFinishedState>();
+            cut.AddComponent<GameplayConditionToSceneFinished>().source = done.gameObject;
+            Shell.Add("Level 1 Cut 2", null, typeof(GameScene));
+        });
+        var action = Shell.Add<ActionState>(null);
+        Shell.Add<GameplayConditionToActionRequest>(r => (r.sourceObject, r.targetActionObject, r.maxFinishCount) = (done.gameObject, action.gameObject, 1), null);
+        FrameLoop.Frame();
+        Assert.Null(Playing(loop));
+        Assert.Equal(ActionState.State.Idle, action.state);
+
+        done.isTrue = true;
+        FrameLoop.Frame();
+        Assert.NotNull(Playing(loop));
+        Assert.Equal(ActionState.State.Requested, action.state);
+        (action.state, action.finishCount) = (ActionState.State.Idle, 1);
+        FrameLoop.Frames(3);
+        Assert.Equal(ActionState.State.Idle, action.state);
+        Assert.Equal("Level 1 Cut 2", Shell.Scene.name);
+        Assert.Null(Playing(loop));
+    }
 }
