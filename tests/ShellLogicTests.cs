@@ -42,30 +42,28 @@ static class Shell
 
     public static GameScene Scene => FirstInstance<GameSceneManager>.Object.rootScene.currentScene;
 
-    /// <summary>A new object (under <paramref name="parent"/>) with the given components, enabled once all are on.</summary>
-    public static GameObject Add(string name, GameObject parent, params Type[] components)
+    /// <summary>
+    /// A new object under <paramref name="parent"/> with the given components, enabled once all are on and
+    /// <paramref name="set"/> has given them their fields, as a scene file loads it.
+    /// </summary>
+    static GameObject Build(string name, GameObject parent, IEnumerable<Type> components, Action<GameObject> set = null)
     {
         var go = new GameObject(name);
         if (parent) go.transform.SetParent(parent.transform, false);
         go.SetActive(false);
         foreach (var type in components) go.AddComponent(type);
+        set?.Invoke(go);
         go.SetActive(true);
         return go;
     }
 
-    public static T Add<T>(GameObject parent, params Type[] more) where T : Component
-        => Add(typeof(T).Name, parent, more.Prepend(typeof(T)).ToArray()).GetComponent<T>();
+    public static GameObject Add(string name, GameObject parent, params Type[] components) => Build(name, parent, components);
 
-    /// <summary>As a scene file loads it: the components get their fields before they are enabled.</summary>
+    public static T Add<T>(GameObject parent, params Type[] more) where T : Component
+        => Build(typeof(T).Name, parent, more.Prepend(typeof(T))).GetComponent<T>();
+
     public static T Add<T>(Action<T> set, GameObject parent, params Type[] more) where T : Component
-    {
-        var go = Add(typeof(T).Name, parent);
-        go.SetActive(false);
-        foreach (var type in more.Prepend(typeof(T))) go.AddComponent(type);
-        set(go.GetComponent<T>());
-        go.SetActive(true);
-        return go.GetComponent<T>();
-    }
+        => Build(typeof(T).Name, parent, more.Prepend(typeof(T)), go => set(go.GetComponent<T>())).GetComponent<T>();
 }
 
 public class ShellLogicTests
@@ -148,31 +146,35 @@ public class ShellLogicTests
         Assert.InRange(watch.GetComponent<FloatValue>().value, time - 0.25f, time - 0.15f);
     }
 
+    /// <summary>Puts the zoom rig on the main camera, its spring driven by the returned gameplay value.</summary>
+    static FloatValue ZoomRig()
+    {
+        var camera = Shell.Camera.gameObject;
+        camera.AddComponent<CameraZoom>();
+        camera.AddComponent<CameraZoomWorldSettings>();
+        camera.AddComponent<CameraOrthoSizeFromZoom>();
+        var config = ScriptableObject.CreateInstance<CameraZoomConfig>();
+        config.zoomSetups = new List<CameraZoomSetup>
+        {
+            new CameraZoomSetup { name = "phone", physicalSmallerSizeInInches = 5, baseZoom = 2 },
+            new CameraZoomSetup { name = "tablet", physicalSmallerSizeInInches = 12, baseZoom = 1.5f },
+            new CameraZoomSetup { name = "desktop", physicalSmallerSizeInInches = -1, baseZoom = 1 },
+        };
+        camera.AddComponent<CameraBaseZoomFromScreenSize>().zoomConfig = config;
+        camera.AddComponent<CameraReferenceObject>().targetCamera = camera;
+        camera.AddComponent<CameraRenderZoom>();
+        camera.AddComponent<CameraZoomSpring>();
+        var gameplay = Shell.Add<FloatValue>(null);
+        var toZoom = camera.AddComponent<FloatValueToZoom>();
+        (toZoom.floatValueObject, toZoom.zoomRange) = (gameplay.gameObject, new FloatRange(1, 2));
+        return gameplay;
+    }
+
     [Fact]
     public void C1_BaseZoomFromTheScreenSizeAndASpringZoomSetTheOrthoSizeAndViewport()
     {
         FloatValue gameplay = null;
-        Shell.Start(baseScene: () =>
-        {
-            var camera = Shell.Camera.gameObject;
-            camera.AddComponent<CameraZoom>();
-            camera.AddComponent<CameraZoomWorldSettings>();
-            camera.AddComponent<CameraOrthoSizeFromZoom>();
-            var config = ScriptableObject.CreateInstance<CameraZoomConfig>();
-            config.zoomSetups = new List<CameraZoomSetup>
-            {
-                new CameraZoomSetup { name = "phone", physicalSmallerSizeInInches = 5, baseZoom = 2 },
-                new CameraZoomSetup { name = "tablet", physicalSmallerSizeInInches = 12, baseZoom = 1.5f },
-                new CameraZoomSetup { name = "desktop", physicalSmallerSizeInInches = -1, baseZoom = 1 },
-            };
-            camera.AddComponent<CameraBaseZoomFromScreenSize>().zoomConfig = config;
-            camera.AddComponent<CameraReferenceObject>().targetCamera = camera;
-            camera.AddComponent<CameraRenderZoom>();
-            camera.AddComponent<CameraZoomSpring>();
-            gameplay = Shell.Add<FloatValue>(null);
-            var toZoom = camera.AddComponent<FloatValueToZoom>();
-            (toZoom.floatValueObject, toZoom.zoomRange) = (gameplay.gameObject, new FloatRange(1, 2));
-        });
+        Shell.Start(baseScene: () => gameplay = ZoomRig());
         // 1920x1080 at 96 dpi: the smaller side is 11.25 inches, a tablet.
         var cam = Shell.Camera;
         Assert.Equal(1.5f, cam.GetComponent<CameraZoom>().baseZoom);
@@ -482,5 +484,176 @@ public class ShellLogicTests
         var result = Shell.Add<DoMath>(m => (m.sourceObject1, m.sourceObject2, m.operation) = (seven, two.gameObject, operation), null, typeof(FloatValue));
         FrameLoop.Frame();
         Assert.Equal(expected, result.GetComponent<FloatValue>().value);
+    }
+
+    [Theory]
+    [InlineData(1080, 1920, 96, 1.5f, 0.5625f)]
+    [InlineData(1920, 1080, 400, 2, 1)]
+    [InlineData(3840, 2160, 96, 1, 1)]
+    public void C1_TheSmallerPhysicalSidePicksTheBaseZoomAndPortraitZoomsOut(int width, int height, float dpi, float baseZoom, float orientationZoom)
+    {
+        Shell.Start(baseScene: () => ZoomRig(), device: () => (Screen.width, Screen.height, Screen.dpi) = (width, height, dpi));
+        Assert.Equal(baseZoom, Shell.Camera.GetComponent<CameraZoom>().baseZoom);
+        Assert.Equal(14.0625f / (baseZoom * orientationZoom), Shell.Camera.orthographicSize, 3);
+    }
+
+    [Fact]
+    public void D4_GeneratedPositionsAreSortedScaledOffsetAndMovedToZeroInThatOrder()
+    {
+        Position2DList list = null;
+        Shell.Start(level1: cut =>
+        {
+            list = Shell.Add<Position2DList>(cut, typeof(Setup_GeneratePositions), typeof(TransformPositionsGenerator), typeof(SortPositions), typeof(Direction2D),
+                typeof(PositionGeneratorOutputScale), typeof(PositionGeneratorOutputOffset), typeof(PositionGeneratorResetClosestAtZero));
+            foreach (var p in new[] { new Vector3(1, 0), new Vector3(3, 0), new Vector3(2, 1) }) Shell.Add("Point", list.gameObject).transform.position = p;
+            list.GetComponent<Direction2D>().direction = Vector2.left;
+            list.GetComponent<PositionGeneratorOutputScale>().scale = new Vector2(2, 1);
+            list.GetComponent<PositionGeneratorOutputOffset>().offset = Vector2.one;
+        });
+        // Right to left (3,0) (2,1) (1,0); scaled (6,0) (4,1) (2,0); offset (7,1) (5,2) (3,1); (3,1) to zero.
+        Assert.Equal(new[] { new Vector2(4, 0), new Vector2(2, 1), Vector2.zero }, list.positions.AsArray().ToArray());
+    }
+
+    [Theory]
+    [InlineData(FrameTickManager.UpdateMode.OnFrame, true, false, 12)]
+    [InlineData(FrameTickManager.UpdateMode.OnFrame, false, false, 6)]
+    [InlineData(FrameTickManager.UpdateMode.OnPostPhysics, false, false, 0)]
+    [InlineData(FrameTickManager.UpdateMode.OnPostPhysics, false, true, 1)]
+    public void D7_TheTickModeDecidesWhichFramesTick(FrameTickManager.UpdateMode mode, bool everyFrame, bool skipFrame, int ticks)
+    {
+        Shell.Start();
+        var tick = FirstInstance<FrameTickManager>.Object;
+        (tick.updateMode, tick.updateEveryFrame, tick.skipFrame) = (mode, everyFrame, skipFrame);
+        int start = tick.tickCount;
+        // 12 frames at 60 Hz: a 24 Hz tick lands on every second one, as no late ticks are caught up.
+        FrameLoop.Frames(12);
+        Assert.Equal(ticks, tick.tickCount - start);
+    }
+
+    [Fact]
+    public void C2_ASlotTrackerStepsTheCameraAlongItsDirectionWhenTheSlotChanges()
+    {
+        Shell.Start();
+        var tracker = Shell.Add<SlotTracker1D>(t => t.width = 10, null, typeof(Position1D), typeof(Direction2D), typeof(SlotTrackerCameraMovement));
+        tracker.GetComponent<Direction2D>().direction = Vector2.up;
+        var position = tracker.GetComponent<Position1D>();
+        position.position = 14;
+        FrameLoop.Frame();
+        Assert.Equal(new Vector3(0, 10, 0), Shell.Camera.transform.position);
+        Shell.Camera.transform.position = Vector3.zero;
+        position.position = 12;
+        FrameLoop.Frame();
+        Assert.Equal(Vector3.zero, Shell.Camera.transform.position);
+        position.position = 26;
+        FrameLoop.Frame();
+        Assert.Equal(new Vector3(0, 30, 0), Shell.Camera.transform.position);
+    }
+
+    [Fact]
+    public void D5_LeavingClearsTheGroupAndEnteringBlendsTheMixerSnapshots()
+    {
+        var mixer = new UnityEngine.Audio.AudioMixer();
+        UnityEngine.Audio.AudioMixerSnapshot calm = new() { audioMixer = mixer }, loud = new() { audioMixer = mixer };
+        GameObject group = null;
+        Shell.Start(level1: cut =>
+        {
+            cut.AddComponent<SceneFinishedState>();
+            group = Shell.Add("Group", cut, typeof(LeaveScene_DestroyGroupCharacters));
+            Shell.Add("Walker", group);
+            Shell.Add("Walker", group);
+            var next = Shell.Add("Level 1 Cut 2", null, typeof(GameScene), typeof(EnterScene_SetMixerSnapshots));
+            var blend = next.GetComponent<EnterScene_SetMixerSnapshots>();
+            (blend.mixerSnapshots1, blend.mixerSnapshots2, blend.lerp, blend.transitionTime) = (calm, loud, 0.25f, 2);
+        });
+        Assert.Equal(2, group.transform.childCount);
+
+        Shell.Scene.GetComponent<SceneFinishedState>().waitingForFinish = true;
+        FrameLoop.Frames(3);
+        Assert.Equal(0, group.transform.childCount);
+        Assert.Equal(new[] { calm, loud }, mixer.transitionSnapshots);
+        Assert.Equal(new[] { 0.75f, 0.25f }, mixer.transitionWeights);
+        Assert.Equal(2, mixer.transitionTime);
+    }
+
+    [Fact]
+    public void C1_CullingSeesAWiderViewThanIsDrawnAndTheCameraTakesItsDisplayAndSorting()
+    {
+        Shell.Start(baseScene: () => Shell.Camera.gameObject.AddComponent<CameraCullingFixTag>().orthoSizeOffset = 3);
+        var cam = Shell.Camera;
+        cam.GetComponent<GameCameraManager>().cameraId = 1;
+        float drawn = cam.orthographicSize, culled = 0;
+        Camera.onPreCull += c => culled = c.orthographicSize;
+        FrameLoop.Frame();
+        Assert.Equal((drawn + 3, drawn), (culled, cam.orthographicSize));
+        Assert.Equal((1, UnityEngine.Rendering.OpaqueSortMode.NoDistanceSort), (cam.targetDisplay, cam.opaqueSortMode));
+    }
+
+    [Fact]
+    public void D2_ValueOperatorsMeasureLimitDifferenceMultiplyEaseAndRange()
+    {
+        Shell.Start();
+        var a = Shell.Add<Position2D>(null);
+        var b = Shell.Add("B", null);
+        b.transform.position = new Vector3(3, 4, 0);
+        var distance = Shell.Add<CalculateDistance>(d => (d.obj1, d.obj2) = (a.gameObject, b), null, typeof(FloatValue));
+        var doubled = Shell.Add<MultiplyValue>(m => (m.valueObject1, m.valueObject2) = (distance.gameObject, Shell.Add<IntValue>(null).gameObject), null, typeof(FloatValue));
+        doubled.valueObject2.GetComponent<IntValue>().value = 2;
+        var eased = Shell.Add<FloatMoveTowardsValue>(m => (m.targetFloatObject, m.maxDeltaPerSecond) = (distance.gameObject, 6), null, typeof(FloatValue));
+        var max = Shell.Add<IntValue>(null);
+        max.value = 4;
+        var limited = Shell.Add<IntValueLimiter>(null, typeof(IntValue), typeof(IntValueToIntValueMax));
+        limited.GetComponent<IntValueToIntValueMax>().sourceObject = max.gameObject;
+        var change = Shell.Add<IntValueDifference>(d => d.sourceObject = limited.gameObject, null, typeof(IntValue));
+        var range = Shell.Add<FloatValuesToRange>(r => (r.minFloatObject, r.maxFloatObject, r.padding) = (eased.gameObject, doubled.gameObject, 0.3f), null, typeof(FloatRangeComponent));
+        var length = Shell.Add<RangeToIntValue>(r => r.rangeObject = range.gameObject, null, typeof(IntValue));
+        var curve = Shell.Add<MapValueWithCurve>(m => (m.inputObject, m.curve) = (distance.gameObject, new AnimationCurve(new Keyframe(0, 0, 0.1f, 0.1f), new Keyframe(10, 1, 0.1f, 0.1f))), null, typeof(FloatValue));
+
+        limited.GetComponent<IntValue>().value = 9;
+        FrameLoop.Seconds(0.5f);
+        Assert.Equal((5f, 10f, 0.5f), (distance.GetComponent<FloatValue>().value, doubled.GetComponent<FloatValue>().value, curve.GetComponent<FloatValue>().value));
+        float easedValue = eased.GetComponent<FloatValue>().value;
+        Assert.InRange(easedValue, 2.9f, 3.2f);
+        Assert.Equal(4, limited.GetComponent<IntValue>().value);
+        Assert.Equal(0, change.GetComponent<IntValue>().value);
+        Assert.Equal(easedValue - 0.3f, range.GetComponent<FloatRangeComponent>().range.min, 3);
+        Assert.Equal(10.3f, range.GetComponent<FloatRangeComponent>().range.max, 3);
+        Assert.Equal(Mathf.RoundToInt(10.6f - easedValue), length.GetComponent<IntValue>().value);
+
+        max.value = 6;
+        limited.GetComponent<IntValue>().value = 6;
+        FrameLoop.Frame();
+        Assert.Equal(2, change.GetComponent<IntValue>().value);
+        FrameLoop.Seconds(1);
+        Assert.Equal((5f, 0), (eased.GetComponent<FloatValue>().value, change.GetComponent<IntValue>().value));
+    }
+
+    [Fact]
+    public void D1_ATrueConditionPlaysItsSoundRequestsTheActionOnceAndFinishesTheCut()
+    {
+        var loop = Sound("loop");
+        DefaultBoolValue done = null;
+        Shell.Start(level1: cut =>
+        {
+            done = Shell.Add<DefaultBoolValue>(cut, typeof(BoolValue), typeof(GameplayConditionToSound));
+            done.GetComponent<GameplayConditionToSound>().sound = loop;
+            cut.AddComponent<SceneFinishedState>();
+            cut.AddComponent<GameplayConditionToSceneFinished>().source = done.gameObject;
+            Shell.Add("Level 1 Cut 2", null, typeof(GameScene));
+        });
+        var action = Shell.Add<ActionState>(null);
+        Shell.Add<GameplayConditionToActionRequest>(r => (r.sourceObject, r.targetActionObject, r.maxFinishCount) = (done.gameObject, action.gameObject, 1), null);
+        FrameLoop.Frame();
+        Assert.Null(Playing(loop));
+        Assert.Equal(ActionState.State.Idle, action.state);
+
+        done.isTrue = true;
+        FrameLoop.Frame();
+        Assert.NotNull(Playing(loop));
+        Assert.Equal(ActionState.State.Requested, action.state);
+        (action.state, action.finishCount) = (ActionState.State.Idle, 1);
+        FrameLoop.Frames(3);
+        Assert.Equal(ActionState.State.Idle, action.state);
+        Assert.Equal("Level 1 Cut 2", Shell.Scene.name);
+        Assert.Null(Playing(loop));
     }
 }

@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -219,5 +218,86 @@ public class ShellSettingsTests
         Assert.False(wall.enabled);
         Assert.Equal(Color.black, Shell.Camera.backgroundColor);
         Assert.Equal((Color.white, Color.black, Color.white), (panel.color, label.faceColor, label.outlineColor));
+    }
+
+    [Theory]
+    [InlineData("", SystemLanguage.French, "en", "Hello")]
+    [InlineData("de", SystemLanguage.English, "de", "Hallo")]
+    [InlineData("fr", SystemLanguage.German, "fr", "Hello")]
+    public void B2_ASavedLanguageWinsUnmappedSystemsGetTheDefaultAndMissingPhrasesFallBackToEnglish(string saved, SystemLanguage system, string current, string shown)
+    {
+        var systemLanguage = Application.systemLanguage;
+        try
+        {
+            Shell.Start(device: () =>
+            {
+                Application.systemLanguage = system;
+                PlayerPrefs.SetString("language", saved);
+            });
+            var localization = FirstInstance<Localization>.Object;
+            localization.data.languages.Add("en", Phrases("Hello"));
+            localization.data.languages.Add("de", Phrases("Hallo"));
+            localization.data.languages.Add("fr", ScriptableObject.CreateInstance<LocalizationLanguageData>());
+            var text = Shell.Add<LocalizedText>(t => t.key = "hello", null, typeof(Language), typeof(LanguageFromCurrent), typeof(Text));
+            FrameLoop.Frame();
+            Assert.Equal(current, localization.currentLanguage);
+            Assert.Equal(shown, text.GetComponent<Text>().text);
+        }
+        finally
+        {
+            Application.systemLanguage = systemLanguage;
+        }
+    }
+
+    [Theory]
+    [InlineData(null, null, false, 3)]
+    [InlineData(1, 5, true, 5)]
+    [InlineData(2, 0, false, 0)]
+    public void B1_OnResumeSettingsAreReadAgainOnlyAStoredOneIsTrueAndAbsentKeysKeepTheDefault(int? exhibition, int? progress, bool exhibitionOn, int level)
+    {
+        Shell.Start();
+        foreach (var item in new[] { Settings.exhibitionMode, Settings.progress }) item.AddComponent<GameSettingsReadOnApplicationFocusChange>();
+        Settings.progress.GetComponent<GameSettingsItemInt>().defaultValue = 3;
+        if (exhibition.HasValue) PlayerPrefs.SetInt("exhibitionMode", exhibition.Value);
+        if (progress.HasValue) PlayerPrefs.SetInt("progress", progress.Value);
+        FrameLoop.ApplicationPause(false);
+        FrameLoop.Frame();
+        Assert.Equal((exhibitionOn, level), (GameSettingsUtils.GetBool(Settings.exhibitionMode), GameSettingsUtils.GetInt(Settings.progress)));
+    }
+
+    [Theory]
+    [InlineData(CursorUpdateMode.Auto, false, "interactive")]
+    [InlineData(CursorUpdateMode.Auto, true, "pressed")]
+    [InlineData(CursorUpdateMode.NormalCursor, true, "normal")]
+    public void B5_InAutoModeAnObjectUnderThePointerShowsTheInteractiveCursors(CursorUpdateMode mode, bool pressed, string cursor)
+    {
+        Shell.Start();
+        var cursors = FirstInstance<CursorManager>.Object;
+        (cursors.cursorNormal, cursors.cursorInteractive, cursors.cursorInteractivePressed) =
+            (new Texture2D(1, 1) { name = "normal" }, new Texture2D(1, 1) { name = "interactive" }, new Texture2D(1, 1) { name = "pressed" });
+        Shell.Add<SetCursorUpdateMode>(m => m.updateMode = mode, null);
+        Shell.Add<BoxCollider2D>(null).size = new Vector2(2, 2);
+        Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+        Input.SetMouseButton(0, pressed);
+        FrameLoop.Frames(2);
+        Assert.Equal(cursor, Cursor.texture.name);
+    }
+
+    [Theory]
+    [InlineData(true, RuntimePlatform.Android)]
+    [InlineData(false, RuntimePlatform.LinuxPlayer)]
+    public void B3_AnOverrideSetsThePlatformOnlyInTheEditor(bool editor, RuntimePlatform expected)
+    {
+        var (platformBefore, editorBefore) = (Application.platform, Application.isEditor);
+        try
+        {
+            Shell.Start(device: () => (Application.platform, Application.isEditor) = (RuntimePlatform.LinuxPlayer, editor),
+                baseScene: () => FirstInstance<GamePlatform>.Object.gameObject.AddComponent<GamePlatformOverride>().platform = RuntimePlatform.Android);
+            Assert.Equal(expected, FirstInstance<GamePlatform>.Object.platform);
+        }
+        finally
+        {
+            (Application.platform, Application.isEditor) = (platformBefore, editorBefore);
+        }
     }
 }
