@@ -62,6 +62,29 @@ static class Walkers
         return prefab;
     }
 
+    /// <summary>
+    /// Sets the manager's instantiator for one representation: a pool of copies of the prefab.
+    /// </summary>
+    public static InstantiatorComponent Instantiator(string name, GameObject prefab)
+    {
+        FrameLoop.MakePrefab(prefab);
+        prefab.SetActive(true);
+        var instantiator = new GameObject(name);
+        instantiator.AddComponent<PoolInstantiatorComponent>();
+        var component = instantiator.AddComponent<InstantiatorComponent>();
+        component.prefab = prefab;
+        component.objectName = name;
+        return component;
+    }
+
+    public static SpriteAnimation Animation(string name, int frames = 4)
+    {
+        var animation = ScriptableObject.CreateInstance<SpriteAnimation>();
+        animation.baseName = name;
+        for (int i = 0; i < frames; i++) animation.frames.Add(new SpriteAnimationFrame());
+        return animation;
+    }
+
     static GameObject InputObjectPrefab()
     {
         var prefab = new GameObject("Input Object");
@@ -73,14 +96,6 @@ static class Walkers
         FrameLoop.MakePrefab(prefab);
         prefab.SetActive(true);
         return prefab;
-    }
-
-    static SpriteAnimation Animation(string name)
-    {
-        var animation = ScriptableObject.CreateInstance<SpriteAnimation>();
-        animation.baseName = name;
-        for (int i = 0; i < 4; i++) animation.frames.Add(new SpriteAnimationFrame());
-        return animation;
     }
 
     public static Character Spawn(Vector2 position)
@@ -177,5 +192,110 @@ public class WorldHoleTests
         Assert.Equal(0.8f, open.holeOpenLerp, 0.05f);
         Assert.Equal(open.holeOpenLerp, vortex.GetComponent<ParticleVortex>().lerp, 0.01f);
         Assert.Equal(Mathf.Lerp(0.1f, 1, open.holeOpenLerp), hole.transform.localScale.x, 0.001f);
+    }
+
+    /// <summary>
+    /// A squeeze character as its prefab holds it: the peeking animation on the root, and the body
+    /// a player pulls, held in its hole by a spring and a slider, as a child.
+    /// </summary>
+    static GameObject SqueezePrefab()
+    {
+        var prefab = new GameObject("Squeeze Character");
+        prefab.SetActive(false);
+        prefab.AddComponent<SpriteAnimationPlayer>();
+        prefab.AddComponent<SqueezeCharacter>();
+        prefab.AddComponent<SqueezeCharacterAnimations>().squeeze = new System.Collections.Generic.List<SpriteAnimation> { Walkers.Animation("squeeze", 10) };
+        prefab.AddComponent<SqueezeAnimationId>();
+        prefab.AddComponent<SqueezePressure>();
+        var anchor = new GameObject("Anchor");
+        anchor.transform.SetParent(prefab.transform, false);
+        var anchorBody = anchor.AddComponent<Rigidbody2D>();
+        anchorBody.isKinematic = true;
+        var physics = new GameObject("Physics");
+        physics.transform.SetParent(prefab.transform, false);
+        physics.transform.localPosition = new Vector3(0, 1, 0);
+        physics.AddComponent<Rigidbody2D>().gravityScale = 0;
+        physics.AddComponent<CircleCollider2D>();
+        var spring = physics.AddComponent<SpringJoint2D>();
+        spring.connectedBody = anchorBody;
+        spring.autoConfigureDistance = false;
+        spring.distance = 0;
+        var slider = physics.AddComponent<SliderJoint2D>();
+        slider.connectedBody = anchorBody;
+        slider.angle = 90;
+        physics.AddComponent<Grabbable>();
+        var input = prefab.AddComponent<SqueezeInput>();
+        input.physicsSourceObject = physics;
+        input.physicsColliderObject = physics;
+        return prefab;
+    }
+
+    [Fact]
+    public void SqueezeCharactersSpawnIntoWallHolesGetStuckAndPopOut()
+    {
+        Walkers.Start();
+        var manager = FirstInstance<CharacterManager>.Object;
+        manager.squeezeInstantiator = Walkers.Instantiator("Squeeze", SqueezePrefab());
+        var puppet = new GameObject("Squeeze Puppet");
+        puppet.AddComponent<Rigidbody2D>();
+        manager.squeezePuppetInstantiator = Walkers.Instantiator("Puppet", puppet);
+        var wall = new GameObject("Wall");
+        var group = wall.AddComponent<SqueezeHoleGroup>();
+        wall.AddComponent<SqueezeHoleGroupPressure>();
+        group.fallingGroup = new GameObject("Out");
+        var holes = Enumerable.Range(0, 2).Select(i =>
+        {
+            var hole = new GameObject("Hole " + i);
+            hole.transform.SetParent(wall.transform, false);
+            hole.transform.localPosition = new Vector3(4 * i, 0, 0);
+            hole.AddComponent<Slot>();
+            hole.AddComponent<SqueezeAnimationId>();
+            hole.AddComponent<IntValue>();
+            hole.AddComponent<SpriteAnimationPlayer>();
+            var squeezeHole = hole.AddComponent<SqueezeHole>();
+            squeezeHole.wallToFlatAnim = new System.Collections.Generic.List<SpriteAnimation> { Walkers.Animation("wall-to-flat") };
+            return squeezeHole;
+        }).ToArray();
+        var spawner = new GameObject("Spawner");
+        var spawning = spawner.AddComponent<SqueezeHoleGroupSpawner>();
+        spawning.holeGroup = wall;
+        spawning.mode = SqueezeHoleGroupSpawner.SelectMode.InOrder;
+        spawner.AddComponent<SpawnCount>().count = 3;
+        spawner.AddComponent<SpawnGroupTarget>().targetGroupObject = group.fallingGroup;
+        FrameLoop.Frames(3);
+
+        var squeezed = holes.Select(h => h.GetComponent<Slot>().content).ToArray();
+        Assert.All(squeezed, Assert.NotNull);
+        var queued = holes[0].nextCharacter;
+        Assert.NotNull(queued);
+        Assert.Equal(0, spawner.GetComponent<SpawnCount>().count);
+        GameObject Body(SqueezeHole hole) => hole.GetComponent<Slot>().content.GetComponent<CharacterWrapper>().representation.GetComponent<SqueezeInput>().physicsSourceObject;
+        // The player holds the body where the pointer is, so the joints do not move it meanwhile.
+        void Pull(GameObject body, float y)
+        {
+            body.GetComponent<Rigidbody2D>().isKinematic = true;
+            body.GetComponent<Rigidbody2D>().position = body.transform.parent.TransformPoint(new Vector3(0, y, 0));
+            body.transform.localPosition = new Vector3(0, y, 0);
+            FrameLoop.Frame();
+        }
+
+        var hand = new GameObject("Hand");
+        hand.AddComponent<InputHandleGrabState>();
+        Body(holes[0]).GetComponent<Grabbable>().grabbingHandles.Add(hand);
+        Pull(Body(holes[0]), -0.5f);
+        FrameLoop.Frame();
+        Assert.True(Body(holes[1]).GetComponent<SpringJoint2D>().connectedAnchor.y > 0.2f);
+
+        Pull(Body(holes[1]), 0);
+        Assert.True(Body(holes[1]).transform.parent.GetComponent<SqueezeCharacter>().isOut);
+        Pull(Body(holes[1]), 1);
+        Assert.True(holes[1].characterIsStuck);
+
+        Pull(Body(holes[0]), -1);
+        FrameLoop.Frames(2);
+        Assert.Equal(1, holes[0].GetComponent<IntValue>().value);
+        Assert.Equal("wall-to-flat", holes[0].GetComponent<SpriteAnimationPlayer>().currentAnim.baseName);
+        Assert.Equal(CharacterRepresentationType.SqueezePuppet, squeezed[0].GetComponent<CharacterWrapper>().representation.type);
+        Assert.Same(queued, holes[0].GetComponent<Slot>().content);
     }
 }
