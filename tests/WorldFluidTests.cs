@@ -3,7 +3,6 @@ using Playables.Bezier;
 using Playables.LineMeshGenerator;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// A pipe network as a level scene holds it: the group root with the line and wall simulations,

@@ -111,7 +111,7 @@ public class WorldHoleTests
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void CharactersTouchingTheHoleFallInAndAreCountedWhenFallingIsEnabled(bool fallInHoleEnabled)
+    public void CharactersArePulledToTheHoleAndFallInAndAreCountedWhenFallingIsEnabled(bool fallInHoleEnabled)
     {
         Walkers.Start();
         var hole = new GameObject("Hole");
@@ -123,16 +123,28 @@ public class WorldHoleTests
         holeComponent.physicsCollider = collider;
         holeComponent.fallHoleSound = ScriptableObject.CreateInstance<SoundDefinition>();
         holeComponent.fallHoleSound.clips = new System.Collections.Generic.List<AudioClip> { AudioClip.Create("fall", 4410, 1, 44100, false) };
+        hole.AddComponent<CharacterGroup>();
+        hole.AddComponent<Rigidbody2DGroup>();
+        hole.AddComponent<Rigidbody2DGroupFromCharacterGroup>();
+        hole.AddComponent<HoleEffector2D>();
         hole.SetActive(true);
         var counter = new GameObject("Fall Count");
         counter.AddComponent<IntValue>();
         var count = counter.AddComponent<HoleFallCountToIntValue>();
         count.holeObject = hole;
         count.mode = HoleFallCountToIntValue.Mode.EndFall;
-        var character = Walkers.Spawn(new Vector2(1, 0));
+        var character = Walkers.Spawn(new Vector2(0, 5));
+        CharacterGroupUtils.Add(hole.GetComponent<CharacterGroup>(), character);
         character.stateManager.fallInHoleEnabled = fallInHoleEnabled;
-        FrameLoop.Frames(60);
+        float closest = float.MaxValue;
+        for (int i = 0; i < 120; i++)
+        {
+            FrameLoop.Frame();
+            if (character.gameObject.activeSelf) closest = Mathf.Min(closest, character.physicsPosition.magnitude);
+        }
 
+        // Pulled from 5 away until it touches the hole's collider (radius 2, its own 0.5).
+        Assert.InRange(closest, 0, 2.51f);
         Assert.Equal(fallInHoleEnabled ? 1 : 0, counter.GetComponent<IntValue>().value);
         Assert.Equal(!fallInHoleEnabled, character.gameObject.activeSelf);
     }

@@ -12,5 +12,11 @@ public class SpriteAnimationPlayer_PlayAnimationsSystem : FrameTickSystem<Sprite
             SpriteAnimationPlayerUtils.PlayInternalNow(obj);
         }
         obj.isTickActive = false;
+        // A clear made during the tick leaves the animations queued after it waiting on nothing:
+        // the first of them starts now.
+        if (obj.currentAnim == null && obj.currentQueueItemId < obj.animQueue.Count - 1)
+        {
+            SpriteAnimationPlayerUtils.PlayNextInQueue(obj);
+        }
     }
 }
