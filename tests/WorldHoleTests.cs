@@ -216,7 +216,7 @@ public class WorldHoleTests
         prefab.SetActive(false);
         prefab.AddComponent<SpriteAnimationPlayer>();
         prefab.AddComponent<SqueezeCharacter>();
-        prefab.AddComponent<SqueezeCharacterAnimations>().squeeze = new System.Collections.Generic.List<SpriteAnimation> { Walkers.Animation("squeeze", 10) };
+        prefab.AddComponent<SqueezeCharacterAnimations>().squeeze = new System.Collections.Generic.List<SpriteAnimation> { Walkers.Animation("squeeze", 60) };
         prefab.AddComponent<SqueezeAnimationId>();
         prefab.AddComponent<SqueezePressure>();
         var anchor = new GameObject("Anchor");
@@ -226,7 +226,10 @@ public class WorldHoleTests
         var physics = new GameObject("Physics");
         physics.transform.SetParent(prefab.transform, false);
         physics.transform.localPosition = new Vector3(0, 1, 0);
-        physics.AddComponent<Rigidbody2D>().gravityScale = 0;
+        var physicsBody = physics.AddComponent<Rigidbody2D>();
+        physicsBody.gravityScale = 0;
+        // Light enough that the pointer's pull, capped at 1000, outdoes the hole's spring.
+        physicsBody.mass = 0.1f;
         physics.AddComponent<CircleCollider2D>();
         var spring = physics.AddComponent<SpringJoint2D>();
         spring.connectedBody = anchorBody;
@@ -236,6 +239,7 @@ public class WorldHoleTests
         slider.connectedBody = anchorBody;
         slider.angle = 90;
         physics.AddComponent<Grabbable>();
+        physics.AddComponent<PhysicalGrabbable>();
         var input = prefab.AddComponent<SqueezeInput>();
         input.physicsSourceObject = physics;
         input.physicsColliderObject = physics;
@@ -282,29 +286,36 @@ public class WorldHoleTests
         Assert.NotNull(queued);
         Assert.Equal(0, spawner.GetComponent<SpawnCount>().count);
         GameObject Body(SqueezeHole hole) => hole.GetComponent<Slot>().content.GetComponent<CharacterWrapper>().representation.GetComponent<SqueezeInput>().physicsSourceObject;
-        // The player holds the body where the pointer is, so the joints do not move it meanwhile.
-        void Pull(GameObject body, float y)
+        // The pointer presses on a hole's body, then drags it, holding it until let go.
+        var pointer = Vector2.zero;
+        void MoveTo(float y)
         {
-            body.GetComponent<Rigidbody2D>().isKinematic = true;
-            body.GetComponent<Rigidbody2D>().position = body.transform.parent.TransformPoint(new Vector3(0, y, 0));
-            body.transform.localPosition = new Vector3(0, y, 0);
-            FrameLoop.Frame();
+            for (int i = 0; i < 20; i++)
+            {
+                pointer = Vector2.MoveTowards(pointer, new Vector2(pointer.x, y), 0.3f);
+                Input.mousePosition = Camera.main.WorldToScreenPoint(pointer);
+                FrameLoop.Frame();
+            }
+        }
+        void Press(SqueezeHole hole)
+        {
+            pointer = Body(hole).transform.position;
+            MoveTo(pointer.y);
+            Input.SetMouseButton(0, true);
         }
 
-        var hand = new GameObject("Hand");
-        hand.AddComponent<InputHandleGrabState>();
-        Body(holes[0]).GetComponent<Grabbable>().grabbingHandles.Add(hand);
-        Pull(Body(holes[0]), -0.5f);
-        FrameLoop.Frame();
-        Assert.True(Body(holes[1]).GetComponent<SpringJoint2D>().connectedAnchor.y > 0.2f);
-
-        Pull(Body(holes[1]), 0);
-        Assert.True(Body(holes[1]).transform.parent.GetComponent<SqueezeCharacter>().isOut);
-        Pull(Body(holes[1]), 1);
+        Press(holes[1]);
+        MoveTo(-0.5f);
+        var pulled = Body(holes[1]).transform.parent.GetComponent<SqueezeCharacter>();
+        Assert.True(pulled.isOut);
+        Assert.True(Body(holes[0]).GetComponent<SpringJoint2D>().connectedAnchor.y > 0.2f);
+        MoveTo(2);
+        Assert.False(pulled.isOut);
         Assert.True(holes[1].characterIsStuck);
+        Input.SetMouseButton(0, false);
 
-        Pull(Body(holes[0]), -1);
-        FrameLoop.Frames(2);
+        Press(holes[0]);
+        MoveTo(-3);
         Assert.Equal(1, holes[0].GetComponent<IntValue>().value);
         Assert.Equal("wall-to-flat", holes[0].GetComponent<SpriteAnimationPlayer>().currentAnim.baseName);
         Assert.Equal(CharacterRepresentationType.SqueezePuppet, squeezed[0].GetComponent<CharacterWrapper>().representation.type);
