@@ -83,6 +83,18 @@ static class Pipes
         return go;
     }
 
+    /// <summary>
+    /// Lets the fluid of these channels drive the bodies on them.
+    /// </summary>
+    public static void Carry(params GameObject[] channels)
+    {
+        foreach (var channel in channels)
+        {
+            channel.AddComponent<ForceBuffer1D>();
+            channel.AddComponent<ForceBuffer1DForce_FluidForce>();
+        }
+    }
+
     public static Fluid1DCell Cell(GameObject channel, int index) => channel.GetComponent<Fluid1D>().cell[index];
 }
 
@@ -209,11 +221,7 @@ public class WorldFluidTests
         var down = Pipes.Channel("Down", new Vector2(10, 0), new Vector2(15, -5));
         var main = Pipes.Channel("Main", Vector2.zero, new Vector2(10, 0), up, down);
         main.GetComponent<Fluid1D>().pressurePoolStart.pressure = 100000;
-        foreach (var channel in new[] { main, up, down })
-        {
-            channel.AddComponent<ForceBuffer1D>();
-            channel.AddComponent<ForceBuffer1DForce_FluidForce>();
-        }
+        Pipes.Carry(main, up, down);
         var riders = new GameObject("Riders");
         riders.AddComponent<LeavingLineObjects>().groupObject = riders;
         if (wrap) riders.AddComponent<LeavingLineObjectsWrap>();
@@ -236,5 +244,27 @@ public class WorldFluidTests
         Assert.Equal(wrap, (bool)body);
         Assert.Equal(wrap ? new[] { "Main", "Up", "Main" } : new[] { "Main", "Up" }, visited);
         if (wrap) Assert.InRange(body.GetComponent<PhysicsBody1D>().position, -10, 0);
+    }
+
+    [Fact]
+    public void ARidingBodyStopsAgainstAFixedOneWithoutOverlapping()
+    {
+        Pipes.Start();
+        var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(20, 0));
+        channel.GetComponent<Fluid1D>().pressurePoolStart.pressure = 100000;
+        channel.AddComponent<ObjectOnLineSimulationGroupCollision>();
+        Pipes.Carry(channel);
+        var bodies = new[] { 2f, 10f }.Select(position =>
+        {
+            var body = Pipes.Body("Body", channel, position);
+            body.AddComponent<PhysicsCollider1D>().physicsBodyObject = body;
+            body.AddComponent<Radius>().value = 0.5f;
+            return body.GetComponent<PhysicsBody1D>();
+        }).ToArray();
+        bodies[1].isFixed = true;
+        FrameLoop.Seconds(3);
+
+        Assert.Equal(10, bodies[1].position);
+        Assert.InRange(bodies[0].position, 8.9f, 9.01f);
     }
 }
