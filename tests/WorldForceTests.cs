@@ -91,10 +91,15 @@ public class WorldForceTests
         return body.position - start;
     }
 
-    static void AssertDirection(Vector2 expected, Vector2 moved)
+    static void AssertDirection(Vector2 expected, Vector2 moved, float maxAngle = 2f)
     {
+        if (expected == Vector2.zero)
+        {
+            Assert.True(moved.magnitude < 0.01f, $"moved: {moved}");
+            return;
+        }
         Assert.True(moved.magnitude > 0.01f, $"not moved: {moved}");
-        Assert.True(Vector2.Angle(expected, moved) < 2f, $"moved {moved}, expected along {expected}");
+        Assert.True(Vector2.Angle(expected, moved) < maxAngle, $"moved {moved}, expected along {expected}");
     }
 
     [Theory]
@@ -278,5 +283,74 @@ public class WorldForceTests
         var bodies = singers.Select(s => s.GetComponent<Rigidbody2D>()).ToArray();
         Assert.True(bodies[0].position.x > 0 && bodies[2].position.x < 3);
         Assert.Equal(new Vector2(10, 0), bodies[3].position);
+    }
+
+    // E13: a character outside its group's circle or square is pushed back towards the group.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void GroupShapesPushStrayMembersBack(bool circle)
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.SceneObject<CharacterGroup>(g =>
+        {
+            g.gameObject.AddComponent<Radius>();
+            if (circle) g.gameObject.AddComponent<CircleGroupShape>();
+            else g.gameObject.AddComponent<RectGroupShape>();
+        });
+        var inside = CharacterHarness.Spawn(group, new Vector2(0.2f, 0));
+        var stray = CharacterHarness.Spawn(group, new Vector2(8, 0));
+        FrameLoop.Frames(2);
+        float radius = group.GetComponent<Radius>().value;
+        Assert.InRange(radius, 0.1f, 4f);
+        FrameLoop.Seconds(1);
+        Assert.InRange(stray.physicsPosition.x, 0, 6);
+        Assert.Equal(0, stray.physicsPosition.y, 1);
+        Assert.InRange(inside.physicsPosition.magnitude, 0, radius);
+    }
+
+    // The character-group path: forces are read from and added to each character's physics state.
+    [Theory]
+    [InlineData("ToTargetIfIdle", 5, 0, -1, 0, 2)]
+    [InlineData("ResetIfClose", 5, 0, 0, 1, 2)]
+    [InlineData("ResetIfClose", 1, 0, 0, 0, 2)]
+    [InlineData("Stream", 0, 0, 1, 0, 20)]
+    [InlineData("KeepOnScreen", 30, 0, -1, 0, 2)]
+    public void EachForceMovesTheCharactersOfItsGroupAsItsCodeSays(string force, float x, float y, float dirX, float dirY, float maxAngle)
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.SceneObject<CharacterGroup>(g =>
+        {
+            var go = g.gameObject;
+            go.AddComponent<ForceBuffer>();
+            go.AddComponent<ForceBuffer_Integrate>();
+            switch (force)
+            {
+                case "ToTargetIfIdle":
+                    go.AddComponent<ForceBufferConditionData>();
+                    go.AddComponent<ForceBufferConditionIsIdle>();
+                    var toTarget = go.AddComponent<ForceBufferForce_ToTargetIfConditionIsMet>();
+                    toTarget.conditionTrueForceMultiplier = 500;
+                    toTarget.conditionFalseForceMultiplier = 0;
+                    break;
+                case "ResetIfClose":
+                    go.AddComponent<ForceBufferForce_Direction>().angle = 90;
+                    go.AddComponent<ForceBufferResetIfClose>().minDist = 3;
+                    break;
+                case "Stream":
+                    go.AddComponent<Direction2D>().direction = Vector2.right;
+                    go.AddComponent<ForceBufferForce_Stream>();
+                    break;
+                case "KeepOnScreen":
+                    go.AddComponent<ForceBufferForce_KeepOnScreen>().keepOnScreenForceMultiplier = 500;
+                    break;
+            }
+        });
+        var character = CharacterHarness.Spawn(group, new Vector2(x, y));
+        if (force == "KeepOnScreen") character.outOfScreen.containerBounds = World.ScreenRectangle();
+        FrameLoop.Frames(2);
+        var start = character.physicsPosition;
+        FrameLoop.Frames(10);
+        AssertDirection(new Vector2(dirX, dirY), character.physicsPosition - start, maxAngle);
     }
 }
