@@ -489,6 +489,34 @@ public class WorldMiscTests
         Assert.Same(source.transform, instance.owner);
     }
 
+    // The flow noise of a pipe network comes from the nearest channel, louder the faster its fluid runs.
+    [Theory]
+    [InlineData(100000, true)]
+    [InlineData(20000, false)]
+    public void FlowingPipesSoundNearTheListener(float sourcePressure, bool loud)
+    {
+        Pipes.Start();
+        var sound = World.Sound("Flow", true);
+        var outlet = Pipes.Channel("Outlet", new Vector2(10, 0), new Vector2(20, 0));
+        var source = Pipes.Channel("Source", Vector2.zero, new Vector2(10, 0), outlet);
+        source.GetComponent<Fluid1D>().pressurePoolStart.pressure = sourcePressure;
+        var listener = World.Add("Listener");
+        listener.transform.position = new Vector3(15, 3, 0);
+        var soundObject = World.Add("Flow Sound");
+        soundObject.AddComponent<LoopingSound>().sound = sound;
+        var flow = World.Add("Flow");
+        flow.SetActive(false);
+        flow.AddComponent<Fluid1DGroupTarget>().targetGroup = Pipes.root;
+        var fluidSound = flow.AddComponent<Fluid1DSound>();
+        fluidSound.referencePositionObject = listener;
+        fluidSound.soundObject = soundObject;
+        flow.SetActive(true);
+        FrameLoop.Seconds(1);
+
+        Assert.Equal(new Vector3(15, 0, 0), soundObject.transform.position);
+        Assert.Equal(loud, Assert.Single(Playing(sound)).normalizedVolume > 0.1f);
+    }
+
     [Fact]
     public void ALinearSoundPlaysOnceAndThenIsFinished()
     {
@@ -736,6 +764,34 @@ public class WorldMiscTests
         Assert.Equal(new Vector4(0.5f, 1, 0, 0), values["_MaskTex_ST"]);
         // The mask's inverse transform takes its pivot's world point, (3, 0), to the pivot, (1, 0.5).
         Assert.Equal(new Vector3(1, 0.5f, 0), ((Matrix4x4)values["_MaskTransformInverse"]).MultiplyPoint(new Vector3(3, 0, 0)));
+    }
+
+    [Fact]
+    public void TheFluidDebugTextureShowsPressureBelowAndVelocityAbove()
+    {
+        Pipes.Start();
+        var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(10, 0));
+        var fluid = channel.GetComponent<Fluid1D>();
+        var debug = World.Add("Debug", null, typeof(SpriteRenderer));
+        debug.SetActive(false);
+        var texture = debug.AddComponent<Fluid1DDebugTexture>();
+        texture.fluidSource = fluid;
+        Gradient BlackToWhite()
+        {
+            var gradient = new Gradient();
+            gradient.SetKeys(new[] { new GradientColorKey(Color.black, 0), new GradientColorKey(Color.white, 1) }, new[] { new GradientAlphaKey(1, 0) });
+            return gradient;
+        }
+        texture.pressureGradient = BlackToWhite();
+        texture.velocityGradient = BlackToWhite();
+        debug.SetActive(true);
+        FrameLoop.Frames(3);
+
+        var cell = Pipes.Cell(channel, 1);
+        Assert.Equal(fluid.cell.Length, texture.texture.width);
+        Assert.Same(texture.sprite, debug.GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal(Mathf.InverseLerp(10000, 100000, cell.pressure), texture.texture.GetPixel(1, 10).r, 2);
+        Assert.Equal(Mathf.InverseLerp(-1, 1, cell.velocity), texture.texture.GetPixel(1, 90).r, 2);
     }
 
     // E20: the performance display shows the tick and frame rates and the frame settings.
