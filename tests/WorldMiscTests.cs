@@ -171,6 +171,34 @@ public class WorldMiscTests
     }
 
     [Fact]
+    public void WrappedObjectsAreCountedAndThoseBeyondTheGroupsCountDestroyed()
+    {
+        World.Start();
+        var view = CameraView();
+        var (inside, outside, actor) = BoundsScene(view);
+        outside.AddComponent<DestroyState>();
+        var second = Object.Instantiate(outside, inside.transform.parent);
+        second.transform.position += new Vector3(0, 1, 0);
+        actor.AddComponent<WrapAtExternalBounds>();
+        actor.AddComponent<IntValue>();
+        actor.AddComponent<BoundsActionResultCountAddToInt>();
+        var keep = World.Add("Keep").AddComponent<KeepGroupCount>();
+        keep.groupObject = inside.transform.parent.gameObject;
+        keep.targetCount = 2;
+        actor.AddComponent<KeepGroupCountDestroyWrappedExceedingMaxCount>().keepGroupCountObject = keep.gameObject;
+        FrameLoop.Frames(1);
+        actor.SetActive(true);
+        FrameLoop.Frames(2);
+
+        Assert.Equal(2, actor.GetComponent<IntValue>().value);
+        Assert.Equal(2, inside.transform.parent.childCount);
+        var kept = outside ? outside : second;
+        Assert.Equal(view.xMax + 3 - view.width - 1, kept.transform.position.x, 3);
+        FrameLoop.Frames(2);
+        Assert.Equal(2, actor.GetComponent<IntValue>().value);
+    }
+
+    [Fact]
     public void ObjectsOutOfBoundsForLongerThanTheTimeAreDestroyed()
     {
         World.Start();
