@@ -353,4 +353,34 @@ public class WorldForceTests
         FrameLoop.Frames(10);
         AssertDirection(new Vector2(dirX, dirY), character.physicsPosition - start, maxAngle);
     }
+
+    // E17 on characters: a wave sends each character to half its position when the wave reaches it.
+    [Fact]
+    public void AMoveWaveSendsEachCharacterInTurn()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var near = CharacterHarness.Spawn(group, new Vector2(4, 0));
+        var far = CharacterHarness.Spawn(group, new Vector2(8, 0));
+        FrameLoop.Frames(2);
+        var wave = CharacterHarness.SceneObject<WaveComponent>(w =>
+        {
+            w.gameObject.AddComponent<WaveDelayLinear>();
+            w.gameObject.AddComponent<Wave_MoveToScaledPosition>();
+        });
+        CharacterHarness.SceneObject<ActionState>(a =>
+        {
+            a.gameObject.AddComponent<Action_CreateWave>().waveObject = wave.gameObject;
+            a.gameObject.AddComponent<ActionTarget>().targetObject = group.gameObject;
+            a.state = ActionState.State.Requested;
+        });
+        CharacterTargetSettings.TargetSettings Target(Character c) => c.currentTargetSettings.currentSettings;
+        FrameLoop.Seconds(0.6f);
+        Assert.Equal((CharacterMovementTargetMode.Position, new Vector2(2, 0)), (Target(near).targetMode, Target(near).targetPosition));
+        Assert.NotEqual(CharacterMovementTargetMode.Position, Target(far).targetMode);
+        FrameLoop.Seconds(0.4f);
+        Assert.Equal(new Vector2(4, 0), Target(far).targetPosition);
+        FrameLoop.Seconds(2f);
+        Assert.InRange(near.physicsPosition.x, 1.5f, 3.5f);
+    }
 }
