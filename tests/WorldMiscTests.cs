@@ -708,6 +708,34 @@ public class WorldMiscTests
         Assert.Equal(30, billboard.transform.eulerAngles.z, 3);
     }
 
+    // Objects of a scene face and stand on the side the scene's saved angle points away from.
+    [Theory]
+    [InlineData(30, -2, 180)]
+    [InlineData(150, 2, 0)]
+    public void ObjectsMirrorByTheScenesAngle(float angle, float x, float rotation)
+    {
+        World.Start();
+        var scene = World.Add("Scene", null, typeof(SceneState_Angle));
+        SceneState_AngleUtils.SaveAngle(scene, angle);
+        GameObject SceneObject<T>() where T : Component
+        {
+            var go = World.Add(typeof(T).Name);
+            go.SetActive(false);
+            go.AddComponent<GameSceneReference>().sceneObject = scene;
+            go.AddComponent<T>();
+            go.SetActive(true);
+            return go;
+        }
+        var mirrored = SceneObject<MirrorPositionBasedOnSceneAngle>();
+        mirrored.GetComponent<MirrorPositionBasedOnSceneAngle>().offset = 2;
+        var flipped = SceneObject<MirrorRotationBasedOnSceneAngle>();
+        var turned = SceneObject<TransformRotationFromSceneAngle>();
+        FrameLoop.Frames(1);
+        Assert.Equal(new Vector3(x, 0, 0), mirrored.transform.position);
+        Assert.Equal(rotation, flipped.transform.eulerAngles.z, 3);
+        Assert.Equal(angle, turned.transform.eulerAngles.z, 3);
+    }
+
     [Fact]
     public void APulsingObjectScalesWithTimeAndIsResetWhenDisabled()
     {
