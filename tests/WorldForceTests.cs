@@ -383,4 +383,28 @@ public class WorldForceTests
         FrameLoop.Seconds(2f);
         Assert.InRange(near.physicsPosition.x, 1.5f, 3.5f);
     }
+
+    // E19: a character grows while the pointer is over it, less while it is pressed, and shrinks back.
+    [Fact]
+    public void ACharacterUnderThePointerGrowsAsFeedback()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1));
+        var feedback = character.inputFeedback;
+        var look = character.GetComponentInChildren<SpriteRenderer>().transform;
+        feedback.targetObjects.Add(look.gameObject);
+        feedback.scaleAdd = 0.5f;
+        CharacterHarness.Pointer(new Vector2(-6, -3), false);
+        FrameLoop.Frames(3);
+        Assert.Equal(1, look.localScale.x, 3);
+        float Settled(Vector2 pointer, bool pressed)
+        {
+            CharacterHarness.Pointer(pointer, pressed);
+            FrameLoop.Seconds(0.3f);
+            return look.localScale.x;
+        }
+        Assert.Equal(1.5f, Settled(character.physicsPosition, false), 3);
+        Assert.Equal(1.25f, Settled(character.physicsPosition, true), 3);
+        Assert.Equal(1f, Settled(new Vector2(-6, -3), false), 3);
+    }
 }
