@@ -433,6 +433,28 @@ public class WorldMiscTests
         Assert.Equal(Vector3.zero, constrainer.transform.position);
     }
 
+    // Characters of a constrained mass outside its shape are drawn back to its edge.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ConstrainedMassesAreDrawnBackIntoTheirShape(bool circle)
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var inside = CharacterHarness.Spawn(group, new Vector2(1, 1));
+        var outside = CharacterHarness.Spawn(group, new Vector2(8, 1));
+        var shape = Shape(circle);
+        CharacterHarness.SceneObject<ConstrainedMassPhysics>(mass =>
+        {
+            mass.targetGroupObject = group.gameObject;
+            mass.gameObject.AddComponent<ShapeObjectReference>().shapeObject = shape;
+        });
+        FrameLoop.Seconds(1.5f);
+        Assert.InRange(outside.physicsPosition.x, 2.5f, 4.5f);
+        Assert.Equal(1, outside.physicsPosition.y, 1);
+        Assert.Equal(new Vector2(1, 1), inside.physicsPosition);
+    }
+
     [Theory]
     [InlineData(true, 2, 2, true)]
     [InlineData(true, 3, 3, false)]
