@@ -91,10 +91,15 @@ public class WorldForceTests
         return body.position - start;
     }
 
-    static void AssertDirection(Vector2 expected, Vector2 moved)
+    static void AssertDirection(Vector2 expected, Vector2 moved, float maxAngle = 2f)
     {
+        if (expected == Vector2.zero)
+        {
+            Assert.True(moved.magnitude < 0.01f, $"moved: {moved}");
+            return;
+        }
         Assert.True(moved.magnitude > 0.01f, $"not moved: {moved}");
-        Assert.True(Vector2.Angle(expected, moved) < 2f, $"moved {moved}, expected along {expected}");
+        Assert.True(Vector2.Angle(expected, moved) < maxAngle, $"moved {moved}, expected along {expected}");
     }
 
     [Theory]
@@ -278,5 +283,128 @@ public class WorldForceTests
         var bodies = singers.Select(s => s.GetComponent<Rigidbody2D>()).ToArray();
         Assert.True(bodies[0].position.x > 0 && bodies[2].position.x < 3);
         Assert.Equal(new Vector2(10, 0), bodies[3].position);
+    }
+
+    // E13: a character outside its group's circle or square is pushed back towards the group.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void GroupShapesPushStrayMembersBack(bool circle)
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.SceneObject<CharacterGroup>(g =>
+        {
+            g.gameObject.AddComponent<Radius>();
+            if (circle) g.gameObject.AddComponent<CircleGroupShape>();
+            else g.gameObject.AddComponent<RectGroupShape>();
+        });
+        var inside = CharacterHarness.Spawn(group, new Vector2(0.2f, 0));
+        var stray = CharacterHarness.Spawn(group, new Vector2(8, 0));
+        FrameLoop.Frames(2);
+        float radius = group.GetComponent<Radius>().value;
+        Assert.InRange(radius, 0.1f, 4f);
+        FrameLoop.Seconds(1);
+        Assert.InRange(stray.physicsPosition.x, 0, 6);
+        Assert.Equal(0, stray.physicsPosition.y, 1);
+        Assert.InRange(inside.physicsPosition.magnitude, 0, radius);
+    }
+
+    // The character-group path: forces are read from and added to each character's physics state.
+    [Theory]
+    [InlineData("ToTargetIfIdle", 5, 0, -1, 0, 2)]
+    [InlineData("ResetIfClose", 5, 0, 0, 1, 2)]
+    [InlineData("ResetIfClose", 1, 0, 0, 0, 2)]
+    [InlineData("Stream", 0, 0, 1, 0, 20)]
+    [InlineData("KeepOnScreen", 30, 0, -1, 0, 2)]
+    public void EachForceMovesTheCharactersOfItsGroupAsItsCodeSays(string force, float x, float y, float dirX, float dirY, float maxAngle)
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.SceneObject<CharacterGroup>(g =>
+        {
+            var go = g.gameObject;
+            go.AddComponent<ForceBuffer>();
+            go.AddComponent<ForceBuffer_Integrate>();
+            switch (force)
+            {
+                case "ToTargetIfIdle":
+                    go.AddComponent<ForceBufferConditionData>();
+                    go.AddComponent<ForceBufferConditionIsIdle>();
+                    var toTarget = go.AddComponent<ForceBufferForce_ToTargetIfConditionIsMet>();
+                    toTarget.conditionTrueForceMultiplier = 500;
+                    toTarget.conditionFalseForceMultiplier = 0;
+                    break;
+                case "ResetIfClose":
+                    go.AddComponent<ForceBufferForce_Direction>().angle = 90;
+                    go.AddComponent<ForceBufferResetIfClose>().minDist = 3;
+                    break;
+                case "Stream":
+                    go.AddComponent<Direction2D>().direction = Vector2.right;
+                    go.AddComponent<ForceBufferForce_Stream>();
+                    break;
+                case "KeepOnScreen":
+                    go.AddComponent<ForceBufferForce_KeepOnScreen>().keepOnScreenForceMultiplier = 500;
+                    break;
+            }
+        });
+        var character = CharacterHarness.Spawn(group, new Vector2(x, y));
+        if (force == "KeepOnScreen") character.outOfScreen.containerBounds = World.ScreenRectangle();
+        FrameLoop.Frames(2);
+        var start = character.physicsPosition;
+        FrameLoop.Frames(10);
+        AssertDirection(new Vector2(dirX, dirY), character.physicsPosition - start, maxAngle);
+    }
+
+    // E17 on characters: a wave sends each character to half its position when the wave reaches it.
+    [Fact]
+    public void AMoveWaveSendsEachCharacterInTurn()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var near = CharacterHarness.Spawn(group, new Vector2(4, 0));
+        var far = CharacterHarness.Spawn(group, new Vector2(8, 0));
+        FrameLoop.Frames(2);
+        var wave = CharacterHarness.SceneObject<WaveComponent>(w =>
+        {
+            w.gameObject.AddComponent<WaveDelayLinear>();
+            w.gameObject.AddComponent<Wave_MoveToScaledPosition>();
+        });
+        CharacterHarness.SceneObject<ActionState>(a =>
+        {
+            a.gameObject.AddComponent<Action_CreateWave>().waveObject = wave.gameObject;
+            a.gameObject.AddComponent<ActionTarget>().targetObject = group.gameObject;
+            a.state = ActionState.State.Requested;
+        });
+        CharacterTargetSettings.TargetSettings Target(Character c) => c.currentTargetSettings.currentSettings;
+        FrameLoop.Seconds(0.6f);
+        Assert.Equal((CharacterMovementTargetMode.Position, new Vector2(2, 0)), (Target(near).targetMode, Target(near).targetPosition));
+        Assert.NotEqual(CharacterMovementTargetMode.Position, Target(far).targetMode);
+        FrameLoop.Seconds(0.4f);
+        Assert.Equal(new Vector2(4, 0), Target(far).targetPosition);
+        FrameLoop.Seconds(2f);
+        Assert.InRange(near.physicsPosition.x, 1.5f, 3.5f);
+    }
+
+    // E19: a character grows while the pointer is over it, less while it is pressed, and shrinks back.
+    [Fact]
+    public void ACharacterUnderThePointerGrowsAsFeedback()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1));
+        var feedback = character.inputFeedback;
+        var look = character.GetComponentInChildren<SpriteRenderer>().transform;
+        feedback.targetObjects.Add(look.gameObject);
+        feedback.scaleAdd = 0.5f;
+        CharacterHarness.Pointer(new Vector2(-6, -3), false);
+        FrameLoop.Frames(3);
+        Assert.Equal(1, look.localScale.x, 3);
+        float Settled(Vector2 pointer, bool pressed)
+        {
+            CharacterHarness.Pointer(pointer, pressed);
+            FrameLoop.Seconds(0.3f);
+            return look.localScale.x;
+        }
+        Assert.Equal(1.5f, Settled(character.physicsPosition, false), 3);
+        Assert.Equal(1.25f, Settled(character.physicsPosition, true), 3);
+        Assert.Equal(1f, Settled(new Vector2(-6, -3), false), 3);
     }
 }

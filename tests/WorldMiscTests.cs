@@ -171,6 +171,34 @@ public class WorldMiscTests
     }
 
     [Fact]
+    public void WrappedObjectsAreCountedAndThoseBeyondTheGroupsCountDestroyed()
+    {
+        World.Start();
+        var view = CameraView();
+        var (inside, outside, actor) = BoundsScene(view);
+        outside.AddComponent<DestroyState>();
+        var second = Object.Instantiate(outside, inside.transform.parent);
+        second.transform.position += new Vector3(0, 1, 0);
+        actor.AddComponent<WrapAtExternalBounds>();
+        actor.AddComponent<IntValue>();
+        actor.AddComponent<BoundsActionResultCountAddToInt>();
+        var keep = World.Add("Keep").AddComponent<KeepGroupCount>();
+        keep.groupObject = inside.transform.parent.gameObject;
+        keep.targetCount = 2;
+        actor.AddComponent<KeepGroupCountDestroyWrappedExceedingMaxCount>().keepGroupCountObject = keep.gameObject;
+        FrameLoop.Frames(1);
+        actor.SetActive(true);
+        FrameLoop.Frames(2);
+
+        Assert.Equal(2, actor.GetComponent<IntValue>().value);
+        Assert.Equal(2, inside.transform.parent.childCount);
+        var kept = outside ? outside : second;
+        Assert.Equal(view.xMax + 3 - view.width - 1, kept.transform.position.x, 3);
+        FrameLoop.Frames(2);
+        Assert.Equal(2, actor.GetComponent<IntValue>().value);
+    }
+
+    [Fact]
     public void ObjectsOutOfBoundsForLongerThanTheTimeAreDestroyed()
     {
         World.Start();
@@ -405,6 +433,28 @@ public class WorldMiscTests
         Assert.Equal(Vector3.zero, constrainer.transform.position);
     }
 
+    // Characters of a constrained mass outside its shape are drawn back to its edge.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ConstrainedMassesAreDrawnBackIntoTheirShape(bool circle)
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var inside = CharacterHarness.Spawn(group, new Vector2(1, 1));
+        var outside = CharacterHarness.Spawn(group, new Vector2(8, 1));
+        var shape = Shape(circle);
+        CharacterHarness.SceneObject<ConstrainedMassPhysics>(mass =>
+        {
+            mass.targetGroupObject = group.gameObject;
+            mass.gameObject.AddComponent<ShapeObjectReference>().shapeObject = shape;
+        });
+        FrameLoop.Seconds(1.5f);
+        Assert.InRange(outside.physicsPosition.x, 2.5f, 4.5f);
+        Assert.Equal(1, outside.physicsPosition.y, 1);
+        Assert.Equal(new Vector2(1, 1), inside.physicsPosition);
+    }
+
     [Theory]
     [InlineData(true, 2, 2, true)]
     [InlineData(true, 3, 3, false)]
@@ -487,6 +537,34 @@ public class WorldMiscTests
         var instance = Assert.Single(Playing(sound));
         Assert.Equal(volume, instance.normalizedVolume, 3);
         Assert.Same(source.transform, instance.owner);
+    }
+
+    // The flow noise of a pipe network comes from the nearest channel, louder the faster its fluid runs.
+    [Theory]
+    [InlineData(100000, true)]
+    [InlineData(20000, false)]
+    public void FlowingPipesSoundNearTheListener(float sourcePressure, bool loud)
+    {
+        Pipes.Start();
+        var sound = World.Sound("Flow", true);
+        var outlet = Pipes.Channel("Outlet", new Vector2(10, 0), new Vector2(20, 0));
+        var source = Pipes.Channel("Source", Vector2.zero, new Vector2(10, 0), outlet);
+        source.GetComponent<Fluid1D>().pressurePoolStart.pressure = sourcePressure;
+        var listener = World.Add("Listener");
+        listener.transform.position = new Vector3(15, 3, 0);
+        var soundObject = World.Add("Flow Sound");
+        soundObject.AddComponent<LoopingSound>().sound = sound;
+        var flow = World.Add("Flow");
+        flow.SetActive(false);
+        flow.AddComponent<Fluid1DGroupTarget>().targetGroup = Pipes.root;
+        var fluidSound = flow.AddComponent<Fluid1DSound>();
+        fluidSound.referencePositionObject = listener;
+        fluidSound.soundObject = soundObject;
+        flow.SetActive(true);
+        FrameLoop.Seconds(1);
+
+        Assert.Equal(new Vector3(15, 0, 0), soundObject.transform.position);
+        Assert.Equal(loud, Assert.Single(Playing(sound)).normalizedVolume > 0.1f);
     }
 
     [Fact]
@@ -652,6 +730,34 @@ public class WorldMiscTests
         Assert.Equal(30, billboard.transform.eulerAngles.z, 3);
     }
 
+    // Objects of a scene face and stand on the side the scene's saved angle points away from.
+    [Theory]
+    [InlineData(30, -2, 180)]
+    [InlineData(150, 2, 0)]
+    public void ObjectsMirrorByTheScenesAngle(float angle, float x, float rotation)
+    {
+        World.Start();
+        var scene = World.Add("Scene", null, typeof(SceneState_Angle));
+        SceneState_AngleUtils.SaveAngle(scene, angle);
+        GameObject SceneObject<T>() where T : Component
+        {
+            var go = World.Add(typeof(T).Name);
+            go.SetActive(false);
+            go.AddComponent<GameSceneReference>().sceneObject = scene;
+            go.AddComponent<T>();
+            go.SetActive(true);
+            return go;
+        }
+        var mirrored = SceneObject<MirrorPositionBasedOnSceneAngle>();
+        mirrored.GetComponent<MirrorPositionBasedOnSceneAngle>().offset = 2;
+        var flipped = SceneObject<MirrorRotationBasedOnSceneAngle>();
+        var turned = SceneObject<TransformRotationFromSceneAngle>();
+        FrameLoop.Frames(1);
+        Assert.Equal(new Vector3(x, 0, 0), mirrored.transform.position);
+        Assert.Equal(rotation, flipped.transform.eulerAngles.z, 3);
+        Assert.Equal(angle, turned.transform.eulerAngles.z, 3);
+    }
+
     [Fact]
     public void APulsingObjectScalesWithTimeAndIsResetWhenDisabled()
     {
@@ -736,6 +842,34 @@ public class WorldMiscTests
         Assert.Equal(new Vector4(0.5f, 1, 0, 0), values["_MaskTex_ST"]);
         // The mask's inverse transform takes its pivot's world point, (3, 0), to the pivot, (1, 0.5).
         Assert.Equal(new Vector3(1, 0.5f, 0), ((Matrix4x4)values["_MaskTransformInverse"]).MultiplyPoint(new Vector3(3, 0, 0)));
+    }
+
+    [Fact]
+    public void TheFluidDebugTextureShowsPressureBelowAndVelocityAbove()
+    {
+        Pipes.Start();
+        var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(10, 0));
+        var fluid = channel.GetComponent<Fluid1D>();
+        var debug = World.Add("Debug", null, typeof(SpriteRenderer));
+        debug.SetActive(false);
+        var texture = debug.AddComponent<Fluid1DDebugTexture>();
+        texture.fluidSource = fluid;
+        Gradient BlackToWhite()
+        {
+            var gradient = new Gradient();
+            gradient.SetKeys(new[] { new GradientColorKey(Color.black, 0), new GradientColorKey(Color.white, 1) }, new[] { new GradientAlphaKey(1, 0) });
+            return gradient;
+        }
+        texture.pressureGradient = BlackToWhite();
+        texture.velocityGradient = BlackToWhite();
+        debug.SetActive(true);
+        FrameLoop.Frames(3);
+
+        var cell = Pipes.Cell(channel, 1);
+        Assert.Equal(fluid.cell.Length, texture.texture.width);
+        Assert.Same(texture.sprite, debug.GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal(Mathf.InverseLerp(10000, 100000, cell.pressure), texture.texture.GetPixel(1, 10).r, 2);
+        Assert.Equal(Mathf.InverseLerp(-1, 1, cell.velocity), texture.texture.GetPixel(1, 90).r, 2);
     }
 
     // E20: the performance display shows the tick and frame rates and the frame settings.
