@@ -143,8 +143,8 @@ public static class SpriteAnimationPlayerUtils
         else
         {
             // With the queue still in progress, the new item only starts here if nothing is
-            // playing, or a play request made during the tick (such as Clear) plays nothing.
-            if (spriteAnimationPlayer.animationToPlayIsQueued ? spriteAnimationPlayer.animationToPlay != null : spriteAnimationPlayer.currentAnim != null)
+            // playing.
+            if (spriteAnimationPlayer.currentAnim != null)
                 return;
             spriteAnimationPlayer.currentQueueItemId = spriteAnimationPlayer.animQueue.Count - 2;
             PlayNextInQueue(spriteAnimationPlayer);
