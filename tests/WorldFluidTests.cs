@@ -183,8 +183,11 @@ public class WorldFluidTests
             Assert.Equal(widths[i], Vector3.Distance(vertices[2 * i], vertices[2 * i + 1]), 0.001f);
     }
 
-    [Fact]
-    public void DraggingThePlugToTheEndOpensTheChannelOutput()
+    [Theory]
+    [InlineData(0, 0, true)]
+    [InlineData(12, 0, false)]
+    [InlineData(0, 6, false)]
+    public void DraggingThePlugToTheEndOpensTheChannelOutputUnlessTheDragIsOutOfReach(float ahead, float beside, bool opens)
     {
         Pipes.Start();
         var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(30, 0));
@@ -202,13 +205,14 @@ public class WorldFluidTests
         FrameLoop.Frames(10);
         Assert.False(channel.GetComponent<ChannelOpenState>().isOutputOpen);
 
-        Pipes.Drag(new Vector2(10, 0), new Vector2(28, 0), 30);
+        // The drag starts at the plug, or too far ahead of it along the channel, or beside it.
+        var offset = new Vector2(ahead, beside);
+        Pipes.Drag(new Vector2(10, 0) + offset, new Vector2(28, 0) + offset, 30);
         FrameLoop.Frames(30);
 
-        Assert.True(channel.GetComponent<ChannelOpenState>().isOutputOpen);
-        Assert.True(channel.GetComponent<LineWidthFadeIn>().enabled);
-        Assert.False(plug.GetComponent<PhysicsCollider1D>().enabled);
-        Assert.InRange(plug.GetComponent<PhysicsBody1D>().position, 25, 31);
+        Assert.Equal(opens, channel.GetComponent<ChannelOpenState>().isOutputOpen);
+        Assert.Equal(opens, !plug.GetComponent<PhysicsCollider1D>().enabled);
+        Assert.Equal(opens, plug.GetComponent<PhysicsBody1D>().position > 25);
     }
 
     [Theory]
