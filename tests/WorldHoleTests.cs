@@ -149,8 +149,10 @@ public class WorldHoleTests
         Assert.Equal(!fallInHoleEnabled, character.gameObject.activeSelf);
     }
 
-    [Fact]
-    public void ADiveHoleOpensSwirlsTakesTheDiverAndCloses()
+    [Theory]
+    [InlineData(0, true)]
+    [InlineData(12, false)]
+    public void ADiveHoleOpensSwirlsTakesTheDiverAndClosesButIgnoresOnePassingBeyondItsView(float x, bool taken)
     {
         Walkers.Start();
         var hole = new GameObject("Dive Hole");
@@ -161,10 +163,10 @@ public class WorldHoleTests
         hole.AddComponent<SimpleHoleOpenIfObjectsAreNear>();
         hole.AddComponent<SimpleHoleOpenState>();
         hole.AddComponent<SimpleHoleTransform>();
-        var taken = new GameObject("Taken Divers");
+        var takenGroup = new GameObject("Taken Divers");
         var handler = new GameObject("Hole Contents");
         handler.AddComponent<SimpleHoleTakeOverContents>().holeObject = hole;
-        handler.GetComponent<SimpleHoleTakeOverContents>().holeCharactersGroup = taken;
+        handler.GetComponent<SimpleHoleTakeOverContents>().holeCharactersGroup = takenGroup;
         handler.AddComponent<SimpleHoleDestroyContents>().holeObject = hole;
         var vortex = new GameObject("Vortex");
         vortex.AddComponent<ParticleSystem>();
@@ -175,7 +177,7 @@ public class WorldHoleTests
         Assert.Equal(0.8f, open.holeOpenLerp, 0.05f);
 
         var diver = new GameObject("Diver");
-        diver.transform.position = new Vector3(0, 5, 0);
+        diver.transform.position = new Vector3(x, 5, 0);
         var body = diver.AddComponent<Rigidbody2D>();
         body.gravityScale = 0;
         body.velocity = new Vector2(0, -4);
@@ -191,15 +193,17 @@ public class WorldHoleTests
         {
             FrameLoop.Frame();
             widest = Mathf.Max(widest, open.holeOpenLerp);
-            takenOver |= diver && diver.transform.parent == taken.transform;
+            takenOver |= diver && diver.transform.parent == takenGroup.transform;
             var state = diver ? diver.GetComponent<SimpleHoleObjectState>().state : SimpleHoleObjectState.State.InsideCompletely;
             if (states.LastOrDefault() != state || states.Count == 0) states.Add(state);
         }
 
-        Assert.False(diver);
-        Assert.Equal(new[] { SimpleHoleObjectState.State.ReadyForInside, SimpleHoleObjectState.State.Inside, SimpleHoleObjectState.State.InsideCompletely }, states);
-        Assert.True(widest > 0.9f);
-        Assert.True(takenOver);
+        Assert.Equal(!taken, (bool)diver);
+        Assert.Equal(taken
+            ? new[] { SimpleHoleObjectState.State.ReadyForInside, SimpleHoleObjectState.State.Inside, SimpleHoleObjectState.State.InsideCompletely }
+            : new[] { SimpleHoleObjectState.State.Outside }, states);
+        Assert.Equal(taken, widest > 0.9f);
+        Assert.Equal(taken, takenOver);
         FrameLoop.Seconds(2);
         Assert.Equal(0.8f, open.holeOpenLerp, 0.05f);
         Assert.Equal(open.holeOpenLerp, vortex.GetComponent<ParticleVortex>().lerp, 0.01f);
