@@ -129,6 +129,24 @@ public class WorldFluidTests
         Assert.InRange(fluid.cell.AsArray().Average(c => c.x), min, max);
     }
 
+    [Fact]
+    public void PressureWavesRaiseAndLowerThePressureOfEveryCellTogether()
+    {
+        Pipes.Start();
+        var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(10, 0));
+        var fluid = channel.GetComponent<Fluid1D>();
+        fluid.pressurePoolStart.pressure = fluid.pressurePoolEnd.pressure = 30000;
+        FrameLoop.Frame();
+        var waves = new GameObject("Waves");
+        waves.AddComponent<Fluid1DGroupTarget>().targetGroup = Pipes.root;
+        waves.AddComponent<FluidPressureWaves>().forces.Add(new FluidPressureWaves.PressureForce { frequency = 1, pressure = 4000 });
+
+        FrameLoop.Seconds(0.5f);
+        Assert.All(fluid.cell, c => Assert.Equal(30000 + 4000 / Mathf.PI, c.x, 100f));
+        FrameLoop.Seconds(0.5f);
+        Assert.All(fluid.cell, c => Assert.Equal(30000, c.x, 100f));
+    }
+
     [Theory]
     [InlineData(1, "Up")]
     [InlineData(-1, "Down")]
