@@ -12,11 +12,19 @@ static class Pipes
 {
     public static GameObject root;
 
-    public static void Start()
+    /// <summary>
+    /// Starts the game from its first scene and plays until Level 1 is entered.
+    /// </summary>
+    public static void StartGame()
     {
         PlayerPrefs.DeleteAll();
         GameHost.Start();
         FrameLoop.Frames(60);
+    }
+
+    public static void Start()
+    {
+        StartGame();
         root = new GameObject("Pipes");
         root.AddComponent<LineSimulation>();
         root.AddComponent<Fluid1DLineSimulation>().simulationSettings = ScriptableObject.CreateInstance<Fluid1DSimulationSettingsAsset>();

@@ -12,9 +12,7 @@ static class Walkers
 
     public static void Start()
     {
-        PlayerPrefs.DeleteAll();
-        GameHost.Start();
-        FrameLoop.Frames(60);
+        Pipes.StartGame();
         var manager = FirstInstance<CharacterManager>.Object;
         manager.physicsObjectPool.prefab = PhysicsObjectPrefab();
         manager.inputObjectPool.prefab = InputObjectPrefab();
@@ -154,7 +152,7 @@ public class WorldHoleTests
     [InlineData(12, false)]
     public void ADiveHoleOpensSwirlsTakesTheDiverAndClosesButIgnoresOnePassingBeyondItsView(float x, bool taken)
     {
-        Walkers.Start();
+        Pipes.StartGame();
         var hole = new GameObject("Dive Hole");
         hole.AddComponent<CircleCollider2D>().isTrigger = true;
         hole.AddComponent<WorldRectangle>().rect = new Rect(-3, -1, 6, 2);
@@ -253,7 +251,7 @@ public class WorldHoleTests
     [Fact]
     public void SqueezeCharactersSpawnIntoWallHolesGetStuckAndPopOut()
     {
-        Walkers.Start();
+        Pipes.StartGame();
         var manager = FirstInstance<CharacterManager>.Object;
         manager.squeezeInstantiator = Walkers.Instantiator("Squeeze", SqueezePrefab());
         var puppet = new GameObject("Squeeze Puppet");
