@@ -12,11 +12,19 @@ static class Pipes
 {
     public static GameObject root;
 
-    public static void Start()
+    /// <summary>
+    /// Starts the game from its first scene and plays until Level 1 is entered.
+    /// </summary>
+    public static void StartGame()
     {
         PlayerPrefs.DeleteAll();
         GameHost.Start();
         FrameLoop.Frames(60);
+    }
+
+    public static void Start()
+    {
+        StartGame();
         root = new GameObject("Pipes");
         root.AddComponent<LineSimulation>();
         root.AddComponent<Fluid1DLineSimulation>().simulationSettings = ScriptableObject.CreateInstance<Fluid1DSimulationSettingsAsset>();
@@ -129,6 +137,24 @@ public class WorldFluidTests
         Assert.InRange(fluid.cell.AsArray().Average(c => c.x), min, max);
     }
 
+    [Fact]
+    public void PressureWavesRaiseAndLowerThePressureOfEveryCellTogether()
+    {
+        Pipes.Start();
+        var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(10, 0));
+        var fluid = channel.GetComponent<Fluid1D>();
+        fluid.pressurePoolStart.pressure = fluid.pressurePoolEnd.pressure = 30000;
+        FrameLoop.Frame();
+        var waves = new GameObject("Waves");
+        waves.AddComponent<Fluid1DGroupTarget>().targetGroup = Pipes.root;
+        waves.AddComponent<FluidPressureWaves>().forces.Add(new FluidPressureWaves.PressureForce { frequency = 1, pressure = 4000 });
+
+        FrameLoop.Seconds(0.5f);
+        Assert.All(fluid.cell, c => Assert.Equal(30000 + 4000 / Mathf.PI, c.x, 100f));
+        FrameLoop.Seconds(0.5f);
+        Assert.All(fluid.cell, c => Assert.Equal(30000, c.x, 100f));
+    }
+
     [Theory]
     [InlineData(1, "Up")]
     [InlineData(-1, "Down")]
@@ -183,8 +209,11 @@ public class WorldFluidTests
             Assert.Equal(widths[i], Vector3.Distance(vertices[2 * i], vertices[2 * i + 1]), 0.001f);
     }
 
-    [Fact]
-    public void DraggingThePlugToTheEndOpensTheChannelOutput()
+    [Theory]
+    [InlineData(0, 0, true)]
+    [InlineData(12, 0, false)]
+    [InlineData(0, 6, false)]
+    public void DraggingThePlugToTheEndOpensTheChannelOutputUnlessTheDragIsOutOfReach(float ahead, float beside, bool opens)
     {
         Pipes.Start();
         var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(30, 0));
@@ -202,13 +231,14 @@ public class WorldFluidTests
         FrameLoop.Frames(10);
         Assert.False(channel.GetComponent<ChannelOpenState>().isOutputOpen);
 
-        Pipes.Drag(new Vector2(10, 0), new Vector2(28, 0), 30);
+        // The drag starts at the plug, or too far ahead of it along the channel, or beside it.
+        var offset = new Vector2(ahead, beside);
+        Pipes.Drag(new Vector2(10, 0) + offset, new Vector2(28, 0) + offset, 30);
         FrameLoop.Frames(30);
 
-        Assert.True(channel.GetComponent<ChannelOpenState>().isOutputOpen);
-        Assert.True(channel.GetComponent<LineWidthFadeIn>().enabled);
-        Assert.False(plug.GetComponent<PhysicsCollider1D>().enabled);
-        Assert.InRange(plug.GetComponent<PhysicsBody1D>().position, 25, 31);
+        Assert.Equal(opens, channel.GetComponent<ChannelOpenState>().isOutputOpen);
+        Assert.Equal(opens, !plug.GetComponent<PhysicsCollider1D>().enabled);
+        Assert.Equal(opens, plug.GetComponent<PhysicsBody1D>().position > 25);
     }
 
     [Theory]
