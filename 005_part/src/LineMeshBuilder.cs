@@ -4,8 +4,8 @@ using UnityEngine;
 namespace Playables.LineMeshGenerator
 {
     /// <summary>
-    /// Builds line meshes from the line data of 007 (positions, tangents, widths), in the local
-    /// space of the mesh object. A point's sides lie half its width away along the normal,
+    /// Builds line meshes from the line data of 007 (world positions, tangents, widths), in the
+    /// local space of the mesh object. A point's sides lie half its width away along the normal,
     /// tangent x +z, the direction normal offsets move points in.
     /// </summary>
     public static class LineMeshBuilder
@@ -25,8 +25,8 @@ namespace Playables.LineMeshGenerator
             {
                 var side = Side(tangents.tangents[i]) * widths.widths[i] * 0.5f;
                 var p = positions.positions[i];
-                data.vertices.Add(ToMesh(meshTransform, lineObject, p + side));
-                data.vertices.Add(ToMesh(meshTransform, lineObject, p - side));
+                data.vertices.Add(ToMesh(meshTransform, p + side));
+                data.vertices.Add(ToMesh(meshTransform, p - side));
                 float u = count > 1 ? (float)i / (count - 1) : 0f;
                 data.uvs.Add(new Vector2(u, 0f));
                 data.uvs.Add(new Vector2(u, 1f));
@@ -54,13 +54,13 @@ namespace Playables.LineMeshGenerator
             var side = Side(forward);
             float radius = widths.widths[last] * 0.5f;
 
-            data.vertices.Add(ToMesh(meshTransform, lineObject, centre));
+            data.vertices.Add(ToMesh(meshTransform, centre));
             data.uvs.Add(new Vector2(1f, 0.5f));
             for (int i = 0; i <= segments; i++)
             {
                 float angle = Mathf.PI * i / segments;
                 var offset = (side * math.cos(angle) + forward * math.sin(angle)) * radius;
-                data.vertices.Add(ToMesh(meshTransform, lineObject, centre + offset));
+                data.vertices.Add(ToMesh(meshTransform, centre + offset));
                 data.uvs.Add(new Vector2(1f, 0.5f - 0.5f * math.cos(angle)));
                 if (i > 0)
                     data.triangles.AddRange(new[] { 0, i + 1, i });
@@ -78,9 +78,9 @@ namespace Playables.LineMeshGenerator
 
         static float3 Side(float3 tangent) => math.normalizesafe(math.cross(tangent, new float3(0, 0, 1)));
 
-        static Vector3 ToMesh(Transform meshTransform, GameObject lineObject, float3 linePoint)
+        static Vector3 ToMesh(Transform meshTransform, float3 worldPoint)
         {
-            return meshTransform.InverseTransformPoint(lineObject.transform.TransformPoint(linePoint));
+            return meshTransform.InverseTransformPoint(worldPoint);
         }
     }
 }
