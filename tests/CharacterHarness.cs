@@ -288,4 +288,17 @@ static class CharacterHarness
         Pointer(world, true);
         Pointer(world, false);
     }
+
+    /// <summary>
+    /// Movement settings in the scene with a two-stage walk made of the default step pairs: stage 0
+    /// speeds up into stage 1, which keeps its speed or slows down to a stop.
+    /// </summary>
+    public static CharacterMovementSettings StagedWalk() => SceneObject<CharacterMovementSettings>(settings =>
+    {
+        var pairs = Manager.defaultMovementSettings.steps.stepSequences[0].stepData[0];
+        var walk = ScriptableObject.CreateInstance<StepSequence>();
+        walk.stepData.Add(new StepSequenceElementData { speedupStep = pairs.speedupStep });
+        walk.stepData.Add(new StepSequenceElementData { keepSpeedStep = pairs.keepSpeedStep, slowdownStep = pairs.slowdownStep });
+        settings.steps = new StepSequenceCollection { stepSequences = { walk } };
+    });
 }

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class CharacterMoveTalkJobTests
+{
+    /// <summary>
+    /// Plays frames, noting each animation a character starts, in order.
+    /// </summary>
+    static List<SpriteAnimation> PlayedAnims(Character character, int frames)
+    {
+        var played = new List<SpriteAnimation>();
+        for (int i = 0; i < frames; i++)
+        {
+            FrameLoop.Frame();
+            var anim = character.animationPlayer.currentAnim;
+            if (played.LastOrDefault() != anim) played.Add(anim);
+        }
+        return played;
+    }
+
+    [Fact]
+    public void J10_WaveTargetsWalkToTheirScaledPositionWithStepsAndSounds()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var walk = CharacterHarness.StagedWalk();
+        var character = CharacterHarness.Spawn(group, new Vector2(6, 0), s => s.AddComponent<CharacterSpawnSetting_MovementSettings>().movementSettings = walk);
+        var wave = CharacterHarness.SceneObject<WaveComponent>(w => w.gameObject.AddComponent<Wave_MoveToScaledPosition>());
+        var action = CharacterHarness.SceneObject<ActionState>(a =>
+        {
+            a.gameObject.AddComponent<Action_CreateWave>().waveObject = wave.gameObject;
+            a.gameObject.AddComponent<ActionTarget>().targetObject = group.gameObject;
+        });
+        FrameLoop.Frames(10);
+
+        action.state = ActionState.State.Requested;
+        FrameLoop.Frames(10);
+        Assert.IsType<CharacterStateWalkRun>(character.animationFsm.currentState);
+        Assert.True(character.physicsRigidbodyState.physicsObject.physicsRigidbody.velocity.x < -1, character.physicsRigidbodyState.physicsObject.physicsRigidbody.velocity.ToString());
+        // Either foot may lead; the stages run speed-up, keep, slow-down, then stand.
+        var stages = PlayedAnims(character, 200).Select(a => a.name.Replace("Left", "").Replace("Right", "")).Distinct();
+
+        Assert.Equal(new[] { "walkStart", "walk", "walkStop", "standAnims" }, stages);
+        Assert.True(CharacterHarness.Played(FirstInstance<SaturatedSoundManagerList>.Object.stepPlayer.sound));
+        Assert.Null(character.intentReceiver.currentIntent);
+        Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
+        Assert.True(Vector2.Distance(character.transform.position, new Vector2(3, 0)) < 0.3f, character.transform.position.ToString());
+        Assert.Equal(ActionState.State.Idle, action.state);
+    }
+}
