@@ -215,7 +215,8 @@ static class CharacterHarness
         side.minExitAnim = Anim(name + "MinExit");
         side.maxExitAnim = Anim(name + "MaxExit");
         side.pointingBoilAnim = Anim(name + "PointingBoil");
-        return side;
+        // A copy wakes with the range set, as the loaded asset does.
+        return Object.Instantiate(side);
     }
 
     static InstantiatorComponent Instantiator(string name, Transform parent, GameObject prefab)

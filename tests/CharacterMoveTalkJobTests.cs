@@ -49,4 +49,38 @@ public class CharacterMoveTalkJobTests
         Assert.True(Vector2.Distance(character.transform.position, new Vector2(3, 0)) < 0.3f, character.transform.position.ToString());
         Assert.Equal(ActionState.State.Idle, action.state);
     }
+
+
+    [Fact]
+    public void J13_TappedCharacterPointsOutwardSaysThisWayAndFinishesTheScene()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var character = CharacterHarness.Spawn(group, new Vector2(0, 3));
+        CharacterHarness.Spawn(group, new Vector2(-3, 0));
+        var scheme = CharacterHarness.SceneObject<Input_ThisWay>(s =>
+        {
+            s.groupObject = group.gameObject;
+            s.gameObject.AddComponent<FinishedState>();
+            s.gameObject.AddComponent<GameSceneReference>();
+            s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
+        });
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Tap(new Vector2(0, 3.5f));
+        FrameLoop.Frames(20);
+
+        Assert.IsType<CharacterStatePointing>(character.animationFsm.currentState);
+        var pointing = (CharacterStatePointing)character.animationFsm.currentState;
+        Assert.Same(CharacterPointingStateUtils.GetSideData(pointing, pointing.currentSide).pointingAnim, character.animationPlayer.currentAnim);
+        Assert.Equal(90f, character.animationPlayerDirection.lookDirectionAngle, 3);
+        Assert.Equal("talk_thisway", character.talkingObject.currentRequest.text);
+        Assert.False(scheme.GetComponent<FinishedState>().isFinished);
+        // The line takes 2.6 s.
+        FrameLoop.Frames(160);
+
+        Assert.False(character.talkingObject.isTalking);
+        Assert.True(scheme.GetComponent<FinishedState>().isFinished);
+        Assert.Equal(90f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 3);
+    }
 }

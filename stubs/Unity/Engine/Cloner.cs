@@ -53,6 +53,12 @@ namespace UnityEngine
             var clone = (Object)Activator.CreateInstance(original.GetType(), true);
             CopyFields(original, clone, new Dictionary<object, object>());
             clone.name = original.name + "(Clone)";
+            // A copied asset wakes with its fields set, as a loaded one does.
+            if (clone is ScriptableObject)
+            {
+                World.SendMessage(clone, "Awake");
+                World.SendMessage(clone, "OnEnable");
+            }
             return clone;
         }
 
