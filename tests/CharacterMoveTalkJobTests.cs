@@ -83,4 +83,73 @@ public class CharacterMoveTalkJobTests
         Assert.True(scheme.GetComponent<FinishedState>().isFinished);
         Assert.Equal(90f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 3);
     }
+
+    [Fact]
+    public void J14_ASecondCharacterSaysNoThatWayAndItsDirectionFinishesTheScene()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var first = CharacterHarness.Spawn(group, new Vector2(0, 3));
+        var second = CharacterHarness.Spawn(group, new Vector2(-3, 0));
+        var scheme = CharacterHarness.SceneObject<Input_ThatWay>(s =>
+        {
+            s.gameObject.AddComponent<FinishedState>();
+            s.gameObject.AddComponent<GameSceneReference>();
+            s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
+        });
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Tap(new Vector2(0, 3.5f));
+        FrameLoop.Frames(20);
+        Assert.Equal("talk_thisway", first.talkingObject.currentRequest.text);
+        // Ignored while the first one talks.
+        CharacterHarness.Tap(new Vector2(-3, 0.5f));
+        FrameLoop.Frames(160);
+        Assert.False(second.talkingObject.isTalking);
+        Assert.IsType<CharacterStatePointing>(first.animationFsm.currentState);
+
+        CharacterHarness.Tap(new Vector2(-3, 0.5f));
+        FrameLoop.Frames(20);
+        Assert.Equal("talk_nothatway", second.talkingObject.currentRequest.text);
+        Assert.IsType<CharacterStatePointing>(second.animationFsm.currentState);
+        Assert.Equal(180f, second.animationPlayerDirection.lookDirectionAngle, 3);
+        FrameLoop.Frames(160);
+
+        Assert.True(scheme.GetComponent<FinishedState>().isFinished);
+        Assert.Equal(180f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 3);
+    }
+
+    [Fact]
+    public void J12_YouDoItChainPointsTheNearestAtTheTargetUntilNobodyIsLeft()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var first = CharacterHarness.Spawn(group, new Vector2(0, 0));
+        var target = CharacterHarness.Spawn(group, new Vector2(3, 0));
+        var near = CharacterHarness.Spawn(group, new Vector2(3, -3));
+        var far = CharacterHarness.Spawn(group, new Vector2(6, -3));
+        var scheme = CharacterHarness.Scheme<Input_PointToClosest>();
+        scheme.gameObject.AddComponent<FinishedState>();
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Tap(new Vector2(3, 0.5f));
+        FrameLoop.Frames(2);
+        Assert.Equal("talk_youdoit", first.talkingObject.currentRequest.text);
+        Assert.Same(target.gameObject, first.pointingState.pointAtTarget);
+        CharacterHarness.Tap(new Vector2(3, 0.5f));
+        Assert.Same(target.gameObject, near.pointingState.pointAtTarget);
+        CharacterHarness.Tap(new Vector2(3, 0.5f));
+        Assert.Same(target.gameObject, far.pointingState.pointAtTarget);
+        FrameLoop.Frames(20);
+        Assert.Equal("talk_yes", far.talkingObject.currentRequest.text);
+        Assert.All(new[] { first, near, far }, c => Assert.IsType<CharacterStatePointing>(c.animationFsm.currentState));
+        Assert.Equal(0f, first.animationPlayerDirection.lookDirectionAngle, 3);
+        Assert.Equal(90f, near.animationPlayerDirection.lookDirectionAngle, 3);
+
+        CharacterHarness.Tap(new Vector2(3, 0.5f));
+        FrameLoop.Frames(2);
+        Assert.Equal("talk_alright", target.talkingObject.currentRequest.text);
+        FrameLoop.Frames(160);
+        Assert.True(scheme.GetComponent<FinishedState>().isFinished);
+    }
 }
