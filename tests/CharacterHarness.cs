@@ -302,4 +302,31 @@ static class CharacterHarness
         walk.stepData.Add(new StepSequenceElementData { keepSpeedStep = pairs.keepSpeedStep, slowdownStep = pairs.slowdownStep });
         settings.steps = new StepSequenceCollection { stepSequences = { walk } };
     });
+
+    /// <summary>
+    /// A Level 1 builder for Start: the scene object as the host builds it, holding a character
+    /// group that setup spawners fill with one walking character at each position; build adds the
+    /// rest.
+    /// </summary>
+    public static System.Action Level(Vector2[] positions, System.Action<GameObject, CharacterGroup> build) => () =>
+    {
+        var scene = new GameObject("Level 1");
+        scene.SetActive(false);
+        scene.AddComponent<GameScene>();
+        scene.AddComponent<EntryPointMarker>();
+        scene.AddComponent<EntryPointAddressComponent>().address = new EntryPointAddress { localId = 0, sceneId = 1 };
+        var group = new GameObject("Group").AddComponent<CharacterGroup>();
+        group.transform.SetParent(scene.transform, false);
+        foreach (var position in positions)
+        {
+            var spawner = new GameObject("Spawner");
+            spawner.transform.SetParent(scene.transform, false);
+            spawner.transform.position = position;
+            spawner.AddComponent<SpawnCharactersFromPositions_Setup>();
+            spawner.AddComponent<SpawnInstantiatorReference>();
+            spawner.AddComponent<SpawnGroupTarget>().targetGroupObject = group.gameObject;
+            spawner.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+        }
+        build(scene, group);
+    };
 }

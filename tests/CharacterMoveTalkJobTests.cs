@@ -152,4 +152,48 @@ public class CharacterMoveTalkJobTests
         FrameLoop.Frames(160);
         Assert.True(scheme.GetComponent<FinishedState>().isFinished);
     }
+
+    [Fact]
+    public void J15_ArgumentEndsWhenTheAnnoyingOneIsTapped()
+    {
+        Input_TwoDirPointing scheme = null;
+        CharacterGroup group = null;
+        CharacterHarness.Start(CharacterHarness.Level(new[] { new Vector2(-3, 0), new Vector2(3, 0) }, (scene, g) =>
+        {
+            group = g;
+            scene.AddComponent<Setup_TwoDirScene>().groupObject = g.gameObject;
+            var input = new GameObject("Input");
+            input.transform.SetParent(scene.transform, false);
+            input.AddComponent<FinishedState>();
+            input.AddComponent<FloatValue>();
+            scheme = input.AddComponent<Input_TwoDirPointing>();
+        }));
+        var left = group.groupObjects[0];
+        var right = group.groupObjects[1];
+        Assert.Equal(new[] { Vector2.left, Vector2.right }, group.groupObjects.Select(c => c.pointingState.pointAtDirection));
+        Assert.All(group.groupObjects, c => Assert.IsType<CharacterStatePointing>(c.animationFsm.currentState));
+
+        // The tapped one turns, and the group agrees.
+        CharacterHarness.Tap(new Vector2(-3, 0.5f));
+        FrameLoop.Frames(20);
+        Assert.Equal(Vector2.right, left.pointingState.pointAtDirection);
+        Assert.Equal("talk_thisway", left.talkingObject.currentRequest.text);
+        Assert.Equal(0f, left.animationPlayerDirection.lookDirectionAngle, 3);
+        // After the delay the other one turns back and argues.
+        FrameLoop.Frames(80);
+        Assert.Equal(Vector2.left, right.pointingState.pointAtDirection);
+        Assert.Equal("talk_nothatway", right.talkingObject.currentRequest.text);
+        Assert.Equal(180f, scheme.GetComponent<FloatValue>().value, 3);
+        FrameLoop.Frames(190);
+
+        CharacterHarness.Tap(new Vector2(3, 0.5f));
+        FrameLoop.Frames(20);
+        Assert.Equal("talk_alrightthisway", right.talkingObject.currentRequest.text);
+        Assert.Equal(Vector2.right, right.pointingState.pointAtDirection);
+        Assert.False(scheme.GetComponent<FinishedState>().isFinished);
+        FrameLoop.Frames(240);
+
+        Assert.True(scheme.GetComponent<FinishedState>().isFinished);
+        Assert.Equal(0f, scheme.GetComponent<FloatValue>().value, 3);
+    }
 }
