@@ -329,4 +329,18 @@ static class CharacterHarness
         }
         build(scene, group);
     };
+
+    /// <summary>
+    /// An instantiator under the manager for an effect: a sound source playing a sound named after
+    /// it, and a particle system that emits for a second.
+    /// </summary>
+    public static InstantiatorComponent EffectInstantiator(string name) => Instantiator(name, Manager.transform, Prefab(name, go =>
+    {
+        go.AddComponent<SoundSource>().soundDefinition = Sound(name);
+        var particles = new GameObject("Particles");
+        particles.transform.SetParent(go.transform, false);
+        var main = particles.AddComponent<ParticleSystem>().main;
+        main.loop = false;
+        main.duration = 1;
+    }));
 }

@@ -196,4 +196,33 @@ public class CharacterMoveTalkJobTests
         Assert.True(scheme.GetComponent<FinishedState>().isFinished);
         Assert.Equal(0f, scheme.GetComponent<FloatValue>().value, 3);
     }
+
+    [Fact]
+    public void J18_PressedCharacterFartsAndTheEffectGoesOnceItHasEnded()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.Manager.fartInstantiator = CharacterHarness.EffectInstantiator("fart");
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1));
+        var farter = character.gameObject.AddComponent<Farter>();
+        CharacterHarness.SceneObject<Input_Fart>();
+        FrameLoop.Frames(10);
+
+        var effects = CharacterHarness.Manager.fartInstantiator.transform;
+        int Live() => effects.GetComponentsInChildren<SoundSource>().Length;
+
+        CharacterHarness.Tap(new Vector2(2, 1.5f));
+        Assert.True(farter.instance && farter.instance.activeInHierarchy);
+        Assert.Equal(new Vector2(2, 1), (Vector2)farter.instance.transform.position);
+        Assert.True(CharacterHarness.Played(farter.instance.GetComponent<SoundSource>().soundDefinition));
+        FrameLoop.Frames(30);
+        // A second press replaces the live effect.
+        CharacterHarness.Tap(new Vector2(2, 1.5f));
+        Assert.Equal(1, Live());
+        FrameLoop.Frames(30);
+        Assert.NotNull(farter.instance);
+
+        FrameLoop.Frames(40);
+        Assert.Null(farter.instance);
+        Assert.Equal(0, Live());
+    }
 }

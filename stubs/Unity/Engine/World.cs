@@ -134,6 +134,7 @@ namespace UnityEngine
             foreach (var component in go.components.ToArray())
             {
                 if (component is MonoBehaviour behaviour && !behaviour.isDestroyed) Activate(behaviour);
+                else if (component is ParticleSystem particles) particles.Play();
             }
             foreach (var child in go.transform.children.ToArray()) ActivateTree(child.gameObject);
         }
@@ -148,6 +149,7 @@ namespace UnityEngine
                     Deactivate(behaviour);
                     Coroutines.Stop(behaviour, c => true);
                 }
+                else if (component is ParticleSystem particles) particles.Stop();
             }
             foreach (var child in go.transform.children.ToArray()) DeactivateTree(child.gameObject, false);
         }

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine, written for this project: a particle system as plain data. It
 // holds its particles in a managed array that GetParticles copies out and SetParticles replaces;
 // it simulates nothing. As in Unity, a module is a struct that reads and writes the system's own
-// settings, so a copy of it sets them. The system plays from creation (Play On Awake) and emits
-// while playing and, unless main.loop, until main.duration seconds have passed since it started.
+// settings, so a copy of it sets them. The system plays from creation (Play On Awake), stops when
+// its object goes inactive and plays again when it becomes active, and emits while playing and,
+// unless main.loop, until main.duration seconds have passed since it started.
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
