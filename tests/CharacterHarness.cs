@@ -334,7 +334,7 @@ static class CharacterHarness
     /// An instantiator under the manager for an effect: a sound source playing a sound named after
     /// it, and a particle system that emits for a second.
     /// </summary>
-    public static InstantiatorComponent EffectInstantiator(string name) => Instantiator(name, Manager.transform, Prefab(name, go =>
+    public static InstantiatorComponent EffectInstantiator(string name) => ManagerInstantiator(name, go =>
     {
         go.AddComponent<SoundSource>().soundDefinition = Sound(name);
         var particles = new GameObject("Particles");
@@ -342,5 +342,7 @@ static class CharacterHarness
         var main = particles.AddComponent<ParticleSystem>().main;
         main.loop = false;
         main.duration = 1;
-    }));
+    });
+
+    public static InstantiatorComponent ManagerInstantiator(string name, System.Action<GameObject> build = null) => Instantiator(name, Manager.transform, Prefab(name, build ?? (go => { })));
 }

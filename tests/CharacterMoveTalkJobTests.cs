@@ -225,4 +225,49 @@ public class CharacterMoveTalkJobTests
         Assert.Null(farter.instance);
         Assert.Equal(0, Live());
     }
+
+    [Fact]
+    public void J17_TouchedCharactersSingTheNextToneUntilTheResetDelay()
+    {
+        CharacterHarness.Start();
+        var manager = CharacterHarness.Manager;
+        manager.soundScale = ScriptableObject.CreateInstance<SoundScale>();
+        manager.soundScale.tones = new[] { TonePitch.First, TonePitch.Third, TonePitch.Fifth }.Select(p => new Tone { tonePitch = p, sound = CharacterHarness.Sound(p.ToString()) }).ToList();
+        manager.soundScale.tones.ForEach(t => t.sound.loop = true);
+        manager.singInstantiator = CharacterHarness.ManagerInstantiator("note");
+        var group = CharacterHarness.Group();
+        var singers = new[] { new Vector2(-2, 0), new Vector2(2, 0) }.Select(p => CharacterHarness.Spawn(group, p).gameObject.AddComponent<Singer>()).ToArray();
+        var scheme = CharacterHarness.SceneObject<Input_Sing>(s =>
+        {
+            s.gameObject.AddComponent<SingSequenceState>().sequence = ScriptableObject.CreateInstance<SingSequence>();
+            s.gameObject.AddComponent<LastInputTime>();
+        });
+        CharacterHarness.SceneObject<SingResetAfterDelay>(r =>
+        {
+            r.inputSource = scheme.gameObject;
+            r.groupObject = group.gameObject;
+        });
+        FrameLoop.Frames(10);
+
+        // The mouse is over each singer before it is pressed.
+        foreach (var singer in singers)
+        {
+            CharacterHarness.Pointer(singer.transform.position + Vector3.up / 2, false);
+            CharacterHarness.Tap(singer.transform.position + Vector3.up / 2);
+        }
+        FrameLoop.Frames(30);
+
+        Assert.Equal(new[] { TonePitch.Third, TonePitch.Fifth }, singers.Select(s => s.tonePitch));
+        Assert.All(singers, s => Assert.True(s.isSinging));
+        Assert.All(singers, s => Assert.Same(manager.soundScale.GetTone(s.tonePitch).sound, s.soundInstance.definition));
+        Assert.All(singers, s => Assert.True(s.soundInstance.isAlive));
+        Assert.All(singers, s => Assert.Equal(s.transform.position, s.visualInstance.transform.position));
+        Assert.True(singers[0].GetComponent<Character>().stateManager.fallInHoleEnabled);
+        FrameLoop.Frames(100);
+
+        Assert.All(singers, s => Assert.False(s.isSinging));
+        Assert.All(singers, s => Assert.Null(s.soundInstance));
+        Assert.All(singers, s => Assert.Null(s.visualInstance));
+        Assert.DoesNotContain(manager.singInstantiator.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("note("));
+    }
 }
