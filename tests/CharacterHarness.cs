@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -345,4 +346,45 @@ static class CharacterHarness
     });
 
     public static InstantiatorComponent ManagerInstantiator(string name, System.Action<GameObject> build = null) => Instantiator(name, Manager.transform, Prefab(name, build ?? (go => { })));
+
+    /// <summary>
+    /// Fills the manager's clap instantiator with a clapper (a NewClap whose resource lists hold one
+    /// animation per clap position, claps sending "clap" and prepares "prepareclap", its animation
+    /// player, events and audio, and a touchable collider) and spawns standing clappers at x along
+    /// the x axis, in a row under the scene, through the game's spawn path.
+    /// </summary>
+    public static NewClap[] Clappers(params float[] xs)
+    {
+        var resources = ScriptableObject.CreateInstance<NewClapResources>();
+        foreach (var field in typeof(NewClapResources).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var list = (List<SpriteAnimation>)field.GetValue(resources);
+            foreach (var position in System.Enum.GetNames(typeof(ClapPosition)))
+            {
+                string name = field.Name + position;
+                list.Add(Anim(name, eventName: name.StartsWith("clapAnims") ? "clap" : name.StartsWith("readyToClap") ? "prepareclap" : null));
+            }
+        }
+        Manager.clapInstantiator = ManagerInstantiator("Clapper", go =>
+        {
+            go.AddComponent<NewClap>().clapResources = resources;
+            var rendering = go.AddComponent<SpriteAnimationRendering>();
+            var renderer = new GameObject("Renderer");
+            renderer.transform.SetParent(go.transform, false);
+            rendering.renderers.Add(renderer.AddComponent<SpriteRenderer>());
+            go.AddComponent<SpriteAnimationPlayer>();
+            go.AddComponent<SpriteAnimationPlayerEvents>();
+            var audio = go.AddComponent<NewClapAudio>();
+            audio.clapSound = Sound("clap");
+            audio.prepareSound = Sound("prepareclap");
+            go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        });
+        // The instantiator is ready once a frame has run.
+        FrameLoop.Frame();
+        var row = SceneObject<Transform>();
+        var spawner = SceneObject<SpawnGroupTarget>(s => s.targetGroupObject = row.gameObject);
+        spawner.gameObject.AddComponent<SpawnInstantiatorReference>().instantiatorObject = Manager.clapInstantiator.gameObject;
+        spawner.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Clap;
+        return xs.Select(x => CharacterSpawnUtils.Spawn(spawner.gameObject, new Vector2(x, 0)).GetComponent<NewClap>()).ToArray();
+    }
 }

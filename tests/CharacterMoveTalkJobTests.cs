@@ -270,4 +270,56 @@ public class CharacterMoveTalkJobTests
         Assert.All(singers, s => Assert.Null(s.visualInstance));
         Assert.DoesNotContain(manager.singInstantiator.GetComponentsInChildren<Transform>(), t => t.name.StartsWith("note("));
     }
+
+    /// <summary>
+    /// The clap scheme: normal waves clap high, the end wave claps low, both spreading from their
+    /// start at 10 units a second; the end needs the condition and 90% of count gathered.
+    /// </summary>
+    static Input_NewClapExtend ClapScheme(BoolValue condition, int count) => CharacterHarness.SceneObject<Input_NewClapExtend>(s =>
+    {
+        WaveComponent Wave(ClapPosition position) => CharacterHarness.SceneObject<WaveComponent>(w =>
+        {
+            w.gameObject.AddComponent<Wave_NewClap>().clapPosition = position;
+            w.gameObject.AddComponent<WaveDelayFromPoint>().speed = 10;
+        });
+        // The scene holds an empty target list.
+        s.gameObject.AddComponent<WaveObjectList>().targetObjects = new List<GameObject>();
+        s.gameObject.AddComponent<FinishedState>();
+        s.waveObject = Wave(ClapPosition.High).gameObject;
+        s.waveEndObject = Wave(ClapPosition.Low).gameObject;
+        s.readyForEndCondition = condition.gameObject;
+        s.targetCountObject = CharacterHarness.SceneObject<IntValue>(v => v.value = count).gameObject;
+    });
+
+    [Fact]
+    public void J16_DraggedClappersRaiseTheirHandsAndATapRipplesAClapThroughThem()
+    {
+        CharacterHarness.Start();
+        var clappers = CharacterHarness.Clappers(-4, -2, 0, 2, 4);
+        ClapScheme(CharacterHarness.SceneObject<BoolValue>(), clappers.Length);
+        string States() => string.Join(" ", clappers.Select(c => c.currentState.ToString()[0]));
+        var resources = clappers[0].clapResources;
+        FrameLoop.Frames(10);
+
+        // A press claps the one pressed; the ones dragged over after it raise their hands.
+        foreach (var x in new[] { -2, 0, 2 }) CharacterHarness.Pointer(new Vector2(x, 0), true);
+        CharacterHarness.Pointer(new Vector2(2, 0), false);
+        FrameLoop.Frames(20);
+        Assert.True(CharacterHarness.Played(clappers[1].GetComponent<NewClapAudio>().clapSound));
+        Assert.Equal("S S R R S", States());
+        Assert.All(clappers.Skip(2).Take(2), c => Assert.Same(resources.readyAnims[(int)ClapPosition.Mid], c.GetComponent<SpriteAnimationPlayer>().currentAnim));
+
+        // A tap ripples a high clap through them from the one nearest to it.
+        CharacterHarness.Tap(new Vector2(3, 3));
+        var firstClap = new int[clappers.Length];
+        for (int frame = 1; frame <= 40; frame++)
+        {
+            FrameLoop.Frame();
+            for (int i = 0; i < clappers.Length; i++)
+                if (firstClap[i] == 0 && clappers[i].GetComponent<SpriteAnimationPlayer>().currentAnim == resources.clapAnims[(int)ClapPosition.High]) firstClap[i] = frame;
+        }
+        Assert.Equal(new[] { 0, 0, 0, 0, 0 }, firstClap.Select((f, i) => i == 2 || i == 3 ? 0 : f));
+        Assert.True(0 < firstClap[3] && firstClap[3] < firstClap[2], string.Join(",", firstClap));
+        Assert.Equal("S S S S S", States());
+    }
 }

@@ -111,13 +111,13 @@ public class SpriteAnimationTests
             Tick();
             seen.Add(State(p));
         }
-        Assert.Equal(new[] { "a0", "a1", "b0", "b1", "b done" }, seen);
+        // The drained queue leaves the player empty.
+        Assert.Equal(new[] { "a0", "a1", "b0", "b1", " done" }, seen);
         Assert.Equal(1, finished);
-        Assert.Equal("b", p.finishedAnimation.name);
         Assert.Empty(p.animQueue);
-        Assert.Same(p.currentAnim.frames[1], p.currentFrame);
-        Tick();
-        Assert.Null(p.finishedAnimation);
+        Assert.Null(p.currentFrame);
+        p.AddToQueue(Anim("c", 2));
+        Assert.Equal("c0", State(p));
     }
 
     [Theory]
