@@ -322,4 +322,80 @@ public class CharacterMoveTalkJobTests
         Assert.True(0 < firstClap[3] && firstClap[3] < firstClap[2], string.Join(",", firstClap));
         Assert.Equal("S S S S S", States());
     }
+
+    [Fact]
+    public void J11_StreamSpawnsRunnersAlongItAndAPressMovesOneToTheOtherGroup()
+    {
+        CharacterHarness.Start();
+        var source = CharacterHarness.Group();
+        var destination = CharacterHarness.Group();
+        var stream = CharacterHarness.SceneObject<Direction2D>(d =>
+        {
+            d.direction = Vector2.up;
+            d.gameObject.AddComponent<FloatRangeComponent>().range = new FloatRange(-4, 4);
+            d.gameObject.AddComponent<ForceBufferForce_Stream>().normalForceRange = new FloatRange(0, 0.5f);
+        });
+        foreach (var at in new[] { 0f, 1f })
+            CharacterHarness.SceneObject<SpawnCharacterOnStream>(s =>
+            {
+                s.directionObject = stream.gameObject;
+                s.normalizedPos = at;
+                s.gameObject.AddComponent<SpawnCount>().count = 1;
+                s.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = source.gameObject;
+                s.gameObject.AddComponent<SpawnInstantiatorReference>().instantiatorObject = CharacterHarness.Manager.walkRunInstantiator.gameObject;
+                s.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+            });
+        var scheme = CharacterHarness.Scheme<Input_StreamChangeDir>();
+        scheme.sourceGroupObject = source.gameObject;
+        scheme.destinationGroupObject = destination.gameObject;
+        FrameLoop.Frame();
+
+        Assert.Equal(2, source.groupObjects.Count);
+        var top = source.groupObjects.OrderBy(c => c.transform.position.y).Last();
+        Assert.Equal(4, top.transform.position.y, 3);
+        Assert.InRange(top.transform.position.x, -0.5f, 0.5f);
+        Assert.All(source.groupObjects, c => Assert.IsType<CharacterStateWalkRun>(c.animationFsm.currentState));
+        Assert.All(source.groupObjects, c => Assert.Equal(90f, c.animationPlayerDirection.lookDirectionAngle, 3));
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Pointer((Vector2)top.transform.position + Vector2.up / 2, true);
+        FrameLoop.Frames(3);
+        CharacterHarness.Pointer(Vector2.zero, false);
+
+        Assert.Equal(new[] { top }, destination.groupObjects);
+        Assert.Same(destination.gameObject, top.groupItem.groupObject);
+        Assert.Single(source.groupObjects);
+        Assert.Equal(1, scheme.GetComponent<IntValue>().value);
+    }
+
+    /// <summary>
+    /// Two horizontal lanes, y = -2 and y = 2; the character runs in the lower one at y = -1, nearer
+    /// its own lane line.
+    /// </summary>
+    [Theory]
+    [InlineData(0f, true)]
+    [InlineData(0.5f, true)]
+    [InlineData(-0.5f, false)]
+    public void J11_SlowPressOrFastSwipeTowardTheOtherLaneMigrates(float swipePerFrame, bool migrates)
+    {
+        CharacterHarness.Start();
+        var lower = CharacterHarness.Group();
+        var upper = CharacterHarness.Group();
+        var character = CharacterHarness.Spawn(lower, new Vector2(0, -1));
+        var scheme = CharacterHarness.Scheme<Input_StreamMigrate>();
+        scheme.group1Object = lower.gameObject;
+        scheme.group2Object = upper.gameObject;
+        scheme.group1DirectionObject = CharacterHarness.SceneObject<Transform>(t => t.position = new Vector3(0, -2)).gameObject;
+        scheme.group2DirectionObject = CharacterHarness.SceneObject<Transform>(t => t.position = new Vector3(0, 2)).gameObject;
+        scheme.swipeInputSpeed = 10;
+        FrameLoop.Frames(10);
+
+        // The pointer rests where the swipe starts, then crosses the character.
+        CharacterHarness.Pointer(new Vector2(0, -0.5f - 2 * swipePerFrame), false);
+        FrameLoop.Frames(10);
+        for (int i = -2; i <= 2; i++) CharacterHarness.Pointer(new Vector2(0, -0.5f + i * swipePerFrame), true);
+        CharacterHarness.Pointer(Vector2.zero, false);
+
+        Assert.Same(migrates ? upper.gameObject : lower.gameObject, character.groupItem.groupObject);
+    }
 }
