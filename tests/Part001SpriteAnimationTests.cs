@@ -170,7 +170,8 @@ public class SpriteAnimationTests
         Assert.Equal("a1", State(p));
         Assert.Equal("a", p.GetQueueEndAnimBaseName());
         Tick(2);
-        Assert.Equal("a done", State(p));
+        // In Clear mode the finished animation leaves the player empty.
+        Assert.Equal(" done", State(p));
         p.Clear();
         p.AddToQueue(a);
         p.AddToQueue(Anim("b", 2));
