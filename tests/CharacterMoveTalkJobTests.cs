@@ -273,9 +273,10 @@ public class CharacterMoveTalkJobTests
 
     /// <summary>
     /// The clap scheme: normal waves clap high, the end wave claps low, both spreading from their
-    /// start at 10 units a second; the end needs the condition and 90% of count gathered.
+    /// start at 10 units a second; the end needs the condition to be ready and 90% of count
+    /// gathered.
     /// </summary>
-    static Input_NewClapExtend ClapScheme(BoolValue condition, int count) => CharacterHarness.SceneObject<Input_NewClapExtend>(s =>
+    static Input_NewClapExtend ClapScheme(bool ready, int count) => CharacterHarness.SceneObject<Input_NewClapExtend>(s =>
     {
         WaveComponent Wave(ClapPosition position) => CharacterHarness.SceneObject<WaveComponent>(w =>
         {
@@ -287,7 +288,11 @@ public class CharacterMoveTalkJobTests
         s.gameObject.AddComponent<FinishedState>();
         s.waveObject = Wave(ClapPosition.High).gameObject;
         s.waveEndObject = Wave(ClapPosition.Low).gameObject;
-        s.readyForEndCondition = condition.gameObject;
+        s.readyForEndCondition = CharacterHarness.SceneObject<DefaultBoolValue>(c =>
+        {
+            c.isTrue = ready;
+            c.gameObject.AddComponent<BoolValue>();
+        }).gameObject;
         s.targetCountObject = CharacterHarness.SceneObject<IntValue>(v => v.value = count).gameObject;
     });
 
@@ -296,7 +301,7 @@ public class CharacterMoveTalkJobTests
     {
         CharacterHarness.Start();
         var clappers = CharacterHarness.Clappers(new float[] { -4, -2, 0, 2, 4 });
-        ClapScheme(CharacterHarness.SceneObject<BoolValue>(), clappers.Length);
+        ClapScheme(false, clappers.Length);
         string States() => string.Join(" ", clappers.Select(c => c.currentState.ToString()[0]));
         var resources = clappers[0].clapResources;
         FrameLoop.Frames(10);
@@ -433,5 +438,41 @@ public class CharacterMoveTalkJobTests
 
         Assert.Equal(states, string.Join(" ", clappers.Select(c => c.currentState.ToString()[0])));
         Assert.All(clapped, n => Assert.True(count < 0 ? n >= claps : n == claps, string.Join(",", clapped)));
+    }
+
+    /// <summary>
+    /// The end wave needs the condition and 90% of the target count (3) gathered; it then takes in
+    /// every clapper of the row, the pressed first one too, and finishes the scene.
+    /// </summary>
+    [Theory]
+    [InlineData(true, 3, true)]
+    [InlineData(false, 3, false)]
+    [InlineData(true, 2, false)]
+    public void J16_EndWaveNeedsTheConditionAndEnoughGathered(bool ready, int dragged, bool ends)
+    {
+        CharacterHarness.Start();
+        var clappers = CharacterHarness.Clappers(new float[] { -4, -2, 0, 2 });
+        var scheme = ClapScheme(ready, 3);
+        FrameLoop.Frames(10);
+
+        foreach (var clapper in clappers.Take(dragged + 1)) CharacterHarness.Pointer(clapper.transform.position, true);
+        CharacterHarness.Pointer(Vector2.zero, false);
+        FrameLoop.Frames(20);
+        CharacterHarness.Tap(new Vector2(0, 3));
+        var clapAt = clappers.Select(c => ClapPosition.Mid).ToArray();
+        for (int frame = 0; frame < 60; frame++)
+        {
+            FrameLoop.Frame();
+            for (int i = 0; i < clappers.Length; i++)
+            {
+                var anim = clappers[i].GetComponent<SpriteAnimationPlayer>().currentAnim;
+                int position = clappers[i].clapResources.clapAnims.IndexOf(anim);
+                if (position >= 0) clapAt[i] = (ClapPosition)position;
+            }
+        }
+
+        Assert.Equal(ends, scheme.GetComponent<FinishedState>().isFinished);
+        var expected = clappers.Select((c, i) => ends ? ClapPosition.Low : i >= 1 && i <= dragged ? ClapPosition.High : ClapPosition.Mid);
+        Assert.Equal(expected, clapAt);
     }
 }
