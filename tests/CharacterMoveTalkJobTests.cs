@@ -475,4 +475,59 @@ public class CharacterMoveTalkJobTests
         var expected = clappers.Select((c, i) => ends ? ClapPosition.Low : i >= 1 && i <= dragged ? ClapPosition.High : ClapPosition.Mid);
         Assert.Equal(expected, clapAt);
     }
+
+    [Fact]
+    public void J15_SimpleVariantEndsOnceEveryoneTurnedTheSameWay()
+    {
+        Input_TwoDirPointingSimple scheme = null;
+        CharacterGroup group = null;
+        CharacterHarness.Start(CharacterHarness.Level(new[] { new Vector2(-3, 0), new Vector2(3, 0) }, (scene, g) =>
+        {
+            group = g;
+            scene.AddComponent<Setup_TwoDirAllPointingScene>().groupObject = g.gameObject;
+            var input = new GameObject("Input");
+            input.transform.SetParent(scene.transform, false);
+            input.AddComponent<FinishedState>();
+            scheme = input.AddComponent<Input_TwoDirPointingSimple>();
+        }));
+        Assert.All(group.groupObjects, c => Assert.Equal(Vector2.left, c.pointingState.pointAtDirection));
+
+        CharacterHarness.Tap(new Vector2(-3, 0.5f));
+        FrameLoop.Frames(180);
+        Assert.Equal(Vector2.right, group.groupObjects[0].pointingState.pointAtDirection);
+        Assert.False(scheme.GetComponent<FinishedState>().isFinished);
+        CharacterHarness.Tap(new Vector2(3, 0.5f));
+        FrameLoop.Frames(2);
+        Assert.Contains(group.groupObjects[1].talkingObject.currentRequest.text, new[] { "talk_yes", "talk_thisway", "talk_agreed" });
+        Assert.False(scheme.GetComponent<FinishedState>().isFinished);
+        FrameLoop.Frames(180);
+
+        Assert.All(group.groupObjects, c => Assert.Equal(Vector2.right, c.pointingState.pointAtDirection));
+        Assert.True(scheme.GetComponent<FinishedState>().isFinished);
+    }
+
+    [Fact]
+    public void J12_TheTargetRefusesFirstAndEachOldTargetPassesItOn()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var first = CharacterHarness.Spawn(group, new Vector2(0, 0));
+        var second = CharacterHarness.Spawn(group, new Vector2(3, 0));
+        var third = CharacterHarness.Spawn(group, new Vector2(6, 0));
+        CharacterHarness.Scheme<Input_PointToClosest>();
+        FrameLoop.Frames(10);
+        string Says(Character c) { FrameLoop.Frames(2); return c.talkingObject.currentRequest?.text; }
+
+        CharacterHarness.Tap(new Vector2(0, 0.5f));
+        Assert.Equal("talk_iwontdoit", Says(first));
+        CharacterHarness.Tap(new Vector2(3, 0.5f));
+        Assert.Equal("talk_youdoit", Says(first));
+        CharacterHarness.Tap(new Vector2(6, 0.5f));
+        Assert.Equal("talk_noyoudoit", Says(second));
+        Assert.Same(third.gameObject, second.pointingState.pointAtTarget);
+        Assert.False(first.pointingState.IsPointing());
+        CharacterHarness.Tap(new Vector2(0, 0.5f));
+        Assert.Equal("talk_noyou", Says(third));
+        Assert.Same(first.gameObject, third.pointingState.pointAtTarget);
+    }
 }
