@@ -20,6 +20,15 @@ public class CharacterMoveTalkJobTests
         return played;
     }
 
+    /// <summary>
+    /// An action that, once requested, sends a wave of kind T over the group's members.
+    /// </summary>
+    static ActionState WaveAction<T>(CharacterGroup group) where T : Component => CharacterHarness.SceneObject<ActionState>(a =>
+    {
+        a.gameObject.AddComponent<Action_CreateWave>().waveObject = CharacterHarness.SceneObject<WaveComponent>(w => w.gameObject.AddComponent<T>()).gameObject;
+        a.gameObject.AddComponent<ActionTarget>().targetObject = group.gameObject;
+    });
+
     [Fact]
     public void J10_WaveTargetsWalkToTheirScaledPositionWithStepsAndSounds()
     {
@@ -27,12 +36,7 @@ public class CharacterMoveTalkJobTests
         var group = CharacterHarness.Group();
         var walk = CharacterHarness.StagedWalk();
         var character = CharacterHarness.Spawn(group, new Vector2(6, 0), s => s.AddComponent<CharacterSpawnSetting_MovementSettings>().movementSettings = walk);
-        var wave = CharacterHarness.SceneObject<WaveComponent>(w => w.gameObject.AddComponent<Wave_MoveToScaledPosition>());
-        var action = CharacterHarness.SceneObject<ActionState>(a =>
-        {
-            a.gameObject.AddComponent<Action_CreateWave>().waveObject = wave.gameObject;
-            a.gameObject.AddComponent<ActionTarget>().targetObject = group.gameObject;
-        });
+        var action = WaveAction<Wave_MoveToScaledPosition>(group);
         FrameLoop.Frames(10);
 
         action.state = ActionState.State.Requested;
@@ -226,17 +230,27 @@ public class CharacterMoveTalkJobTests
         Assert.Equal(0, Live());
     }
 
-    [Fact]
-    public void J17_TouchedCharactersSingTheNextToneUntilTheResetDelay()
+    /// <summary>
+    /// Gives the manager a scale of looping tones and a note instantiator, and spawns two singers
+    /// into the group, at x = -2 and 2.
+    /// </summary>
+    static Singer[] Singers(CharacterGroup group)
     {
-        CharacterHarness.Start();
         var manager = CharacterHarness.Manager;
         manager.soundScale = ScriptableObject.CreateInstance<SoundScale>();
         manager.soundScale.tones = new[] { TonePitch.First, TonePitch.Third, TonePitch.Fifth }.Select(p => new Tone { tonePitch = p, sound = CharacterHarness.Sound(p.ToString()) }).ToList();
         manager.soundScale.tones.ForEach(t => t.sound.loop = true);
         manager.singInstantiator = CharacterHarness.ManagerInstantiator("note");
+        return new[] { new Vector2(-2, 0), new Vector2(2, 0) }.Select(p => CharacterHarness.Spawn(group, p).gameObject.AddComponent<Singer>()).ToArray();
+    }
+
+    [Fact]
+    public void J17_TouchedCharactersSingTheNextToneUntilTheResetDelay()
+    {
+        CharacterHarness.Start();
+        var manager = CharacterHarness.Manager;
         var group = CharacterHarness.Group();
-        var singers = new[] { new Vector2(-2, 0), new Vector2(2, 0) }.Select(p => CharacterHarness.Spawn(group, p).gameObject.AddComponent<Singer>()).ToArray();
+        var singers = Singers(group);
         var scheme = CharacterHarness.SceneObject<Input_Sing>(s =>
         {
             s.gameObject.AddComponent<SingSequenceState>().sequence = ScriptableObject.CreateInstance<SingSequence>();
@@ -529,5 +543,31 @@ public class CharacterMoveTalkJobTests
         CharacterHarness.Tap(new Vector2(0, 0.5f));
         Assert.Equal("talk_noyou", Says(third));
         Assert.Same(first.gameObject, third.pointingState.pointAtTarget);
+    }
+
+    [Fact]
+    public void J17_AWaveMakesEveryoneSingOnlyTheFirstShowsANoteAndAGoneSingerStops()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var singers = Singers(group);
+        var action = WaveAction<Wave_Sing>(group);
+        FrameLoop.Frames(10);
+
+        action.state = ActionState.State.Requested;
+        FrameLoop.Frames(5);
+
+        Assert.All(singers, s => Assert.True(s.isSinging && s.soundInstance.isAlive));
+        var noted = Assert.Single(singers, s => s.visualInstance);
+        Assert.Equal(ActionState.State.Idle, action.state);
+
+        // A singer going away takes its note and tone with it.
+        var note = noted.visualInstance;
+        var tone = noted.soundInstance;
+        noted.gameObject.SetActive(false);
+        FrameLoop.Frame();
+        Assert.False(note.activeInHierarchy);
+        Assert.False(tone.isAlive);
+        Assert.Null(noted.visualInstance);
     }
 }
