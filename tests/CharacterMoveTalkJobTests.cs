@@ -339,6 +339,8 @@ public class CharacterMoveTalkJobTests
         }
         Assert.Equal(new[] { 0, 0, 0, 0, 0 }, firstClap.Select((f, i) => i == 2 || i == 3 ? 0 : f));
         Assert.True(0 < firstClap[3] && firstClap[3] < firstClap[2], string.Join(",", firstClap));
+        // Raised hands prepare before they clap.
+        Assert.True(CharacterHarness.Played(clappers[2].GetComponent<NewClapAudio>().prepareSound));
         Assert.Equal("S S S S S", States());
     }
 
@@ -569,5 +571,21 @@ public class CharacterMoveTalkJobTests
         Assert.False(note.activeInHierarchy);
         Assert.False(tone.isAlive);
         Assert.Null(noted.visualInstance);
+    }
+
+    [Fact]
+    public void J10_SpawnedWithAMoveDirectionTheCharacterKeepsWalkingThatWay()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), Vector2.zero, s => s.AddComponent<CharacterSpawnSetting_MoveDir>().angle = 90);
+        FrameLoop.Frames(60);
+
+        var intent = Assert.IsType<CharacterIntent<MoveDirectionAction>>(character.intentReceiver.currentIntent);
+        Assert.Equal(0, intent.action.targetVelocity.x, 3);
+        Assert.True(intent.action.targetVelocity.y > 1, intent.action.targetVelocity.ToString());
+        Assert.IsType<CharacterStateWalkRun>(character.animationFsm.currentState);
+        Assert.Equal(90f, character.animationPlayerDirection.lookDirectionAngle, 1);
+        Assert.InRange(character.transform.position.x, -0.2f, 0.2f);
+        Assert.True(character.transform.position.y > 1, character.transform.position.ToString());
     }
 }
