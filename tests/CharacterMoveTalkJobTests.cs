@@ -54,6 +54,16 @@ public class CharacterMoveTalkJobTests
         Assert.Equal(ActionState.State.Idle, action.state);
     }
 
+    /// <summary>
+    /// A scheme of type T that marks the scene finished and saves its angle to the scene it is in.
+    /// </summary>
+    static T FinishingScheme<T>(System.Action<T> setup = null) where T : Component => CharacterHarness.SceneObject<T>(s =>
+    {
+        s.gameObject.AddComponent<FinishedState>();
+        s.gameObject.AddComponent<GameSceneReference>();
+        s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
+        setup?.Invoke(s);
+    });
 
     [Fact]
     public void J13_TappedCharacterPointsOutwardSaysThisWayAndFinishesTheScene()
@@ -62,20 +72,13 @@ public class CharacterMoveTalkJobTests
         var group = CharacterHarness.Group();
         var character = CharacterHarness.Spawn(group, new Vector2(0, 3));
         CharacterHarness.Spawn(group, new Vector2(-3, 0));
-        var scheme = CharacterHarness.SceneObject<Input_ThisWay>(s =>
-        {
-            s.groupObject = group.gameObject;
-            s.gameObject.AddComponent<FinishedState>();
-            s.gameObject.AddComponent<GameSceneReference>();
-            s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
-        });
+        var scheme = FinishingScheme<Input_ThisWay>(s => s.groupObject = group.gameObject);
         FrameLoop.Frames(10);
 
         CharacterHarness.Tap(new Vector2(0, 3.5f));
         FrameLoop.Frames(20);
 
-        Assert.IsType<CharacterStatePointing>(character.animationFsm.currentState);
-        var pointing = (CharacterStatePointing)character.animationFsm.currentState;
+        var pointing = Assert.IsType<CharacterStatePointing>(character.animationFsm.currentState);
         Assert.Same(CharacterPointingStateUtils.GetSideData(pointing, pointing.currentSide).pointingAnim, character.animationPlayer.currentAnim);
         Assert.Equal(90f, character.animationPlayerDirection.lookDirectionAngle, 3);
         Assert.Equal("talk_thisway", character.talkingObject.currentRequest.text);
@@ -95,12 +98,7 @@ public class CharacterMoveTalkJobTests
         var group = CharacterHarness.Group();
         var first = CharacterHarness.Spawn(group, new Vector2(0, 3));
         var second = CharacterHarness.Spawn(group, new Vector2(-3, 0));
-        var scheme = CharacterHarness.SceneObject<Input_ThatWay>(s =>
-        {
-            s.gameObject.AddComponent<FinishedState>();
-            s.gameObject.AddComponent<GameSceneReference>();
-            s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
-        });
+        var scheme = FinishingScheme<Input_ThatWay>();
         FrameLoop.Frames(10);
 
         CharacterHarness.Tap(new Vector2(0, 3.5f));
@@ -157,21 +155,32 @@ public class CharacterMoveTalkJobTests
         Assert.True(scheme.GetComponent<FinishedState>().isFinished);
     }
 
-    [Fact]
-    public void J15_ArgumentEndsWhenTheAnnoyingOneIsTapped()
+    /// <summary>
+    /// Starts with a level of two characters, at x = -3 and 3, that setup (given the scene and the
+    /// group) prepares, and a TScheme that finishes the scene and writes the majority side.
+    /// </summary>
+    static TScheme TwoDirLevel<TScheme>(System.Action<GameObject, GameObject> setup, out CharacterGroup group) where TScheme : Component
     {
-        Input_TwoDirPointing scheme = null;
-        CharacterGroup group = null;
+        TScheme scheme = null;
+        CharacterGroup levelGroup = null;
         CharacterHarness.Start(CharacterHarness.Level(new[] { new Vector2(-3, 0), new Vector2(3, 0) }, (scene, g) =>
         {
-            group = g;
-            scene.AddComponent<Setup_TwoDirScene>().groupObject = g.gameObject;
+            levelGroup = g;
+            setup(scene, g.gameObject);
             var input = new GameObject("Input");
             input.transform.SetParent(scene.transform, false);
             input.AddComponent<FinishedState>();
             input.AddComponent<FloatValue>();
-            scheme = input.AddComponent<Input_TwoDirPointing>();
+            scheme = input.AddComponent<TScheme>();
         }));
+        group = levelGroup;
+        return scheme;
+    }
+
+    [Fact]
+    public void J15_ArgumentEndsWhenTheAnnoyingOneIsTapped()
+    {
+        var scheme = TwoDirLevel<Input_TwoDirPointing>((scene, g) => scene.AddComponent<Setup_TwoDirScene>().groupObject = g, out var group);
         var left = group.groupObjects[0];
         var right = group.groupObjects[1];
         Assert.Equal(new[] { Vector2.left, Vector2.right }, group.groupObjects.Select(c => c.pointingState.pointAtDirection));
@@ -495,17 +504,7 @@ public class CharacterMoveTalkJobTests
     [Fact]
     public void J15_SimpleVariantEndsOnceEveryoneTurnedTheSameWay()
     {
-        Input_TwoDirPointingSimple scheme = null;
-        CharacterGroup group = null;
-        CharacterHarness.Start(CharacterHarness.Level(new[] { new Vector2(-3, 0), new Vector2(3, 0) }, (scene, g) =>
-        {
-            group = g;
-            scene.AddComponent<Setup_TwoDirAllPointingScene>().groupObject = g.gameObject;
-            var input = new GameObject("Input");
-            input.transform.SetParent(scene.transform, false);
-            input.AddComponent<FinishedState>();
-            scheme = input.AddComponent<Input_TwoDirPointingSimple>();
-        }));
+        var scheme = TwoDirLevel<Input_TwoDirPointingSimple>((scene, g) => scene.AddComponent<Setup_TwoDirAllPointingScene>().groupObject = g, out var group);
         Assert.All(group.groupObjects, c => Assert.Equal(Vector2.left, c.pointingState.pointAtDirection));
 
         CharacterHarness.Tap(new Vector2(-3, 0.5f));
