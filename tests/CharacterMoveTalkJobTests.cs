@@ -399,8 +399,8 @@ public class CharacterMoveTalkJobTests
     }
 
     /// <summary>
-    /// Two horizontal lanes, y = -2 and y = 2; the character runs in the lower one at y = -1, nearer
-    /// its own lane line.
+    /// Two horizontal lanes, y = -2 running right and y = 2 running left; the character runs in the
+    /// lower one at y = -1, nearer its own lane line.
     /// </summary>
     [Theory]
     [InlineData(0f, true)]
@@ -415,9 +415,23 @@ public class CharacterMoveTalkJobTests
         var scheme = CharacterHarness.Scheme<Input_StreamMigrate>();
         scheme.group1Object = lower.gameObject;
         scheme.group2Object = upper.gameObject;
-        scheme.group1DirectionObject = CharacterHarness.SceneObject<Transform>(t => t.position = new Vector3(0, -2)).gameObject;
-        scheme.group2DirectionObject = CharacterHarness.SceneObject<Transform>(t => t.position = new Vector3(0, 2)).gameObject;
+        scheme.group1DirectionObject = CharacterHarness.SceneObject<Direction2D>(d => d.transform.position = new Vector3(0, -2)).gameObject;
+        scheme.group2DirectionObject = CharacterHarness.SceneObject<Direction2D>(d =>
+        {
+            d.transform.position = new Vector3(0, 2);
+            d.direction = Vector2.left;
+        }).gameObject;
         scheme.swipeInputSpeed = 10;
+        // The scene keeps the direction of the larger lane.
+        CharacterHarness.SceneObject<UpdatableSceneScript_StreamMigrateSaveAngle>(s =>
+        {
+            s.group1Object = lower.gameObject;
+            s.group2Object = upper.gameObject;
+            s.group1DirectionObject = scheme.group1DirectionObject;
+            s.group2DirectionObject = scheme.group2DirectionObject;
+            s.gameObject.AddComponent<GameSceneReference>();
+            s.gameObject.AddComponent<GameSceneReferenceFindInParent>();
+        });
         FrameLoop.Frames(10);
 
         // The pointer rests where the swipe starts, then crosses the character.
@@ -427,6 +441,7 @@ public class CharacterMoveTalkJobTests
         CharacterHarness.Pointer(Vector2.zero, false);
 
         Assert.Same(migrates ? upper.gameObject : lower.gameObject, character.groupItem.groupObject);
+        Assert.Equal(migrates ? 180f : 0f, SceneState_AngleUtils.GetAngle(CharacterHarness.Scene.gameObject), 3);
     }
 
     /// <summary>
