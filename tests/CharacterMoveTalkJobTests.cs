@@ -602,4 +602,27 @@ public class CharacterMoveTalkJobTests
         Assert.InRange(character.transform.position.x, -0.2f, 0.2f);
         Assert.True(character.transform.position.y > 1, character.transform.position.ToString());
     }
+
+    [Fact]
+    public void J10_ResetCharacterWalksBackToWhereItWasSpawned()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 0), s =>
+        {
+            s.AddComponent<CharacterSpawnSetting_Reset>();
+            s.AddComponent<CharacterSpawnSetting_Reset_ModeWithOffset>();
+            s.AddComponent<CharacterSpawnSetting_Reset_Offset>().offset = 3;
+            s.AddComponent<CharacterSpawnSetting_Reset_MoveToSpawnPosAfterReset>();
+        });
+        FrameLoop.Frame();
+        // Reset against the scene's angle, 0, so from the left.
+        var start = (Vector2)character.transform.position;
+        Assert.True(Vector2.Distance(start, new Vector2(-1, 0)) < 0.01f, start.ToString());
+        Assert.IsType<CharacterIntent<MoveTargetAction>>(character.intentReceiver.currentIntent);
+        FrameLoop.Frames(200);
+
+        Assert.True(Vector2.Distance(character.transform.position, new Vector2(2, 0)) < 0.3f, start + " " + character.transform.position);
+        Assert.Null(character.intentReceiver.currentIntent);
+        Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
+    }
 }
