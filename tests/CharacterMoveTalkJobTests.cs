@@ -237,6 +237,13 @@ public class CharacterMoveTalkJobTests
         FrameLoop.Frames(40);
         Assert.Null(farter.instance);
         Assert.Equal(0, Live());
+
+        // A live effect goes with a character that goes away.
+        CharacterHarness.Tap(new Vector2(2, 1.5f));
+        Assert.Equal(1, Live());
+        character.gameObject.SetActive(false);
+        FrameLoop.Frame();
+        Assert.Equal(0, Live());
     }
 
     /// <summary>
