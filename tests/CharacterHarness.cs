@@ -351,10 +351,9 @@ static class CharacterHarness
     /// Fills the manager's clap instantiator with a clapper (a NewClap whose resource lists hold one
     /// animation per clap position, claps sending "clap" and prepares "prepareclap", its animation
     /// player, events and audio, and a touchable collider) and spawns standing clappers at x along
-    /// the x axis, in a row under the scene, through the game's spawn path; settings adds spawn
-    /// setting components to the spawner.
+    /// the x axis, in a row under the scene, through the game's spawn path.
     /// </summary>
-    public static NewClap[] Clappers(float[] xs, System.Action<GameObject> settings = null)
+    public static NewClap[] Clappers(params float[] xs)
     {
         var resources = ScriptableObject.CreateInstance<NewClapResources>();
         foreach (var field in typeof(NewClapResources).GetFields(BindingFlags.Public | BindingFlags.Instance))
@@ -386,7 +385,6 @@ static class CharacterHarness
         var spawner = SceneObject<SpawnGroupTarget>(s => s.targetGroupObject = row.gameObject);
         spawner.gameObject.AddComponent<SpawnInstantiatorReference>().instantiatorObject = Manager.clapInstantiator.gameObject;
         spawner.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Clap;
-        settings?.Invoke(spawner.gameObject);
         return xs.Select(x => CharacterSpawnUtils.Spawn(spawner.gameObject, new Vector2(x, 0)).GetComponent<NewClap>()).ToArray();
     }
 }

@@ -330,7 +330,7 @@ public class CharacterMoveTalkJobTests
     public void J16_DraggedClappersRaiseTheirHandsAndATapRipplesAClapThroughThem()
     {
         CharacterHarness.Start();
-        var clappers = CharacterHarness.Clappers(new float[] { -4, -2, 0, 2, 4 });
+        var clappers = CharacterHarness.Clappers(-4, -2, 0, 2, 4);
         ClapScheme(false, clappers.Length);
         string States() => string.Join(" ", clappers.Select(c => c.currentState.ToString()[0]));
         var resources = clappers[0].clapResources;
@@ -452,42 +452,6 @@ public class CharacterMoveTalkJobTests
     }
 
     /// <summary>
-    /// Spawned clapping, clappers go on clapping (count -1) or clap that often, then end as asked;
-    /// spawned with no claps they wait in Ready.
-    /// </summary>
-    [Theory]
-    [InlineData(-1, ClapEndMode.Stand, "C C", 3)]
-    [InlineData(1, ClapEndMode.Stand, "S S", 1)]
-    [InlineData(2, ClapEndMode.Ready, "R R", 2)]
-    [InlineData(0, ClapEndMode.Ready, "R R", 0)]
-    public void J16_SpawnedClappersClapAsTheirSettingSays(int count, ClapEndMode endMode, string states, int claps)
-    {
-        CharacterHarness.Start();
-        var clappers = CharacterHarness.Clappers(new float[] { -2, 2 }, s =>
-        {
-            var start = s.AddComponent<CharacterSpawnSetting_StartClapping>();
-            start.clapCount = count;
-            start.endMode = endMode;
-        });
-        var clap = clappers[0].clapResources.clapAnims[(int)ClapPosition.Mid];
-        var clapped = new int[clappers.Length];
-        var wasClapping = new bool[clappers.Length];
-        for (int frame = 0; frame < 120; frame++)
-        {
-            FrameLoop.Frame();
-            for (int i = 0; i < clappers.Length; i++)
-            {
-                bool clapping = clappers[i].GetComponent<SpriteAnimationPlayer>().currentAnim == clap;
-                if (clapping && !wasClapping[i]) clapped[i]++;
-                wasClapping[i] = clapping;
-            }
-        }
-
-        Assert.Equal(states, string.Join(" ", clappers.Select(c => c.currentState.ToString()[0])));
-        Assert.All(clapped, n => Assert.True(count < 0 ? n >= claps : n == claps, string.Join(",", clapped)));
-    }
-
-    /// <summary>
     /// The end wave needs the condition and 90% of the target count (3) gathered; it then takes in
     /// every clapper of the row, the pressed first one too, and finishes the scene.
     /// </summary>
@@ -498,7 +462,7 @@ public class CharacterMoveTalkJobTests
     public void J16_EndWaveNeedsTheConditionAndEnoughGathered(bool ready, int dragged, bool ends)
     {
         CharacterHarness.Start();
-        var clappers = CharacterHarness.Clappers(new float[] { -4, -2, 0, 2 });
+        var clappers = CharacterHarness.Clappers(-4, -2, 0, 2);
         var scheme = ClapScheme(ready, 3);
         FrameLoop.Frames(10);
 

@@ -170,8 +170,7 @@ public class SpriteAnimationTests
         Assert.Equal("a1", State(p));
         Assert.Equal("a", p.GetQueueEndAnimBaseName());
         Tick(2);
-        // In Clear mode the finished animation leaves the player empty.
-        Assert.Equal(" done", State(p));
+        Assert.Equal("a done", State(p));
         p.Clear();
         p.AddToQueue(a);
         p.AddToQueue(Anim("b", 2));

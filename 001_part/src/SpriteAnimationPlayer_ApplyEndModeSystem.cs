@@ -1,8 +1,8 @@
 /// <summary>
 /// After an animation finished and nothing else was asked to play: the next queue item plays, or
 /// past the queue's end its queueEndMode applies (ReplayLast empties the queue and plays the last item again); without
-/// a queue the endMode applies: Loop plays the animation again, the other modes empty the player
-/// in Clear mode and otherwise stay on its last frame.
+/// a queue the endMode applies: Loop plays the animation again, the other modes stay on its last
+/// frame.
 /// </summary>
 public class SpriteAnimationPlayer_ApplyEndModeSystem : FrameTickSystem<SpriteAnimationPlayer>
 {
@@ -32,13 +32,6 @@ public class SpriteAnimationPlayer_ApplyEndModeSystem : FrameTickSystem<SpriteAn
         if (obj.endMode == SpriteAnimationPlayer.EndMode.Loop)
         {
             SpriteAnimationPlayerUtils.PlayInternal(obj, anim, obj.playDirection, -1, obj.onFinishCurrentAnim);
-            return;
-        }
-
-        // In Clear mode the player ends empty, as after a drained queue.
-        if (obj.queueEndMode == SpriteAnimationPlayer.QueueEndMode.Clear)
-        {
-            SpriteAnimationPlayerUtils.Clear(obj);
             return;
         }
 
