@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -239,7 +240,8 @@ static class CharacterHarness
         side.minExitAnim = Anim(name + "MinExit");
         side.maxExitAnim = Anim(name + "MaxExit");
         side.pointingBoilAnim = Anim(name + "PointingBoil");
-        return side;
+        // A copy wakes with the range set, as the loaded asset does.
+        return Object.Instantiate(side);
     }
 
     static InstantiatorComponent Instantiator(string name, Transform parent, GameObject prefab)
@@ -317,5 +319,102 @@ static class CharacterHarness
     {
         Pointer(world, true);
         Pointer(world, false);
+    }
+
+    /// <summary>
+    /// Movement settings in the scene with a two-stage walk made of the default step pairs: stage 0
+    /// speeds up into stage 1, which keeps its speed or slows down to a stop.
+    /// </summary>
+    public static CharacterMovementSettings StagedWalk() => SceneObject<CharacterMovementSettings>(settings =>
+    {
+        var pairs = Manager.defaultMovementSettings.steps.stepSequences[0].stepData[0];
+        var walk = ScriptableObject.CreateInstance<StepSequence>();
+        walk.stepData.Add(new StepSequenceElementData { speedupStep = pairs.speedupStep });
+        walk.stepData.Add(new StepSequenceElementData { keepSpeedStep = pairs.keepSpeedStep, slowdownStep = pairs.slowdownStep });
+        settings.steps = new StepSequenceCollection { stepSequences = { walk } };
+    });
+
+    /// <summary>
+    /// A Level 1 builder for Start: the scene object as the host builds it, holding a character
+    /// group that setup spawners fill with one walking character at each position; build adds the
+    /// rest.
+    /// </summary>
+    public static System.Action Level(Vector2[] positions, System.Action<GameObject, CharacterGroup> build) => () =>
+    {
+        var scene = new GameObject("Level 1");
+        scene.SetActive(false);
+        scene.AddComponent<GameScene>();
+        scene.AddComponent<EntryPointMarker>();
+        scene.AddComponent<EntryPointAddressComponent>().address = new EntryPointAddress { localId = 0, sceneId = 1 };
+        var group = new GameObject("Group").AddComponent<CharacterGroup>();
+        group.transform.SetParent(scene.transform, false);
+        foreach (var position in positions)
+        {
+            var spawner = new GameObject("Spawner");
+            spawner.transform.SetParent(scene.transform, false);
+            spawner.transform.position = position;
+            spawner.AddComponent<SpawnCharactersFromPositions_Setup>();
+            spawner.AddComponent<SpawnInstantiatorReference>();
+            spawner.AddComponent<SpawnGroupTarget>().targetGroupObject = group.gameObject;
+            spawner.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+        }
+        build(scene, group);
+    };
+
+    /// <summary>
+    /// An instantiator under the manager for an effect: a sound source playing a sound named after
+    /// it, and a particle system that emits for a second.
+    /// </summary>
+    public static InstantiatorComponent EffectInstantiator(string name) => ManagerInstantiator(name, go =>
+    {
+        go.AddComponent<SoundSource>().soundDefinition = Sound(name);
+        var particles = new GameObject("Particles");
+        particles.transform.SetParent(go.transform, false);
+        var main = particles.AddComponent<ParticleSystem>().main;
+        main.loop = false;
+        main.duration = 1;
+    });
+
+    public static InstantiatorComponent ManagerInstantiator(string name, System.Action<GameObject> build = null) => Instantiator(name, Manager.transform, Prefab(name, build ?? (go => { })));
+
+    /// <summary>
+    /// Fills the manager's clap instantiator with a clapper (a NewClap whose resource lists hold one
+    /// animation per clap position, claps sending "clap" and prepares "prepareclap", its animation
+    /// player, events and audio, and a touchable collider) and spawns standing clappers at x along
+    /// the x axis, in a row under the scene, through the game's spawn path.
+    /// </summary>
+    public static NewClap[] Clappers(params float[] xs)
+    {
+        var resources = ScriptableObject.CreateInstance<NewClapResources>();
+        foreach (var field in typeof(NewClapResources).GetFields(BindingFlags.Public | BindingFlags.Instance))
+        {
+            var list = (List<SpriteAnimation>)field.GetValue(resources);
+            foreach (var position in System.Enum.GetNames(typeof(ClapPosition)))
+            {
+                string name = field.Name + position;
+                list.Add(Anim(name, eventName: name.StartsWith("clapAnims") ? "clap" : name.StartsWith("readyToClap") ? "prepareclap" : null));
+            }
+        }
+        Manager.clapInstantiator = ManagerInstantiator("Clapper", go =>
+        {
+            go.AddComponent<NewClap>().clapResources = resources;
+            var rendering = go.AddComponent<SpriteAnimationRendering>();
+            var renderer = new GameObject("Renderer");
+            renderer.transform.SetParent(go.transform, false);
+            rendering.renderers.Add(renderer.AddComponent<SpriteRenderer>());
+            go.AddComponent<SpriteAnimationPlayer>();
+            go.AddComponent<SpriteAnimationPlayerEvents>();
+            var audio = go.AddComponent<NewClapAudio>();
+            audio.clapSound = Sound("clap");
+            audio.prepareSound = Sound("prepareclap");
+            go.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
+        });
+        // The instantiator is ready once a frame has run.
+        FrameLoop.Frame();
+        var row = SceneObject<Transform>();
+        var spawner = SceneObject<SpawnGroupTarget>(s => s.targetGroupObject = row.gameObject);
+        spawner.gameObject.AddComponent<SpawnInstantiatorReference>().instantiatorObject = Manager.clapInstantiator.gameObject;
+        spawner.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Clap;
+        return xs.Select(x => CharacterSpawnUtils.Spawn(spawner.gameObject, new Vector2(x, 0)).GetComponent<NewClap>()).ToArray();
     }
 }
