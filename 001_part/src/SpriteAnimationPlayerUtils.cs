@@ -166,8 +166,7 @@ public static class SpriteAnimationPlayerUtils
             throw new UnityException(
                 "No blocking queue items found, would loop infinitely. To fix, either don't loop the queue or add at least one animation to it");
         // Past the end of the queue: LoopClear wraps to the first item and Clear empties the
-        // queue and the player, so nothing plays until the next request. Any other mode stops and
-        // leaves the index unchanged.
+        // queue. Any other mode stops and leaves the index unchanged.
         if (nextElementIndex > spriteAnimationPlayer.animQueue.Count - 1)
         {
             var playedAnything = false;
@@ -181,7 +180,7 @@ public static class SpriteAnimationPlayerUtils
             }
             else if (spriteAnimationPlayer.queueEndMode == SpriteAnimationPlayer.QueueEndMode.Clear)
             {
-                Clear(spriteAnimationPlayer);
+                ClearQueue(spriteAnimationPlayer);
             }
 
             if (!playedAnything)

@@ -1,7 +1,7 @@
 /// <summary>
 /// After an animation finished and nothing else was asked to play: the next queue item plays, or
-/// past the queue's end its queueEndMode applies (ReplayLast empties the queue and plays the last
-/// item again); without a queue the endMode applies: Loop plays the animation again, the other
+/// past the queue's end its queueEndMode applies (Clear empties the queue and the player, ReplayLast
+/// empties the queue and plays the last item again); without a queue the endMode applies: Loop plays the animation again, the other
 /// modes stay on its last frame.
 /// </summary>
 public class SpriteAnimationPlayer_ApplyEndModeSystem : FrameTickSystem<SpriteAnimationPlayer>
@@ -26,6 +26,13 @@ public class SpriteAnimationPlayer_ApplyEndModeSystem : FrameTickSystem<SpriteAn
             SpriteAnimationPlayerUtils.PlayNextInQueue(obj);
             if (obj.animationToPlayIsQueued)
                 return;
+            // A queue ended in Clear mode empties the player as well, so nothing plays until the
+            // next request.
+            if (obj.queueEndMode == SpriteAnimationPlayer.QueueEndMode.Clear)
+            {
+                SpriteAnimationPlayerUtils.Clear(obj);
+                return;
+            }
         }
 
         var anim = obj.currentAnim;
