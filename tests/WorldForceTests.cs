@@ -25,7 +25,7 @@ static class World
     {
         var body = Add("Body", parent).AddComponent<Rigidbody2D>();
         body.gravityScale = 0f;
-        body.position = position;
+        body.transform.position = position;
         return body;
     }
 

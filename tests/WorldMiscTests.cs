@@ -198,6 +198,38 @@ public class WorldMiscTests
         Assert.Equal(2, actor.GetComponent<IntValue>().value);
     }
 
+    // Characters walking past the end of their group's range are wrapped back, destroyed or moved to another group.
+    [Theory]
+    [InlineData("Wrap")]
+    [InlineData("Destroy")]
+    [InlineData("ChangeGroup")]
+    public void CharactersPastTheRangeEndAreActedOn(string action)
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var other = CharacterHarness.Group();
+        var walker = CharacterHarness.Spawn(group, new Vector2(7, 0));
+        var stayer = CharacterHarness.Spawn(group, new Vector2(0, 0));
+        var direction = World.Add("Direction", null, typeof(Direction2D), typeof(FloatRangeComponent));
+        direction.GetComponent<Direction2D>().direction = Vector2.right;
+        direction.GetComponent<FloatRangeComponent>().range = new FloatRange(-5, 5);
+        CharacterHarness.SceneObject<DirectionalCharacterGroupEndReached>(end =>
+        {
+            end.directionObject = direction;
+            end.groupObject = group.gameObject;
+            if (action == "Wrap") end.gameObject.AddComponent<DirectionalCharacterGroupEndReachedWrap>();
+            if (action == "Destroy") end.gameObject.AddComponent<DirectionalCharacterGroupEndReachedDestroy>();
+            if (action == "ChangeGroup") end.gameObject.AddComponent<DirectionalCharacterGroupEndReachedChangeGroup>().targetGroupObject = other.gameObject;
+        });
+        FrameLoop.Frames(3);
+
+        Assert.Equal(new[] { stayer }.Concat(action == "Wrap" ? new[] { walker } : new Character[0]), group.groupObjects.OrderBy(c => c == walker));
+        Assert.Equal(action == "Destroy", !walker || !walker.gameObject.activeInHierarchy);
+        if (action == "Wrap") Assert.Equal(-3, walker.physicsPosition.x, 1);
+        if (action == "ChangeGroup") Assert.Equal(new[] { walker }, other.groupObjects);
+        Assert.Equal(Vector2.zero, stayer.physicsPosition);
+    }
+
     [Fact]
     public void ObjectsOutOfBoundsForLongerThanTheTimeAreDestroyed()
     {

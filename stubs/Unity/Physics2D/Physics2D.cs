@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine, written for this project: the 2D physics world. Simulate lets
-// the joints read the bodies as they stand, adds the constant forces, steps every active body,
+// Stand-in for the Unity engine, written for this project: the 2D physics world. Simulate writes
+// the positions set on bodies since the last step to their Transforms, lets the joints read the
+// bodies as they stand, adds the constant forces, steps every active body,
 // solves the joints, then the contacts (Physics2DContacts.cs); FrameLoop calls it once per fixed
 // step. The queries are in Physics2DQueries.cs.
 namespace UnityEngine
@@ -10,11 +11,14 @@ namespace UnityEngine
         public static bool autoSimulation = true;
         public static bool autoSyncTransforms;
         public static bool queriesHitTriggers = true;
+        internal static bool simulating;
 
         public static bool Simulate(float step)
         {
             Rigidbody2D.all.RemoveAll(b => b.isDestroyed);
             Joint2D.all.RemoveAll(j => j.isDestroyed);
+            foreach (var body in Rigidbody2D.all) body.SyncTransform();
+            simulating = true;
             foreach (var joint in Joint2D.all.ToArray())
             {
                 if (joint.isActiveAndEnabled) joint.Prepare();
@@ -29,6 +33,7 @@ namespace UnityEngine
                 if (joint.isActiveAndEnabled) joint.Solve(step);
             }
             StepContacts();
+            simulating = false;
             return true;
         }
 
@@ -39,6 +44,7 @@ namespace UnityEngine
             gravity = new Vector2(0f, -9.81f);
             autoSimulation = true;
             queriesHitTriggers = true;
+            simulating = false;
             Rigidbody2D.all.Clear();
             Collider2D.all.Clear();
             Joint2D.all.Clear();

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, written for this project: a 2D rigid body. Its position and
-// rotation are its Transform's; Physics2D.Simulate integrates the forces, gravity and drag.
+// rotation are its Transform's (a position set outside a step reaches the Transform at the next); Physics2D.Simulate integrates the forces, gravity and drag.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -58,10 +58,32 @@ namespace UnityEngine
             set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic;
         }
 
+        /// <summary>
+        /// Set outside a step, the body moves at once but its Transform only at the next step, as
+        /// in the engine; a Transform moved meanwhile wins.
+        /// </summary>
         public Vector2 position
         {
-            get => transform.position;
-            set => transform.position = new Vector3(value.x, value.y, transform.position.z);
+            get => pendingPosition.HasValue && (Vector2)transform.position == pendingFrom ? pendingPosition.Value : (Vector2)transform.position;
+            set
+            {
+                if (Physics2D.simulating) transform.position = new Vector3(value.x, value.y, transform.position.z);
+                else
+                {
+                    pendingPosition = value;
+                    pendingFrom = transform.position;
+                }
+            }
+        }
+
+        private Vector2? pendingPosition;
+        private Vector2 pendingFrom;
+
+        internal void SyncTransform()
+        {
+            if (pendingPosition.HasValue && (Vector2)transform.position == pendingFrom)
+                transform.position = new Vector3(pendingPosition.Value.x, pendingPosition.Value.y, transform.position.z);
+            pendingPosition = null;
         }
 
         public float rotation
