@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine, written for this project: a 2D rigid body. Its position and
-// rotation are its Transform's (a position set outside a step reaches the Transform at the next); Physics2D.Simulate integrates the forces, gravity and drag.
+// rotation are its Transform's (a position set outside a step reaches the Transform at the next
+// step); Physics2D.Simulate integrates the forces, gravity and drag.
 using System.Collections.Generic;
 
 namespace UnityEngine
