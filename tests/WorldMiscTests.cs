@@ -27,11 +27,15 @@ public class WorldMiscTests
     [InlineData("Colliders")]
     [InlineData("Children")]
     [InlineData("Local")]
+    [InlineData("Renderer")]
+    [InlineData("RectTransform")]
     public void WorldRectanglesFollowTheirSource(string source)
     {
         World.Start();
-        var go = World.Add("Rectangle", null, typeof(WorldRectangle));
+        var go = World.Add("Rectangle");
         go.SetActive(false);
+        if (source == "RectTransform") go.AddComponent<RectTransform>().sizeDelta = new Vector2(4, 2);
+        go.AddComponent<WorldRectangle>();
         go.transform.position = new Vector3(10, 20, 0);
         var view = CameraView();
         Rect expected = default;
@@ -62,6 +66,15 @@ public class WorldMiscTests
                 go.AddComponent<WorldRectangleFromChildren>();
                 expected = Rect.MinMaxRect(7, 21, 12, 25);
                 break;
+            case "Renderer":
+                go.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(200, 100), new Rect(0, 0, 200, 100), new Vector2(0.5f, 0.5f));
+                go.AddComponent<WorldRectangleFromRendererBounds>();
+                expected = Rect.MinMaxRect(9, 19.5f, 11, 20.5f);
+                break;
+            case "RectTransform":
+                go.AddComponent<WorldRectangleFromTransform>();
+                expected = Rect.MinMaxRect(8, 19, 12, 21);
+                break;
             case "Local":
                 go.transform.localScale = new Vector3(2, 2, 1);
                 go.AddComponent<LocalRectangle>().rect = new Rect(-1, -1, 2, 2);
@@ -75,6 +88,26 @@ public class WorldMiscTests
         FrameLoop.Frames(1);
         if (!source.EndsWith("Screen")) expected.x += 1;
         AssertRect(expected, go.GetComponent<WorldRectangle>().rect);
+    }
+
+    [Theory]
+    [InlineData(-8, 0)]
+    [InlineData(-2, 3)]
+    public void ParticlesAreEmittedOverTheRectangleAboveTheGround(float groundY, float lift)
+    {
+        World.Start();
+        var area = World.Add("Area", null, typeof(WorldRectangle));
+        area.GetComponent<WorldRectangle>().rect = Rect.MinMaxRect(0, -5, 10, 5);
+        var ground = World.Add("Ground");
+        ground.transform.position = new Vector3(0, groundY, 0);
+        var particles = World.Add("Particles", null, typeof(ParticleSystem));
+        var bounds = particles.AddComponent<ParticleBoundsFromWorldRect>();
+        bounds.rectObject = area;
+        bounds.groundObject = ground;
+        FrameLoop.Frames(1);
+        var shape = particles.GetComponent<ParticleSystem>().shape;
+        Assert.Equal(new Vector3(10, 10, 0), shape.scale);
+        Assert.Equal(new Vector3(5, lift, 0), shape.position);
     }
 
     [Fact]
