@@ -632,6 +632,25 @@ public class WorldMiscTests
         Assert.Equal(loud, Assert.Single(Playing(sound)).normalizedVolume > 0.1f);
     }
 
+    // Each cut of a level fades in its own atmosphere and the one before fades out; a cut without one is silent.
+    [Fact]
+    public void EachCutFadesInItsAtmosphere()
+    {
+        var atmos = new[] { World.Sound("Wind", true), World.Sound("Sea", true), null };
+        Shell.Start(levels: b => Shell.BuildLevel(b, 3, (scene, k) => scene.AddComponent<EnterScene_SetAtmo>().sound = atmos[k]));
+        Shell.PlayUntilLoaded();
+        FrameLoop.Seconds(1);
+        float Volume(SoundDefinition atmo) => Playing(atmo).Select(i => i.normalizedVolume).DefaultIfEmpty(0).Single();
+        Assert.Equal((1f, 0f), (Volume(atmos[0]), Volume(atmos[1])));
+        Shell.FinishCurrentCut();
+        FrameLoop.Seconds(1);
+        Assert.Equal((0f, 1f), (Volume(atmos[0]), Volume(atmos[1])));
+        Shell.FinishCurrentCut();
+        FrameLoop.Seconds(1);
+        Assert.Equal("L1 S2", Shell.Group.currentScene.name);
+        Assert.Equal((0f, 0f), (Volume(atmos[0]), Volume(atmos[1])));
+    }
+
     [Fact]
     public void ALinearSoundPlaysOnceAndThenIsFinished()
     {

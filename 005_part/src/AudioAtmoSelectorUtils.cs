@@ -18,7 +18,10 @@ static class AudioAtmoSelectorUtils
             atmoSelector.instances.Add(def, instance);
         }
 
-        atmoSelector.instances[def].FadeToNormalized(1, 0.5f);
+        if (def != null)
+        {
+            atmoSelector.instances[def].FadeToNormalized(1, 0.5f);
+        }
     }
 
     public static void FadeOutAllSounds(AudioAtmoSelector atmoSelector)
