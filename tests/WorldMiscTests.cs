@@ -708,12 +708,15 @@ public class WorldMiscTests
         Assert.Empty(Playing(sound));
     }
 
-    [Fact]
-    public void SaturatedSoundsPlayTheNearestRequestsUpToTheLimitPerFrame()
+    [Theory]
+    [InlineData(3, float.PositiveInfinity, 3)]
+    [InlineData(10, 2.5f, 2)]
+    public void SaturatedSoundsPlayTheNearestRequestsUpToTheLimitPerFrame(int maxPerFrame, float maxDistance, int played)
     {
         World.Start();
         var steps = FirstInstance<SaturatedSoundManagerList>.Object.stepPlayer;
-        steps.maxPlayCountPerFrame = 3;
+        steps.maxPlayCountPerFrame = maxPerFrame;
+        steps.GetComponent<SaturatedSoundDistanceFilter>().maxDistanceFromCenter = maxDistance;
         var camera = (Vector2)Camera.main.transform.position;
         var owners = Enumerable.Range(0, 5).Select(i => World.Add("Walker " + i)).ToArray();
         for (int i = 0; i < owners.Length; i++)
@@ -723,7 +726,27 @@ public class WorldMiscTests
         }
         FrameLoop.Frames(1);
         Assert.Empty(steps.requests);
-        Assert.Equal(owners.Skip(2).Reverse().Select(o => o.transform), FindObjectsOwners(steps.sound));
+        Assert.Equal(owners.Reverse().Take(played).Select(o => o.transform), FindObjectsOwners(steps.sound));
+    }
+
+    [Fact]
+    public void AConditionPlaysItsSoundWhileItIsTrue()
+    {
+        World.Start();
+        var sound = World.Sound("Alarm", true);
+        var go = World.Add("Condition", null, typeof(BoolValue));
+        var condition = go.AddComponent<Condition_CompareIntValue>();
+        condition.value1 = 1;
+        condition.value2 = 2;
+        go.AddComponent<GameplayConditionToSound>().sound = sound;
+        FrameLoop.Frames(2);
+        Assert.Empty(Playing(sound));
+        condition.value1 = 3;
+        FrameLoop.Frames(2);
+        Assert.Single(Playing(sound));
+        condition.value1 = 0;
+        FrameLoop.Frames(2);
+        Assert.Empty(Playing(sound));
     }
 
     static Transform[] FindObjectsOwners(SoundDefinition sound) =>
