@@ -752,6 +752,29 @@ public class WorldMiscTests
     static Transform[] FindObjectsOwners(SoundDefinition sound) =>
         Object.FindObjectsOfType<SoundInstance>().Where(i => i.definition == sound && i.isAlive).Select(i => i.owner).OrderBy(t => t.position.x).ToArray();
 
+    // A condition that stays true requests the wave again each time it has finished, up to the maximum.
+    [Fact]
+    public void ATrueConditionRepeatsTheWaveUpToItsMaximum()
+    {
+        World.Start();
+        var singers = World.Singers(new Vector2(0, 0), new Vector2(3, 0));
+        var wave = World.Add("Wave", null, typeof(WaveComponent), typeof(Wave_Sing), typeof(WaveDelayLinear));
+        var action = World.Add("Action", null, typeof(ActionState));
+        action.SetActive(false);
+        action.AddComponent<Action_CreateWave>().waveObject = wave;
+        action.AddComponent<ActionTarget>().targetObject = singers[0].transform.parent.gameObject;
+        action.SetActive(true);
+        var condition = World.Add("Condition", null, typeof(BoolValue));
+        var request = condition.AddComponent<GameplayConditionToActionRequest>();
+        request.sourceObject = condition;
+        request.targetActionObject = action;
+        request.maxFinishCount = 2;
+        FrameLoop.Seconds(2);
+        var state = action.GetComponent<ActionState>();
+        Assert.Equal((ActionState.State.Idle, 2, 2), (state.state, state.startCount, state.finishCount));
+        Assert.Empty(wave.GetComponent<WaveComponent>().actionWaveData);
+    }
+
     // E16: a splash at the water surface pushes the bodies around it and spawns its effect in the splash container.
     [Theory]
     [InlineData("Splash", 1)]
