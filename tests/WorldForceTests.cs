@@ -285,6 +285,27 @@ public class WorldForceTests
         Assert.Equal(new Vector2(10, 0), bodies[3].position);
     }
 
+    // A choir script spreads a singer's note to the others of its cluster.
+    [Fact]
+    public void ASingersNoteSpreadsThroughItsCluster()
+    {
+        World.Start();
+        var singers = World.Singers(new Vector2(0, 0), new Vector2(1.5f, 0), new Vector2(10, 0));
+        FirstInstance<CharacterManager>.Object.soundScale.tones.Add(new Tone { tonePitch = TonePitch.C2, sound = World.Sound("C2") });
+        var choir = singers[0].transform.parent.gameObject;
+        choir.SetActive(false);
+        foreach (var singer in singers) singer.gameObject.AddComponent<ClusterMember>();
+        choir.AddComponent<ClusterCollection>().mainCluster = new Cluster();
+        choir.AddComponent<ClusterSettings>().dist = 2;
+        choir.AddComponent<ChildrenToClusterCollection>();
+        choir.SetActive(true);
+        World.Add("Script").AddComponent<UpdatableSceneScript_SingClusterSpread>().targetObject = choir;
+        singers[0].tonePitch = TonePitch.C2;
+        singers[0].isSinging = true;
+        FrameLoop.Frames(3);
+        Assert.Equal(new[] { (true, TonePitch.C2), (true, TonePitch.C2), (false, TonePitch.A1) }, singers.Select(s => (s.isSinging, s.tonePitch)));
+    }
+
     // E13: a character outside its group's circle or square is pushed back towards the group.
     [Theory]
     [InlineData(true)]
