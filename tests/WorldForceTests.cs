@@ -197,6 +197,27 @@ public class WorldForceTests
         Assert.Equal(scale * plainMoved.y, modifiedBody.position.y, 3);
     }
 
+    // The player steers the suction to the hole: only bodies in the pressed pointer's direction are pulled in.
+    [Fact]
+    public void ThePressedPointerChoosesWhichBodiesThePullToTheHoleTakes()
+    {
+        World.Start();
+        var group = World.ForceGroup(new Vector2(5, 0), new Vector2(0, 5));
+        group.AddComponent<ForceBufferForce_ToHole>();
+        group.AddComponent<ForceBufferForce_ToHoleInputAnglesFromMouse>();
+        var bodies = group.GetComponentsInChildren<Rigidbody2D>();
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(3, 0.5f, 0));
+        Input.SetMouseButton(0, true);
+        FrameLoop.Frames(5);
+        Assert.True(bodies[0].velocity.x < -1);
+        Assert.Equal(Vector2.zero, bodies[1].velocity);
+        Input.SetMouseButton(0, false);
+        FrameLoop.Frames(2);
+        var stopped = bodies[0].velocity;
+        FrameLoop.Frames(3);
+        Assert.Equal(stopped, bodies[0].velocity);
+    }
+
     [Fact]
     public void NoiseForcesMoveEachBodyItsOwnWay()
     {
