@@ -888,6 +888,25 @@ public class WorldMiscTests
         Assert.Equal(angle, turned.transform.eulerAngles.z, 3);
     }
 
+    // An effect plays one of its animations once when it appears and is taken back when it ends.
+    [Fact]
+    public void AnEffectPlaysOnceAndGoesWhenItsAnimationEnds()
+    {
+        World.Start();
+        var effects = World.Instantiator("Effect");
+        effects.prefab.AddComponent<SpriteAnimationRendering>();
+        effects.prefab.AddComponent<SpriteAnimationPlayer>();
+        effects.prefab.AddComponent<PlayAnimationOnceAfterEnable>().animations = new System.Collections.Generic.List<SpriteAnimation> { CharacterHarness.Anim("Puff", 4) };
+        effects.prefab.AddComponent<DestroyWhenAnimationFinished>();
+        FrameLoop.Frames(1);
+        var effect = InstantiatorUtils.Create(effects, effects.transform, new Vector3(1, 2, 0));
+        FrameLoop.Frames(2);
+        Assert.True(effect && effect.activeInHierarchy);
+        Assert.Equal("Puff", effect.GetComponent<SpriteAnimationPlayer>().currentAnim.name);
+        FrameLoop.Seconds(1);
+        Assert.False(effect && effect.activeInHierarchy);
+    }
+
     [Fact]
     public void APulsingObjectScalesWithTimeAndIsResetWhenDisabled()
     {
