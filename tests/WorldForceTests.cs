@@ -327,6 +327,31 @@ public class WorldForceTests
         Assert.Equal(new[] { (true, TonePitch.C2), (true, TonePitch.C2), (false, TonePitch.A1) }, singers.Select(s => (s.isSinging, s.tonePitch)));
     }
 
+    // A repelling effector springs to the group's first character and pushes harder the faster it moves.
+    [Fact]
+    public void ARepelEffectorFollowsTheFirstCharacterOfItsGroup()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var repel = World.Add("Repel", null, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(PointEffector2D));
+        repel.GetComponent<Rigidbody2D>().gravityScale = 0;
+        repel.GetComponent<Collider2D>().isTrigger = repel.GetComponent<Collider2D>().usedByEffector = true;
+        repel.AddComponent<RepelEffector>().target = group.gameObject;
+        FrameLoop.Frames(3);
+        Assert.False(repel.GetComponent<Collider2D>().enabled);
+
+        var character = CharacterHarness.Spawn(group, new Vector2(2, 1));
+        FrameLoop.Frames(3);
+        Assert.True(repel.GetComponent<Collider2D>().enabled);
+        Assert.Equal(new Vector2(2, 1), repel.GetComponent<Rigidbody2D>().position);
+        CharacterPhysicsRigidbodyStateUtils.MoveByOffset(character.physicsRigidbodyState, character.outOfScreen, character.inputObjectState, new Vector2(4, 0));
+        FrameLoop.Seconds(0.3f);
+        Assert.True(repel.GetComponent<PointEffector2D>().forceMagnitude < 0);
+        FrameLoop.Seconds(3);
+        Assert.True(Vector2.Distance(new Vector2(6, 1), repel.GetComponent<Rigidbody2D>().position) < 0.1f);
+        Assert.Equal(0, repel.GetComponent<PointEffector2D>().forceMagnitude, 2);
+    }
+
     // E13: a character outside its group's circle or square is pushed back towards the group.
     [Theory]
     [InlineData(true)]
