@@ -7,7 +7,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>Starts the game as the host does, plays it into Level 1 and builds scene objects in code.</summary>
-static class ShellWorld
+static class Shell
 {
     /// <summary>
     /// Starts the game on the device (saved preferences, screen, platform) <paramref name="device"/> sets; <paramref name="baseScene"/> adds to
@@ -42,30 +42,28 @@ static class ShellWorld
 
     public static GameScene Scene => FirstInstance<GameSceneManager>.Object.rootScene.currentScene;
 
-    /// <summary>A new object (under <paramref name="parent"/>) with the given components, enabled once all are on.</summary>
-    public static GameObject Add(string name, GameObject parent, params Type[] components)
+    /// <summary>
+    /// A new object under <paramref name="parent"/> with the given components, enabled once all are on and
+    /// <paramref name="set"/> has given them their fields, as a scene file loads it.
+    /// </summary>
+    static GameObject Build(string name, GameObject parent, IEnumerable<Type> components, Action<GameObject> set = null)
     {
         var go = new GameObject(name);
         if (parent) go.transform.SetParent(parent.transform, false);
         go.SetActive(false);
         foreach (var type in components) go.AddComponent(type);
+        set?.Invoke(go);
         go.SetActive(true);
         return go;
     }
 
-    public static T Add<T>(GameObject parent, params Type[] more) where T : Component
-        => Add(typeof(T).Name, parent, more.Prepend(typeof(T)).ToArray()).GetComponent<T>();
+    public static GameObject Add(string name, GameObject parent, params Type[] components) => Build(name, parent, components);
 
-    /// <summary>As a scene file loads it: the components get their fields before they are enabled.</summary>
+    public static T Add<T>(GameObject parent, params Type[] more) where T : Component
+        => Build(typeof(T).Name, parent, more.Prepend(typeof(T))).GetComponent<T>();
+
     public static T Add<T>(Action<T> set, GameObject parent, params Type[] more) where T : Component
-    {
-        var go = Add(typeof(T).Name, parent);
-        go.SetActive(false);
-        foreach (var type in more.Prepend(typeof(T))) go.AddComponent(type);
-        set(go.GetComponent<T>());
-        go.SetActive(true);
-        return go.GetComponent<T>();
-    }
+        => Build(typeof(T).Name, parent, more.Prepend(typeof(T)), go => set(go.GetComponent<T>())).GetComponent<T>();
 }
 
 public class ShellLogicTests
@@ -73,24 +71,24 @@ public class ShellLogicTests
     [Fact]
     public void D1_ConditionsGroupedLatchedDelayedAndInvertedDriveTheirConsumers()
     {
-        ShellWorld.Start();
-        var count = ShellWorld.Add<IntValue>(null);
-        var enough = ShellWorld.Add<Condition_CompareIntValue>(null, typeof(BoolValue));
+        Shell.Start();
+        var count = Shell.Add<IntValue>(null);
+        var enough = Shell.Add<Condition_CompareIntValue>(null, typeof(BoolValue));
         enough.value1Source = count.gameObject;
         enough.value2 = 3;
         enough.compareType = Condition_CompareIntValue.CompareType.GreaterOrEqual;
-        var always = ShellWorld.Add<DefaultBoolValue>(null, typeof(BoolValue));
+        var always = Shell.Add<DefaultBoolValue>(null, typeof(BoolValue));
         always.isTrue = true;
-        var door = ShellWorld.Add("Door", null);
-        var group = ShellWorld.Add<GameplayConditionGroup>(null, typeof(BoolValue), typeof(BoolValueLatch), typeof(GameplayConditionToGameObjectActiveState));
+        var door = Shell.Add("Door", null);
+        var group = Shell.Add<GameplayConditionGroup>(null, typeof(BoolValue), typeof(BoolValueLatch), typeof(GameplayConditionToGameObjectActiveState));
         group.sources = new List<GameObject> { enough.gameObject, always.gameObject };
         group.GetComponent<GameplayConditionToGameObjectActiveState>().targetObject = door;
-        var inverted = ShellWorld.Add<Condition_CompareIntValue>(null, typeof(BoolValue), typeof(BoolValueInverter), typeof(GameplayConditionToFloat), typeof(FloatValue));
+        var inverted = Shell.Add<Condition_CompareIntValue>(null, typeof(BoolValue), typeof(BoolValueInverter), typeof(GameplayConditionToFloat), typeof(FloatValue));
         inverted.value1Source = count.gameObject;
         inverted.value2 = 3;
         inverted.compareType = Condition_CompareIntValue.CompareType.GreaterOrEqual;
         inverted.GetComponent<GameplayConditionToFloat>().boolObject = inverted.gameObject;
-        var delayed = ShellWorld.Add<BoolValueDelayed>(null, typeof(BoolValue));
+        var delayed = Shell.Add<BoolValueDelayed>(null, typeof(BoolValue));
         delayed.sourceObject = enough.gameObject;
         delayed.delay = 0.5f;
 
@@ -116,22 +114,22 @@ public class ShellLogicTests
     [Fact]
     public void D2_StopwatchTimerDoMathAndMapsFollowTime()
     {
-        ShellWorld.Start();
-        var running = ShellWorld.Add<DefaultBoolValue>(null, typeof(BoolValue));
+        Shell.Start();
+        var running = Shell.Add<DefaultBoolValue>(null, typeof(BoolValue));
         running.isTrue = true;
-        var watch = ShellWorld.Add<Stopwatch>(null, typeof(FloatValue), typeof(StopwatchSelectSpeed));
+        var watch = Shell.Add<Stopwatch>(null, typeof(FloatValue), typeof(StopwatchSelectSpeed));
         watch.GetComponent<StopwatchSelectSpeed>().boolObject = running.gameObject;
-        var timer = ShellWorld.Add<TimeCounter>(null, typeof(TimeCounterToIntValue), typeof(IntValue));
+        var timer = Shell.Add<TimeCounter>(null, typeof(TimeCounterToIntValue), typeof(IntValue));
         timer.tickInterval = 0.25f;
-        var two = ShellWorld.Add<IntValue>(null);
+        var two = Shell.Add<IntValue>(null);
         two.value = 2;
-        var doubled = ShellWorld.Add<DoMath>(null, typeof(IntValue));
-        var sum = ShellWorld.Add<DoMath>(null, typeof(FloatValue));
+        var doubled = Shell.Add<DoMath>(null, typeof(IntValue));
+        var sum = Shell.Add<DoMath>(null, typeof(FloatValue));
         (sum.sourceObject1, sum.sourceObject2, sum.operation) = (doubled.gameObject, watch.gameObject, DoMath.Operation.Add);
         (doubled.sourceObject1, doubled.sourceObject2, doubled.operation) = (timer.gameObject, two.gameObject, DoMath.Operation.Multiply);
-        var hundred = ShellWorld.Add<IntValue>(null);
+        var hundred = Shell.Add<IntValue>(null);
         hundred.value = 100;
-        var mapped = ShellWorld.Add<MapValue>(null, typeof(ValueMappingComponent), typeof(ValueMappingComponentSource), typeof(FloatValue));
+        var mapped = Shell.Add<MapValue>(null, typeof(ValueMappingComponent), typeof(ValueMappingComponentSource), typeof(FloatValue));
         mapped.inputObject = watch.gameObject;
         mapped.GetComponent<ValueMappingComponentSource>().outputMaxObject = hundred.gameObject;
 
@@ -148,33 +146,37 @@ public class ShellLogicTests
         Assert.InRange(watch.GetComponent<FloatValue>().value, time - 0.25f, time - 0.15f);
     }
 
+    /// <summary>Puts the zoom rig on the main camera, its spring driven by the returned gameplay value.</summary>
+    static FloatValue ZoomRig()
+    {
+        var camera = Shell.Camera.gameObject;
+        camera.AddComponent<CameraZoom>();
+        camera.AddComponent<CameraZoomWorldSettings>();
+        camera.AddComponent<CameraOrthoSizeFromZoom>();
+        var config = ScriptableObject.CreateInstance<CameraZoomConfig>();
+        config.zoomSetups = new List<CameraZoomSetup>
+        {
+            new CameraZoomSetup { name = "phone", physicalSmallerSizeInInches = 5, baseZoom = 2 },
+            new CameraZoomSetup { name = "tablet", physicalSmallerSizeInInches = 12, baseZoom = 1.5f },
+            new CameraZoomSetup { name = "desktop", physicalSmallerSizeInInches = -1, baseZoom = 1 },
+        };
+        camera.AddComponent<CameraBaseZoomFromScreenSize>().zoomConfig = config;
+        camera.AddComponent<CameraReferenceObject>().targetCamera = camera;
+        camera.AddComponent<CameraRenderZoom>();
+        camera.AddComponent<CameraZoomSpring>();
+        var gameplay = Shell.Add<FloatValue>(null);
+        var toZoom = camera.AddComponent<FloatValueToZoom>();
+        (toZoom.floatValueObject, toZoom.zoomRange) = (gameplay.gameObject, new FloatRange(1, 2));
+        return gameplay;
+    }
+
     [Fact]
     public void C1_BaseZoomFromTheScreenSizeAndASpringZoomSetTheOrthoSizeAndViewport()
     {
         FloatValue gameplay = null;
-        ShellWorld.Start(baseScene: () =>
-        {
-            var camera = ShellWorld.Camera.gameObject;
-            camera.AddComponent<CameraZoom>();
-            camera.AddComponent<CameraZoomWorldSettings>();
-            camera.AddComponent<CameraOrthoSizeFromZoom>();
-            var config = ScriptableObject.CreateInstance<CameraZoomConfig>();
-            config.zoomSetups = new List<CameraZoomSetup>
-            {
-                new CameraZoomSetup { name = "phone", physicalSmallerSizeInInches = 5, baseZoom = 2 },
-                new CameraZoomSetup { name = "tablet", physicalSmallerSizeInInches = 12, baseZoom = 1.5f },
-                new CameraZoomSetup { name = "desktop", physicalSmallerSizeInInches = -1, baseZoom = 1 },
-            };
-            camera.AddComponent<CameraBaseZoomFromScreenSize>().zoomConfig = config;
-            camera.AddComponent<CameraReferenceObject>().targetCamera = camera;
-            camera.AddComponent<CameraRenderZoom>();
-            camera.AddComponent<CameraZoomSpring>();
-            gameplay = ShellWorld.Add<FloatValue>(null);
-            var toZoom = camera.AddComponent<FloatValueToZoom>();
-            (toZoom.floatValueObject, toZoom.zoomRange) = (gameplay.gameObject, new FloatRange(1, 2));
-        });
+        Shell.Start(baseScene: () => gameplay = ZoomRig());
         // 1920x1080 at 96 dpi: the smaller side is 11.25 inches, a tablet.
-        var cam = ShellWorld.Camera;
+        var cam = Shell.Camera;
         Assert.Equal(1.5f, cam.GetComponent<CameraZoom>().baseZoom);
         Assert.Equal(14.0625f / 1.5f, cam.orthographicSize, 4);
         var view = FirstInstance<CameraGroup>.Object.viewport.viewRect.rectangle;
@@ -193,19 +195,19 @@ public class ShellLogicTests
     [Fact]
     public void C2_TheCameraFollowsWeightedTargetsAPositionScreenSlotsAndTheSceneAngle()
     {
-        ShellWorld.Start(baseScene: () => ShellWorld.Camera.gameObject.AddComponent<Rotation2D>());
-        var camera = ShellWorld.Camera.transform;
-        var group = ShellWorld.Add<GameCameraWeightedTargetGroup>(null, typeof(CameraReferenceObject));
+        Shell.Start(baseScene: () => Shell.Camera.gameObject.AddComponent<Rotation2D>());
+        var camera = Shell.Camera.transform;
+        var group = Shell.Add<GameCameraWeightedTargetGroup>(null, typeof(CameraReferenceObject));
         group.GetComponent<CameraReferenceObject>().targetCamera = camera.gameObject;
-        ShellWorld.Add<GameCameraWeightedTarget>(group.gameObject).weight = 1;
-        var followed = ShellWorld.Add<GameCameraWeightedTarget>(group.gameObject);
-        (followed.weight, followed.targetObject) = (3, ShellWorld.Add("Target", null));
+        Shell.Add<GameCameraWeightedTarget>(group.gameObject).weight = 1;
+        var followed = Shell.Add<GameCameraWeightedTarget>(group.gameObject);
+        (followed.weight, followed.targetObject) = (3, Shell.Add("Target", null));
         followed.targetObject.transform.position = new Vector3(4, 8, 0);
         FrameLoop.Frame();
         Assert.Equal(new Vector3(3, 6, 0), camera.position);
 
         group.gameObject.SetActive(false);
-        var position = ShellWorld.Add<ApplyPositionToCamera>(null, typeof(CameraReferenceObject), typeof(Position2D));
+        var position = Shell.Add<ApplyPositionToCamera>(null, typeof(CameraReferenceObject), typeof(Position2D));
         position.GetComponent<CameraReferenceObject>().targetCamera = camera.gameObject;
         position.GetComponent<Position2D>().position = new Vector2(-5, 1);
         FrameLoop.Frame();
@@ -213,11 +215,11 @@ public class ShellLogicTests
 
         // A slot is a viewport width (ortho size 5 at 16:9) plus the padding: 20 units.
         position.gameObject.SetActive(false);
-        var walker = ShellWorld.Add("Walker", null);
+        var walker = Shell.Add("Walker", null);
         walker.transform.position = new Vector3(25, 3, 0);
-        var body = ShellWorld.Add<Rigidbody2D>(walker);
+        var body = Shell.Add<Rigidbody2D>(walker);
         body.velocity = new Vector2(4, 0);
-        ShellWorld.Add<CameraSlotMovement>(slots =>
+        Shell.Add<CameraSlotMovement>(slots =>
         {
             (slots.targetObject, slots.padding, slots.yPos) = (walker, 20 - 2 * 5 * 16f / 9, 2);
             slots.GetComponent<SlowDownOnCameraSlotChange>().multiplier = 0.5f;
@@ -228,7 +230,7 @@ public class ShellLogicTests
         Assert.Equal(new Vector3(40, 2, 0), camera.position);
         Assert.Equal(2, body.velocity.x, 3);
 
-        var angle = ShellWorld.Add<CameraRotationFromSceneAngle>(null, typeof(GameSceneReference), typeof(SetCameraRotation));
+        var angle = Shell.Add<CameraRotationFromSceneAngle>(null, typeof(GameSceneReference), typeof(SetCameraRotation));
         angle.GetComponent<GameSceneReference>().sceneObject = FirstInstance<GameSceneManager>.Object.rootScene.gameObject;
         FirstInstance<GameSceneManager>.Object.rootScene.GetComponent<SceneState_Angle>().angle = 30;
         FrameLoop.Frame();
@@ -252,18 +254,18 @@ public class ShellLogicTests
         SoundDefinition enterSound = Sound("enter"), leaveSound = Sound("leave"), atmo = Sound("atmo");
         GameObject door = null;
         ActionState action = null;
-        ShellWorld.Start(level1: cut =>
+        Shell.Start(level1: cut =>
         {
             cut.AddComponent<SceneFinishedState>();
-            door = ShellWorld.Add("Door", cut);
+            door = Shell.Add("Door", cut);
             door.SetActive(false);
             var show = cut.AddComponent<EnterScene_SetObjectActiveState>();
             (show.targetObject, show.activeState) = (door, true);
             cut.AddComponent<EnterScene_PlaySound>().sound = enterSound;
             cut.AddComponent<EnterScene_SetAtmo>().sound = atmo;
             cut.AddComponent<LeaveScene_PlaySound>().sound = leaveSound;
-            var next = ShellWorld.Add("Level 1 Cut 2", null, typeof(GameScene));
-            action = ShellWorld.Add<ActionState>(next);
+            var next = Shell.Add("Level 1 Cut 2", null, typeof(GameScene));
+            action = Shell.Add<ActionState>(next);
             next.AddComponent<EnterScene_RequestAction>().targetObject = action.gameObject;
         });
         Assert.True(door.activeSelf);
@@ -272,9 +274,9 @@ public class ShellLogicTests
         Assert.Null(Playing(leaveSound));
         Assert.Equal(ActionState.State.Idle, action.state);
 
-        ShellWorld.Scene.GetComponent<SceneFinishedState>().waitingForFinish = true;
+        Shell.Scene.GetComponent<SceneFinishedState>().waitingForFinish = true;
         FrameLoop.Frames(3);
-        Assert.Equal("Level 1 Cut 2", ShellWorld.Scene.name);
+        Assert.Equal("Level 1 Cut 2", Shell.Scene.name);
         Assert.Equal(ActionState.State.Requested, action.state);
         Assert.NotNull(Playing(leaveSound));
         Assert.Null(Playing(enterSound));
@@ -284,26 +286,26 @@ public class ShellLogicTests
     public void D6_SceneScriptsAreUpdatedEveryFrameWhileTheirCutIsOn()
     {
         UpdatableSceneScript_StreamMigrateSaveAngle script = null;
-        ShellWorld.Start(level1: cut =>
+        Shell.Start(level1: cut =>
         {
             cut.AddComponent<SceneState_Angle>().getAngleFromParent = false;
-            script = ShellWorld.Add<UpdatableSceneScript_StreamMigrateSaveAngle>(s =>
+            script = Shell.Add<UpdatableSceneScript_StreamMigrateSaveAngle>(s =>
             {
                 s.GetComponent<GameSceneReference>().sceneObject = cut;
-                s.group1Object = ShellWorld.Add("Group 1", s.gameObject);
-                s.group2Object = ShellWorld.Add("Group 2", s.gameObject);
-                s.group1DirectionObject = ShellWorld.Add<Direction2D>(s.gameObject).gameObject;
-                s.group2DirectionObject = ShellWorld.Add<Direction2D>(s.gameObject).gameObject;
+                s.group1Object = Shell.Add("Group 1", s.gameObject);
+                s.group2Object = Shell.Add("Group 2", s.gameObject);
+                s.group1DirectionObject = Shell.Add<Direction2D>(s.gameObject).gameObject;
+                s.group2DirectionObject = Shell.Add<Direction2D>(s.gameObject).gameObject;
                 s.group1DirectionObject.GetComponent<Direction2D>().direction = Vector2.left;
                 s.group2DirectionObject.GetComponent<Direction2D>().direction = Vector2.up;
-                ShellWorld.Add("Walker", s.group1Object);
+                Shell.Add("Walker", s.group1Object);
             }, cut, typeof(GameSceneReference));
         });
-        var angle = ShellWorld.Scene.GetComponent<SceneState_Angle>();
+        var angle = Shell.Scene.GetComponent<SceneState_Angle>();
         Assert.Equal(180, angle.angle, 3);
 
-        ShellWorld.Add("Walker", script.group2Object);
-        ShellWorld.Add("Walker", script.group2Object);
+        Shell.Add("Walker", script.group2Object);
+        Shell.Add("Walker", script.group2Object);
         FrameLoop.Frame();
         Assert.Equal(90, angle.angle, 3);
     }
@@ -311,7 +313,7 @@ public class ShellLogicTests
     [Fact]
     public void D7_FrameTickPhysicsLimitsTheGameFpsWhileInGameAndTicksAtTheTickRate()
     {
-        ShellWorld.Start(level1: cut => cut.AddComponent<SceneState_PhysicsFrequency>());
+        Shell.Start(level1: cut => cut.AddComponent<SceneState_PhysicsFrequency>());
         var tick = FirstInstance<FrameTickManager>.Object;
         FrameLoop.Frame();
         // 24 ticks a second on a 60 Hz display: every second refresh, 30 frames a second.
@@ -330,5 +332,328 @@ public class ShellLogicTests
         ObjectFSMUtils.ChangeToState(Object.FindObjectOfType<ObjectFSM>().transform.Find("Menu").gameObject);
         FrameLoop.Frames(2);
         Assert.Equal((60, 1), (Application.targetFrameRate, QualitySettings.vSyncCount));
+    }
+
+    static GameObject Group(int children)
+    {
+        var group = Shell.Add("Group", null);
+        for (int i = 0; i < children; i++) Shell.Add("Member", group);
+        return group;
+    }
+
+    [Fact]
+    public void D3_SpawnCountsFollowTargetsLimitsEmptyGroupsValuesAndSceneEntry()
+    {
+        SpawnCount onEnter = null;
+        Shell.Start(level1: cut =>
+        {
+            onEnter = Shell.Add<SpawnCount>(cut);
+            var set = cut.AddComponent<EnterScene_SetSpawnCount>();
+            (set.spawnCount, set.count) = (onEnter, 7);
+        });
+        Assert.Equal(7, onEnter.count);
+
+        var target = Shell.Add<IntValue>(null);
+        target.value = 5;
+        var kept = Shell.Add<SpawnCount>(null, typeof(SpawnGroupTarget), typeof(KeepGroupCount), typeof(IntValueToKeepGroupCount), typeof(MaxGroupCount), typeof(Condition_SpawnCountZero), typeof(BoolValue));
+        var group = Group(1);
+        kept.GetComponent<SpawnGroupTarget>().targetGroupObject = kept.GetComponent<KeepGroupCount>().groupObject = group;
+        kept.GetComponent<IntValueToKeepGroupCount>().sourceObject = target.gameObject;
+        (kept.GetComponent<MaxGroupCount>().spawnerObject, kept.GetComponent<MaxGroupCount>().maxCount) = (kept.gameObject, 3);
+        kept.GetComponent<Condition_SpawnCountZero>().groupObject = kept.gameObject;
+        var refill = Shell.Add<SetSpawnCountWhenGroupIsEmpty>(null, typeof(SpawnCount), typeof(SpawnGroupTarget));
+        (refill.spawnerObject, refill.GetComponent<SpawnGroupTarget>().targetGroupObject) = (refill.gameObject, Group(0));
+        var adding = Shell.Add<IntValueToSpawnCount>(null, typeof(SpawnCount));
+        (adding.sourceObject, adding.mode) = (target.gameObject, IntValueToSpawnCount.Mode.Add);
+        FrameLoop.Frames(2);
+        // Five wanted, one there, at most three: two more.
+        Assert.Equal(2, kept.count);
+        Assert.False(kept.GetComponent<BoolValue>().isTrue);
+        Assert.Equal(1, refill.GetComponent<SpawnCount>().count);
+        Assert.Equal(10, adding.GetComponent<SpawnCount>().count);
+
+        Shell.Add("Member", group);
+        Shell.Add("Member", group);
+        FrameLoop.Frame();
+        Assert.Equal(0, kept.count);
+        Assert.True(kept.GetComponent<BoolValue>().isTrue);
+    }
+
+    static GameObject Grid(GameObject cut, int columns, int rows)
+    {
+        var grid = Shell.Add<GridPositionsGenerator>(cut, typeof(Position2DList), typeof(Setup_GeneratePositions));
+        (grid.xCount, grid.yCount, grid.xSpacing, grid.ySpacing) = (columns, rows, 0.4f, 2);
+        return grid.gameObject;
+    }
+
+    static GameObject Spawner(GameObject cut, GameObject crowd, GameObject positions, params Type[] more)
+    {
+        var spawner = Shell.Add("Spawner", cut, more.Concat(new[] { typeof(PositionsListReference), typeof(SpawnInstantiatorReference), typeof(SpawnGroupTarget), typeof(CharacterRepresentationTypeComponent) }).ToArray());
+        spawner.GetComponent<PositionsListReference>().positionsListObject = positions;
+        spawner.GetComponent<SpawnGroupTarget>().targetGroupObject = crowd;
+        spawner.GetComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+        return spawner;
+    }
+
+    static IEnumerable<Vector2> Positions(GameObject group) =>
+        group.transform.Cast<Transform>().Select(t => new Vector2(MathF.Round(t.position.x, 3), MathF.Round(t.position.y, 3)));
+
+    [Fact]
+    public void D4_SpawnersPlaceCrowdsOnGeneratedPositionsAndRefillThem()
+    {
+        GameObject crowd = null, queue = null;
+        Shell.Start(level1: cut =>
+        {
+            crowd = Shell.Add("Crowd", cut);
+            queue = Shell.Add("Queue", cut);
+            Spawner(cut, crowd, Grid(cut, 3, 2), typeof(SpawnCharactersFromPositions_Setup));
+            var refill = Spawner(cut, queue, Grid(cut, 5, 1), typeof(SpawnCharactersFromPositionsAndSpawnCount), typeof(SpawnCount), typeof(KeepGroupCount));
+            (refill.GetComponent<KeepGroupCount>().groupObject, refill.GetComponent<KeepGroupCount>().targetCount) = (queue, 3);
+        }, baseScene: () =>
+        {
+            // The walk-run instantiator makes copies of a blank stand-in for the character prefab.
+            var prefab = new GameObject("Walker");
+            FrameLoop.MakePrefab(prefab);
+            var instantiator = Shell.Add<InstantiatorComponent>(i => i.prefab = prefab, null, typeof(BasicInstantiatorComponent));
+            FirstInstance<CharacterManager>.Object.walkRunInstantiator = instantiator;
+        });
+        // The grid's points reach its edges: one diameter (1.6) plus a diameter and spacing per step.
+        var expected = from y in new[] { -2.6f, 2.6f } from x in new[] { -2.8f, 0, 2.8f } select (x, y);
+        Assert.Equal(expected, Positions(crowd).Select(p => (p.x, p.y)));
+        Assert.Equal(new[] { -4.8f, -2.4f, 0f }, Positions(queue).Select(p => p.x));
+
+        Object.Destroy(queue.transform.GetChild(0).gameObject);
+        FrameLoop.Frames(2);
+        Assert.Equal(new[] { -2.4f, 0f, 2.4f }, Positions(queue).Select(p => p.x));
+    }
+
+    [Theory]
+    [InlineData(Condition_CompareIntValue.CompareType.Greater, 3, 2, true)]
+    [InlineData(Condition_CompareIntValue.CompareType.Greater, 2, 2, false)]
+    [InlineData(Condition_CompareIntValue.CompareType.GreaterOrEqual, 2, 2, true)]
+    [InlineData(Condition_CompareIntValue.CompareType.Equal, 2, 3, false)]
+    [InlineData(Condition_CompareIntValue.CompareType.LessOrEqual, 2, 2, true)]
+    [InlineData(Condition_CompareIntValue.CompareType.Less, 2, 2, false)]
+    [InlineData(Condition_CompareIntValue.CompareType.NotEqual, 2, 3, true)]
+    public void D1_IntComparisonsReadTheirSourcesAndAndIntoTheValue(Condition_CompareIntValue.CompareType type, int value1, int value2, bool expected)
+    {
+        Shell.Start();
+        var source = Shell.Add<IntValue>(null);
+        source.value = value2;
+        var condition = Shell.Add<Condition_CompareIntValue>(c => (c.value1, c.value2Source, c.compareType) = (value1, source.gameObject, type), null, typeof(BoolValue));
+        FrameLoop.Frame();
+        Assert.Equal(expected, condition.GetComponent<BoolValue>().isTrue);
+    }
+
+    [Fact]
+    public void D1_GroupsResolveTheirSourceGroupsFirstAndConsumersFollowAReference()
+    {
+        Shell.Start();
+        var on = Shell.Add<DefaultBoolValue>(d => d.isTrue = true, null, typeof(BoolValue));
+        var off = Shell.Add<DefaultBoolValue>(null, typeof(BoolValue));
+        var outer = Shell.Add<GameplayConditionGroup>(null, typeof(BoolValue));
+        var inner = Shell.Add<GameplayConditionGroup>(g => g.sources = new List<GameObject> { on.gameObject }, null, typeof(BoolValue));
+        outer.sources = new List<GameObject> { inner.gameObject, on.gameObject };
+        var lamp = Shell.Add("Lamp", null);
+        var consumer = Shell.Add<GameplayConditionToGameObjectActiveState>(c => (c.targetObject, c.invertActivation) = (lamp, true), null, typeof(BoolValueReference));
+        consumer.GetComponent<BoolValueReference>().boolValueObject = outer.gameObject;
+        FrameLoop.Frame();
+        Assert.True(outer.GetComponent<BoolValue>().isTrue);
+        Assert.False(lamp.activeSelf);
+
+        inner.sources.Add(off.gameObject);
+        FrameLoop.Frame();
+        Assert.False(inner.GetComponent<BoolValue>().isTrue);
+        Assert.False(outer.GetComponent<BoolValue>().isTrue);
+        Assert.True(lamp.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(DoMath.Operation.Divide, false, 3.5f)]
+    [InlineData(DoMath.Operation.Divide, true, 3)]
+    [InlineData(DoMath.Operation.Subtract, true, 5)]
+    [InlineData(DoMath.Operation.Max, false, 7)]
+    [InlineData(DoMath.Operation.Min, true, 2)]
+    public void D2_DoMathUsesIntMathOnlyWhenBothSourcesAreInts(DoMath.Operation operation, bool ints, float expected)
+    {
+        Shell.Start();
+        var seven = Shell.Add("Seven", null, ints ? typeof(IntValue) : typeof(FloatValue));
+        FloatIntValueUtils.SetValue(seven, 7);
+        var two = Shell.Add<IntValue>(null);
+        two.value = 2;
+        var result = Shell.Add<DoMath>(m => (m.sourceObject1, m.sourceObject2, m.operation) = (seven, two.gameObject, operation), null, typeof(FloatValue));
+        FrameLoop.Frame();
+        Assert.Equal(expected, result.GetComponent<FloatValue>().value);
+    }
+
+    [Theory]
+    [InlineData(1080, 1920, 96, 1.5f, 0.5625f)]
+    [InlineData(1920, 1080, 400, 2, 1)]
+    [InlineData(3840, 2160, 96, 1, 1)]
+    public void C1_TheSmallerPhysicalSidePicksTheBaseZoomAndPortraitZoomsOut(int width, int height, float dpi, float baseZoom, float orientationZoom)
+    {
+        Shell.Start(baseScene: () => ZoomRig(), device: () => (Screen.width, Screen.height, Screen.dpi) = (width, height, dpi));
+        Assert.Equal(baseZoom, Shell.Camera.GetComponent<CameraZoom>().baseZoom);
+        Assert.Equal(14.0625f / (baseZoom * orientationZoom), Shell.Camera.orthographicSize, 3);
+    }
+
+    [Fact]
+    public void D4_GeneratedPositionsAreSortedScaledOffsetAndMovedToZeroInThatOrder()
+    {
+        Position2DList list = null;
+        Shell.Start(level1: cut =>
+        {
+            list = Shell.Add<Position2DList>(cut, typeof(Setup_GeneratePositions), typeof(TransformPositionsGenerator), typeof(SortPositions), typeof(Direction2D),
+                typeof(PositionGeneratorOutputScale), typeof(PositionGeneratorOutputOffset), typeof(PositionGeneratorResetClosestAtZero));
+            foreach (var p in new[] { new Vector3(1, 0), new Vector3(3, 0), new Vector3(2, 1) }) Shell.Add("Point", list.gameObject).transform.position = p;
+            list.GetComponent<Direction2D>().direction = Vector2.left;
+            list.GetComponent<PositionGeneratorOutputScale>().scale = new Vector2(2, 1);
+            list.GetComponent<PositionGeneratorOutputOffset>().offset = Vector2.one;
+        });
+        // Right to left (3,0) (2,1) (1,0); scaled (6,0) (4,1) (2,0); offset (7,1) (5,2) (3,1); (3,1) to zero.
+        Assert.Equal(new[] { new Vector2(4, 0), new Vector2(2, 1), Vector2.zero }, list.positions.AsArray().ToArray());
+    }
+
+    [Theory]
+    [InlineData(FrameTickManager.UpdateMode.OnFrame, true, false, 12)]
+    [InlineData(FrameTickManager.UpdateMode.OnFrame, false, false, 6)]
+    [InlineData(FrameTickManager.UpdateMode.OnPostPhysics, false, false, 0)]
+    [InlineData(FrameTickManager.UpdateMode.OnPostPhysics, false, true, 1)]
+    public void D7_TheTickModeDecidesWhichFramesTick(FrameTickManager.UpdateMode mode, bool everyFrame, bool skipFrame, int ticks)
+    {
+        Shell.Start();
+        var tick = FirstInstance<FrameTickManager>.Object;
+        (tick.updateMode, tick.updateEveryFrame, tick.skipFrame) = (mode, everyFrame, skipFrame);
+        int start = tick.tickCount;
+        // 12 frames at 60 Hz: a 24 Hz tick lands on every second one, as no late ticks are caught up.
+        FrameLoop.Frames(12);
+        Assert.Equal(ticks, tick.tickCount - start);
+    }
+
+    [Fact]
+    public void C2_ASlotTrackerStepsTheCameraAlongItsDirectionWhenTheSlotChanges()
+    {
+        Shell.Start();
+        var tracker = Shell.Add<SlotTracker1D>(t => t.width = 10, null, typeof(Position1D), typeof(Direction2D), typeof(SlotTrackerCameraMovement));
+        tracker.GetComponent<Direction2D>().direction = Vector2.up;
+        var position = tracker.GetComponent<Position1D>();
+        position.position = 14;
+        FrameLoop.Frame();
+        Assert.Equal(new Vector3(0, 10, 0), Shell.Camera.transform.position);
+        Shell.Camera.transform.position = Vector3.zero;
+        position.position = 12;
+        FrameLoop.Frame();
+        Assert.Equal(Vector3.zero, Shell.Camera.transform.position);
+        position.position = 26;
+        FrameLoop.Frame();
+        Assert.Equal(new Vector3(0, 30, 0), Shell.Camera.transform.position);
+    }
+
+    [Fact]
+    public void D5_LeavingClearsTheGroupAndEnteringBlendsTheMixerSnapshots()
+    {
+        var mixer = new UnityEngine.Audio.AudioMixer();
+        UnityEngine.Audio.AudioMixerSnapshot calm = new() { audioMixer = mixer }, loud = new() { audioMixer = mixer };
+        GameObject group = null;
+        Shell.Start(level1: cut =>
+        {
+            cut.AddComponent<SceneFinishedState>();
+            group = Shell.Add("Group", cut, typeof(LeaveScene_DestroyGroupCharacters));
+            Shell.Add("Walker", group);
+            Shell.Add("Walker", group);
+            var next = Shell.Add("Level 1 Cut 2", null, typeof(GameScene), typeof(EnterScene_SetMixerSnapshots));
+            var blend = next.GetComponent<EnterScene_SetMixerSnapshots>();
+            (blend.mixerSnapshots1, blend.mixerSnapshots2, blend.lerp, blend.transitionTime) = (calm, loud, 0.25f, 2);
+        });
+        Assert.Equal(2, group.transform.childCount);
+
+        Shell.Scene.GetComponent<SceneFinishedState>().waitingForFinish = true;
+        FrameLoop.Frames(3);
+        Assert.Equal(0, group.transform.childCount);
+        Assert.Equal(new[] { calm, loud }, mixer.transitionSnapshots);
+        Assert.Equal(new[] { 0.75f, 0.25f }, mixer.transitionWeights);
+        Assert.Equal(2, mixer.transitionTime);
+    }
+
+    [Fact]
+    public void C1_CullingSeesAWiderViewThanIsDrawnAndTheCameraTakesItsDisplayAndSorting()
+    {
+        Shell.Start(baseScene: () => Shell.Camera.gameObject.AddComponent<CameraCullingFixTag>().orthoSizeOffset = 3);
+        var cam = Shell.Camera;
+        cam.GetComponent<GameCameraManager>().cameraId = 1;
+        float drawn = cam.orthographicSize, culled = 0;
+        Camera.onPreCull += c => culled = c.orthographicSize;
+        FrameLoop.Frame();
+        Assert.Equal((drawn + 3, drawn), (culled, cam.orthographicSize));
+        Assert.Equal((1, UnityEngine.Rendering.OpaqueSortMode.NoDistanceSort), (cam.targetDisplay, cam.opaqueSortMode));
+    }
+
+    [Fact]
+    public void D2_ValueOperatorsMeasureLimitDifferenceMultiplyEaseAndRange()
+    {
+        Shell.Start();
+        var a = Shell.Add<Position2D>(null);
+        var b = Shell.Add("B", null);
+        b.transform.position = new Vector3(3, 4, 0);
+        var distance = Shell.Add<CalculateDistance>(d => (d.obj1, d.obj2) = (a.gameObject, b), null, typeof(FloatValue));
+        var doubled = Shell.Add<MultiplyValue>(m => (m.valueObject1, m.valueObject2) = (distance.gameObject, Shell.Add<IntValue>(null).gameObject), null, typeof(FloatValue));
+        doubled.valueObject2.GetComponent<IntValue>().value = 2;
+        var eased = Shell.Add<FloatMoveTowardsValue>(m => (m.targetFloatObject, m.maxDeltaPerSecond) = (distance.gameObject, 6), null, typeof(FloatValue));
+        var max = Shell.Add<IntValue>(null);
+        max.value = 4;
+        var limited = Shell.Add<IntValueLimiter>(null, typeof(IntValue), typeof(IntValueToIntValueMax));
+        limited.GetComponent<IntValueToIntValueMax>().sourceObject = max.gameObject;
+        var change = Shell.Add<IntValueDifference>(d => d.sourceObject = limited.gameObject, null, typeof(IntValue));
+        var range = Shell.Add<FloatValuesToRange>(r => (r.minFloatObject, r.maxFloatObject, r.padding) = (eased.gameObject, doubled.gameObject, 0.3f), null, typeof(FloatRangeComponent));
+        var length = Shell.Add<RangeToIntValue>(r => r.rangeObject = range.gameObject, null, typeof(IntValue));
+        var curve = Shell.Add<MapValueWithCurve>(m => (m.inputObject, m.curve) = (distance.gameObject, new AnimationCurve(new Keyframe(0, 0, 0.1f, 0.1f), new Keyframe(10, 1, 0.1f, 0.1f))), null, typeof(FloatValue));
+
+        limited.GetComponent<IntValue>().value = 9;
+        FrameLoop.Seconds(0.5f);
+        Assert.Equal((5f, 10f, 0.5f), (distance.GetComponent<FloatValue>().value, doubled.GetComponent<FloatValue>().value, curve.GetComponent<FloatValue>().value));
+        float easedValue = eased.GetComponent<FloatValue>().value;
+        Assert.InRange(easedValue, 2.9f, 3.2f);
+        Assert.Equal(4, limited.GetComponent<IntValue>().value);
+        Assert.Equal(0, change.GetComponent<IntValue>().value);
+        Assert.Equal(easedValue - 0.3f, range.GetComponent<FloatRangeComponent>().range.min, 3);
+        Assert.Equal(10.3f, range.GetComponent<FloatRangeComponent>().range.max, 3);
+        Assert.Equal(Mathf.RoundToInt(10.6f - easedValue), length.GetComponent<IntValue>().value);
+
+        max.value = 6;
+        limited.GetComponent<IntValue>().value = 6;
+        FrameLoop.Frame();
+        Assert.Equal(2, change.GetComponent<IntValue>().value);
+        FrameLoop.Seconds(1);
+        Assert.Equal((5f, 0), (eased.GetComponent<FloatValue>().value, change.GetComponent<IntValue>().value));
+    }
+
+    [Fact]
+    public void D1_ATrueConditionPlaysItsSoundRequestsTheActionOnceAndFinishesTheCut()
+    {
+        var loop = Sound("loop");
+        DefaultBoolValue done = null;
+        Shell.Start(level1: cut =>
+        {
+            done = Shell.Add<DefaultBoolValue>(cut, typeof(BoolValue), typeof(GameplayConditionToSound));
+            done.GetComponent<GameplayConditionToSound>().sound = loop;
+            cut.AddComponent<SceneFinishedState>();
+            cut.AddComponent<GameplayConditionToSceneFinished>().source = done.gameObject;
+            Shell.Add("Level 1 Cut 2", null, typeof(GameScene));
+        });
+        var action = Shell.Add<ActionState>(null);
+        Shell.Add<GameplayConditionToActionRequest>(r => (r.sourceObject, r.targetActionObject, r.maxFinishCount) = (done.gameObject, action.gameObject, 1), null);
+        FrameLoop.Frame();
+        Assert.Null(Playing(loop));
+        Assert.Equal(ActionState.State.Idle, action.state);
+
+        done.isTrue = true;
+        FrameLoop.Frame();
+        Assert.NotNull(Playing(loop));
+        Assert.Equal(ActionState.State.Requested, action.state);
+        (action.state, action.finishCount) = (ActionState.State.Idle, 1);
+        FrameLoop.Frames(3);
+        Assert.Equal(ActionState.State.Idle, action.state);
+        Assert.Equal("Level 1 Cut 2", Shell.Scene.name);
+        Assert.Null(Playing(loop));
     }
 }

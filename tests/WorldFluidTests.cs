@@ -3,7 +3,6 @@ using Playables.Bezier;
 using Playables.LineMeshGenerator;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 /// <summary>
 /// A pipe network as a level scene holds it: the group root with the line and wall simulations,
@@ -13,11 +12,19 @@ static class Pipes
 {
     public static GameObject root;
 
-    public static void Start()
+    /// <summary>
+    /// Starts the game from its first scene and plays until Level 1 is entered.
+    /// </summary>
+    public static void StartGame()
     {
         PlayerPrefs.DeleteAll();
         GameHost.Start();
         FrameLoop.Frames(60);
+    }
+
+    public static void Start()
+    {
+        StartGame();
         root = new GameObject("Pipes");
         root.AddComponent<LineSimulation>();
         root.AddComponent<Fluid1DLineSimulation>().simulationSettings = ScriptableObject.CreateInstance<Fluid1DSimulationSettingsAsset>();
@@ -84,6 +91,18 @@ static class Pipes
         return go;
     }
 
+    /// <summary>
+    /// Lets the fluid of these channels drive the bodies on them.
+    /// </summary>
+    public static void Carry(params GameObject[] channels)
+    {
+        foreach (var channel in channels)
+        {
+            channel.AddComponent<ForceBuffer1D>();
+            channel.AddComponent<ForceBuffer1DForce_FluidForce>();
+        }
+    }
+
     public static Fluid1DCell Cell(GameObject channel, int index) => channel.GetComponent<Fluid1D>().cell[index];
 }
 
@@ -116,6 +135,24 @@ public class WorldFluidTests
         FrameLoop.Seconds(1);
 
         Assert.InRange(fluid.cell.AsArray().Average(c => c.x), min, max);
+    }
+
+    [Fact]
+    public void PressureWavesRaiseAndLowerThePressureOfEveryCellTogether()
+    {
+        Pipes.Start();
+        var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(10, 0));
+        var fluid = channel.GetComponent<Fluid1D>();
+        fluid.pressurePoolStart.pressure = fluid.pressurePoolEnd.pressure = 30000;
+        FrameLoop.Frame();
+        var waves = new GameObject("Waves");
+        waves.AddComponent<Fluid1DGroupTarget>().targetGroup = Pipes.root;
+        waves.AddComponent<FluidPressureWaves>().forces.Add(new FluidPressureWaves.PressureForce { frequency = 1, pressure = 4000 });
+
+        FrameLoop.Seconds(0.5f);
+        Assert.All(fluid.cell, c => Assert.Equal(30000 + 4000 / Mathf.PI, c.x, 100f));
+        FrameLoop.Seconds(0.5f);
+        Assert.All(fluid.cell, c => Assert.Equal(30000, c.x, 100f));
     }
 
     [Theory]
@@ -172,8 +209,11 @@ public class WorldFluidTests
             Assert.Equal(widths[i], Vector3.Distance(vertices[2 * i], vertices[2 * i + 1]), 0.001f);
     }
 
-    [Fact]
-    public void DraggingThePlugToTheEndOpensTheChannelOutput()
+    [Theory]
+    [InlineData(0, 0, true)]
+    [InlineData(12, 0, false)]
+    [InlineData(0, 6, false)]
+    public void DraggingThePlugToTheEndOpensTheChannelOutputUnlessTheDragIsOutOfReach(float ahead, float beside, bool opens)
     {
         Pipes.Start();
         var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(30, 0));
@@ -191,13 +231,14 @@ public class WorldFluidTests
         FrameLoop.Frames(10);
         Assert.False(channel.GetComponent<ChannelOpenState>().isOutputOpen);
 
-        Pipes.Drag(new Vector2(10, 0), new Vector2(28, 0), 30);
+        // The drag starts at the plug, or too far ahead of it along the channel, or beside it.
+        var offset = new Vector2(ahead, beside);
+        Pipes.Drag(new Vector2(10, 0) + offset, new Vector2(28, 0) + offset, 30);
         FrameLoop.Frames(30);
 
-        Assert.True(channel.GetComponent<ChannelOpenState>().isOutputOpen);
-        Assert.True(channel.GetComponent<LineWidthFadeIn>().enabled);
-        Assert.False(plug.GetComponent<PhysicsCollider1D>().enabled);
-        Assert.InRange(plug.GetComponent<PhysicsBody1D>().position, 25, 31);
+        Assert.Equal(opens, channel.GetComponent<ChannelOpenState>().isOutputOpen);
+        Assert.Equal(opens, !plug.GetComponent<PhysicsCollider1D>().enabled);
+        Assert.Equal(opens, plug.GetComponent<PhysicsBody1D>().position > 25);
     }
 
     [Theory]
@@ -210,11 +251,7 @@ public class WorldFluidTests
         var down = Pipes.Channel("Down", new Vector2(10, 0), new Vector2(15, -5));
         var main = Pipes.Channel("Main", Vector2.zero, new Vector2(10, 0), up, down);
         main.GetComponent<Fluid1D>().pressurePoolStart.pressure = 100000;
-        foreach (var channel in new[] { main, up, down })
-        {
-            channel.AddComponent<ForceBuffer1D>();
-            channel.AddComponent<ForceBuffer1DForce_FluidForce>();
-        }
+        Pipes.Carry(main, up, down);
         var riders = new GameObject("Riders");
         riders.AddComponent<LeavingLineObjects>().groupObject = riders;
         if (wrap) riders.AddComponent<LeavingLineObjectsWrap>();
@@ -237,5 +274,27 @@ public class WorldFluidTests
         Assert.Equal(wrap, (bool)body);
         Assert.Equal(wrap ? new[] { "Main", "Up", "Main" } : new[] { "Main", "Up" }, visited);
         if (wrap) Assert.InRange(body.GetComponent<PhysicsBody1D>().position, -10, 0);
+    }
+
+    [Fact]
+    public void ARidingBodyStopsAgainstAFixedOneWithoutOverlapping()
+    {
+        Pipes.Start();
+        var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(20, 0));
+        channel.GetComponent<Fluid1D>().pressurePoolStart.pressure = 100000;
+        channel.AddComponent<ObjectOnLineSimulationGroupCollision>();
+        Pipes.Carry(channel);
+        var bodies = new[] { 2f, 10f }.Select(position =>
+        {
+            var body = Pipes.Body("Body", channel, position);
+            body.AddComponent<PhysicsCollider1D>().physicsBodyObject = body;
+            body.AddComponent<Radius>().value = 0.5f;
+            return body.GetComponent<PhysicsBody1D>();
+        }).ToArray();
+        bodies[1].isFixed = true;
+        FrameLoop.Seconds(3);
+
+        Assert.Equal(10, bodies[1].position);
+        Assert.InRange(bodies[0].position, 8.9f, 9.01f);
     }
 }

@@ -637,17 +637,17 @@ public class WorldMiscTests
     public void EachCutFadesInItsAtmosphere()
     {
         var atmos = new[] { World.Sound("Wind", true), World.Sound("Sea", true), null };
-        Shell.Start(levels: b => Shell.BuildLevel(b, 3, (scene, k) => scene.AddComponent<EnterScene_SetAtmo>().sound = atmos[k]));
-        Shell.PlayUntilLoaded();
+        ShellPlay.Start(levels: b => ShellPlay.BuildLevel(b, 3, (scene, k) => scene.AddComponent<EnterScene_SetAtmo>().sound = atmos[k]));
+        ShellPlay.PlayUntilLoaded();
         FrameLoop.Seconds(1);
         float Volume(SoundDefinition atmo) => Playing(atmo).Select(i => i.normalizedVolume).DefaultIfEmpty(0).Single();
         Assert.Equal((1f, 0f), (Volume(atmos[0]), Volume(atmos[1])));
-        Shell.FinishCurrentCut();
+        ShellPlay.FinishCurrentCut();
         FrameLoop.Seconds(1);
         Assert.Equal((0f, 1f), (Volume(atmos[0]), Volume(atmos[1])));
-        Shell.FinishCurrentCut();
+        ShellPlay.FinishCurrentCut();
         FrameLoop.Seconds(1);
-        Assert.Equal("L1 S2", Shell.Group.currentScene.name);
+        Assert.Equal("L1 S2", ShellPlay.Group.currentScene.name);
         Assert.Equal((0f, 0f), (Volume(atmos[0]), Volume(atmos[1])));
     }
 

@@ -23,7 +23,8 @@ public class SimpleScreenshot : MonoBehaviour {
     }
 
     public string GetName() {
-        var folder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+        // DoNotVerify gives the desktop path even where that folder does not exist yet.
+        var folder = Environment.GetFolderPath(Environment.SpecialFolder.Desktop, Environment.SpecialFolderOption.DoNotVerify);
         return string.Format("{0}/screenshots/screen_{1}.png", folder, System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
     }
 }
