@@ -25,7 +25,7 @@ static class World
     {
         var body = Add("Body", parent).AddComponent<Rigidbody2D>();
         body.gravityScale = 0f;
-        body.position = position;
+        body.transform.position = position;
         return body;
     }
 
@@ -197,6 +197,27 @@ public class WorldForceTests
         Assert.Equal(scale * plainMoved.y, modifiedBody.position.y, 3);
     }
 
+    // The player steers the suction to the hole: only bodies in the pressed pointer's direction are pulled in.
+    [Fact]
+    public void ThePressedPointerChoosesWhichBodiesThePullToTheHoleTakes()
+    {
+        World.Start();
+        var group = World.ForceGroup(new Vector2(5, 0), new Vector2(0, 5));
+        group.AddComponent<ForceBufferForce_ToHole>();
+        group.AddComponent<ForceBufferForce_ToHoleInputAnglesFromMouse>();
+        var bodies = group.GetComponentsInChildren<Rigidbody2D>();
+        Input.mousePosition = Camera.main.WorldToScreenPoint(new Vector3(3, 0.5f, 0));
+        Input.SetMouseButton(0, true);
+        FrameLoop.Frames(5);
+        Assert.True(bodies[0].velocity.x < -1);
+        Assert.Equal(Vector2.zero, bodies[1].velocity);
+        Input.SetMouseButton(0, false);
+        FrameLoop.Frames(2);
+        var stopped = bodies[0].velocity;
+        FrameLoop.Frames(3);
+        Assert.Equal(stopped, bodies[0].velocity);
+    }
+
     [Fact]
     public void NoiseForcesMoveEachBodyItsOwnWay()
     {
@@ -283,6 +304,52 @@ public class WorldForceTests
         var bodies = singers.Select(s => s.GetComponent<Rigidbody2D>()).ToArray();
         Assert.True(bodies[0].position.x > 0 && bodies[2].position.x < 3);
         Assert.Equal(new Vector2(10, 0), bodies[3].position);
+    }
+
+    // A choir script spreads a singer's note to the others of its cluster.
+    [Fact]
+    public void ASingersNoteSpreadsThroughItsCluster()
+    {
+        World.Start();
+        var singers = World.Singers(new Vector2(0, 0), new Vector2(1.5f, 0), new Vector2(10, 0));
+        FirstInstance<CharacterManager>.Object.soundScale.tones.Add(new Tone { tonePitch = TonePitch.C2, sound = World.Sound("C2") });
+        var choir = singers[0].transform.parent.gameObject;
+        choir.SetActive(false);
+        foreach (var singer in singers) singer.gameObject.AddComponent<ClusterMember>();
+        choir.AddComponent<ClusterCollection>().mainCluster = new Cluster();
+        choir.AddComponent<ClusterSettings>().dist = 2;
+        choir.AddComponent<ChildrenToClusterCollection>();
+        choir.SetActive(true);
+        World.Add("Script").AddComponent<UpdatableSceneScript_SingClusterSpread>().targetObject = choir;
+        singers[0].tonePitch = TonePitch.C2;
+        singers[0].isSinging = true;
+        FrameLoop.Frames(3);
+        Assert.Equal(new[] { (true, TonePitch.C2), (true, TonePitch.C2), (false, TonePitch.A1) }, singers.Select(s => (s.isSinging, s.tonePitch)));
+    }
+
+    // A repelling effector springs to the group's first character and pushes harder the faster it moves.
+    [Fact]
+    public void ARepelEffectorFollowsTheFirstCharacterOfItsGroup()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var repel = World.Add("Repel", null, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(PointEffector2D));
+        repel.GetComponent<Rigidbody2D>().gravityScale = 0;
+        repel.GetComponent<Collider2D>().isTrigger = repel.GetComponent<Collider2D>().usedByEffector = true;
+        repel.AddComponent<RepelEffector>().target = group.gameObject;
+        FrameLoop.Frames(3);
+        Assert.False(repel.GetComponent<Collider2D>().enabled);
+
+        var character = CharacterHarness.Spawn(group, new Vector2(2, 1));
+        FrameLoop.Frames(3);
+        Assert.True(repel.GetComponent<Collider2D>().enabled);
+        Assert.Equal(new Vector2(2, 1), repel.GetComponent<Rigidbody2D>().position);
+        CharacterPhysicsRigidbodyStateUtils.MoveByOffset(character.physicsRigidbodyState, character.outOfScreen, character.inputObjectState, new Vector2(4, 0));
+        FrameLoop.Seconds(0.3f);
+        Assert.True(repel.GetComponent<PointEffector2D>().forceMagnitude < 0);
+        FrameLoop.Seconds(3);
+        Assert.True(Vector2.Distance(new Vector2(6, 1), repel.GetComponent<Rigidbody2D>().position) < 0.1f);
+        Assert.Equal(0, repel.GetComponent<PointEffector2D>().forceMagnitude, 2);
     }
 
     // E13: a character outside its group's circle or square is pushed back towards the group.

@@ -27,11 +27,15 @@ public class WorldMiscTests
     [InlineData("Colliders")]
     [InlineData("Children")]
     [InlineData("Local")]
+    [InlineData("Renderer")]
+    [InlineData("RectTransform")]
     public void WorldRectanglesFollowTheirSource(string source)
     {
         World.Start();
-        var go = World.Add("Rectangle", null, typeof(WorldRectangle));
+        var go = World.Add("Rectangle");
         go.SetActive(false);
+        if (source == "RectTransform") go.AddComponent<RectTransform>().sizeDelta = new Vector2(4, 2);
+        go.AddComponent<WorldRectangle>();
         go.transform.position = new Vector3(10, 20, 0);
         var view = CameraView();
         Rect expected = default;
@@ -62,6 +66,15 @@ public class WorldMiscTests
                 go.AddComponent<WorldRectangleFromChildren>();
                 expected = Rect.MinMaxRect(7, 21, 12, 25);
                 break;
+            case "Renderer":
+                go.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(200, 100), new Rect(0, 0, 200, 100), new Vector2(0.5f, 0.5f));
+                go.AddComponent<WorldRectangleFromRendererBounds>();
+                expected = Rect.MinMaxRect(9, 19.5f, 11, 20.5f);
+                break;
+            case "RectTransform":
+                go.AddComponent<WorldRectangleFromTransform>();
+                expected = Rect.MinMaxRect(8, 19, 12, 21);
+                break;
             case "Local":
                 go.transform.localScale = new Vector3(2, 2, 1);
                 go.AddComponent<LocalRectangle>().rect = new Rect(-1, -1, 2, 2);
@@ -75,6 +88,26 @@ public class WorldMiscTests
         FrameLoop.Frames(1);
         if (!source.EndsWith("Screen")) expected.x += 1;
         AssertRect(expected, go.GetComponent<WorldRectangle>().rect);
+    }
+
+    [Theory]
+    [InlineData(-8, 0)]
+    [InlineData(-2, 3)]
+    public void ParticlesAreEmittedOverTheRectangleAboveTheGround(float groundY, float lift)
+    {
+        World.Start();
+        var area = World.Add("Area", null, typeof(WorldRectangle));
+        area.GetComponent<WorldRectangle>().rect = Rect.MinMaxRect(0, -5, 10, 5);
+        var ground = World.Add("Ground");
+        ground.transform.position = new Vector3(0, groundY, 0);
+        var particles = World.Add("Particles", null, typeof(ParticleSystem));
+        var bounds = particles.AddComponent<ParticleBoundsFromWorldRect>();
+        bounds.rectObject = area;
+        bounds.groundObject = ground;
+        FrameLoop.Frames(1);
+        var shape = particles.GetComponent<ParticleSystem>().shape;
+        Assert.Equal(new Vector3(10, 10, 0), shape.scale);
+        Assert.Equal(new Vector3(5, lift, 0), shape.position);
     }
 
     [Fact]
@@ -196,6 +229,38 @@ public class WorldMiscTests
         Assert.Equal(view.xMax + 3 - view.width - 1, kept.transform.position.x, 3);
         FrameLoop.Frames(2);
         Assert.Equal(2, actor.GetComponent<IntValue>().value);
+    }
+
+    // Characters walking past the end of their group's range are wrapped back, destroyed or moved to another group.
+    [Theory]
+    [InlineData("Wrap")]
+    [InlineData("Destroy")]
+    [InlineData("ChangeGroup")]
+    public void CharactersPastTheRangeEndAreActedOn(string action)
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var other = CharacterHarness.Group();
+        var walker = CharacterHarness.Spawn(group, new Vector2(7, 0));
+        var stayer = CharacterHarness.Spawn(group, new Vector2(0, 0));
+        var direction = World.Add("Direction", null, typeof(Direction2D), typeof(FloatRangeComponent));
+        direction.GetComponent<Direction2D>().direction = Vector2.right;
+        direction.GetComponent<FloatRangeComponent>().range = new FloatRange(-5, 5);
+        CharacterHarness.SceneObject<DirectionalCharacterGroupEndReached>(end =>
+        {
+            end.directionObject = direction;
+            end.groupObject = group.gameObject;
+            if (action == "Wrap") end.gameObject.AddComponent<DirectionalCharacterGroupEndReachedWrap>();
+            if (action == "Destroy") end.gameObject.AddComponent<DirectionalCharacterGroupEndReachedDestroy>();
+            if (action == "ChangeGroup") end.gameObject.AddComponent<DirectionalCharacterGroupEndReachedChangeGroup>().targetGroupObject = other.gameObject;
+        });
+        FrameLoop.Frames(3);
+
+        Assert.Equal(new[] { stayer }.Concat(action == "Wrap" ? new[] { walker } : new Character[0]), group.groupObjects.OrderBy(c => c == walker));
+        Assert.Equal(action == "Destroy", !walker || !walker.gameObject.activeInHierarchy);
+        if (action == "Wrap") Assert.Equal(-3, walker.physicsPosition.x, 1);
+        if (action == "ChangeGroup") Assert.Equal(new[] { walker }, other.groupObjects);
+        Assert.Equal(Vector2.zero, stayer.physicsPosition);
     }
 
     [Fact]
@@ -567,6 +632,25 @@ public class WorldMiscTests
         Assert.Equal(loud, Assert.Single(Playing(sound)).normalizedVolume > 0.1f);
     }
 
+    // Each cut of a level fades in its own atmosphere and the one before fades out; a cut without one is silent.
+    [Fact]
+    public void EachCutFadesInItsAtmosphere()
+    {
+        var atmos = new[] { World.Sound("Wind", true), World.Sound("Sea", true), null };
+        ShellPlay.Start(levels: b => ShellPlay.BuildLevel(b, 3, (scene, k) => scene.AddComponent<EnterScene_SetAtmo>().sound = atmos[k]));
+        ShellPlay.PlayUntilLoaded();
+        FrameLoop.Seconds(1);
+        float Volume(SoundDefinition atmo) => Playing(atmo).Select(i => i.normalizedVolume).DefaultIfEmpty(0).Single();
+        Assert.Equal((1f, 0f), (Volume(atmos[0]), Volume(atmos[1])));
+        ShellPlay.FinishCurrentCut();
+        FrameLoop.Seconds(1);
+        Assert.Equal((0f, 1f), (Volume(atmos[0]), Volume(atmos[1])));
+        ShellPlay.FinishCurrentCut();
+        FrameLoop.Seconds(1);
+        Assert.Equal("L1 S2", ShellPlay.Group.currentScene.name);
+        Assert.Equal((0f, 0f), (Volume(atmos[0]), Volume(atmos[1])));
+    }
+
     [Fact]
     public void ALinearSoundPlaysOnceAndThenIsFinished()
     {
@@ -624,12 +708,15 @@ public class WorldMiscTests
         Assert.Empty(Playing(sound));
     }
 
-    [Fact]
-    public void SaturatedSoundsPlayTheNearestRequestsUpToTheLimitPerFrame()
+    [Theory]
+    [InlineData(3, float.PositiveInfinity, 3)]
+    [InlineData(10, 2.5f, 2)]
+    public void SaturatedSoundsPlayTheNearestRequestsUpToTheLimitPerFrame(int maxPerFrame, float maxDistance, int played)
     {
         World.Start();
         var steps = FirstInstance<SaturatedSoundManagerList>.Object.stepPlayer;
-        steps.maxPlayCountPerFrame = 3;
+        steps.maxPlayCountPerFrame = maxPerFrame;
+        steps.GetComponent<SaturatedSoundDistanceFilter>().maxDistanceFromCenter = maxDistance;
         var camera = (Vector2)Camera.main.transform.position;
         var owners = Enumerable.Range(0, 5).Select(i => World.Add("Walker " + i)).ToArray();
         for (int i = 0; i < owners.Length; i++)
@@ -639,11 +726,54 @@ public class WorldMiscTests
         }
         FrameLoop.Frames(1);
         Assert.Empty(steps.requests);
-        Assert.Equal(owners.Skip(2).Reverse().Select(o => o.transform), FindObjectsOwners(steps.sound));
+        Assert.Equal(owners.Reverse().Take(played).Select(o => o.transform), FindObjectsOwners(steps.sound));
+    }
+
+    [Fact]
+    public void AConditionPlaysItsSoundWhileItIsTrue()
+    {
+        World.Start();
+        var sound = World.Sound("Alarm", true);
+        var go = World.Add("Condition", null, typeof(BoolValue));
+        var condition = go.AddComponent<Condition_CompareIntValue>();
+        condition.value1 = 1;
+        condition.value2 = 2;
+        go.AddComponent<GameplayConditionToSound>().sound = sound;
+        FrameLoop.Frames(2);
+        Assert.Empty(Playing(sound));
+        condition.value1 = 3;
+        FrameLoop.Frames(2);
+        Assert.Single(Playing(sound));
+        condition.value1 = 0;
+        FrameLoop.Frames(2);
+        Assert.Empty(Playing(sound));
     }
 
     static Transform[] FindObjectsOwners(SoundDefinition sound) =>
         Object.FindObjectsOfType<SoundInstance>().Where(i => i.definition == sound && i.isAlive).Select(i => i.owner).OrderBy(t => t.position.x).ToArray();
+
+    // A condition that stays true requests the wave again each time it has finished, up to the maximum.
+    [Fact]
+    public void ATrueConditionRepeatsTheWaveUpToItsMaximum()
+    {
+        World.Start();
+        var singers = World.Singers(new Vector2(0, 0), new Vector2(3, 0));
+        var wave = World.Add("Wave", null, typeof(WaveComponent), typeof(Wave_Sing), typeof(WaveDelayLinear));
+        var action = World.Add("Action", null, typeof(ActionState));
+        action.SetActive(false);
+        action.AddComponent<Action_CreateWave>().waveObject = wave;
+        action.AddComponent<ActionTarget>().targetObject = singers[0].transform.parent.gameObject;
+        action.SetActive(true);
+        var condition = World.Add("Condition", null, typeof(BoolValue));
+        var request = condition.AddComponent<GameplayConditionToActionRequest>();
+        request.sourceObject = condition;
+        request.targetActionObject = action;
+        request.maxFinishCount = 2;
+        FrameLoop.Seconds(2);
+        var state = action.GetComponent<ActionState>();
+        Assert.Equal((ActionState.State.Idle, 2, 2), (state.state, state.startCount, state.finishCount));
+        Assert.Empty(wave.GetComponent<WaveComponent>().actionWaveData);
+    }
 
     // E16: a splash at the water surface pushes the bodies around it and spawns its effect in the splash container.
     [Theory]
@@ -756,6 +886,25 @@ public class WorldMiscTests
         Assert.Equal(new Vector3(x, 0, 0), mirrored.transform.position);
         Assert.Equal(rotation, flipped.transform.eulerAngles.z, 3);
         Assert.Equal(angle, turned.transform.eulerAngles.z, 3);
+    }
+
+    // An effect plays one of its animations once when it appears and is taken back when it ends.
+    [Fact]
+    public void AnEffectPlaysOnceAndGoesWhenItsAnimationEnds()
+    {
+        World.Start();
+        var effects = World.Instantiator("Effect");
+        effects.prefab.AddComponent<SpriteAnimationRendering>();
+        effects.prefab.AddComponent<SpriteAnimationPlayer>();
+        effects.prefab.AddComponent<PlayAnimationOnceAfterEnable>().animations = new System.Collections.Generic.List<SpriteAnimation> { CharacterHarness.Anim("Puff", 4) };
+        effects.prefab.AddComponent<DestroyWhenAnimationFinished>();
+        FrameLoop.Frames(1);
+        var effect = InstantiatorUtils.Create(effects, effects.transform, new Vector3(1, 2, 0));
+        FrameLoop.Frames(2);
+        Assert.True(effect && effect.activeInHierarchy);
+        Assert.Equal("Puff", effect.GetComponent<SpriteAnimationPlayer>().currentAnim.name);
+        FrameLoop.Seconds(1);
+        Assert.False(effect && effect.activeInHierarchy);
     }
 
     [Fact]
