@@ -288,4 +288,15 @@ static class CharacterHarness
         Pointer(world, true);
         Pointer(world, false);
     }
+
+    /// <summary>
+    /// A spawner of type T under the current game scene, spawning walking characters into group.
+    /// </summary>
+    public static T Spawner<T>(CharacterGroup group, System.Action<T> setup = null) where T : Component => SceneObject<T>(spawner =>
+    {
+        spawner.gameObject.AddComponent<SpawnInstantiatorReference>();
+        spawner.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = group.gameObject;
+        spawner.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+        setup?.Invoke(spawner);
+    });
 }
