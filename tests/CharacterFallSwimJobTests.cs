@@ -80,4 +80,142 @@ public class CharacterFallSwimJobTests
         Assert.Empty(leaving.groupObjects);
         Assert.False(leaver.gameObject.activeInHierarchy);
     }
+    [Fact]
+    public void J26_TalkingCharacterBoilsWithoutFeedbackUntilTheLineIsSaid()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1));
+        FrameLoop.Frames(10);
+
+        TalkingObjectUtils.Say(character.talkingObject, "talk_hi");
+        FrameLoop.Frames(5);
+        Assert.IsType<CharacterStateTalking>(character.animationFsm.currentState);
+        Assert.Same(CharacterHarness.Manager.resources.standBoilAnims[0], character.animationPlayer.currentAnim);
+        Assert.False(character.inputFeedback.showFeedback);
+        FrameLoop.Frames(300);
+
+        Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
+        Assert.Same(CharacterHarness.Manager.resources.standAnims[0], character.animationPlayer.currentAnim);
+        Assert.True(character.inputFeedback.showFeedback);
+    }
+    [Fact]
+    public void J26_IdleCharacterPointsWithTheArmOnTheSideOfTheDirectionAndLowersIt()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1));
+        FrameLoop.Frames(10);
+
+        CharacterPointingStateUtils.SetPointAtDirection(character.pointingState, 45f);
+        FrameLoop.Frames(30);
+        var pointing = Assert.IsType<CharacterStatePointing>(character.animationFsm.currentState);
+        Assert.Equal(CharacterStatePointing.Side.Right, pointing.currentSide);
+        Assert.Same(pointing.rightSideData.pointingAnim, character.animationPlayer.currentAnim);
+        CharacterPointingStateUtils.SetPointAtNothing(character.pointingState);
+        FrameLoop.Frames(30);
+
+        Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
+        Assert.Same(CharacterHarness.Manager.resources.standAnims[0], character.animationPlayer.currentAnim);
+    }
+    [Fact]
+    public void J26_SittingCharacterStandsUpAndWalksOffWhenSentAway()
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1), s => s.AddComponent<CharacterSpawnSetting_State>().state = CharacterSpawnSetting_State.State.Sit);
+        FrameLoop.Frames(20);
+        Assert.IsType<CharacterStateSitting>(character.animationFsm.currentState);
+        Assert.Same(CharacterHarness.Manager.resources.sitAnims[0], character.animationPlayer.currentAnim);
+        Assert.True(character.physicsRigidbodyState.physicsObject.physicsRigidbody.isKinematic);
+
+        character.intentReceiver.Do(new CharacterIntent<MoveDirectionAction> { action = new MoveDirectionAction { targetVelocity = new Vector2(3, 0) } });
+        FrameLoop.Frames(60);
+
+        Assert.IsType<CharacterStateWalkRun>(character.animationFsm.currentState);
+        Assert.True(character.visiblePosition.x > 3, character.visiblePosition.ToString());
+    }
+    [Fact]
+    public void J19_CharacterDropsFromTheSkyBouncesAndLies()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillFalling();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1), s => s.AddComponent<CharacterSpawnSetting_State>().state = CharacterSpawnSetting_State.State.FallFromSky);
+        var fall = character.animationFsm.GetState<CharacterStateFallFromSky>();
+        var falling = fall.fallingCharacterObj.GetComponent<FallingCharacter>();
+        var audio = falling.GetComponent<FallingCharacterAudio>();
+        FrameLoop.Frames(5);
+        Assert.IsType<CharacterStateFallFromSky>(character.animationFsm.currentState);
+        Assert.Equal(FallingCharacter.State.Falling, falling.currentState);
+        Assert.Null(character.animationPlayer.currentAnim);
+        Assert.True(character.physicsRigidbodyState.physicsObject.physicsRigidbody.isKinematic);
+        Assert.True(CharacterHarness.Played(audio.wooshSound));
+        var shadow = falling.GetComponent<SpriteAnimationPlayer>();
+        int highFrame = shadow.currentFrameId;
+        FrameLoop.Frames(40);
+        Assert.True(shadow.currentFrameId > highFrame, shadow.currentFrameId + " " + falling.fallingObject.GetComponent<PhysicsBody1D>().position);
+
+        FrameLoop.Frames(120);
+
+        Assert.True(CharacterHarness.Played(audio.impactSound));
+        Assert.False(falling.gameObject.activeInHierarchy);
+        Assert.Null(fall.fallingCharacterObj);
+        Assert.IsType<CharacterStateLie>(character.animationFsm.currentState);
+        Assert.Equal(270f, character.animationPlayerDirection.lookDirectionAngle);
+        Assert.Same(CharacterHarness.Manager.resources.lieAnims[0], character.animationPlayer.currentAnim);
+        Assert.False(character.animationPlayer.isPlaying);
+    }
+    [Fact]
+    public void J20_CharactersFallIntoAHoleOrRunIntoItThroughItsTrigger()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var hole = CharacterHarness.SceneObject<Hole>(h =>
+        {
+            h.transform.position = new Vector3(4, 0, 0);
+            h.physicsCollider = h.gameObject.AddComponent<CircleCollider2D>();
+            h.gameObject.AddComponent<Radius>().value = 7;
+            h.idleAnimation = CharacterHarness.Anim("hole");
+            h.fallHoleSound = CharacterHarness.Sound("fallHole");
+            new GameObject("Hole Sprite").AddComponent<SpriteAnimationPlayer>().transform.SetParent(h.transform, false);
+        });
+        CharacterHarness.SceneObject<HoleRunTrigger>(t =>
+        {
+            t.transform.position = new Vector3(3, 4, 0);
+            t.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            t.hole = hole;
+        });
+        var faller = CharacterHarness.Spawn(group, new Vector2(0, 0), s =>
+        {
+            s.AddComponent<CharacterSpawnSetting_MoveDir>().angle = 0;
+            s.AddComponent<CharacterSpawnSetting_FallInHoleEnabled>().fallInHoleEnabled = true;
+        });
+        var runner = CharacterHarness.Spawn(group, new Vector2(0, 4), s => s.AddComponent<CharacterSpawnSetting_MoveDir>().angle = 0);
+        IntValue Count(HoleFallCountToIntValue.Mode mode) => CharacterHarness.SceneObject<HoleFallCountToIntValue>(c =>
+        {
+            c.holeObject = hole.gameObject;
+            c.mode = mode;
+            c.gameObject.AddComponent<IntValue>();
+        }).GetComponent<IntValue>();
+        var started = Count(HoleFallCountToIntValue.Mode.StartFall);
+        var ended = Count(HoleFallCountToIntValue.Mode.EndFall);
+        var modes = new System.Collections.Generic.Dictionary<Character, JumpMode>();
+        for (int i = 0; i < 300 && modes.Count < 2; i++)
+        {
+            FrameLoop.Frame();
+            foreach (var c in new[] { faller, runner })
+                if (!modes.ContainsKey(c) && c.animationFsm.currentState is CharacterStateJumpIntoHole jump)
+                {
+                    modes[c] = jump.jumpMode;
+                    Assert.True(c.physicsRigidbodyState.physicsObject.physicsRigidbody.isKinematic);
+                    Assert.False(c.inputObjectState.inputColliderEnabled);
+                }
+        }
+        FrameLoop.Frames(30);
+
+        Assert.Equal(JumpMode.FallPassive, modes[faller]);
+        Assert.Equal(JumpMode.Run, modes[runner]);
+        Assert.Equal(2, started.value);
+        Assert.Equal(2, ended.value);
+        Assert.Empty(group.groupObjects);
+        Assert.False(faller.gameObject.activeInHierarchy);
+        Assert.True(CharacterHarness.Played(hole.fallHoleSound));
+    }
 }

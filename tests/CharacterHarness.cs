@@ -215,6 +215,8 @@ static class CharacterHarness
         side.minExitAnim = Anim(name + "MinExit");
         side.maxExitAnim = Anim(name + "MaxExit");
         side.pointingBoilAnim = Anim(name + "PointingBoil");
+        // A loaded asset has its fields before OnEnable reads them.
+        typeof(CharacterPointingSideData).GetMethod("OnEnable", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(side, null);
         return side;
     }
 
@@ -299,4 +301,31 @@ static class CharacterHarness
         spawner.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
         setup?.Invoke(spawner);
     });
+
+    /// <summary>
+    /// Gives the manager a falling instantiator: a falling object with one fall angle, its landing
+    /// animations and sounds, and a key object dropping from height 20 under gravity.
+    /// </summary>
+    public static void FillFalling()
+    {
+        Manager.fallingInstantiator = Instantiator("Falling", Manager.transform, Prefab("Falling", go =>
+        {
+            var key = new GameObject("Key");
+            key.transform.SetParent(go.transform, false);
+            key.AddComponent<PhysicsBody1D>().position = 20;
+            key.AddComponent<PhysicsConstantForce1D>().force = -40;
+            key.AddComponent<SpriteAnimationPlayer>();
+            go.AddComponent<FallingCharacter>().fallingObject = key;
+            go.AddComponent<SpriteAnimationPlayer>();
+            var animations = go.AddComponent<FallingAnimations>();
+            animations.angles = new List<float> { 270 };
+            foreach (var field in typeof(FallingAnimations).GetFields())
+                if (field.FieldType == typeof(List<SpriteAnimation>)) field.SetValue(animations, new List<SpriteAnimation> { Anim(field.Name, 5) });
+            var audio = go.AddComponent<FallingCharacterAudio>();
+            audio.impactSound = Sound("impact");
+            audio.wooshSound = Sound("woosh");
+        }));
+        // The instantiator sets itself up on the next update.
+        FrameLoop.Frame();
+    }
 }
