@@ -218,4 +218,79 @@ public class CharacterFallSwimJobTests
         Assert.False(faller.gameObject.activeInHierarchy);
         Assert.True(CharacterHarness.Played(hole.fallHoleSound));
     }
+    [Fact]
+    public void J25_PressedOrRectangleCoveredHeldCharactersAreReleasedIntoTheGroup()
+    {
+        CharacterHarness.Start();
+        var held = CharacterHarness.Group();
+        var free = CharacterHarness.Group();
+        System.Action<GameObject> kinematic = s => s.AddComponent<CharacterSpawnSetting_IsKinematic>();
+        var pressed = CharacterHarness.Spawn(held, new Vector2(2, 0), kinematic);
+        var covered = CharacterHarness.Spawn(held, new Vector2(-3, 0), kinematic);
+        var untouched = CharacterHarness.Spawn(held, new Vector2(0, 3), kinematic);
+        var scheme = CharacterHarness.Scheme<Input_ReleaseKinematic>();
+        scheme.gameObject.AddComponent<KinematicRelease>().targetGroup = free.gameObject;
+        var rect = CharacterHarness.SceneObject<WorldRectangle>(r => r.rect = new Rect(-4, -1, 2, 2));
+        CharacterHarness.SceneObject<Input_ReleaseKinematicWithRect>(r =>
+        {
+            r.autoReleaseRectangle = rect.gameObject;
+            r.gameObject.AddComponent<KinematicRelease>().targetGroup = free.gameObject;
+        });
+        FrameLoop.Frames(10);
+        Assert.Equal(new[] { covered }, free.groupObjects);
+
+        CharacterHarness.Pointer(new Vector2(2, 0.5f), true);
+        FrameLoop.Frames(3);
+        CharacterHarness.Pointer(new Vector2(2, 0.5f), false);
+        FrameLoop.Frames(10);
+
+        Assert.Equal(new[] { covered, pressed }, free.groupObjects);
+        Assert.Equal(new[] { untouched }, held.groupObjects);
+        Assert.All(free.groupObjects, c => Assert.False(c.physicsRigidbodyState.isControlledKinematic));
+        Assert.All(free.groupObjects, c => Assert.False(c.physicsRigidbodyState.physicsObject.physicsRigidbody.isKinematic));
+        Assert.All(free.groupObjects, c => Assert.False(c.inputObjectState.inputColliderEnabled));
+        Assert.True(untouched.physicsRigidbodyState.physicsObject.physicsRigidbody.isKinematic);
+        Assert.True(CharacterHarness.Played(scheme.GetComponent<InputFeedbackAudio>().soundDefinitions[0]));
+    }
+    [Fact]
+    public void J29_TappedGroupDropsFromTheSkyInAWaveFromTheTapAndTheActionIdlesAgain()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillFalling();
+        var group = CharacterHarness.Group();
+        var near = CharacterHarness.Spawn(group, new Vector2(2, 0));
+        var far = CharacterHarness.Spawn(group, new Vector2(-4, 0));
+        var wave = CharacterHarness.SceneObject<WaveComponent>(w =>
+        {
+            w.gameObject.AddComponent<Wave_Falling>();
+            w.gameObject.AddComponent<WaveDelayFromPoint>().speed = 5;
+        });
+        var action = CharacterHarness.SceneObject<ActionState>(a =>
+        {
+            a.gameObject.AddComponent<ActionTarget>();
+            a.gameObject.AddComponent<Position2D>();
+            a.gameObject.AddComponent<Action_CreateWave>().waveObject = wave.gameObject;
+        });
+        var scheme = CharacterHarness.SceneObject<Input_StartAction>(s =>
+        {
+            s.actionObject = action.gameObject;
+            s.useGroupAsTarget = true;
+            s.gameObject.AddComponent<LastInputTime>();
+        });
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Tap(new Vector2(2, 0.5f));
+        FrameLoop.Frames(10);
+        Assert.Equal(ActionState.State.Running, action.state);
+        Assert.Same(group.gameObject, action.GetComponent<ActionTarget>().targetObject);
+        Assert.True(scheme.GetComponent<LastInputTime>().lastInputTime > 0);
+        Assert.IsType<CharacterStateFallFromSky>(near.animationFsm.currentState);
+        Assert.IsType<CharacterStateIdle>(far.animationFsm.currentState);
+        FrameLoop.Frames(80);
+
+        Assert.IsType<CharacterStateFallFromSky>(far.animationFsm.currentState);
+        Assert.Equal(ActionState.State.Idle, action.state);
+        Assert.Equal(1, action.startCount);
+        Assert.Equal(1, action.finishCount);
+    }
 }
