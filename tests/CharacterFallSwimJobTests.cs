@@ -293,4 +293,54 @@ public class CharacterFallSwimJobTests
         Assert.Equal(1, action.startCount);
         Assert.Equal(1, action.finishCount);
     }
+    [Fact]
+    public void J21_SwipedFallingCharacterSlowsIsReleasedAndTheFinisherEndsTheFall()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillFallingInHole();
+        var group = CharacterHarness.Group();
+        foreach (var (x, mode) in new[] { (-3f, CharacterFallingInHole.Mode.Release), (3f, CharacterFallingInHole.Mode.Slowdown) })
+            CharacterHarness.Spawner<SpawnCharacterAtPosition>(group, s =>
+            {
+                s.transform.position = new Vector3(x, 3, 0);
+                s.GetComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.FallingInHole;
+                s.gameObject.AddComponent<CharacterSpawnSetting_Falling_Mode>().mode = mode;
+            });
+        var scheme = CharacterHarness.Scheme<Input_FallingCharacters>();
+        FrameLoop.Frame();
+        var fallers = group.GetComponentsInChildren<CharacterFallingInHoleInputSwitch>().OrderBy(f => f.transform.position.x).ToArray();
+        var (released, swiped) = (fallers[0].GetComponent<Rigidbody2D>(), fallers[1].GetComponent<Rigidbody2D>());
+        Assert.Equal(CharacterFallingInHoleInputDir.Up, fallers[0].inputDir);
+        Assert.Equal(CharacterFallingInHoleInputDir.Down, fallers[1].inputDir);
+
+        var start = swiped.position;
+        for (int i = 0; i < 4; i++)
+            CharacterHarness.Pointer(start + Vector2.up * 0.6f * i, true);
+        CharacterHarness.Pointer(start, false);
+        Assert.Equal(CharacterFallingInHoleInputDir.Up, fallers[1].inputDir);
+        Assert.Equal((1f, 6f), (swiped.gravityScale, swiped.drag));
+        Assert.Equal((4f, 12f), (released.gravityScale, released.drag));
+        Assert.Equal(1, scheme.GetComponent<IntValue>().value);
+        Assert.True(swiped.angularVelocity != 0);
+        FrameLoop.Frames(70);
+        Assert.Equal(CharacterFallingInHoleInputDir.Down, fallers[1].inputDir);
+        Assert.Equal((2f, 1f), (swiped.gravityScale, swiped.drag));
+
+        // The finishing line starts at the bottom of the view, below the slowly released one.
+        var finisher = CharacterHarness.SceneObject<UpdatableSceneScript_FallingCharacterFinisher>(f =>
+        {
+            f.groupObject = group.gameObject;
+            f.endInput = CharacterFallingInHoleInputDir.Down;
+            f.gameObject.AddComponent<FloatValue>();
+            f.gameObject.AddComponent<FinishedState>();
+        });
+        FrameLoop.Frames(2);
+        Assert.Equal(CharacterFallingInHoleInputDir.Down, fallers[0].inputDir);
+        Assert.Equal(0f, released.drag);
+        Assert.False(finisher.GetComponent<FinishedState>().isFinished);
+        finisher.GetComponent<FloatValue>().value = finisher.finishTime;
+        FrameLoop.Frame();
+
+        Assert.True(finisher.GetComponent<FinishedState>().isFinished);
+    }
 }

@@ -328,4 +328,21 @@ static class CharacterHarness
         // The instantiator sets itself up on the next update.
         FrameLoop.Frame();
     }
+
+    /// <summary>
+    /// Gives the manager an instantiator of characters falling into a hole: a spinning body the
+    /// pointer can touch, with an input switch that is released after holdDelay.
+    /// </summary>
+    public static void FillFallingInHole()
+    {
+        Manager.fallingInHoleInstantiator = Instantiator("Falling In Hole", Manager.transform, Prefab("Falling In Hole", go =>
+        {
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<CircleCollider2D>().radius = 2;
+            go.AddComponent<CharacterFallingInHole>();
+            go.AddComponent<CharacterFallingInHoleInputSwitch>();
+            go.AddComponent<CharacterFallingInHoleInputAutoRelease>().holdDelay = 1;
+        }));
+        FrameLoop.Frame();
+    }
 }
