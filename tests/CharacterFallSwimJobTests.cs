@@ -343,4 +343,45 @@ public class CharacterFallSwimJobTests
 
         Assert.True(finisher.GetComponent<FinishedState>().isFinished);
     }
+    [Fact]
+    public void J23_FirstDiverIsPulledTowardThePressedPointerAndGlidesOnWhenReleased()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillDive();
+        var group = CharacterHarness.Group();
+        foreach (var x in new[] { 0f, 4f })
+            CharacterHarness.Spawner<SpawnCharacterAtPosition>(group, s =>
+            {
+                s.transform.position = new Vector3(x, 0, 0);
+                s.GetComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Dive;
+            });
+        CharacterHarness.SceneObject<DiveControlledCharacterSelector>(s => s.targetGroupObject = group.gameObject);
+        var progress = CharacterHarness.SceneObject<DiveProgress>(p =>
+        {
+            p.distance = 10;
+            p.characterReferenceObject = CharacterHarness.SceneObject<GameObjectReference>().gameObject;
+        });
+        FrameLoop.Frames(5);
+        var divers = group.GetComponentsInChildren<DiveControlledCharacter>(true);
+        progress.characterReferenceObject.GetComponent<GameObjectReference>().targetObject = divers[0].gameObject;
+        Assert.Equal(new[] { true, false }, divers.Select(d => d.enabled));
+        var body = divers[0].GetComponent<Rigidbody2D>();
+
+        CharacterHarness.Pointer(new Vector2(0, 8), true);
+        FrameLoop.Frames(20);
+        Assert.True(body.isKinematic);
+        Assert.True(body.position.y > 1, body.position.ToString());
+        Assert.Equal(0, divers[1].GetComponent<Rigidbody2D>().position.y, 3);
+        var animation = divers[0].GetComponent<DiveCharacterAnimationState>();
+        Assert.Equal(DiveCharacterAnimationState.State.Push, animation.currentState);
+        Assert.Equal("dive push", divers[0].GetComponent<SpriteAnimationPlayer>().currentAnim.name);
+        Assert.True(progress.progress > 0.1f, progress.progress.ToString());
+        CharacterHarness.Pointer(new Vector2(0, 8), false);
+        FrameLoop.Frames(30);
+
+        Assert.False(body.isKinematic);
+        Assert.True(body.velocity.y > 1, body.velocity.ToString());
+        Assert.False(divers[0].GetComponent<DiveCharacterMovementTarget>().targetActive);
+        Assert.Equal(DiveCharacterAnimationState.State.Glide, animation.currentState);
+    }
 }

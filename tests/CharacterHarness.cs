@@ -345,4 +345,42 @@ static class CharacterHarness
         }));
         FrameLoop.Frame();
     }
+
+    /// <summary>
+    /// Gives the manager a diving character instantiator: a body without gravity seen from above,
+    /// an upper and a lower body renderer, one animation variant, steering off until selected.
+    /// </summary>
+    public static void FillDive()
+    {
+        var animations = ScriptableObject.CreateInstance<DiveCharacterAnimationsAsset>();
+        var variant = new DiveCharacterAnimationsAsset.AnimationGroup();
+        foreach (var field in typeof(DiveCharacterAnimationsAsset.AnimationGroup).GetFields())
+            field.SetValue(variant, Anim("dive " + field.Name));
+        animations.variants.Add(variant);
+        Manager.diveInstantiator = Instantiator("Dive", Manager.transform, Prefab("Dive", go =>
+        {
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            go.AddComponent<CircleCollider2D>();
+            go.AddComponent<DiveControlledCharacter>().enabled = false;
+            go.AddComponent<DiveCharacterMovementTarget>();
+            go.AddComponent<DiveCharacterAnimationState>();
+            go.AddComponent<SimpleHoleObjectState>();
+            go.AddComponent<SimpleHoleReference>();
+            go.AddComponent<SimpleHoleSelector>().enabled = false;
+            go.AddComponent<SimpleHoleObjectStatePrecise>().enabled = false;
+            go.AddComponent<DiveCharacterSlowdownForce>();
+            go.AddComponent<DiveCharacterRotationSpring>();
+            go.AddComponent<DiveCharacterAnimations>().animationsAsset = animations;
+            go.AddComponent<BoundsState>();
+            var rendering = go.AddComponent<SpriteAnimationRendering>();
+            for (int i = 0; i < 2; i++)
+            {
+                var renderer = new GameObject("Renderer " + i);
+                renderer.transform.SetParent(go.transform, false);
+                rendering.renderers.Add(renderer.AddComponent<SpriteRenderer>());
+            }
+            go.AddComponent<SpriteAnimationPlayer>();
+        }));
+        FrameLoop.Frame();
+    }
 }
