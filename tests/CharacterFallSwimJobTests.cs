@@ -384,4 +384,62 @@ public class CharacterFallSwimJobTests
         Assert.False(divers[0].GetComponent<DiveCharacterMovementTarget>().targetActive);
         Assert.Equal(DiveCharacterAnimationState.State.Glide, animation.currentState);
     }
+    [Fact]
+    public void J22_SpawnedSwimmersFallInSwimArePlungedDiveAndReappear()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillSwim();
+        Random.InitState(3);
+        var pool = CharacterHarness.SceneObject<Rigidbody2DGroup>(g =>
+        {
+            g.gameObject.AddComponent<Rigidbody2DGroupFromChildren>();
+            g.gameObject.AddComponent<SwimDivingReactionAppear>().waitTime = 0.5f;
+            g.gameObject.AddComponent<WorldRectangle>().rect = new Rect(-6, -2, 2, 2);
+        });
+        var spawner = CharacterHarness.SceneObject<DelayedSwimSpawner>(s =>
+        {
+            s.delayBetweenSpawns = 0.2f;
+            s.transform.position = new Vector3(2, 0, 0);
+            s.gameObject.AddComponent<SpawnCount>().count = 2;
+            s.gameObject.AddComponent<SpawnInstantiatorReference>();
+            s.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = pool.gameObject;
+            s.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Swim;
+            s.gameObject.AddComponent<SwimCharacterSpawnSettings_State>().state = SwimCharacterState.State.Falling;
+            // Each one falls in at a random point 3 away from the spawner.
+            s.gameObject.AddComponent<CharacterSpawnSetting_Reset>();
+            s.gameObject.AddComponent<CharacterSpawnSetting_Reset_ModeWithOffset>();
+            s.gameObject.AddComponent<CharacterSpawnSetting_Reset_Offset>().offset = 3;
+            s.gameObject.AddComponent<CharacterSpawnSetting_Reset_AngleRandomized>();
+        });
+        var plunge = CharacterHarness.Scheme<Input_SwimPlunge>();
+        var splashes = FirstInstance<SplashManager>.Object.container.transform;
+        FrameLoop.Frames(60);
+        var swimmers = pool.GetComponentsInChildren<SwimCharacterState>();
+        Assert.Equal(2, swimmers.Length);
+        Assert.Equal(0, spawner.GetComponent<SpawnCount>().count);
+        Assert.All(swimmers, s => Assert.Equal(SwimCharacterState.State.Falling, s.currentState));
+        Assert.All(swimmers, s => Assert.False(s.GetComponent<SwimCharacterColliderReferences>().inputCollider.activeSelf));
+        FrameLoop.Frames(60);
+        Assert.All(swimmers, s => Assert.Equal(SwimCharacterState.State.FallDive, s.currentState));
+        Assert.Equal(2, splashes.Cast<Transform>().Count(t => t.name.StartsWith("Splash")));
+        FrameLoop.Frames(150);
+        Assert.All(swimmers, s => Assert.Equal(SwimCharacterState.State.Swimming, s.currentState));
+        Assert.All(swimmers, s => Assert.Equal("swimIdle", s.GetComponent<SwimCharacterAnimationTarget>().animationObject.GetComponent<SpriteAnimationPlayer>().currentAnim.name));
+
+        var diver = swimmers[0];
+        // Pressed at its edge, which only its input collider reaches.
+        var edge = (Vector2)diver.transform.position + Vector2.right;
+        CharacterHarness.Pointer(edge, true);
+        FrameLoop.Frames(3);
+        CharacterHarness.Pointer(edge, false);
+        FrameLoop.Frames(10);
+        Assert.Equal(SwimCharacterState.State.Diving, diver.currentState);
+        Assert.Equal(SwimCharacterState.State.Swimming, swimmers[1].currentState);
+        Assert.Equal(1, plunge.GetComponent<IntValue>().value);
+        Assert.Single(splashes.Cast<Transform>(), t => t.name.StartsWith("Plunge"));
+        FrameLoop.Frames(40);
+
+        Assert.Equal(SwimCharacterState.State.Swimming, diver.currentState);
+        Assert.True(new Rect(-6, -2, 2, 2).Contains(diver.transform.position), diver.transform.position.ToString());
+    }
 }

@@ -383,4 +383,51 @@ static class CharacterHarness
         }));
         FrameLoop.Frame();
     }
+
+    /// <summary>
+    /// Gives the manager a swimming character instantiator (a body seen from above with its
+    /// physics and input colliders and an animation object bobbing on the water) and the splash
+    /// manager its splash effects.
+    /// </summary>
+    public static void FillSwim()
+    {
+        Manager.swimmingInstantiator = Instantiator("Swim", Manager.transform, Prefab("Swim", go =>
+        {
+            var body = go.AddComponent<Rigidbody2D>();
+            body.gravityScale = 0;
+            body.drag = 5;
+            GameObject Child(string name)
+            {
+                var child = new GameObject(name);
+                child.transform.SetParent(go.transform, false);
+                return child;
+            }
+            var colliders = go.AddComponent<SwimCharacterColliderReferences>();
+            colliders.physicsCollider = Child("Physics");
+            colliders.physicsCollider.AddComponent<CircleCollider2D>().radius = 0.5f;
+            colliders.inputCollider = Child("Input");
+            var input = colliders.inputCollider.AddComponent<CircleCollider2D>();
+            input.radius = 1.5f;
+            input.isTrigger = true;
+            colliders.effectorCollider = Child("Effector");
+            var animation = Child("Animation");
+            animation.AddComponent<SpriteAnimationPlayer>();
+            go.AddComponent<SwimCharacterAnimationTarget>().animationObject = animation;
+            var animations = go.AddComponent<SwimAnimations>();
+            animations.fallingAnims = new List<SpriteAnimation> { Anim("swimFalling") };
+            animations.swimmingIdleAnims = new List<SpriteAnimation> { Anim("swimIdle") };
+            animations.swimmingSingAnims = new List<SpriteAnimation> { Anim("swimSing") };
+            go.AddComponent<SwimCharacterPhysics>();
+            go.AddComponent<SwimCharacterState>();
+            go.AddComponent<WaterSurfaceSplashState>();
+        }));
+        var splashes = FirstInstance<SplashManager>.Object;
+        InstantiatorComponent Splash(string name) => Instantiator(name, splashes.transform, Prefab(name, go => { }));
+        splashes.splashInstantiator = Splash("Splash");
+        splashes.waveInstantiator = Splash("Wave");
+        splashes.plungeInstantiator = Splash("Plunge");
+        splashes.surfaceInstantiator = Splash("Surface");
+        splashes.soundWaveInstantiator = Splash("Sound Wave");
+        FrameLoop.Frame();
+    }
 }

@@ -54,6 +54,7 @@ public class DelayedSwimSpawner : AutoSystemData<DelayedSwimSpawner>
                 }
 
                 CharacterSpawnUtils.Spawn(obj.gameObject, objectPos);
+                spawnCount.count -= spawnCountThisFrame;
                 obj.lastSpawnTime = Time.time;
             });
         }
