@@ -442,4 +442,50 @@ public class CharacterFallSwimJobTests
         Assert.Equal(SwimCharacterState.State.Swimming, diver.currentState);
         Assert.True(new Rect(-6, -2, 2, 2).Contains(diver.transform.position), diver.transform.position.ToString());
     }
+    [Fact]
+    public void J24_CharacterPulledThroughItsHoleBecomesAPuppetAndTheHoleIsFreed()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillSqueeze();
+        var fallen = CharacterHarness.SceneObject<Transform>();
+        var holes = CharacterHarness.SceneObject<SqueezeHoleGroup>(g => g.fallingGroup = fallen.gameObject);
+        var hole = CharacterHarness.SceneObject<SqueezeHole>(h =>
+        {
+            h.transform.SetParent(holes.transform, false);
+            h.wallToFlatAnim = new System.Collections.Generic.List<SpriteAnimation> { CharacterHarness.Anim("wallToFlat") };
+            h.gameObject.AddComponent<Slot>();
+            h.gameObject.AddComponent<SqueezeAnimationId>();
+            h.gameObject.AddComponent<SpriteAnimationPlayer>();
+            h.gameObject.AddComponent<IntValue>();
+        });
+        CharacterHarness.SceneObject<SqueezeHoleGroupSpawner>(s =>
+        {
+            s.holeGroup = holes.gameObject;
+            s.gameObject.AddComponent<SpawnCount>().count = 1;
+            s.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = CharacterHarness.Group().gameObject;
+        });
+        FrameLoop.Frames(5);
+        var wrapper = hole.GetComponent<Slot>().content.GetComponent<CharacterWrapper>();
+        var squeeze = wrapper.representation.GetComponent<SqueezeCharacter>();
+        var body = squeeze.GetComponent<SqueezeInput>().physicsSourceObject.GetComponent<Rigidbody2D>();
+        Assert.Same(fallen.transform, wrapper.transform.parent);
+        Assert.Equal(SqueezeCharacter.PositionInHole.Main, squeeze.positionInHole);
+        Assert.True(body.GetComponent<Grabbable>().grabEnabled);
+        Assert.Equal(0, squeeze.GetComponent<SpriteAnimationPlayer>().currentFrameId);
+
+        CharacterHarness.Pointer(body.position, true);
+        for (int i = 1; i <= 40 && wrapper.representation.type == CharacterRepresentationType.SqueezeCharacter; i++)
+            CharacterHarness.Pointer(new Vector2(0, 1 - i * 0.3f), true);
+        Assert.True(squeeze.wasOut);
+        Assert.Equal(CharacterRepresentationType.SqueezePuppet, wrapper.representation.type);
+        var puppet = wrapper.representation.GetComponent<Rigidbody2D>();
+        Assert.True(puppet.velocity.y < 0, puppet.velocity.ToString());
+        CharacterHarness.Pointer(puppet.position, false);
+        FrameLoop.Frames(2);
+
+        Assert.Null(hole.GetComponent<Slot>().content);
+        Assert.Equal(1, hole.GetComponent<IntValue>().value);
+        Assert.Equal("wallToFlat", hole.GetComponent<SpriteAnimationPlayer>().currentAnim.name);
+        Assert.False(squeeze.gameObject.activeInHierarchy);
+    }
 }

@@ -430,4 +430,49 @@ static class CharacterHarness
         splashes.soundWaveInstantiator = Splash("Sound Wave");
         FrameLoop.Frame();
     }
+
+    /// <summary>
+    /// Gives the manager a squeezing character (a light grabbable body held in its hole by a spring to a
+    /// fixed anchor, its squeeze animation chosen by how far the body is pulled) and the puppet it
+    /// turns into once out.
+    /// </summary>
+    public static void FillSqueeze()
+    {
+        Manager.squeezeInstantiator = Instantiator("Squeeze", Manager.transform, Prefab("Squeeze", go =>
+        {
+            Rigidbody2D Body(string name, bool kinematic)
+            {
+                var child = new GameObject(name);
+                child.transform.SetParent(go.transform, false);
+                child.transform.localPosition = new Vector3(0, 1, 0);
+                var body = child.AddComponent<Rigidbody2D>();
+                body.gravityScale = 0;
+                body.isKinematic = kinematic;
+                return body;
+            }
+            var anchor = Body("Anchor", true);
+            var pulled = Body("Body", false);
+            pulled.mass = 0.1f;
+            pulled.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+            pulled.gameObject.AddComponent<Grabbable>().grabEnabled = false;
+            pulled.gameObject.AddComponent<PhysicalGrabbable>();
+            var spring = pulled.gameObject.AddComponent<SpringJoint2D>();
+            spring.connectedBody = anchor;
+            spring.autoConfigureDistance = false;
+            spring.distance = 0;
+            var input = go.AddComponent<SqueezeInput>();
+            input.physicsSourceObject = input.physicsColliderObject = pulled.gameObject;
+            go.AddComponent<SqueezeCharacter>();
+            go.AddComponent<SqueezeCharacterAnimations>().squeeze = new List<SpriteAnimation> { Anim("squeeze", 60) };
+            go.AddComponent<SqueezeAnimationId>();
+            go.AddComponent<SpriteAnimationPlayer>();
+            go.AddComponent<CharacterRepresentation>();
+        }));
+        Manager.squeezePuppetInstantiator = Instantiator("Puppet", Manager.transform, Prefab("Puppet", go =>
+        {
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            go.AddComponent<CircleCollider2D>();
+        }));
+        FrameLoop.Frame();
+    }
 }
