@@ -4,6 +4,32 @@ using Xunit;
 
 public class CharacterFallSwimJobTests
 {
+    static Rigidbody2DGroup SwimPool(System.Action<GameObject> setup) => CharacterHarness.SceneObject<Rigidbody2DGroup>(g =>
+    {
+        g.gameObject.AddComponent<Rigidbody2DGroupFromChildren>();
+        setup(g.gameObject);
+    });
+
+    /// <summary>
+    /// A swim spawner at position of count swimmers starting in state; with a scatter each one
+    /// starts at a random point that far from the spawner.
+    /// </summary>
+    static DelayedSwimSpawner SwimSpawner(Rigidbody2DGroup pool, Vector2 position, int count, float delay, SwimCharacterState.State state, float scatter = 0) => CharacterHarness.SceneObject<DelayedSwimSpawner>(s =>
+    {
+        s.delayBetweenSpawns = delay;
+        s.transform.position = position;
+        s.gameObject.AddComponent<SpawnCount>().count = count;
+        s.gameObject.AddComponent<SpawnInstantiatorReference>();
+        s.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = pool.gameObject;
+        s.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Swim;
+        s.gameObject.AddComponent<SwimCharacterSpawnSettings_State>().state = state;
+        if (scatter <= 0) return;
+        s.gameObject.AddComponent<CharacterSpawnSetting_Reset>();
+        s.gameObject.AddComponent<CharacterSpawnSetting_Reset_ModeWithOffset>();
+        s.gameObject.AddComponent<CharacterSpawnSetting_Reset_Offset>().offset = scatter;
+        s.gameObject.AddComponent<CharacterSpawnSetting_Reset_AngleRandomized>();
+    });
+
     [Fact]
     public void J27_SpawnerSendsItsCountFromTheResetPointBackToTheSpawnPosition()
     {
@@ -390,27 +416,12 @@ public class CharacterFallSwimJobTests
         CharacterHarness.Start();
         CharacterHarness.FillSwim();
         Random.InitState(3);
-        var pool = CharacterHarness.SceneObject<Rigidbody2DGroup>(g =>
+        var pool = SwimPool(g =>
         {
-            g.gameObject.AddComponent<Rigidbody2DGroupFromChildren>();
-            g.gameObject.AddComponent<SwimDivingReactionAppear>().waitTime = 0.5f;
-            g.gameObject.AddComponent<WorldRectangle>().rect = new Rect(-6, -2, 2, 2);
+            g.AddComponent<SwimDivingReactionAppear>().waitTime = 0.5f;
+            g.AddComponent<WorldRectangle>().rect = new Rect(-6, -2, 2, 2);
         });
-        var spawner = CharacterHarness.SceneObject<DelayedSwimSpawner>(s =>
-        {
-            s.delayBetweenSpawns = 0.2f;
-            s.transform.position = new Vector3(2, 0, 0);
-            s.gameObject.AddComponent<SpawnCount>().count = 2;
-            s.gameObject.AddComponent<SpawnInstantiatorReference>();
-            s.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = pool.gameObject;
-            s.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Swim;
-            s.gameObject.AddComponent<SwimCharacterSpawnSettings_State>().state = SwimCharacterState.State.Falling;
-            // Each one falls in at a random point 3 away from the spawner.
-            s.gameObject.AddComponent<CharacterSpawnSetting_Reset>();
-            s.gameObject.AddComponent<CharacterSpawnSetting_Reset_ModeWithOffset>();
-            s.gameObject.AddComponent<CharacterSpawnSetting_Reset_Offset>().offset = 3;
-            s.gameObject.AddComponent<CharacterSpawnSetting_Reset_AngleRandomized>();
-        });
+        var spawner = SwimSpawner(pool, new Vector2(2, 0), 2, 0.2f, SwimCharacterState.State.Falling, 3);
         var plunge = CharacterHarness.Scheme<Input_SwimPlunge>();
         var splashes = FirstInstance<SplashManager>.Object.container.transform;
         FrameLoop.Frames(60);
@@ -487,5 +498,49 @@ public class CharacterFallSwimJobTests
         Assert.Equal(1, hole.GetComponent<IntValue>().value);
         Assert.Equal("wallToFlat", hole.GetComponent<SpriteAnimationPlayer>().currentAnim.name);
         Assert.False(squeeze.gameObject.activeInHierarchy);
+    }
+    [Theory]
+    [InlineData(-1f, 3)]
+    [InlineData(0.1f, 1)]
+    public void DelayedSwimSpawnerSpendsItsCountAtOnceOrOneByOne(float delay, int firstFrameCount)
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillSwim();
+        var pool = SwimPool(g => { });
+        var spawner = SwimSpawner(pool, new Vector2(2, 0), 3, delay, SwimCharacterState.State.Swimming, 3);
+        FrameLoop.Frames(2);
+        Assert.Equal(firstFrameCount, pool.GetComponentsInChildren<SwimCharacterState>().Length);
+        FrameLoop.Frames(60);
+
+        Assert.Equal(3, pool.GetComponentsInChildren<SwimCharacterState>().Length);
+        Assert.Equal(0, spawner.GetComponent<SpawnCount>().count);
+    }
+    [Fact]
+    public void SwimmersTouchingAPlungeEffectorKickDiveAndGo()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillSwim();
+        var pool = SwimPool(g => { });
+        SwimSpawner(pool, new Vector2(-3, 0), 1, -1, SwimCharacterState.State.Swimming);
+        SwimSpawner(pool, new Vector2(3, 0), 1, -1, SwimCharacterState.State.Swimming);
+        CharacterHarness.SceneObject<SwimDivingReactionDestroy>(d => d.targetObject = pool.gameObject);
+        FrameLoop.Frames(5);
+        var swimmers = pool.GetComponentsInChildren<SwimCharacterState>();
+        Assert.All(swimmers, s => Assert.Equal(SwimCharacterState.State.Swimming, s.currentState));
+        var kicked = swimmers[0];
+        var physics = kicked.GetComponent<SwimCharacterPhysics>();
+        CharacterHarness.SceneObject<SwimPlungeEffector>(e =>
+        {
+            e.transform.position = kicked.transform.position;
+            e.gameObject.AddComponent<CircleCollider2D>().isTrigger = true;
+        });
+        FrameLoop.Frames(3);
+        Assert.Equal(SwimCharacterState.State.PrepareForDivingUp, kicked.currentState);
+        Assert.True(physics.bodyState.position > 0, physics.bodyState.position.ToString());
+        FrameLoop.Frames(40);
+
+        Assert.False(kicked.gameObject.activeInHierarchy);
+        Assert.True(swimmers[1].gameObject.activeInHierarchy);
+        Assert.Equal(SwimCharacterState.State.Swimming, swimmers[1].currentState);
     }
 }

@@ -405,6 +405,7 @@ static class CharacterHarness
             var colliders = go.AddComponent<SwimCharacterColliderReferences>();
             colliders.physicsCollider = Child("Physics");
             colliders.physicsCollider.AddComponent<CircleCollider2D>().radius = 0.5f;
+            colliders.physicsCollider.layer = LayerMask.NameToLayer("PHYSICS1");
             colliders.inputCollider = Child("Input");
             var input = colliders.inputCollider.AddComponent<CircleCollider2D>();
             input.radius = 1.5f;
