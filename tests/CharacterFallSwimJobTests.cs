@@ -4,6 +4,32 @@ using Xunit;
 
 public class CharacterFallSwimJobTests
 {
+    /// <summary>
+    /// A hole at (4, 0) and a trigger at (3, 4) sending the characters that run through it into
+    /// the hole, only those of group when filtered.
+    /// </summary>
+    static Hole Hole(CharacterGroup group, bool filtered)
+    {
+        var hole = CharacterHarness.SceneObject<Hole>(h =>
+        {
+            h.transform.position = new Vector3(4, 0, 0);
+            h.physicsCollider = h.gameObject.AddComponent<CircleCollider2D>();
+            h.gameObject.AddComponent<Radius>().value = 7;
+            h.idleAnimation = CharacterHarness.Anim("hole");
+            h.fallHoleSound = CharacterHarness.Sound("fallHole");
+            new GameObject("Hole Sprite").AddComponent<SpriteAnimationPlayer>().transform.SetParent(h.transform, false);
+        });
+        CharacterHarness.SceneObject<HoleRunTrigger>(t =>
+        {
+            t.transform.position = new Vector3(3, 4, 0);
+            t.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            t.hole = hole;
+            t.useGroupFilter = filtered;
+            t.groupFilter = group;
+        });
+        return hole;
+    }
+
     static Rigidbody2DGroup SwimPool(System.Action<GameObject> setup) => CharacterHarness.SceneObject<Rigidbody2DGroup>(g =>
     {
         g.gameObject.AddComponent<Rigidbody2DGroupFromChildren>();
@@ -193,21 +219,7 @@ public class CharacterFallSwimJobTests
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
-        var hole = CharacterHarness.SceneObject<Hole>(h =>
-        {
-            h.transform.position = new Vector3(4, 0, 0);
-            h.physicsCollider = h.gameObject.AddComponent<CircleCollider2D>();
-            h.gameObject.AddComponent<Radius>().value = 7;
-            h.idleAnimation = CharacterHarness.Anim("hole");
-            h.fallHoleSound = CharacterHarness.Sound("fallHole");
-            new GameObject("Hole Sprite").AddComponent<SpriteAnimationPlayer>().transform.SetParent(h.transform, false);
-        });
-        CharacterHarness.SceneObject<HoleRunTrigger>(t =>
-        {
-            t.transform.position = new Vector3(3, 4, 0);
-            t.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
-            t.hole = hole;
-        });
+        var hole = Hole(group, false);
         var faller = CharacterHarness.Spawn(group, new Vector2(0, 0), s =>
         {
             s.AddComponent<CharacterSpawnSetting_MoveDir>().angle = 0;
@@ -542,5 +554,82 @@ public class CharacterFallSwimJobTests
         Assert.False(kicked.gameObject.activeInHierarchy);
         Assert.True(swimmers[1].gameObject.activeInHierarchy);
         Assert.Equal(SwimCharacterState.State.Swimming, swimmers[1].currentState);
+    }
+    [Fact]
+    public void CharactersNotEnabledForHolesOrOutsideTheTriggersGroupWalkPast()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        Hole(CharacterHarness.Group(), true);
+        System.Action<GameObject> walkRight = s => s.AddComponent<CharacterSpawnSetting_MoveDir>().angle = 0;
+        var walkers = new[] { CharacterHarness.Spawn(group, new Vector2(0, 0), walkRight), CharacterHarness.Spawn(group, new Vector2(0, 4), walkRight) };
+        FrameLoop.Frames(200);
+
+        Assert.All(walkers, c => Assert.IsType<CharacterStateWalkRun>(c.animationFsm.currentState));
+        Assert.All(walkers, c => Assert.True(c.visiblePosition.x > 5, c.visiblePosition.ToString()));
+        Assert.Equal(2, group.groupObjects.Count);
+    }
+    [Fact]
+    public void PressingAFreeCharacterReleasesNothing()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var free = CharacterHarness.Spawn(group, new Vector2(2, 0));
+        var scheme = CharacterHarness.Scheme<Input_ReleaseKinematic>();
+        scheme.gameObject.AddComponent<KinematicRelease>().targetGroup = CharacterHarness.Group().gameObject;
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Pointer(new Vector2(2, 0.5f), true);
+        CharacterHarness.Pointer(new Vector2(2, 0.5f), false);
+        FrameLoop.Frames(5);
+
+        Assert.Equal(new[] { free }, group.groupObjects);
+        Assert.True(free.inputObjectState.inputColliderEnabled);
+        Assert.False(CharacterHarness.Played(scheme.GetComponent<InputFeedbackAudio>().soundDefinitions[0]));
+    }
+    [Fact]
+    public void AnEmptiedGroupIsRefilledOnceThroughItsSpawnCount()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var spawner = CharacterHarness.Spawner<SpawnCharacterAtPosition>(group, s => s.gameObject.AddComponent<SpawnCount>());
+        CharacterHarness.SceneObject<SetSpawnCountWhenGroupIsEmpty>(r => r.spawnerObject = spawner.gameObject);
+        FrameLoop.Frames(5);
+        var first = Assert.Single(group.groupObjects);
+
+        CharacterGroupUtils.Remove(group, first);
+        Object.Destroy(first.gameObject);
+        FrameLoop.Frames(5);
+
+        Assert.NotSame(first, Assert.Single(group.groupObjects));
+        Assert.Equal(0, spawner.GetComponent<SpawnCount>().count);
+    }
+    [Fact]
+    public void ControlPassesToTheNextDiverWhenTheFirstLeavesTheGroup()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillDive();
+        var group = CharacterHarness.Group();
+        foreach (var x in new[] { 0f, 4f })
+            CharacterHarness.Spawner<SpawnCharacterAtPosition>(group, s =>
+            {
+                s.transform.position = new Vector3(x, 0, 0);
+                s.GetComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Dive;
+            });
+        CharacterHarness.SceneObject<DiveControlledCharacterSelector>(s => s.targetGroupObject = group.gameObject);
+        FrameLoop.Frames(5);
+        var divers = group.GetComponentsInChildren<DiveControlledCharacter>(true);
+        CharacterHarness.Pointer(new Vector2(0, 8), true);
+        FrameLoop.Frames(5);
+        Assert.True(divers[0].GetComponent<Rigidbody2D>().isKinematic);
+
+        divers[0].transform.SetParent(CharacterHarness.Scene.transform);
+        FrameLoop.Frames(5);
+
+        Assert.False(divers[0].enabled);
+        Assert.False(divers[0].GetComponent<Rigidbody2D>().isKinematic);
+        Assert.False(divers[0].GetComponent<DiveCharacterMovementTarget>().targetActive);
+        Assert.True(divers[1].enabled);
+        Assert.True(divers[1].GetComponent<Rigidbody2D>().isKinematic);
     }
 }
