@@ -632,4 +632,43 @@ public class CharacterFallSwimJobTests
         Assert.True(divers[1].enabled);
         Assert.True(divers[1].GetComponent<Rigidbody2D>().isKinematic);
     }
+    [Fact]
+    public void LevelSpawnersFillTheirGroupAndSlotsAsTheLevelIsSetUpAndEntered()
+    {
+        CharacterGroup group = null;
+        Slot[] slots = null;
+        CharacterHarness.Start(CharacterHarness.Level1(scene =>
+        {
+            T Add<T>(Vector2 position) where T : Component
+            {
+                var go = new GameObject(typeof(T).Name);
+                go.transform.SetParent(scene, false);
+                go.transform.position = position;
+                return go.AddComponent<T>();
+            }
+            group = Add<CharacterGroup>(Vector2.zero);
+            void Spawner(Component spawner)
+            {
+                spawner.gameObject.AddComponent<SpawnInstantiatorReference>();
+                spawner.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = group.gameObject;
+                spawner.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+            }
+            var fromPositions = Add<SpawnCharactersFromPositions_Setup>(new Vector2(-3, 0));
+            Spawner(fromPositions);
+            fromPositions.gameObject.AddComponent<SpawnCount>().count = 2;
+            slots = new[] { Add<Slot>(new Vector2(3, 2)), Add<Slot>(new Vector2(3, -2)) };
+            var inSlots = Add<SpawnCharacterInSlots_Setup>(Vector2.zero);
+            Spawner(inSlots);
+            inSlots.targetSlots = slots.Select(slot => slot.gameObject).ToList();
+            var onEnter = Add<SpawnCharacterAtPosition>(new Vector2(0, 3));
+            Spawner(onEnter);
+            var setCount = onEnter.gameObject.AddComponent<EnterScene_SetSpawnCount>();
+            setCount.spawnCount = onEnter.gameObject.AddComponent<SpawnCount>();
+            setCount.count = 1;
+        }));
+
+        Assert.Equal(5, group.groupObjects.Count);
+        Assert.Equal(new[] { new Vector2(-3, 0), new Vector2(-3, 0), new Vector2(0, 3) }, group.groupObjects.Select(c => c.visiblePosition).Where(p => p.x <= 0).OrderBy(p => p.y));
+        Assert.All(slots, slot => Assert.Equal((Vector2)slot.transform.position, slot.content.GetComponent<Character>().visiblePosition));
+    }
 }

@@ -476,4 +476,18 @@ static class CharacterHarness
         }));
         FrameLoop.Frame();
     }
+
+    /// <summary>
+    /// A builder of Level 1 as the host registers it (its scene object with the entry point), with
+    /// the objects content adds under the scene object as its scene file would hold them.
+    /// </summary>
+    public static System.Action Level1(System.Action<Transform> content) => () =>
+    {
+        var scene = new GameObject("Level 1");
+        scene.SetActive(false);
+        scene.AddComponent<GameScene>();
+        scene.AddComponent<EntryPointMarker>();
+        scene.AddComponent<EntryPointAddressComponent>().address = new EntryPointAddress { localId = 0, sceneId = 1 };
+        content(scene.transform);
+    };
 }
