@@ -671,4 +671,30 @@ public class CharacterFallSwimJobTests
         Assert.Equal(new[] { new Vector2(-3, 0), new Vector2(-3, 0), new Vector2(0, 3) }, group.groupObjects.Select(c => c.visiblePosition).Where(p => p.x <= 0).OrderBy(p => p.y));
         Assert.All(slots, slot => Assert.Equal((Vector2)slot.transform.position, slot.content.GetComponent<Character>().visiblePosition));
     }
+    [Fact]
+    public void SpawnSettingsShapeTheCharacterSpawnedInARectangle()
+    {
+        CharacterHarness.Start();
+        var group = CharacterHarness.Group();
+        var spawner = CharacterHarness.Spawner<SpawnCharacterInRectangle>(group, s =>
+        {
+            s.gameObject.AddComponent<WorldRectangle>().rect = new Rect(-6, -4, 4, 3);
+            s.gameObject.AddComponent<SpawnCount>().count = 1;
+            s.gameObject.AddComponent<CharacterSpawnSetting_PointInDirection>().angle = 45;
+            s.gameObject.AddComponent<CharacterSpawnSetting_Radius>().radius = 1.2f;
+            s.gameObject.AddComponent<CharacterSpawnSetting_PhysicsLayer>().physicsLayer = CharacterPhysicsLayer.Layer3;
+            s.gameObject.AddComponent<CharacterSpawnSetting_DisablePhysicsCollider>();
+            s.gameObject.AddComponent<CharacterSpawnSetting_InputColliderActive>().inputEnabled = false;
+        });
+        FrameLoop.Frames(30);
+
+        Assert.Single(group.groupObjects);
+        Assert.Equal(0, spawner.GetComponent<SpawnCount>().count);
+        Assert.All(group.groupObjects, c => Assert.True(new Rect(-6, -4, 4, 3).Contains(c.visiblePosition), c.visiblePosition.ToString()));
+        Assert.All(group.groupObjects, c => Assert.Equal(CharacterStatePointing.Side.Right, Assert.IsType<CharacterStatePointing>(c.animationFsm.currentState).currentSide));
+        Assert.All(group.groupObjects, c => Assert.Equal(1.2f, c.radiusComponent.value));
+        Assert.All(group.groupObjects, c => Assert.Equal(LayerMask.NameToLayer("PHYSICS_NOCOLLISION"), c.physicsRigidbodyState.physicsObject.gameObject.layer));
+        Assert.All(group.groupObjects, c => Assert.Equal(LayerMask.NameToLayer("PHYSICS3"), c.physicsRigidbodyState.unityPhysicsLayerExcludeNocollision));
+        Assert.All(group.groupObjects, c => Assert.Null(c.inputObjectState.inputObject));
+    }
 }
