@@ -30,6 +30,34 @@ public class CharacterFallSwimJobTests
         return hole;
     }
 
+    /// <summary>
+    /// count squeeze holes 3 apart in a hole group and a spawner sending spawnCount characters
+    /// into them in turn.
+    /// </summary>
+    static SqueezeHole[] SqueezeHoles(int count, int spawnCount)
+    {
+        var fallen = CharacterHarness.SceneObject<Transform>();
+        var holes = CharacterHarness.SceneObject<SqueezeHoleGroup>(g => g.fallingGroup = fallen.gameObject);
+        var result = Enumerable.Range(0, count).Select(i => CharacterHarness.SceneObject<SqueezeHole>(h =>
+        {
+            h.transform.SetParent(holes.transform, false);
+            h.transform.localPosition = new Vector3(i * 3, 0, 0);
+            h.wallToFlatAnim = new System.Collections.Generic.List<SpriteAnimation> { CharacterHarness.Anim("wallToFlat") };
+            h.gameObject.AddComponent<Slot>();
+            h.gameObject.AddComponent<SqueezeAnimationId>();
+            h.gameObject.AddComponent<SpriteAnimationPlayer>();
+            h.gameObject.AddComponent<IntValue>();
+        })).ToArray();
+        CharacterHarness.SceneObject<SqueezeHoleGroupSpawner>(s =>
+        {
+            s.holeGroup = holes.gameObject;
+            s.mode = SqueezeHoleGroupSpawner.SelectMode.InOrder;
+            s.gameObject.AddComponent<SpawnCount>().count = spawnCount;
+            s.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = CharacterHarness.Group().gameObject;
+        });
+        return result;
+    }
+
     static Rigidbody2DGroup SwimPool(System.Action<GameObject> setup) => CharacterHarness.SceneObject<Rigidbody2DGroup>(g =>
     {
         g.gameObject.AddComponent<Rigidbody2DGroupFromChildren>();
@@ -470,28 +498,12 @@ public class CharacterFallSwimJobTests
     {
         CharacterHarness.Start();
         CharacterHarness.FillSqueeze();
-        var fallen = CharacterHarness.SceneObject<Transform>();
-        var holes = CharacterHarness.SceneObject<SqueezeHoleGroup>(g => g.fallingGroup = fallen.gameObject);
-        var hole = CharacterHarness.SceneObject<SqueezeHole>(h =>
-        {
-            h.transform.SetParent(holes.transform, false);
-            h.wallToFlatAnim = new System.Collections.Generic.List<SpriteAnimation> { CharacterHarness.Anim("wallToFlat") };
-            h.gameObject.AddComponent<Slot>();
-            h.gameObject.AddComponent<SqueezeAnimationId>();
-            h.gameObject.AddComponent<SpriteAnimationPlayer>();
-            h.gameObject.AddComponent<IntValue>();
-        });
-        CharacterHarness.SceneObject<SqueezeHoleGroupSpawner>(s =>
-        {
-            s.holeGroup = holes.gameObject;
-            s.gameObject.AddComponent<SpawnCount>().count = 1;
-            s.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = CharacterHarness.Group().gameObject;
-        });
+        var hole = SqueezeHoles(1, 1)[0];
         FrameLoop.Frames(5);
         var wrapper = hole.GetComponent<Slot>().content.GetComponent<CharacterWrapper>();
         var squeeze = wrapper.representation.GetComponent<SqueezeCharacter>();
         var body = squeeze.GetComponent<SqueezeInput>().physicsSourceObject.GetComponent<Rigidbody2D>();
-        Assert.Same(fallen.transform, wrapper.transform.parent);
+        Assert.Same(hole.group.fallingGroup.transform, wrapper.transform.parent);
         Assert.Equal(SqueezeCharacter.PositionInHole.Main, squeeze.positionInHole);
         Assert.True(body.GetComponent<Grabbable>().grabEnabled);
         Assert.Equal(0, squeeze.GetComponent<SpriteAnimationPlayer>().currentFrameId);
@@ -696,5 +708,22 @@ public class CharacterFallSwimJobTests
         Assert.All(group.groupObjects, c => Assert.Equal(LayerMask.NameToLayer("PHYSICS_NOCOLLISION"), c.physicsRigidbodyState.physicsObject.gameObject.layer));
         Assert.All(group.groupObjects, c => Assert.Equal(LayerMask.NameToLayer("PHYSICS3"), c.physicsRigidbodyState.unityPhysicsLayerExcludeNocollision));
         Assert.All(group.groupObjects, c => Assert.Null(c.inputObjectState.inputObject));
+    }
+    [Fact]
+    public void SqueezeSpawnerFillsEachHoleInTurnAndAClosedHoleDropsTheOneStillInside()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillSqueeze();
+        var holes = SqueezeHoles(3, 3);
+        FrameLoop.Frame();
+        var inside = holes.Select(h => h.GetComponent<Slot>().content).ToArray();
+        Assert.All(inside, c => Assert.NotNull(c));
+        Assert.Equal(holes.Select(h => (Vector2)h.transform.position), inside.Select(c => (Vector2)c.transform.position));
+
+        holes[0].GetComponent<Slot>().isOpen = false;
+        FrameLoop.Frames(5);
+
+        Assert.False(inside[0]);
+        Assert.True(inside[1] && inside[2]);
     }
 }
