@@ -58,6 +58,33 @@ public class CharacterFallSwimJobTests
         return result;
     }
 
+    /// <summary>
+    /// An action dropping the tapped character's group from the sky in a wave from the tap, started
+    /// by a tap scheme that setup completes.
+    /// </summary>
+    static ActionState FallingWaveAction(System.Action<GameObject> setup)
+    {
+        var wave = CharacterHarness.SceneObject<WaveComponent>(w =>
+        {
+            w.gameObject.AddComponent<Wave_Falling>();
+            w.gameObject.AddComponent<Position2DList>();
+            w.gameObject.AddComponent<WaveDelayFromPoint>().speed = 5;
+        });
+        var action = CharacterHarness.SceneObject<ActionState>(a =>
+        {
+            a.gameObject.AddComponent<ActionTarget>();
+            a.gameObject.AddComponent<Position2D>();
+            a.gameObject.AddComponent<Action_CreateWave>().waveObject = wave.gameObject;
+        });
+        CharacterHarness.SceneObject<Input_StartAction>(s =>
+        {
+            s.actionObject = action.gameObject;
+            s.useGroupAsTarget = true;
+            setup(s.gameObject);
+        });
+        return action;
+    }
+
     static Rigidbody2DGroup SwimPool(System.Action<GameObject> setup) => CharacterHarness.SceneObject<Rigidbody2DGroup>(g =>
     {
         g.gameObject.AddComponent<Rigidbody2DGroupFromChildren>();
@@ -326,23 +353,9 @@ public class CharacterFallSwimJobTests
         var group = CharacterHarness.Group();
         var near = CharacterHarness.Spawn(group, new Vector2(2, 0));
         var far = CharacterHarness.Spawn(group, new Vector2(-4, 0));
-        var wave = CharacterHarness.SceneObject<WaveComponent>(w =>
-        {
-            w.gameObject.AddComponent<Wave_Falling>();
-            w.gameObject.AddComponent<WaveDelayFromPoint>().speed = 5;
-        });
-        var action = CharacterHarness.SceneObject<ActionState>(a =>
-        {
-            a.gameObject.AddComponent<ActionTarget>();
-            a.gameObject.AddComponent<Position2D>();
-            a.gameObject.AddComponent<Action_CreateWave>().waveObject = wave.gameObject;
-        });
-        var scheme = CharacterHarness.SceneObject<Input_StartAction>(s =>
-        {
-            s.actionObject = action.gameObject;
-            s.useGroupAsTarget = true;
-            s.gameObject.AddComponent<LastInputTime>();
-        });
+        var action = FallingWaveAction(s => s.AddComponent<LastInputTime>());
+        var wave = action.GetComponent<Action_CreateWave>().waveObject.GetComponent<WaveComponent>();
+        var scheme = Object.FindObjectOfType<Input_StartAction>();
         FrameLoop.Frames(10);
 
         CharacterHarness.Tap(new Vector2(2, 0.5f));
@@ -355,6 +368,7 @@ public class CharacterFallSwimJobTests
         FrameLoop.Frames(80);
 
         Assert.IsType<CharacterStateFallFromSky>(far.animationFsm.currentState);
+        Assert.Equal(new[] { new Vector2(2, 0), new Vector2(-4, 0) }, wave.GetComponent<Position2DList>().positions.ToArray());
         Assert.Equal(ActionState.State.Idle, action.state);
         Assert.Equal(1, action.startCount);
         Assert.Equal(1, action.finishCount);
@@ -725,5 +739,29 @@ public class CharacterFallSwimJobTests
 
         Assert.False(inside[0]);
         Assert.True(inside[1] && inside[2]);
+    }
+    [Fact]
+    public void TapsOutsideTheFilteredGroupOrWhileTheWaveRunsStartNoOtherWave()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillFalling();
+        var group = CharacterHarness.Group();
+        var member = CharacterHarness.Spawn(group, new Vector2(2, 0));
+        CharacterHarness.Spawn(group, new Vector2(6, 4));
+        var stranger = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(-4, 0));
+        var action = FallingWaveAction(s => s.AddComponent<GroupFilter>().groupObject = group.gameObject);
+        FrameLoop.Frames(10);
+
+        CharacterHarness.Tap(new Vector2(-4, 0.5f));
+        FrameLoop.Frames(2);
+        Assert.Equal(ActionState.State.Idle, action.state);
+        CharacterHarness.Tap(new Vector2(2, 0.5f));
+        FrameLoop.Frames(2);
+        CharacterHarness.Tap(new Vector2(2, 0.5f));
+        FrameLoop.Frames(2);
+
+        Assert.Equal(1, action.startCount);
+        Assert.IsType<CharacterStateFallFromSky>(member.animationFsm.currentState);
+        Assert.IsType<CharacterStateIdle>(stranger.animationFsm.currentState);
     }
 }
