@@ -764,4 +764,60 @@ public class CharacterFallSwimJobTests
         Assert.IsType<CharacterStateFallFromSky>(member.animationFsm.currentState);
         Assert.IsType<CharacterStateIdle>(stranger.animationFsm.currentState);
     }
+    [Theory]
+    [InlineData(true, typeof(CharacterStatePointing))]
+    [InlineData(false, typeof(CharacterStateWalkRun))]
+    public void TalkingCharacterBreaksOffToPointOrToStep(bool point, System.Type next)
+    {
+        CharacterHarness.Start();
+        var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1));
+        FrameLoop.Frames(10);
+        TalkingObjectUtils.Say(character.talkingObject, "talk_hi");
+        FrameLoop.Frames(5);
+        Assert.IsType<CharacterStateTalking>(character.animationFsm.currentState);
+
+        if (point) CharacterPointingStateUtils.SetPointAtDirection(character.pointingState, 45f);
+        else character.intentReceiver.Do(new CharacterIntent<MoveDirectionAction> { action = new MoveDirectionAction { targetVelocity = new Vector2(3, 0) } });
+        FrameLoop.Frames(20);
+
+        Assert.IsType(next, character.animationFsm.currentState);
+        Assert.True(character.talkingObject.isTalking);
+    }
+    [Fact]
+    public void FallingCharacterTakesOneSwipeDirectionAtMostEveryThirdOfASecond()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillFallingInHole();
+        var group = CharacterHarness.Group();
+        CharacterHarness.Spawner<SpawnCharacterAtPosition>(group, s =>
+        {
+            s.GetComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.FallingInHole;
+            s.gameObject.AddComponent<CharacterSpawnSetting_Falling_Mode>().mode = CharacterFallingInHole.Mode.Release;
+        });
+        var scheme = CharacterHarness.Scheme<Input_FallingCharacters>();
+        scheme.preferredInput = CharacterFallingInHoleInputDir.None;
+        scheme.GetComponent<InputFeedbackAudio>().soundDefinitions.Add(CharacterHarness.Sound("none"));
+        FrameLoop.Frame();
+        var faller = group.GetComponentInChildren<CharacterFallingInHoleInputSwitch>();
+        var body = faller.GetComponent<Rigidbody2D>();
+        void Swipe(float direction)
+        {
+            var start = body.position;
+            for (int i = 0; i < 4; i++)
+                CharacterHarness.Pointer(start + Vector2.up * direction * 0.6f * i, true);
+            CharacterHarness.Pointer(start, false);
+        }
+
+        // Held still, the touch sets the preferred direction; a swipe at once after changes
+        // nothing, one a third of a second later does.
+        Swipe(0);
+        Assert.Equal(CharacterFallingInHoleInputDir.None, faller.inputDir);
+        Swipe(-1);
+        Assert.Equal(CharacterFallingInHoleInputDir.None, faller.inputDir);
+        FrameLoop.Frames(20);
+        Swipe(-1);
+
+        Assert.Equal(CharacterFallingInHoleInputDir.Down, faller.inputDir);
+        Assert.Equal(2, scheme.GetComponent<IntValue>().value);
+    }
 }
