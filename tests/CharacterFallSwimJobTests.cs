@@ -112,7 +112,7 @@ public class CharacterFallSwimJobTests
     });
 
     [Fact]
-    public void J27_SpawnerSendsItsCountFromTheResetPointBackToTheSpawnPosition()
+    public void J27_SpawnerSendsItsCharacterFromTheResetPointBackToTheSpawnPosition()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -120,24 +120,23 @@ public class CharacterFallSwimJobTests
         {
             s.transform.position = new Vector3(2, 0, 0);
             s.gameObject.AddComponent<SpawnCount>().count = 1;
-            s.gameObject.AddComponent<CharacterSpawnSetting_SetLookDirAngle>().angle = 90;
             s.gameObject.AddComponent<CharacterSpawnSetting_Reset>();
             s.gameObject.AddComponent<CharacterSpawnSetting_Reset_ModeWithOffset>();
             s.gameObject.AddComponent<CharacterSpawnSetting_Reset_Offset>().offset = 4;
             s.gameObject.AddComponent<CharacterSpawnSetting_Reset_MoveToSpawnPosAfterReset>();
         });
         FrameLoop.Frame();
-        Assert.Single(group.groupObjects);
-        Assert.All(group.groupObjects, c => Assert.Equal(-2, c.visiblePosition.x, 2));
-        Assert.All(group.groupObjects, c => Assert.IsType<CharacterIntent<MoveTargetAction>>(c.intentReceiver.currentIntent));
+        var character = Assert.Single(group.groupObjects);
+        Assert.Equal(-2, character.visiblePosition.x, 2);
+        Assert.IsType<CharacterIntent<MoveTargetAction>>(character.intentReceiver.currentIntent);
 
         FrameLoop.Frames(200);
 
         Assert.Equal(0, spawner.GetComponent<SpawnCount>().count);
-        Assert.Single(group.groupObjects);
-        Assert.All(group.groupObjects, c => Assert.True(Vector2.Distance(c.visiblePosition, new Vector2(2, 0)) < 1, c.visiblePosition.ToString()));
-        Assert.All(group.groupObjects, c => Assert.Null(c.intentReceiver.currentIntent));
-        Assert.All(group.groupObjects, c => Assert.IsType<CharacterStateIdle>(c.animationFsm.currentState));
+        Assert.Equal(new[] { character }, group.groupObjects);
+        Assert.True(Vector2.Distance(character.visiblePosition, new Vector2(2, 0)) < 1, character.visiblePosition.ToString());
+        Assert.Null(character.intentReceiver.currentIntent);
+        Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
     }
     [Fact]
     public void J28_GroupWrapsDestroysAdoptsAndSetsTheLayerOfItsMembers()
@@ -151,7 +150,7 @@ public class CharacterFallSwimJobTests
         };
         var wrapping = CharacterHarness.Group();
         var wrap = CharacterHarness.SceneObject<CharacterGroupWrap>(w => { w.targetGroupObject = wrapping.gameObject; w.wrapRectangleObject = bounds.gameObject; });
-        var layer = CharacterHarness.SceneObject<CharacterSetPhysicsLayerForGroup>(l =>
+        CharacterHarness.SceneObject<CharacterSetPhysicsLayerForGroup>(l =>
         {
             l.targetGroup = wrapping.gameObject;
             l.gameObject.AddComponent<CharacterPhysicsLayerComponent>().physicsLayer = CharacterPhysicsLayer.Layer2;
