@@ -417,4 +417,204 @@ static class CharacterHarness
         spawner.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Clap;
         return xs.Select(x => CharacterSpawnUtils.Spawn(spawner.gameObject, new Vector2(x, 0)).GetComponent<NewClap>()).ToArray();
     }
+
+    /// <summary>
+    /// A spawner of type T under the current game scene, spawning walking characters into group.
+    /// </summary>
+    public static T Spawner<T>(CharacterGroup group, System.Action<T> setup = null) where T : Component => SceneObject<T>(spawner =>
+    {
+        spawner.gameObject.AddComponent<SpawnInstantiatorReference>();
+        spawner.gameObject.AddComponent<SpawnGroupTarget>().targetGroupObject = group.gameObject;
+        spawner.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.WalkRun;
+        setup?.Invoke(spawner);
+    });
+
+    /// <summary>
+    /// Gives the manager a falling instantiator: a falling object with one fall angle, its landing
+    /// animations and sounds, and a key object dropping from height 20 under gravity.
+    /// </summary>
+    public static void FillFalling()
+    {
+        Manager.fallingInstantiator = Instantiator("Falling", Manager.transform, Prefab("Falling", go =>
+        {
+            var key = new GameObject("Key");
+            key.transform.SetParent(go.transform, false);
+            key.AddComponent<PhysicsBody1D>().position = 20;
+            key.AddComponent<PhysicsConstantForce1D>().force = -40;
+            key.AddComponent<SpriteAnimationPlayer>();
+            go.AddComponent<FallingCharacter>().fallingObject = key;
+            go.AddComponent<SpriteAnimationPlayer>();
+            var animations = go.AddComponent<FallingAnimations>();
+            animations.angles = new List<float> { 270 };
+            foreach (var field in typeof(FallingAnimations).GetFields())
+                if (field.FieldType == typeof(List<SpriteAnimation>)) field.SetValue(animations, new List<SpriteAnimation> { Anim(field.Name, 5) });
+            var audio = go.AddComponent<FallingCharacterAudio>();
+            audio.impactSound = Sound("impact");
+            audio.wooshSound = Sound("woosh");
+        }));
+        // The instantiator sets itself up on the next update.
+        FrameLoop.Frame();
+    }
+
+    /// <summary>
+    /// Gives the manager an instantiator of characters falling into a hole: a spinning body the
+    /// pointer can touch, with an input switch that is released after holdDelay.
+    /// </summary>
+    public static void FillFallingInHole()
+    {
+        Manager.fallingInHoleInstantiator = Instantiator("Falling In Hole", Manager.transform, Prefab("Falling In Hole", go =>
+        {
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<CircleCollider2D>().radius = 2;
+            go.AddComponent<CharacterFallingInHole>();
+            go.AddComponent<CharacterFallingInHoleInputSwitch>();
+            go.AddComponent<CharacterFallingInHoleInputAutoRelease>().holdDelay = 1;
+        }));
+        FrameLoop.Frame();
+    }
+
+    /// <summary>
+    /// Gives the manager a diving character instantiator: a body without gravity seen from above,
+    /// an upper and a lower body renderer, one animation variant, steering off until selected.
+    /// </summary>
+    public static void FillDive()
+    {
+        var animations = ScriptableObject.CreateInstance<DiveCharacterAnimationsAsset>();
+        var variant = new DiveCharacterAnimationsAsset.AnimationGroup();
+        foreach (var field in typeof(DiveCharacterAnimationsAsset.AnimationGroup).GetFields())
+            field.SetValue(variant, Anim("dive " + field.Name));
+        animations.variants.Add(variant);
+        Manager.diveInstantiator = Instantiator("Dive", Manager.transform, Prefab("Dive", go =>
+        {
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            go.AddComponent<CircleCollider2D>();
+            go.AddComponent<DiveControlledCharacter>().enabled = false;
+            go.AddComponent<DiveCharacterMovementTarget>();
+            go.AddComponent<DiveCharacterAnimationState>();
+            go.AddComponent<SimpleHoleObjectState>();
+            go.AddComponent<SimpleHoleReference>();
+            go.AddComponent<SimpleHoleSelector>().enabled = false;
+            go.AddComponent<SimpleHoleObjectStatePrecise>().enabled = false;
+            go.AddComponent<DiveCharacterSlowdownForce>();
+            go.AddComponent<DiveCharacterRotationSpring>();
+            go.AddComponent<DiveCharacterAnimations>().animationsAsset = animations;
+            go.AddComponent<BoundsState>();
+            var rendering = go.AddComponent<SpriteAnimationRendering>();
+            for (int i = 0; i < 2; i++)
+            {
+                var renderer = new GameObject("Renderer " + i);
+                renderer.transform.SetParent(go.transform, false);
+                rendering.renderers.Add(renderer.AddComponent<SpriteRenderer>());
+            }
+            go.AddComponent<SpriteAnimationPlayer>();
+        }));
+        FrameLoop.Frame();
+    }
+
+    /// <summary>
+    /// Gives the manager a swimming character instantiator (a body seen from above with its
+    /// physics and input colliders and an animation object bobbing on the water) and the splash
+    /// manager its splash effects.
+    /// </summary>
+    public static void FillSwim()
+    {
+        Manager.swimmingInstantiator = Instantiator("Swim", Manager.transform, Prefab("Swim", go =>
+        {
+            var body = go.AddComponent<Rigidbody2D>();
+            body.gravityScale = 0;
+            body.drag = 5;
+            GameObject Child(string name)
+            {
+                var child = new GameObject(name);
+                child.transform.SetParent(go.transform, false);
+                return child;
+            }
+            var colliders = go.AddComponent<SwimCharacterColliderReferences>();
+            colliders.physicsCollider = Child("Physics");
+            colliders.physicsCollider.AddComponent<CircleCollider2D>().radius = 0.5f;
+            colliders.physicsCollider.layer = LayerMask.NameToLayer("PHYSICS1");
+            colliders.inputCollider = Child("Input");
+            var input = colliders.inputCollider.AddComponent<CircleCollider2D>();
+            input.radius = 1.5f;
+            input.isTrigger = true;
+            colliders.effectorCollider = Child("Effector");
+            var animation = Child("Animation");
+            animation.AddComponent<SpriteAnimationPlayer>();
+            go.AddComponent<SwimCharacterAnimationTarget>().animationObject = animation;
+            var animations = go.AddComponent<SwimAnimations>();
+            animations.fallingAnims = new List<SpriteAnimation> { Anim("swimFalling") };
+            animations.swimmingIdleAnims = new List<SpriteAnimation> { Anim("swimIdle") };
+            animations.swimmingSingAnims = new List<SpriteAnimation> { Anim("swimSing") };
+            go.AddComponent<SwimCharacterPhysics>();
+            go.AddComponent<SwimCharacterState>();
+            go.AddComponent<WaterSurfaceSplashState>();
+        }));
+        var splashes = FirstInstance<SplashManager>.Object;
+        InstantiatorComponent Splash(string name) => Instantiator(name, splashes.transform, Prefab(name, go => { }));
+        splashes.splashInstantiator = Splash("Splash");
+        splashes.waveInstantiator = Splash("Wave");
+        splashes.plungeInstantiator = Splash("Plunge");
+        splashes.surfaceInstantiator = Splash("Surface");
+        splashes.soundWaveInstantiator = Splash("Sound Wave");
+        FrameLoop.Frame();
+    }
+
+    /// <summary>
+    /// Gives the manager a squeezing character (a light grabbable body held in its hole by a spring to a
+    /// fixed anchor, its squeeze animation chosen by how far the body is pulled) and the puppet it
+    /// turns into once out.
+    /// </summary>
+    public static void FillSqueeze()
+    {
+        Manager.squeezeInstantiator = Instantiator("Squeeze", Manager.transform, Prefab("Squeeze", go =>
+        {
+            Rigidbody2D Body(string name, bool kinematic)
+            {
+                var child = new GameObject(name);
+                child.transform.SetParent(go.transform, false);
+                child.transform.localPosition = new Vector3(0, 1, 0);
+                var body = child.AddComponent<Rigidbody2D>();
+                body.gravityScale = 0;
+                body.isKinematic = kinematic;
+                return body;
+            }
+            var anchor = Body("Anchor", true);
+            var pulled = Body("Body", false);
+            pulled.mass = 0.1f;
+            pulled.gameObject.AddComponent<CircleCollider2D>().radius = 0.5f;
+            pulled.gameObject.AddComponent<Grabbable>().grabEnabled = false;
+            pulled.gameObject.AddComponent<PhysicalGrabbable>();
+            var spring = pulled.gameObject.AddComponent<SpringJoint2D>();
+            spring.connectedBody = anchor;
+            spring.autoConfigureDistance = false;
+            spring.distance = 0;
+            var input = go.AddComponent<SqueezeInput>();
+            input.physicsSourceObject = input.physicsColliderObject = pulled.gameObject;
+            go.AddComponent<SqueezeCharacter>();
+            go.AddComponent<SqueezeCharacterAnimations>().squeeze = new List<SpriteAnimation> { Anim("squeeze", 60) };
+            go.AddComponent<SqueezeAnimationId>();
+            go.AddComponent<SpriteAnimationPlayer>();
+            go.AddComponent<CharacterRepresentation>();
+        }));
+        Manager.squeezePuppetInstantiator = Instantiator("Puppet", Manager.transform, Prefab("Puppet", go =>
+        {
+            go.AddComponent<Rigidbody2D>().gravityScale = 0;
+            go.AddComponent<CircleCollider2D>();
+        }));
+        FrameLoop.Frame();
+    }
+
+    /// <summary>
+    /// A builder of Level 1 as the host registers it (its scene object with the entry point), with
+    /// the objects content adds under the scene object as its scene file would hold them.
+    /// </summary>
+    public static System.Action Level1(System.Action<Transform> content) => () =>
+    {
+        var scene = new GameObject("Level 1");
+        scene.SetActive(false);
+        scene.AddComponent<GameScene>();
+        scene.AddComponent<EntryPointMarker>();
+        scene.AddComponent<EntryPointAddressComponent>().address = new EntryPointAddress { localId = 0, sceneId = 1 };
+        content(scene.transform);
+    };
 }
