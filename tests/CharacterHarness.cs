@@ -383,7 +383,12 @@ static class CharacterHarness
     /// player, events and audio, and a touchable collider) and spawns standing clappers at x along
     /// the x axis, in a row under the scene, through the game's spawn path.
     /// </summary>
-    public static NewClap[] Clappers(params float[] xs)
+    public static NewClap[] Clappers(params float[] xs) => Clappers(false, xs);
+
+    /// <summary>
+    /// As above; with startClapping the spawner carries the setting that spawns them clapping.
+    /// </summary>
+    public static NewClap[] Clappers(bool startClapping, params float[] xs)
     {
         var resources = ScriptableObject.CreateInstance<NewClapResources>();
         foreach (var field in typeof(NewClapResources).GetFields(BindingFlags.Public | BindingFlags.Instance))
@@ -402,7 +407,8 @@ static class CharacterHarness
             var renderer = new GameObject("Renderer");
             renderer.transform.SetParent(go.transform, false);
             rendering.renderers.Add(renderer.AddComponent<SpriteRenderer>());
-            go.AddComponent<SpriteAnimationPlayer>();
+            // A clapper waits for its next animation once one ends, as NewClap expects.
+            go.AddComponent<SpriteAnimationPlayer>().endMode = SpriteAnimationPlayer.EndMode.WaitForAllUnits;
             go.AddComponent<SpriteAnimationPlayerEvents>();
             var audio = go.AddComponent<NewClapAudio>();
             audio.clapSound = Sound("clap");
@@ -415,6 +421,7 @@ static class CharacterHarness
         var spawner = SceneObject<SpawnGroupTarget>(s => s.targetGroupObject = row.gameObject);
         spawner.gameObject.AddComponent<SpawnInstantiatorReference>().instantiatorObject = Manager.clapInstantiator.gameObject;
         spawner.gameObject.AddComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Clap;
+        if (startClapping) spawner.gameObject.AddComponent<CharacterSpawnSetting_StartClapping>();
         return xs.Select(x => CharacterSpawnUtils.Spawn(spawner.gameObject, new Vector2(x, 0)).GetComponent<NewClap>()).ToArray();
     }
 

@@ -327,6 +327,20 @@ public class CharacterMoveTalkJobTests
     });
 
     [Fact]
+    public void J16_ClappersSpawnedClappingGoOnClapping()
+    {
+        CharacterHarness.Start();
+        var clapper = CharacterHarness.Clappers(true, 0)[0];
+        var sound = clapper.GetComponent<NewClapAudio>().clapSound;
+        FrameLoop.Frames(30);
+        Assert.True(CharacterHarness.Played(sound));
+        var firstClap = sound.playerInstance.lastPlayTime;
+        FrameLoop.Frames(60);
+        Assert.True(sound.playerInstance.lastPlayTime > firstClap);
+        Assert.Equal(NewClap.State.Clapping, clapper.currentState);
+    }
+
+    [Fact]
     public void J16_DraggedClappersRaiseTheirHandsAndATapRipplesAClapThroughThem()
     {
         CharacterHarness.Start();

@@ -10,8 +10,8 @@ using UnityEngine;
 public class SpriteAnimationPlayer : AutoSystemData<SpriteAnimationPlayer>
 {
     /// <summary>
-    /// What a finished animation does when no queue item follows: play again, or stay on its
-    /// last frame (a finished animation that waits for the other units stays there too).
+    /// What a finished animation does when no queue item follows: play again, stay on its last
+    /// frame, or leave the player empty until its owner gives the next one.
     /// </summary>
     public enum EndMode
     {

@@ -1,8 +1,9 @@
 /// <summary>
 /// After an animation finished and nothing else was asked to play: the next queue item plays, or
 /// past the queue's end its queueEndMode applies (Clear empties the queue and the player, ReplayLast
-/// empties the queue and plays the last item again); without a queue the endMode applies: Loop plays the animation again, the other
-/// modes stay on its last frame.
+/// empties the queue and plays the last item again); without a queue the endMode applies: Loop
+/// plays the animation again, Hold stays on its last frame, and WaitForAllUnits empties the player
+/// so that its owner, waiting for that, gives the next animation.
 /// </summary>
 public class SpriteAnimationPlayer_ApplyEndModeSystem : FrameTickSystem<SpriteAnimationPlayer>
 {
@@ -36,6 +37,11 @@ public class SpriteAnimationPlayer_ApplyEndModeSystem : FrameTickSystem<SpriteAn
         }
 
         var anim = obj.currentAnim;
+        if (obj.endMode == SpriteAnimationPlayer.EndMode.WaitForAllUnits)
+        {
+            SpriteAnimationPlayerUtils.Clear(obj);
+            return;
+        }
         if (obj.endMode == SpriteAnimationPlayer.EndMode.Loop)
         {
             SpriteAnimationPlayerUtils.PlayInternal(obj, anim, obj.playDirection, -1, obj.onFinishCurrentAnim);
