@@ -8,6 +8,25 @@ public class CharacterFallSwimJobTests
     /// A hole at (4, 0) and a trigger at (3, 4) sending the characters that run through it into
     /// the hole, only those of group when filtered.
     /// </summary>
+    /// <summary>
+    /// Starts the game with two divers spawned at x 0 and 4 into a group whose first diver the
+    /// selector controls.
+    /// </summary>
+    static CharacterGroup TwoDivers()
+    {
+        CharacterHarness.Start();
+        CharacterHarness.FillDive();
+        var group = CharacterHarness.Group();
+        foreach (var x in new[] { 0f, 4f })
+            CharacterHarness.Spawner<SpawnCharacterAtPosition>(group, s =>
+            {
+                s.transform.position = new Vector3(x, 0, 0);
+                s.GetComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Dive;
+            });
+        CharacterHarness.SceneObject<DiveControlledCharacterSelector>(s => s.targetGroupObject = group.gameObject);
+        return group;
+    }
+
     static Hole Hole(CharacterGroup group, bool filtered)
     {
         var hole = CharacterHarness.SceneObject<Hole>(h =>
@@ -425,16 +444,7 @@ public class CharacterFallSwimJobTests
     [Fact]
     public void J23_FirstDiverIsPulledTowardThePressedPointerAndGlidesOnWhenReleased()
     {
-        CharacterHarness.Start();
-        CharacterHarness.FillDive();
-        var group = CharacterHarness.Group();
-        foreach (var x in new[] { 0f, 4f })
-            CharacterHarness.Spawner<SpawnCharacterAtPosition>(group, s =>
-            {
-                s.transform.position = new Vector3(x, 0, 0);
-                s.GetComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Dive;
-            });
-        CharacterHarness.SceneObject<DiveControlledCharacterSelector>(s => s.targetGroupObject = group.gameObject);
+        var group = TwoDivers();
         var progress = CharacterHarness.SceneObject<DiveProgress>(p =>
         {
             p.distance = 10;
@@ -634,16 +644,7 @@ public class CharacterFallSwimJobTests
     [Fact]
     public void ControlPassesToTheNextDiverWhenTheFirstLeavesTheGroup()
     {
-        CharacterHarness.Start();
-        CharacterHarness.FillDive();
-        var group = CharacterHarness.Group();
-        foreach (var x in new[] { 0f, 4f })
-            CharacterHarness.Spawner<SpawnCharacterAtPosition>(group, s =>
-            {
-                s.transform.position = new Vector3(x, 0, 0);
-                s.GetComponent<CharacterRepresentationTypeComponent>().type = CharacterRepresentationType.Dive;
-            });
-        CharacterHarness.SceneObject<DiveControlledCharacterSelector>(s => s.targetGroupObject = group.gameObject);
+        var group = TwoDivers();
         FrameLoop.Frames(5);
         var divers = group.GetComponentsInChildren<DiveControlledCharacter>(true);
         CharacterHarness.Pointer(new Vector2(0, 8), true);

@@ -174,13 +174,7 @@ static class CharacterHarness
         go.AddComponent<IntentReceiver>();
         go.AddComponent<SpriteAnimationMovement>();
         go.AddComponent<SpriteAnimationDirection>();
-        var rendering = go.AddComponent<SpriteAnimationRendering>();
-        for (int i = 0; i < 2; i++)
-        {
-            var renderer = new GameObject("Renderer " + i);
-            renderer.transform.SetParent(go.transform, false);
-            rendering.renderers.Add(renderer.AddComponent<SpriteRenderer>());
-        }
+        TwoRenderers(go);
         go.AddComponent<SpriteAnimationPlayer>();
         go.AddComponent<CharacterPhysicsRigidbodyState>();
         go.AddComponent<CharacterPhysicsTargetState>();
@@ -506,13 +500,7 @@ static class CharacterHarness
             go.AddComponent<DiveCharacterRotationSpring>();
             go.AddComponent<DiveCharacterAnimations>().animationsAsset = animations;
             go.AddComponent<BoundsState>();
-            var rendering = go.AddComponent<SpriteAnimationRendering>();
-            for (int i = 0; i < 2; i++)
-            {
-                var renderer = new GameObject("Renderer " + i);
-                renderer.transform.SetParent(go.transform, false);
-                rendering.renderers.Add(renderer.AddComponent<SpriteRenderer>());
-            }
+            TwoRenderers(go);
             go.AddComponent<SpriteAnimationPlayer>();
         }));
         FrameLoop.Frame();
@@ -624,4 +612,18 @@ static class CharacterHarness
         scene.AddComponent<EntryPointAddressComponent>().address = new EntryPointAddress { localId = 0, sceneId = 1 };
         content(scene.transform);
     };
+
+    /// <summary>
+    /// The upper and lower body renderers a character's animation rendering draws on.
+    /// </summary>
+    static void TwoRenderers(GameObject go)
+    {
+        var rendering = go.AddComponent<SpriteAnimationRendering>();
+        for (int i = 0; i < 2; i++)
+        {
+            var renderer = new GameObject("Renderer " + i);
+            renderer.transform.SetParent(go.transform, false);
+            rendering.renderers.Add(renderer.AddComponent<SpriteRenderer>());
+        }
+    }
 }
