@@ -255,6 +255,8 @@ public class SpriteAnimationTests
         Assert.Equal(0f, p.transform.position.x, 4);
         Assert.Equal(3f, p.transform.position.y, 4);
         Assert.Equal(3, moved);
+        Tick(2);
+        Assert.Equal(3f, p.transform.position.y, 4);
     }
 
     [Fact]
@@ -267,6 +269,9 @@ public class SpriteAnimationTests
         p.movementComponent.movementMode = SpriteAnimationMovementMode.ForceVelocity;
         p.ClearAndPlay(Anim("step", 4, new Vector2(1f, 0f)));
         Tick(3);
+        Assert.Equal(2f, p.transform.position.x, 4);
+        p.movementComponent.movementMode = SpriteAnimationMovementMode.SlideToTarget;
+        Tick(2);
         Assert.Equal(2f, p.transform.position.x, 4);
 
         p.movementComponent.movementMode = SpriteAnimationMovementMode.SyncWithRigidbody;

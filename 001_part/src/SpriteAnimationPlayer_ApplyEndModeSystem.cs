@@ -49,7 +49,8 @@ public class SpriteAnimationPlayer_ApplyEndModeSystem : FrameTickSystem<SpriteAn
         }
 
         // The frame id stays past the end, so the animation still counts as finished, while its
-        // last frame stays on screen.
+        // last frame stays on screen; holding it is no step, so the object is not moved by it again.
         obj.currentFrame = anim.frames[obj.playDirection == AnimationPlayDirection.Forward ? anim.frames.Count - 1 : 0];
+        obj.frameStepped = false;
     }
 }
