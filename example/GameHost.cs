@@ -21,6 +21,8 @@ public static class GameHost
         LayerMask.SetLayerName(9, "PHYSICS2");
         LayerMask.SetLayerName(10, "PHYSICS3");
         LayerMask.SetLayerName(11, "PHYSICS_NOCOLLISION");
+        for (int layer = 0; layer < 32; layer++)
+            Physics2D.IgnoreLayerCollision(11, layer);
 
         SceneManager.RegisterScene(0, "Base", BuildBaseScene);
         for (int i = 1; i <= levelCount; i++)

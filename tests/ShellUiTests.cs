@@ -462,7 +462,7 @@ public class ShellLevelSelectTests
 
     class Menu
     {
-        public GameObject menuButton, list, content, capture;
+        public GameObject menuButton, backButton, list, content, capture;
         public GameObject[] jumps = new GameObject[3];
         public Sprite[] sprites = new Sprite[3];
     }
@@ -479,6 +479,8 @@ public class ShellLevelSelectTests
         var loading = ShellPlay.UiState("Loading");
         m.menuButton = UiInput.Button("Menu Button", ingame.transform, new Vector2(1850, 1030), typeof(ChangeStateOnClick));
         m.menuButton.GetComponent<ChangeStateOnClick>().targetState = menu;
+        m.backButton = UiInput.Button("Back Button", menu.transform, new Vector2(100, 1030), typeof(ChangeStateOnClick));
+        m.backButton.GetComponent<ChangeStateOnClick>().targetState = ingame;
 
         var canvas = ShellPlay.Add("Menu Canvas", menu.transform);
         var canvasRect = canvas.AddComponent<RectTransform>();
@@ -640,6 +642,13 @@ public class ShellLevelSelectTests
         ShellPlay.PlayUntilLoaded();
         FrameLoop.Frames(2);
         Assert.Equal("L1 S0", ShellPlay.Group.currentScene.name);
+        Assert.Equal("Ingame", ShellPlay.Ui.currentState.name);
+
+        // Back in the menu, the item that stopped pulsing takes clicks for itself only.
+        UiInput.Click(m.menuButton);
+        UiInput.Click(level2);
+        Assert.Same(level2, m.list.GetComponent<UIScrollMoveToTarget>().targetObject);
+        UiInput.Click(m.backButton);
         Assert.Equal("Ingame", ShellPlay.Ui.currentState.name);
     }
 

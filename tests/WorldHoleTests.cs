@@ -102,12 +102,8 @@ static class Walkers
 
 public class WorldHoleTests
 {
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void CharactersArePulledToTheHoleAndFallInAndAreCountedWhenFallingIsEnabled(bool fallInHoleEnabled)
+    static GameObject Hole()
     {
-        Walkers.Start();
         var hole = new GameObject("Hole");
         hole.SetActive(false);
         new GameObject("Hole Animation").AddComponent<SpriteAnimationPlayer>().transform.SetParent(hole.transform, false);
@@ -122,6 +118,16 @@ public class WorldHoleTests
         hole.AddComponent<Rigidbody2DGroupFromCharacterGroup>();
         hole.AddComponent<HoleEffector2D>();
         hole.SetActive(true);
+        return hole;
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void CharactersArePulledToTheHoleAndFallInAndAreCountedWhenFallingIsEnabled(bool fallInHoleEnabled)
+    {
+        Walkers.Start();
+        var hole = Hole();
         var counter = new GameObject("Fall Count");
         counter.AddComponent<IntValue>();
         var count = counter.AddComponent<HoleFallCountToIntValue>();
@@ -141,6 +147,28 @@ public class WorldHoleTests
         Assert.InRange(closest, 0, 2.51f);
         Assert.Equal(fallInHoleEnabled ? 1 : 0, counter.GetComponent<IntValue>().value);
         Assert.Equal(!fallInHoleEnabled, character.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ACharacterJumpingIntoAHoleWithItsCollisionsOffDoesNotPushOneItOverlaps()
+    {
+        Walkers.Start();
+        var hole = Hole();
+        hole.transform.position = new Vector3(20, 0, 0);
+        var jumping = Walkers.Spawn(Vector2.zero);
+        CharacterPhysicsRigidbodyStateUtils.SetRadius(jumping.physicsRigidbodyState, jumping.radiusComponent, 0.5f);
+        FrameLoop.Frame();
+        var jump = jumping.animationFsm.GetState<CharacterStateJumpIntoHole>();
+        (jump.jumpMode, jump.targetHoleObject) = (JumpMode.FallPassive, hole);
+        jumping.animationFsm.nextState = jump;
+        FrameLoop.Frame();
+        var standing = Walkers.Spawn(new Vector2(0.3f, 0));
+        CharacterPhysicsRigidbodyStateUtils.SetRadius(standing.physicsRigidbodyState, standing.radiusComponent, 0.5f);
+        for (int i = 0; i < 6; i++)
+            FrameLoop.Frame();
+
+        Assert.True(jumping.gameObject.activeSelf);
+        Assert.Equal(0.3f, standing.physicsPosition.x, 3);
     }
 
     [Theory]

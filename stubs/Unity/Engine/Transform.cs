@@ -97,7 +97,20 @@ namespace UnityEngine
             }
         }
 
-        public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
+        // Built level by level, as the engine does: a zero scale axis maps to 0 and the other axes
+        // still invert, where the inverse of the whole singular matrix would be zero.
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                var inverseScale = new Vector3(Reciprocal(localScaleValue.x), Reciprocal(localScaleValue.y), Reciprocal(localScaleValue.z));
+                var local = Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(localRotationValue), Vector3.one) * Matrix4x4.Translate(-localPositionValue);
+                local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, inverseScale) * local;
+                return parentValue ? local * parentValue.worldToLocalMatrix : local;
+            }
+        }
+
+        private static float Reciprocal(float value) => value == 0f ? 0f : 1f / value;
 
         public Transform parent
         {

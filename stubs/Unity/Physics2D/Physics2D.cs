@@ -2,7 +2,8 @@
 // the positions set on bodies since the last step to their Transforms, lets the joints read the
 // bodies as they stand, adds the constant forces, steps every active body,
 // solves the joints, then the contacts (Physics2DContacts.cs); FrameLoop calls it once per fixed
-// step. The queries are in Physics2DQueries.cs.
+// step. The queries are in Physics2DQueries.cs. The layer collision matrix, project settings in
+// the engine, starts with every pair colliding; IgnoreLayerCollision changes it.
 namespace UnityEngine
 {
     public static partial class Physics2D
@@ -12,6 +13,15 @@ namespace UnityEngine
         public static bool autoSyncTransforms;
         public static bool queriesHitTriggers = true;
         internal static bool simulating;
+        private static readonly int[] ignoredLayers = new int[32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (ignore) { ignoredLayers[layer1] |= 1 << layer2; ignoredLayers[layer2] |= 1 << layer1; }
+            else { ignoredLayers[layer1] &= ~(1 << layer2); ignoredLayers[layer2] &= ~(1 << layer1); }
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => (ignoredLayers[layer1] & (1 << layer2)) != 0;
 
         public static bool Simulate(float step)
         {
@@ -45,6 +55,7 @@ namespace UnityEngine
             autoSimulation = true;
             queriesHitTriggers = true;
             simulating = false;
+            System.Array.Clear(ignoredLayers, 0, ignoredLayers.Length);
             Rigidbody2D.all.Clear();
             Collider2D.all.Clear();
             Joint2D.all.Clear();

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine, written for this project: contacts between 2D colliders. After
 // the bodies and joints have moved, each Physics2D.Simulate finds every overlapping pair of
-// colliders of which at least one is on a body. A pair of solid colliders is a collision: the
+// colliders of which at least one is on a body, skipping pairs of layers set to ignore each other
+// (Physics2D.IgnoreLayerCollision). A pair of solid colliders is a collision: the
 // dynamic bodies are pushed apart along the contact normal, sharing the push by their inverse
 // masses, and lose their approaching speed (no bounce). Then the scripts on both colliders' (and
 // bodies') GameObjects get OnCollisionEnter2D/Stay2D/Exit2D, or OnTriggerEnter2D/Stay2D/Exit2D
@@ -135,7 +136,7 @@ namespace UnityEngine
                 {
                     Collider2D a = colliders[i], b = colliders[j];
                     Rigidbody2D bodyA = bodies[i], bodyB = bodies[j];
-                    if (!bodyA && !bodyB || bodyA == bodyB) continue;
+                    if (!bodyA && !bodyB || bodyA == bodyB || GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
                     var gap = shapes[i].center - shapes[j].center;
                     if (Mathf.Abs(gap.x) > extents[i].x + extents[j].x || Mathf.Abs(gap.y) > extents[i].y + extents[j].y) continue;
                     if (!Collider2DGeometry.Overlap(shapes[i], shapes[j], out var normal, out var depth, out var point)) continue;
