@@ -104,8 +104,9 @@ namespace UnityEngine
             get
             {
                 var inverseScale = new Vector3(Reciprocal(localScaleValue.x), Reciprocal(localScaleValue.y), Reciprocal(localScaleValue.z));
-                var local = Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(localRotationValue), Vector3.one) * Matrix4x4.Translate(-localPositionValue);
-                local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, inverseScale) * local;
+                var local = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, inverseScale)
+                            * Matrix4x4.TRS(Vector3.zero, Quaternion.Inverse(localRotationValue), Vector3.one)
+                            * Matrix4x4.Translate(-localPositionValue);
                 return parentValue ? local * parentValue.worldToLocalMatrix : local;
             }
         }
