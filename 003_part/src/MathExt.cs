@@ -20,7 +20,13 @@ public static class MathExt
             return false;
         }
 
-        pointAlongLine1 = Vector3.Dot(crossOffset, crossVec) / crossVec.sqrMagnitude;
+        float crossSqrMagnitude = crossVec.sqrMagnitude;
+        if (crossSqrMagnitude == 0f)
+        {
+            return false;
+        }
+
+        pointAlongLine1 = Vector3.Dot(crossOffset, crossVec) / crossSqrMagnitude;
         return true;
     }
 }
