@@ -24,14 +24,14 @@ public static class CharacterIntentUtils
         if (alreadyAtDistance)
             return sourcePos;
         
-        // not in away mode
+        // in towards mode
         // already close enough
-        if (!targetAwayDir && currentDist < targetDist)
+        if (targetTowardsDir && currentDist < targetDist)
             return sourcePos;
         
-        // not in towards mode
+        // in away mode
         // already far enough
-        if (!targetTowardsDir && currentDist > targetDist)
+        if (targetAwayDir && currentDist > targetDist)
             return sourcePos;
         
         // target is new position
