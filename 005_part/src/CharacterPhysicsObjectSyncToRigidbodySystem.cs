@@ -10,6 +10,8 @@ public class CharacterPhysicsObjectSyncToRigidbodySystem: UpdateSystem
         ForEach((CharacterPhysicsRigidbodyState obj) =>
         {
             // Only velocity is pushed to the rigidbody; position is not written here.
+            if (obj.physicsObject == null)
+                return;
             CharacterPhysicsRigidbodyStateUtils.SyncVelocityFromStateToRigidbody(obj, obj.physicsObject.physicsRigidbody);
         });
     }
