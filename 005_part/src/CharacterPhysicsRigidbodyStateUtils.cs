@@ -176,18 +176,22 @@ public static class CharacterPhysicsRigidbodyStateUtils
 
     /// <summary>
     /// Shifts the character without stopping it, so velocity is kept. The physics position is taken
-    /// from the rigidbody when attached, and from the offset alone when not.
+    /// from the rigidbody when attached, and from the stored position when not.
     /// </summary>
     public static void MoveByOffset(CharacterPhysicsRigidbodyState physicsRigidbodyState, BoundsState boundsState, CharacterInputObjectState inputObjectState, Vector2 offset)
     {
         physicsRigidbodyState.gameObject.transform.position += (Vector3)offset;
 
-        // With no physics object this gives currentPosition = offset, not the old position plus
+        // With no physics object this gives currentPosition = the old position plus
         // offset.
         Vector2 newPos = offset;
         if (physicsRigidbodyState.physicsObject)
         {
             newPos += physicsRigidbodyState.physicsObject.physicsRigidbody.position;
+        }
+        else
+        {
+            newPos += physicsRigidbodyState.currentPosition;
         }
 
         SetPhysicsPosition(physicsRigidbodyState, newPos);
