@@ -79,7 +79,7 @@ internal static class StepSequenceCollectionUtils {
 		}
 		
 		{
-			// Only this loop and the next one skip null entries. Ties keep the first sequence
+			// Every loop here skips null entries. Ties keep the first sequence
 			// found.
 			StepSequence slowest = null;
 			float slowestSpeed = float.MaxValue;
@@ -119,6 +119,9 @@ internal static class StepSequenceCollectionUtils {
 		float maxSpeedInCollection = 0f;
 		for(int i = 0; i < stepSequenceCollection.stepSequences.Count; i++) 
 		{
+			if(stepSequenceCollection.stepSequences[i] == null) {
+				continue;
+			}
 			maxSpeedInCollection = Mathf.Max(
 				maxSpeedInCollection,
 				StepSequenceUtils.GetMaxSpeed(stepSequenceCollection.stepSequences[i])
@@ -129,6 +132,9 @@ internal static class StepSequenceCollectionUtils {
 		float minDistanceInCollection = float.MaxValue;
 		for(int i = 0; i < stepSequenceCollection.stepSequences.Count; i++) 
 		{
+			if(stepSequenceCollection.stepSequences[i] == null) {
+				continue;
+			}
 			minDistanceInCollection = Mathf.Min(
 				minDistanceInCollection,
 				StepSequenceUtils.GetMinMoveDist(stepSequenceCollection.stepSequences[i])
@@ -139,6 +145,9 @@ internal static class StepSequenceCollectionUtils {
 		float minSpeedInCollection = float.MaxValue;
 		for(int i = 0; i < stepSequenceCollection.stepSequences.Count; i++) 
 		{
+			if(stepSequenceCollection.stepSequences[i] == null) {
+				continue;
+			}
 			// State 0 gives half the first stage's target speed; for example, a target of 2 gives
 			// 1.
 			float minSpeed = StepSequenceUtils.GetMinSpeedInState(stepSequenceCollection.stepSequences[i], 0);
