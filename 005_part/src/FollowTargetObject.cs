@@ -11,7 +11,7 @@ public class FollowTargetObject : AutoSystemData<FollowTargetObject>
       UpdateSystem.ForEach<FollowTargetObject, FollowTarget>((FollowTargetObject obj, FollowTarget followTarget) =>
        {
          // This reads obj.target directly, before any reference resolution.
-         var followTargetObject = obj.target.activeInHierarchy;
+         var followTargetObject = obj.target && obj.target.activeInHierarchy;
          var targetObject = obj.target.GetObjectOrReference();
          // Following stops when the target is missing or inactive in the hierarchy.
          followTarget.doFollow = targetObject != null && followTargetObject;
