@@ -63,7 +63,7 @@ public class ForceBuffer1DForce_LinePush : AutoSystemData<ForceBuffer1DForce_Lin
         }
         
         /// <summary>
-        /// Mirror of the start push near line length + offset; positive force pushes forward.
+        /// Mirror of the start push near line length + offset; positive force pushes backward.
         /// </summary>
         struct EndJob : IJobParallelFor
         {
@@ -89,7 +89,7 @@ public class ForceBuffer1DForce_LinePush : AutoSystemData<ForceBuffer1DForce_Lin
 
                 force = math.saturate(force);
                 
-                accelerations[index] += force * endSettings.force;
+                accelerations[index] -= force * endSettings.force;
             }
         }
 
