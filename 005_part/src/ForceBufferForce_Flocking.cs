@@ -127,13 +127,16 @@ public class ForceBufferForce_FlockingSystem : SimpleSystem<ForceBufferForce_Flo
         }
       }
 
-      // With no neighbours the average stays 0, so the force becomes -position and points toward
-      // the origin.
+      // With no neighbours there is nothing to move toward, so the force is zero.
       if (avgPositionCount > 0)
       {
         avgPosition /= avgPositionCount;
+        cohesionForce[index] = (avgPosition - positions[index]);
       }
-      cohesionForce[index] = (avgPosition - positions[index]);
+      else
+      {
+        cohesionForce[index] = float2.zero;
+      }
     }
   }
 
