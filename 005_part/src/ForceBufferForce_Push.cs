@@ -49,8 +49,8 @@ public class ForceBufferForce_PushSystem : SimpleSystem<ForceBufferForce_Push>
 			{
 				float2 direction = sourcePositions[i] - particlePositions[index];
 				float dist = length(direction);
-				// A source exactly on an item gives zero length and a NaN direction.
-				direction /= dist;
+				// A source exactly on an item gives zero length and no direction, so it adds no push.
+				direction = dist > 0.0f ? direction / dist : float2.zero;
 
 				// With the defaults, a distance of 3 lies midway between 4 and 2 and gives 0.5;
 				// beyond 4 it gives 0.
