@@ -83,7 +83,7 @@ public class ForceBufferForce_ToHole : AutoSystemData<ForceBufferForce_ToHole>
 
                     // Points from the body toward center; a body exactly at center gives a zero
                     // length here.
-                    var dir = -posToTargetDiff / length;
+                    var dir = length > 0 ? -posToTargetDiff / length : float2.zero;
 
                     var f = dir * forceMultiplier * totalWeight;
                     forces[index] = forces[index] + f;
