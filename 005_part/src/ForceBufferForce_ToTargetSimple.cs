@@ -50,9 +50,8 @@ public class ForceBufferForce_ToTargetSimpleSystem : SimpleSystem<ForceBufferFor
         {
             float2 f = targetPosition - positions[index];
 
-            // A body exactly on the target normalizes a zero vector, which gives NaN or infinite
-            // force.
-            forces[index] = forces[index] + math.normalize(f) * force;
+            // A body exactly on the target has a zero vector here, which adds no pull.
+            forces[index] = forces[index] + math.normalizesafe(f) * force;
         }
     }
 }

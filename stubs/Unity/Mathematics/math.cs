@@ -74,6 +74,7 @@ namespace Unity.Mathematics
         // zero vectors give NaN, as in the package
         public static float2 normalize(float2 x) => (1f / (float)Math.Sqrt(dot(x, x))) * x;
         public static float3 normalize(float3 x) => (1f / (float)Math.Sqrt(dot(x, x))) * x;
+        public static float2 normalizesafe(float2 x) => dot(x, x) > 1e-20f ? normalize(x) : new float2(0, 0);
         public static float3 normalizesafe(float3 x) => dot(x, x) > 1e-20f ? normalize(x) : new float3(0, 0, 0);
     }
 }
