@@ -52,6 +52,7 @@ public class Game : MonoBehaviour
     {
         // Clears roots before destroying systems; the pool is nulled last, so any later access to
         // the active pool fails until the next enable.
+        PlayerLoop.SetPlayerLoop(PlayerLoop.GetDefaultPlayerLoop());
         RootSystems.rootSystemTypes.Clear();
         SystemsPool.active.DestroyAllSystems();
         SystemsPool.active = null;
