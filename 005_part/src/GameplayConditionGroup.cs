@@ -61,6 +61,7 @@ public class GameplayConditionGroupSystem : UpdateSystem
         {
             return;
         }
+        obj.wasRefreshed = true;
 
         bool readyForChildren = true;
         for (int i = 0; i < obj.sources.Count; i++)
@@ -79,6 +80,5 @@ public class GameplayConditionGroupSystem : UpdateSystem
         // ANDed into the existing value rather than assigned, so conditions already written onto
         // this object's BoolValue are kept. With no sources it stays true.
         obj.GetComponent<BoolValue>().isTrue &= readyForChildren;
-        obj.wasRefreshed = true;
     }
 }
