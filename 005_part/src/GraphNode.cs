@@ -85,8 +85,10 @@ public class GraphNode : AutoSystemData<GraphNode>
                 // includes other nodes' input.
                 for (var i = obj.openOutputObjects.Count - 1; i >= 0; i--)
                 {
-                    // Assumes each open output has a GraphNode; one without it throws here.
+                    // Open outputs without a GraphNode have no open inputs and are skipped.
                     var outputNode = obj.openOutputObjects[i].GetComponent<GraphNode>();
+                    if (!outputNode)
+                        continue;
 
                     for (var j = 0; j < outputNode.openInputObjects.Count; j++)
                     {
