@@ -417,14 +417,14 @@ public class ShellLogicTests
             var instantiator = Shell.Add<InstantiatorComponent>(i => i.prefab = prefab, null, typeof(BasicInstantiatorComponent));
             FirstInstance<CharacterManager>.Object.walkRunInstantiator = instantiator;
         });
-        // The grid's points reach its edges: one diameter (1.6) plus a diameter and spacing per step.
-        var expected = from y in new[] { -2.6f, 2.6f } from x in new[] { -2.8f, 0, 2.8f } select (x, y);
+        // The grid's points lie a diameter (1.6) and its spacing apart, one radius inside its edges.
+        var expected = from y in new[] { -1.8f, 1.8f } from x in new[] { -2f, 0, 2f } select (x, y);
         Assert.Equal(expected, Positions(crowd).Select(p => (p.x, p.y)));
-        Assert.Equal(new[] { -4.8f, -2.4f, 0f }, Positions(queue).Select(p => p.x));
+        Assert.Equal(new[] { -4f, -2f, 0f }, Positions(queue).Select(p => p.x));
 
         Object.Destroy(queue.transform.GetChild(0).gameObject);
         FrameLoop.Frames(2);
-        Assert.Equal(new[] { -2.4f, 0f, 2.4f }, Positions(queue).Select(p => p.x));
+        Assert.Equal(new[] { -2f, 0f, 2f }, Positions(queue).Select(p => p.x));
     }
 
     [Theory]

@@ -29,11 +29,13 @@ public static class GridPositionsGeneratorUtils
         }
 
         var rect = GetRect(gridPositionsGenerator);
+        var radius = gridPositionsGenerator.characterDiameter / 2f;
+        var inner = new Rect(rect.x + radius, rect.y + radius, rect.width - 2f * radius, rect.height - 2f * radius);
 
         for (int y = 0; y < gridPositionsGenerator.yCount; y++)
         {
             // Maps the row index to 0..1. With a single row InverseLerp(0,0,0) returns 0, so that
-            // row sits on the rectangle's bottom edge.
+            // row sits on the inner rectangle's bottom edge, which is the centre line.
             var yf = Mathf.InverseLerp(0, gridPositionsGenerator.yCount - 1, y);
             
             for (int x = 0; x < gridPositionsGenerator.xCount; x++)
@@ -42,7 +44,7 @@ public static class GridPositionsGeneratorUtils
 
                 // Jitter is uniform within plus or minus half the randomness and comes from the
                 // global UnityEngine.Random, not a seed.
-                var pos = Rect.NormalizedToPoint(rect, new Vector2(xf, yf)) +
+                var pos = Rect.NormalizedToPoint(inner, new Vector2(xf, yf)) +
                           new Vector2(
                               UnityEngine.Random.Range(-gridPositionsGenerator.xRandomness / 2, gridPositionsGenerator.xRandomness / 2),
                               UnityEngine.Random.Range(-gridPositionsGenerator.yRandomness / 2, gridPositionsGenerator.yRandomness / 2));
@@ -56,7 +58,7 @@ public static class GridPositionsGeneratorUtils
 
     /// <summary>
     /// Width is one diameter plus a diameter-and-spacing per extra column. With 3 columns, diameter
-    /// 1.6 and spacing 0.4, width is 5.6. The points reach both edges, so they lie 2.8 apart.
+    /// 1.6 and spacing 0.4, width is 5.6. The points sit one radius inside the edges, so they lie 2.0 apart.
     /// </summary>
     public static Rect GetRect(GridPositionsGenerator gridPositionsGenerator)
     {
