@@ -84,7 +84,7 @@ public class HoleEffector2DSystem : SimpleSystem<HoleEffector2D>
 
             var force = new Vector2(xForce, yForce);
 
-            forces[index] = localToWorldMatrix.MultiplyPoint(force);
+            forces[index] = localToWorldMatrix.MultiplyVector(force);
         }
     }
 
