@@ -16,11 +16,11 @@ public class InputList_MouseInput : AutoSystemData<InputList_MouseInput>
 
             foreach(var e in events.events)
             {
-                // The first event that is not MouseDown stops the loop, so any MouseDown events
-                // after it in the same collection are not added.
+                // Events that are not MouseDown are skipped, so any MouseDown events
+                // after them in the same collection are still added.
                 if(e.type != InputEventType.MouseDown)
                 {
-                    return;
+                    continue;
                 }
 
                 var handle = e.inputHandleObject.GetComponent<InputHandlePositionState>();
