@@ -10,14 +10,14 @@ public class Input_SingTouch : InputScheme
 		base.OnUpdate();
         
 		var list = FirstInstance<InputManager>.Object.inputHandles;
-		// The method returns on the first handle that is not pressed, so handles after it go
-		// unprocessed this frame.
+		// Handles that are not pressed are skipped, and the handles after them are still
+		// processed this frame.
 		foreach (var item in list)
 		{
 			var isPressed = item.Value.GetComponent<InputHandlePressedState>().IsPointerPressed;
 			if (!isPressed)
 			{
-				return;
+				continue;
 			}
 		
 			var touchState = item.Value.GetComponent<InputHandleTouchState>();
