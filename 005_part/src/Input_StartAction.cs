@@ -27,9 +27,8 @@ public class Input_StartAction : InputScheme
 		var groupItem = e.targetObject.GetComponent<GroupItem>();
 		
 		var groupFilter = GetComponent<GroupFilter>();
-		// With a filter, groupItem is read without a null check, so tapped objects must carry a
-		// GroupItem.
-		if (groupFilter && groupFilter.groupObject != groupItem.groupObject)
+		// With a filter, taps on objects that carry no GroupItem are ignored.
+		if (groupFilter && (!groupItem || groupFilter.groupObject != groupItem.groupObject))
 		{
 			return;
 		}
