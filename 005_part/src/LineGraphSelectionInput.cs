@@ -98,10 +98,10 @@ public class LineGraphSelectionInput : AutoSystemData<LineGraphSelectionInput>
                             if (inputDir.magnitude > 0.01f)
                             {
                                 var lerpBetweenAngles = GetLerpBetweenAngles(inputDir, input0Tangent[0], input0Tangent[1]);
-                                // Blends between the two real list indices and then rounds. For
-                                // example, indices 0 and 2 with a blend of 0.6 give 1.2, which
-                                // rounds to 1.
-                                var lerpOption = math.lerp(inputOpenIndices[0], inputOpenIndices[1], lerpBetweenAngles);   
+                                // Picks whichever of the two real list indices the blend is closer
+                                // to. For example, indices 0 and 2 with a blend of 0.6 give 2,
+                                // which stays 2 after rounding.
+                                var lerpOption = lerpBetweenAngles < 0.5f ? inputOpenIndices[0] : inputOpenIndices[1];
                                 transferState.inputSelectionState.inputOption = Mathf.Round(lerpOption);
                             }
                         }
@@ -112,8 +112,8 @@ public class LineGraphSelectionInput : AutoSystemData<LineGraphSelectionInput>
                         {
                             if (outputDir.magnitude > 0.01f)
                             {
-                                var lerpBetweenAngles = GetLerpBetweenAngles(outputDir, output0Tangent[0], output0Tangent[1]);
-                                var lerpOption = math.lerp(outputOpenIndices[0], outputOpenIndices[1], lerpBetweenAngles);   
+                                var lerpBetweenAngles = GetLerpBetweenAngles(outputDir, output0Tangent[outputOpenIndices[0]], output0Tangent[outputOpenIndices[1]]);
+                                var lerpOption = lerpBetweenAngles < 0.5f ? outputOpenIndices[0] : outputOpenIndices[1];
                                 transferState.outputSelectionState.inputOption = Mathf.Round(lerpOption);
                             }
                             else
