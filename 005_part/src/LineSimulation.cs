@@ -263,9 +263,8 @@ public class LineSimulation_MixSiblingsSystem : JobUpdateSystemBase<LineSimulati
         {
             var lineObj = lineSim.lineObjects[i].GetComponent<LineSimulationItem>();
 
-            // Only the first two siblings are mixed. The jobs write into shared group buffers and
-            // all depend on the same empty handle, so these buffers are also written by the output
-            // pass below.
+            // Only the first two siblings are mixed. The jobs write into shared group buffers, so
+            // the output pass below waits for these jobs before writing the same buffers.
             if(lineObj.simulationGroupsAsInput.Count >= 2)
             {
                 var job = new LineSimulation_MixSiblingsJob()
@@ -284,6 +283,8 @@ public class LineSimulation_MixSiblingsSystem : JobUpdateSystemBase<LineSimulati
                 handles.Add(writeHandle);
             }
         }
+
+        jobHandle = JobHandle.CombineDependencies(handles);
 
         for(int i = 0; i < lineSim.lineObjects.Count; i++)
         {
