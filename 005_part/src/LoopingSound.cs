@@ -12,7 +12,7 @@ public class LoopingSound : AutoSystemData<LoopingSound> {
         protected override void OnUpdateInstance(LoopingSound obj) {
             if (obj.soundInstance == null) {
                 var audioVolume = obj.GetComponent<AudioVolume>();
-                float volume = 0f;
+                float volume = 1f;
                 
                 if (audioVolume) {
                     volume = audioVolume.volume;
