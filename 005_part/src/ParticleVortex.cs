@@ -53,7 +53,6 @@ public class ParticleVortexForceSystem : SimpleSystem<ParticleVortex>
 		for (int k = 0; k < tempParticleSystems.Count; k++)
 		{
 			var temp = tempParticleSystems[k];
-			var tempTransform = temp.transform;
 			var count = temp.GetParticles(particles);
 
 			for (int i = 0; i < count; i++)
@@ -73,9 +72,9 @@ public class ParticleVortexForceSystem : SimpleSystem<ParticleVortex>
 					* Mathf.Lerp(obj.startCenterForce, obj.endCenterForce, ly);
 
 				var vortexForces = tangentForce + gravityForce + centripForce;
-				// Converts from the vortex's local space through the particle system's transform
+				// Converts from the vortex's local space through the vortex's transform
 				// before adding to the velocity.
-				vortexForces = tempTransform.TransformVector(vortexForces);
+				vortexForces = obj.transform.TransformVector(vortexForces);
 
 				particle.velocity += vortexForces * obj.lerp * Time.deltaTime;
 
