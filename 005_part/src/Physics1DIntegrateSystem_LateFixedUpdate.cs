@@ -112,7 +112,7 @@ public class Physics1DIntegrateSystem_LateFixedUpdate : UpdateSystem
                     var collisionData2 = obj.collisionData[data.obj2];
                     
                     // Only approaching pairs get an impulse; separating bodies yield zero.
-                    data.collisionImpulse = math.max(0, collisionData1.body.velocity - collisionData2.body.velocity);
+                    data.collisionImpulse = -data.dir * math.max(0, -data.dir * (collisionData1.body.velocity - collisionData2.body.velocity));
             
                     obj.contacts[i] = data;
                 }
