@@ -3,9 +3,9 @@ using UnityEngine;
 
 [Serializable]
 public struct ReachSettings {
-  private float _reachDistance;
-  private float _reachRadiusOffset;
-  private TargetReachDirection _reachDirection;
+  [SerializeField] private float _reachDistance;
+  [SerializeField] private float _reachRadiusOffset;
+  [SerializeField] private TargetReachDirection _reachDirection;
 
   public float reachDistance => _reachDistance;
   public float reachRadiusOffset => _reachRadiusOffset;
