@@ -33,7 +33,7 @@ public class RectGroupShapeSystem_PhysicsUpdate : SimpleSystem<RectGroupShape>
         // Group position combined with the shape's rotation; the inverse maps members into the
         // square's local frame.
         Matrix4x4 localMatrix = obj.transform.localToWorldMatrix *
-                                Matrix4x4.TRS(group.transform.position, Quaternion.Euler(0, 0, obj.rotation),
+                                Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(0, 0, obj.rotation),
                                     Vector3.one);
         Matrix4x4 inverse = localMatrix.inverse;
 
