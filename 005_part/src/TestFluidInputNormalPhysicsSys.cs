@@ -73,7 +73,8 @@ public class TestFluidInputNormalPhysicsSys : SimpleSystem<FluidLineInput>
 
                                 linePhysics.currState[id] = (float2)cellState;
 
-                                DebugExtension.DebugPoint(linePositions.positions[id], Color.magenta, inputInfluence);
+                                var posId = id * linePositions.positions.Length / linePhysics.currState.Length;
+                                DebugExtension.DebugPoint(linePositions.positions[posId], Color.magenta, inputInfluence);
                             }
 
                             Debug.DrawLine(inputHandle.position, posOnLine, Color.green);
