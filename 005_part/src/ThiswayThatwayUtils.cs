@@ -22,6 +22,9 @@ internal static class ThiswayThatwayUtils {
 	/// Matches within 1 degree only, so a diagonal or zero pointing vector gives None.
 	/// </summary>
 	public static PointingDirection GetDir(Character c, Vector2 mainDir){
+		if(c.pointingState.pointAtDirection == Vector2.zero){
+			return PointingDirection.None;
+		}
 		if(Vector2.Angle(mainDir, c.pointingState.pointAtDirection) < 1f){
 			return PointingDirection.Thisway;
 		}
