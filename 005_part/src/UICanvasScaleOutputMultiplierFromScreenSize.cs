@@ -71,9 +71,9 @@ public class UICanvasScaleOutputMultiplierFromScreenSize : AutoSystemData<UICanv
 
 						// The canvas is written only on change; the floor of 0.01 keeps the scale
 						// above zero on a 0 dpi report.
+						new_s = Mathf.Max(new_s, 0.01f);
 						if (new_s != obj.prevScaleFactor)
                         {
-							new_s = Mathf.Max(0.01f, new_s);
 							canvas.scaleFactor = new_s;
 							obj.prevScaleFactor = new_s;
                         }
