@@ -216,7 +216,8 @@ if (!!moveDirSetting) {
 for (int i = 0; i < characters.Count; i++) {
 // Moves at the highest speed the current step sequence allows, for example angle 0 and max speed 5
 // give velocity (5, 0).
-float speed = StepSequenceCollectionUtils.GetPossibleMaxSpeed(characters[i].movementSettingsManager.currentMovementSettings.steps);
+CharacterSpawnSetting_MovementSettings pendingMovementSettings = settingsObj.GetComponent<CharacterSpawnSetting_MovementSettings>();
+float speed = StepSequenceCollectionUtils.GetPossibleMaxSpeed(pendingMovementSettings != null ? pendingMovementSettings.movementSettings.steps : characters[i].movementSettingsManager.currentMovementSettings.steps);
 var action = new MoveDirectionAction{targetVelocity=(Vector2)(mathutils.angleToVector(moveDirSetting.angle) * speed)};
 characters[i].intentReceiver.Do(new CharacterIntent<MoveDirectionAction> { action = action });
 }}
