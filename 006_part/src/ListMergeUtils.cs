@@ -56,7 +56,7 @@ public static class ListMergeUtils<T> where T : UnityEngine.Object
             T oldItem = oldListId < oldList.Count ? oldList[oldListId] : default(T);
 
             //nothing left
-            if (newItem == null && oldItem == null)
+            if (object.ReferenceEquals(newItem, null) && object.ReferenceEquals(oldItem, null))
             {
                 break;
             }
@@ -67,14 +67,14 @@ public static class ListMergeUtils<T> where T : UnityEngine.Object
                 newListId++;
                 continue;
             }
-            if (newItem == null)
+            if (object.ReferenceEquals(newItem, null))
             {
                 //there are no more new items left, so any item not processes is a removed one
                 removedList.Add(oldItem);
                 oldListId++;
                 continue;
             }
-            if (oldItem == null)
+            if (object.ReferenceEquals(oldItem, null))
             {
                 // there are no more old items left, so any item not processes is a new one
                 addedList.Add(newItem);
