@@ -161,15 +161,15 @@ public class LineTests
         Assert.Equal(new[] { 0f, 3, 7 }, distances.ToArray());
         var samples = new NativeList<LineSegmentInfo>(Allocator.Temp);
         LineSubdivisionUtils.SpaceEqually(distances, samples, 2);
-        Assert.Equal(new[] { 0, 0, 1, 1 }, samples.Select(s => s.id1));
-        Assert.Equal(new[] { 0, 2 / 3f, 0.25f, 0.75f }, samples.Select(s => s.lerp), (a, b) => Mathf.Abs(a - b) < 1e-5f);
+        Assert.Equal(new[] { 0, 0, 1, 1, 1 }, samples.Select(s => s.id1));
+        Assert.Equal(new[] { 0, 2 / 3f, 0.25f, 0.75f, 1 }, samples.Select(s => s.lerp), (a, b) => Mathf.Abs(a - b) < 1e-5f);
     }
 
     [Theory]
     [InlineData(0.5f, new[] { 0, 0.5f, 1 })]   // the last step lands on the end
     [InlineData(0.52f, new[] { 0, 0.52f, 1 })] // the last step overshoots by less than 0.05: the end is added
-    [InlineData(0.6f, new[] { 0, 0.6f })]      // a larger overshoot: no end sample
-    public void TheEndIsSampledOnlyWhenTheLastStepNearlyReachesIt(float spacing, float[] lerps)
+    [InlineData(0.6f, new[] { 0, 0.6f, 1 })]   // a larger overshoot: the end is added too
+    public void TheEndIsSampledUnlessTheLastStepLandsOnIt(float spacing, float[] lerps)
     {
         var samples = new NativeList<LineSegmentInfo>(Allocator.Temp);
         LineSubdivisionUtils.SpaceEqually(Floats(0, 1), samples, spacing);

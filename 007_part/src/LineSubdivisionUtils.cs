@@ -31,9 +31,9 @@ public static class LineSubdivisionUtils
 
         // Add final end point.
         var epsilon = 0.05f;
-        // The end point is added when the last sample fell short of the end by up to 0.05 beyond
-        // it.
-        if (currentDist < distances[distances.Length - 1] + epsilon)
+        // The end point is added when the last sample fell more than 0.05 short of the end, or
+        // the next sample would land within 0.05 beyond it.
+        if (currentDist - spacing < distances[distances.Length - 1] - epsilon || currentDist < distances[distances.Length - 1] + epsilon)
         {
             var p = new LineSegmentInfo(distances.Length - 2, distances.Length - 1, 1f);
             outPoints.Add(p);
