@@ -46,6 +46,11 @@ public class LineWidthSmoothSystem_Update : JobUpdateSystemBase<LineWidthSmooth>
         public void Execute()
         {
             var isTempActive = false;
+
+            if (widths.Length == 0)
+            {
+                return;
+            }
         
             for (int i = 0; i < iterationCount; i++)
             {
