@@ -33,7 +33,7 @@ public class PhysicsGrabbableSystem : SimpleSystem<PhysicalGrabbable> {
                     // Joints do not move kinematic bodies, so the position is set directly,
                     // keeping the anchor offset, and the pointer velocity carried over.
                     if (rb.isKinematic) {
-                        obj.transform.position = (Vector2)pos.position - obj.grabObjects[grabbingHandle].anchor;
+                        obj.transform.position = (Vector2)pos.position - (Vector2)obj.transform.TransformVector(obj.grabObjects[grabbingHandle].anchor);
                         rb.velocity = pos.velocity;
                     }
                     break;
