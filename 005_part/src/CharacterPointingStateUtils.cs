@@ -62,6 +62,9 @@ static class CharacterPointingStateUtils
 
     public static bool IsPointingAtAngle(CharacterPointingState characterPointingState, float angleToCompare)
     {
+        // A zero direction points nowhere, though its angle reads as 0.
+        if (characterPointingState.pointAtDirection == Vector2.zero)
+            return false;
         float angle = mathutils.vectorToAngle(characterPointingState.pointAtDirection);
         // The tolerance is one degree. DeltaAngle handles wrap-around, so 359 and 0.5 count as the
         // same direction.
