@@ -114,6 +114,12 @@ public class WorldForceTests
     [InlineData("Push", 3, 0, 1, 0)]
     [InlineData("Flocking", 2, 0, -1, 0)]
     [InlineData("Line", 5, 0, -1, 0)]
+    // A body on the target, the hole's centre or the push source has no direction, and a boid
+    // with no neighbour near it has nothing to cohere to: none of them moves.
+    [InlineData("ToTargetSimple", 0, 0, 0, 0)]
+    [InlineData("ToHole", 0, 0, 0, 0)]
+    [InlineData("Push", 0, 0, 0, 0)]
+    [InlineData("Flocking", 20, 0, 0, 0)]
     public void EachForceMovesTheBodiesOfItsGroupAsItsCodeSays(string force, float x, float y, float dirX, float dirY)
     {
         World.Start();
