@@ -29,6 +29,9 @@ public class MathHelperTests
         Assert.Equal(expectedT, t, 1e-5f);
     }
     [Fact]
+    public void ParallelLinesDoNotMeet()
+        => Assert.False(MathExt.LineLineIntersection(out _, Vector3.zero, Vector3.right, Vector3.up, Vector3.right));
+    [Fact]
     public void ProjectsPointsOnA2DLine()
     {
         Near(new Vector2(1, 4), MathUtils.ProjectPointOnLine(new Vector2(1, 1), new Vector2(0, 1), new Vector2(3, 4)));

@@ -96,6 +96,15 @@ public class ListTests
         Assert.Equal(Objects(added), addedList);
         Assert.Equal(Objects(removed), removedList);
     }
+    [Fact]
+    public void ADestroyedObjectOfTheOldListIsReportedRemoved()
+    {
+        List<GameObject> addedList = new(), removedList = new();
+        UnityEngine.Object.DestroyImmediate(o[1]);
+        ListMergeUtils<GameObject>.ExtractAddedAndRemoved(Objects("2"), Objects("12"), addedList, removedList);
+        Assert.Empty(addedList);
+        Assert.Equal(Objects("1"), removedList);
+    }
     [Theory]
     [InlineData(5, new[] { 1, 2, 3, 0, 0 })]
     [InlineData(1, new[] { 1 })]

@@ -466,6 +466,11 @@ public class ShellLogicTests
         Assert.False(inner.GetComponent<BoolValue>().isTrue);
         Assert.False(outer.GetComponent<BoolValue>().isTrue);
         Assert.True(lamp.activeSelf);
+
+        // Groups that name each other are each evaluated once a frame.
+        inner.sources.Add(outer.gameObject);
+        FrameLoop.Frame();
+        Assert.False(outer.GetComponent<BoolValue>().isTrue);
     }
 
     [Theory]

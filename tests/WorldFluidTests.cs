@@ -179,6 +179,18 @@ public class WorldFluidTests
     }
 
     [Fact]
+    public void AnOpenOutputWithoutAGraphNodeEndsTheGraph()
+    {
+        Pipes.Start();
+        var end = new GameObject("End");
+        end.AddComponent<ChannelOpenState>();
+        var main = Pipes.Channel("Main", Vector2.zero, new Vector2(10, 0), end);
+        FrameLoop.Frame();
+        Assert.Equal(new[] { end }, main.GetComponent<GraphNode>().openOutputObjects);
+        Assert.Empty(main.GetComponent<GraphNode>().openSiblingsAsInput);
+    }
+
+    [Fact]
     public void WallsSwellWithPressureAndAroundACharacterAndTheMeshFollowsThem()
     {
         Pipes.Start();
