@@ -362,24 +362,26 @@ public class WorldForceTests
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void GroupShapesPushStrayMembersBack(bool circle)
+    [InlineData(false, 5)] // a square away from the origin stays around its group
+    public void GroupShapesPushStrayMembersBack(bool circle, float groupX = 0)
     {
         CharacterHarness.Start();
         var group = CharacterHarness.SceneObject<CharacterGroup>(g =>
         {
+            g.transform.position = new Vector3(groupX, 0, 0);
             g.gameObject.AddComponent<Radius>();
             if (circle) g.gameObject.AddComponent<CircleGroupShape>();
             else g.gameObject.AddComponent<RectGroupShape>();
         });
-        var inside = CharacterHarness.Spawn(group, new Vector2(0.2f, 0));
-        var stray = CharacterHarness.Spawn(group, new Vector2(8, 0));
+        var inside = CharacterHarness.Spawn(group, new Vector2(groupX + 0.2f, 0));
+        var stray = CharacterHarness.Spawn(group, new Vector2(groupX + 8, 0));
         FrameLoop.Frames(2);
         float radius = group.GetComponent<Radius>().value;
         Assert.InRange(radius, 0.1f, 4f);
         FrameLoop.Seconds(1);
-        Assert.InRange(stray.physicsPosition.x, 0, 6);
+        Assert.InRange(stray.physicsPosition.x, groupX, groupX + 6);
         Assert.Equal(0, stray.physicsPosition.y, 1);
-        Assert.InRange(inside.physicsPosition.magnitude, 0, radius);
+        Assert.InRange(Vector2.Distance(inside.physicsPosition, new Vector2(groupX, 0)), 0, radius);
     }
 
     // The character-group path: forces are read from and added to each character's physics state.
