@@ -191,6 +191,20 @@ public class WorldFluidTests
     }
 
     [Fact]
+    public void TheEndsOfALineWithNothingBeyondPushItsBodiesBackOn()
+    {
+        Pipes.Start();
+        var channel = Pipes.Channel("Channel", Vector2.zero, new Vector2(20, 0));
+        channel.AddComponent<ForceBuffer1D>();
+        channel.AddComponent<ForceBuffer1DForce_LinePush>();
+        var nearStart = Pipes.Body("Start", channel, 2).GetComponent<PhysicsBody1D>();
+        var nearEnd = Pipes.Body("End", channel, 18).GetComponent<PhysicsBody1D>();
+        FrameLoop.Frames(5);
+        Assert.True(nearStart.velocity > 0.1f, $"start: {nearStart.velocity}");
+        Assert.True(nearEnd.velocity < -0.1f, $"end: {nearEnd.velocity}");
+    }
+
+    [Fact]
     public void WallsSwellWithPressureAndAroundACharacterAndTheMeshFollowsThem()
     {
         Pipes.Start();
