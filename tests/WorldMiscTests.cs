@@ -345,6 +345,16 @@ public class WorldMiscTests
         Assert.True(Vector3.Distance(follower.transform.position, new Vector3(4, 3, 0)) < 0.05f, follower.transform.position.ToString());
     }
 
+    [Fact]
+    public void AFollowerWithoutATargetStopsFollowing()
+    {
+        World.Start();
+        var followTarget = World.Add("Follower").AddComponent<FollowTarget>();
+        followTarget.gameObject.AddComponent<FollowTargetObject>();
+        FrameLoop.Frame();
+        Assert.False(followTarget.doFollow);
+    }
+
     // An object moves along its own axis by its 1D velocity; positions follow the children they read.
     [Fact]
     public void PositionHelpersFollowTheirSources()
