@@ -79,14 +79,13 @@ public static class CameraViewportUtils
                 RectUtils.EncapsulatePoint(ref viewRect, bottomLeft);
             }
 
-            // Viewport (1, 1) is the top-right corner despite the name; the remaining two corners
-            // are added below so that a tilted view is covered too.
-            Vector2 bottomRight = ViewportPointIntersectionWithPlane(cameraViewport.cameras[i], new Vector2(1, 1), plane2D);
-            RectUtils.EncapsulatePoint(ref viewRect, bottomRight);
+            // The remaining two corners are added too, so that a tilted view is covered.
+            Vector2 topRight = ViewportPointIntersectionWithPlane(cameraViewport.cameras[i], new Vector2(1, 1), plane2D);
+            RectUtils.EncapsulatePoint(ref viewRect, topRight);
             Vector2 topLeft = ViewportPointIntersectionWithPlane(cameraViewport.cameras[i], new Vector2(0, 1), plane2D);
             RectUtils.EncapsulatePoint(ref viewRect, topLeft);
-            Vector2 lowerRight = ViewportPointIntersectionWithPlane(cameraViewport.cameras[i], new Vector2(1, 0), plane2D);
-            RectUtils.EncapsulatePoint(ref viewRect, lowerRight);
+            Vector2 bottomRight = ViewportPointIntersectionWithPlane(cameraViewport.cameras[i], new Vector2(1, 0), plane2D);
+            RectUtils.EncapsulatePoint(ref viewRect, bottomRight);
         }
         cameraViewport.viewRect = viewRect;
     }
