@@ -99,10 +99,9 @@ public class LineGraphSelectionInput : AutoSystemData<LineGraphSelectionInput>
                             {
                                 var lerpBetweenAngles = GetLerpBetweenAngles(inputDir, input0Tangent[0], input0Tangent[1]);
                                 // Picks whichever of the two real list indices the blend is closer
-                                // to. For example, indices 0 and 2 with a blend of 0.6 give 2,
-                                // which stays 2 after rounding.
+                                // to. For example, indices 0 and 2 with a blend of 0.6 give 2.
                                 var lerpOption = lerpBetweenAngles < 0.5f ? inputOpenIndices[0] : inputOpenIndices[1];
-                                transferState.inputSelectionState.inputOption = Mathf.Round(lerpOption);
+                                transferState.inputSelectionState.inputOption = lerpOption;
                             }
                         }
 
@@ -114,7 +113,7 @@ public class LineGraphSelectionInput : AutoSystemData<LineGraphSelectionInput>
                             {
                                 var lerpBetweenAngles = GetLerpBetweenAngles(outputDir, output0Tangent[outputOpenIndices[0]], output0Tangent[outputOpenIndices[1]]);
                                 var lerpOption = lerpBetweenAngles < 0.5f ? outputOpenIndices[0] : outputOpenIndices[1];
-                                transferState.outputSelectionState.inputOption = Mathf.Round(lerpOption);
+                                transferState.outputSelectionState.inputOption = lerpOption;
                             }
                             else
                             {
