@@ -35,8 +35,8 @@ public class ProjectedShadow : AutoSystemData<ProjectedShadow>
                 // The scale is 1 at maxScaleDist or closer and 0 at zeroScaleDist or beyond,
                 // because InverseLerp clamps and the arguments are reversed here.
                 var scale = Mathf.InverseLerp(obj.zeroScaleDist, obj.maxScaleDist, relativePos.y);
-                var shouldBeVisible = Mathf.InverseLerp(obj.enableThreshold, obj.enableFadeEnd, relativePos.y);
-                var scaleAlpha = scale * shouldBeVisible;
+                var visibilityFade = Mathf.InverseLerp(obj.enableThreshold, obj.enableFadeEnd, relativePos.y);
+                var scaleAlpha = scale * visibilityFade;
 
                 // Shifts the shadow vertically in world space in proportion to the height, kept
                 // within the min and max depth offsets.

@@ -30,7 +30,7 @@ public partial class SaturatedSoundPlayer
             var numPlays = math.min(obj.requests.Count, obj.maxPlayCountPerFrame);
             // How busy the sound already is, as a fraction of saturationRange, blends from the
             // single ranges toward the saturated ones.
-            var maxSaturation = FloatRangeUtils.GetNormalizedInRange(obj.saturationRange, 
+            var saturation = FloatRangeUtils.GetNormalizedInRange(obj.saturationRange, 
                 obj.sound.playerInstance ? obj.sound.playerInstance.currentPlayCount : 0);
             for (int i = 0; i < numPlays; i++)
             {
@@ -39,8 +39,8 @@ public partial class SaturatedSoundPlayer
                 // 0.5 of the tick.
                 float delay = Mathf.Max(0, i - Random.value) / numPlays * FirstInstance<FrameTickManager>.Object.tickDeltaTime;
 
-                var volRange = FloatRangeUtils.Lerp(obj.volumeRangeSingle, obj.volumeRangeSaturated, maxSaturation);
-                var pitchRange = FloatRangeUtils.Lerp(obj.pitchRangeSingle, obj.pitchRangeSaturated, maxSaturation);
+                var volRange = FloatRangeUtils.Lerp(obj.volumeRangeSingle, obj.volumeRangeSaturated, saturation);
+                var pitchRange = FloatRangeUtils.Lerp(obj.pitchRangeSingle, obj.pitchRangeSaturated, saturation);
                 float volume = FloatRangeUtils.GetValue(volRange, Random.value);
                 volume *= request.volumeMultiplier;
                 float pitch = FloatRangeUtils.GetValue(pitchRange, Random.value);

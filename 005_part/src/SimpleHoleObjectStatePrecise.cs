@@ -86,11 +86,11 @@ public class SimpleHoleObjectStatePrecise : AutoSystemData<SimpleHoleObjectState
                     {
                         bool startInside = EllipseUtils.IsInside(posStart, center, radiiInner);
                         bool endInside = EllipseUtils.IsInside(posEnd, center, radiiInner);
-                        // Despite the variable names, this reads as above: each end must be inside
-                        // the inner ellipse or have y greater than the center.
-                        bool startBelow = startInside|| posStart.y>center.y;
-                        bool endBelow = endInside || posEnd.y > center.y;
-                        obj.completelyAboveHole = startBelow && endBelow;
+                        // Each end must be inside the inner ellipse or have y greater than the
+                        // center.
+                        bool startAbove = startInside|| posStart.y>center.y;
+                        bool endAbove = endInside || posEnd.y > center.y;
+                        obj.completelyAboveHole = startAbove && endAbove;
                     }
                     
                     {

@@ -14,7 +14,7 @@ public class SimpleHoleObjectStateRagdoll : AutoSystemData<SimpleHoleObjectState
                 Rect bb = bounds.rect;
 
                 bool inX = false;
-                bool under = false;
+                bool aboveHoleCenter = false;
                 
                 if(holeReference.holeObject!=null)
                 {
@@ -24,9 +24,9 @@ public class SimpleHoleObjectStateRagdoll : AutoSystemData<SimpleHoleObjectState
                     // inX uses the character's horizontal extent compared against the hole's, via
                     // FloatRangeUtils.
                     inX = FloatRangeUtils.IsInRange(rangeCharacter,rangeHole);
-                    // under means the bounds' bottom is above the hole center in y, matching the
-                    // Precise system's use of greater y.
-                    under = bb.yMin >holeBounds.center.y;
+                    // The bounds' bottom is above the hole center in y, matching the Precise
+                    // system's use of greater y.
+                    aboveHoleCenter = bb.yMin >holeBounds.center.y;
                 }
 
                 switch (holeState.state)
@@ -35,7 +35,7 @@ public class SimpleHoleObjectStateRagdoll : AutoSystemData<SimpleHoleObjectState
                         holeState.state = SimpleHoleObjectState.State.ReadyForInside;
                         break;
                     case SimpleHoleObjectState.State.ReadyForInside:
-                        if (inX && !under)
+                        if (inX && !aboveHoleCenter)
                         {
                             holeState.state = SimpleHoleObjectState.State.Inside;
                         }
@@ -44,7 +44,7 @@ public class SimpleHoleObjectStateRagdoll : AutoSystemData<SimpleHoleObjectState
                     case SimpleHoleObjectState.State.InsideCompletely:
                         // Both Inside states fall back to ReadyForInside, so an Inside character
                         // can re-enter without passing Outside.
-                        if (under)
+                        if (aboveHoleCenter)
                         {
                             holeState.state = SimpleHoleObjectState.State.ReadyForInside;
                         }

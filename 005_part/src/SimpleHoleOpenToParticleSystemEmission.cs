@@ -11,10 +11,10 @@ public class SimpleHoleOpenToParticleSystemEmission : AutoSystemData<SimpleHoleO
         protected override void OnUpdateInstance(SimpleHoleOpenToParticleSystemEmission obj)
         {
             ParticleSystem particles=obj.GetComponent<ParticleSystem>();
-            SimpleHoleOpenState toHole = obj.holeObject.GetComponent<SimpleHoleOpenState>();
+            SimpleHoleOpenState holeOpenState = obj.holeObject.GetComponent<SimpleHoleOpenState>();
             var emission = particles.emission;
             // Rate follows the open amount; with defaults, 0.8 open gives 40 particles per second.
-            emission.rateOverTime = new ParticleSystem.MinMaxCurve(Mathf.Lerp(obj.minEmission, obj.maxEmission, toHole.holeOpenLerp));
+            emission.rateOverTime = new ParticleSystem.MinMaxCurve(Mathf.Lerp(obj.minEmission, obj.maxEmission, holeOpenState.holeOpenLerp));
         }
     }
 }

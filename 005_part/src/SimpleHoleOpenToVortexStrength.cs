@@ -8,10 +8,10 @@ public class SimpleHoleOpenToVortexStrength : AutoSystemData<SimpleHoleOpenToVor
     {
         protected override void OnUpdateInstance(SimpleHoleOpenToVortexStrength obj)
         {
-            ParticleVortex particles=obj.GetComponent<ParticleVortex>();
-            SimpleHoleOpenState toHole = obj.holeObject.GetComponent<SimpleHoleOpenState>();
+            ParticleVortex vortex=obj.GetComponent<ParticleVortex>();
+            SimpleHoleOpenState holeOpenState = obj.holeObject.GetComponent<SimpleHoleOpenState>();
             // Passes the open amount through unchanged.
-            particles.lerp = toHole.holeOpenLerp;
+            vortex.lerp = holeOpenState.holeOpenLerp;
         }
     }
 }

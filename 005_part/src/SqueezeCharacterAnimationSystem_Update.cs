@@ -14,7 +14,7 @@ public class SqueezeCharacterAnimationSystem_Update : SimpleSystem<SqueezeCharac
     {
         var states = obj;
         var animations = obj.GetComponent<SqueezeCharacterAnimations>();
-        var system = obj.GetComponent<SpriteAnimationPlayer>();
+        var animationPlayer = obj.GetComponent<SpriteAnimationPlayer>();
         var input = obj.GetComponent<SqueezeInput>();
         var id = obj.GetComponent<SqueezeAnimationId>();
         var rep = obj.GetComponent<CharacterRepresentation>();
@@ -28,7 +28,7 @@ public class SqueezeCharacterAnimationSystem_Update : SimpleSystem<SqueezeCharac
             case SqueezeCharacter.State.Peeking:
                 
                 // The player is stopped because the frame is chosen by position, not by time.
-                system.isPlaying = false;
+                animationPlayer.isPlaying = false;
                 var squeezeAnim = animations.squeeze[id.id];
                 var normalized = input.physicsSourceObject.transform.localPosition.y;
                 // A local y of 1 maps to frame 0 and -1 to frame Count; e.g. y 0 with 20 frames
@@ -70,10 +70,10 @@ public class SqueezeCharacterAnimationSystem_Update : SimpleSystem<SqueezeCharac
                 }
                 else
                 {
-                    system.ClearAndPlay(squeezeAnim, frameToSet, null);
+                    animationPlayer.ClearAndPlay(squeezeAnim, frameToSet, null);
                 }
 
-                var physics = input.physicsSourceObject.GetComponent<SpringJoint2D>();
+                var springJoint = input.physicsSourceObject.GetComponent<SpringJoint2D>();
                 var rb2d = input.physicsSourceObject.GetComponent<Rigidbody2D>();
                 switch (obj.positionInHole)
                 {
@@ -81,10 +81,10 @@ public class SqueezeCharacterAnimationSystem_Update : SimpleSystem<SqueezeCharac
                     // Only the character occupying the slot is pulled by the spring; queued and
                     // unrelated ones hang free.
                     case SqueezeCharacter.PositionInHole.Next:
-                        physics.enabled = false;
+                        springJoint.enabled = false;
                         break;
                     case SqueezeCharacter.PositionInHole.Main:
-                        float connectedTargetY = physics.connectedBody.position.y + physics.connectedAnchor.y;
+                        float connectedTargetY = springJoint.connectedBody.position.y + springJoint.connectedAnchor.y;
                         float currentPhysicsPos = input.physicsSourceObject.transform.position.y;
                         // Compares the spring target with the body's height to choose a stiff or a
                         // loose spring.
@@ -96,7 +96,7 @@ public class SqueezeCharacterAnimationSystem_Update : SimpleSystem<SqueezeCharac
                         
                         if (states.autoFlutsch)
                         {
-                            physics.enabled = false;
+                            springJoint.enabled = false;
                             // In auto mode the spring is always off; drag is dropped when the body
                             // is far below the target or deep in the animation so it shoots out.
                             if (wallLooming || slowFlutsch)
@@ -110,15 +110,15 @@ public class SqueezeCharacterAnimationSystem_Update : SimpleSystem<SqueezeCharac
                         }
                         else
                         {
-                            physics.enabled = !wallLooming;
+                            springJoint.enabled = !wallLooming;
                             if (isOnScreen)
                             {
-                                physics.frequency = 10f;
+                                springJoint.frequency = 10f;
                                 rb2d.drag = 0f;
                             }
                             else
                             {
-                                physics.frequency = 1f;
+                                springJoint.frequency = 1f;
                                 rb2d.drag = 15f;
                             }
                         }

@@ -45,15 +45,15 @@ public class SqueezeHoleGroupPressure : AutoSystemData<SqueezeHoleGroupPressure>
                 }
             }
             
-            float averageGrabbedPressureSpring = 0f;
+            float grabbedPressureSpringSum = 0f;
             for (int i = 0; i < grabbedCharacterObjects.Count; i++)
             {
                 var pressure = grabbedCharacterObjects[i].GetComponent<SqueezeInput>().GetComponent<SqueezePressure>();
-                averageGrabbedPressureSpring += pressure.pressureFromSpring;
+                grabbedPressureSpringSum += pressure.pressureFromSpring;
             }
             // The spring pressure of the grabbed ones is summed and divided by the number of
             // ungrabbed ones, not grabbed ones; no ungrabbed ones gives 0.
-            var averageGrabbedPressure = notGrabbedCharacterObjects.Count > 0 ? averageGrabbedPressureSpring / notGrabbedCharacterObjects.Count : 0f;
+            var averageGrabbedPressure = notGrabbedCharacterObjects.Count > 0 ? grabbedPressureSpringSum / notGrabbedCharacterObjects.Count : 0f;
 
             for (int i = 0; i < notGrabbedCharacterObjects.Count; i++)
             {

@@ -12,10 +12,10 @@ public class SqueezePressure : AutoSystemData<SqueezePressure>
     {
         protected override void OnUpdateInstance(SqueezePressure obj)
         {
-            var rb = obj.GetComponent<SqueezeInput>().physicsSourceObject.GetComponent<SpringJoint2D>();
+            var springJoint = obj.GetComponent<SqueezeInput>().physicsSourceObject.GetComponent<SpringJoint2D>();
             // Anchor height is defaultPos plus targetPressure scaled by offsetMultiplier; with the
             // defaults, pressure 0.1 gives 0.2 + 0.5 = 0.7.
-            rb.connectedAnchor = Vector2.up * (obj.defaultPos + obj.targetPressure * obj.offsetMultiplier);
+            springJoint.connectedAnchor = Vector2.up * (obj.defaultPos + obj.targetPressure * obj.offsetMultiplier);
         }
     }
     

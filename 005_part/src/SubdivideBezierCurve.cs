@@ -124,10 +124,10 @@ public class SubdivideBezierCurve : AutoSystemData<SubdivideBezierCurve>
     {
         public override void OnUpdate()
         {
-            ForEach<SubdivideBezierCurve, LineTangents>((subdivBezierCurve, linePos) =>
+            ForEach<SubdivideBezierCurve, LineTangents>((subdivBezierCurve, lineTangents) =>
             {
-                NativeListUtils.Resize(linePos.tangents, subdivBezierCurve.tangents.Length);
-                subdivBezierCurve.tangents.CopyTo(linePos.tangents);
+                NativeListUtils.Resize(lineTangents.tangents, subdivBezierCurve.tangents.Length);
+                subdivBezierCurve.tangents.CopyTo(lineTangents.tangents);
             });
         }
     }

@@ -24,7 +24,7 @@ public class UIScrollTargetFromSlots : AutoSystemData<UIScrollTargetFromSlots>
           return;
         }
 
-        var closest = float.PositiveInfinity;
+        var closestSqrDist = float.PositiveInfinity;
 
         var viewportCenter = scrollRect.viewport.rect.center;
 
@@ -51,11 +51,11 @@ public class UIScrollTargetFromSlots : AutoSystemData<UIScrollTargetFromSlots>
                         extrapolatedOffset;
 
           // Squared distance is enough to compare and skips the square root.
-          var dist = (slotPos - viewportCenter).sqrMagnitude;
+          var sqrDist = (slotPos - viewportCenter).sqrMagnitude;
 
-          if (dist < closest)
+          if (sqrDist < closestSqrDist)
           {
-            closest = dist;
+            closestSqrDist = sqrDist;
             scrollTarget.targetObject = slotT.gameObject;
           }
         }

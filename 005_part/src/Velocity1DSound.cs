@@ -12,9 +12,9 @@ public class Velocity1DSound : AutoSystemData<Velocity1DSound>
         protected override void OnUpdateInstance(Velocity1DSound obj)
         {
             var    sound       = obj.GetComponent<LoopingSound>();
-            var    velocity1D  = obj.GetComponent<PhysicsBody1D>();
+            var    body  = obj.GetComponent<PhysicsBody1D>();
             // Abs makes direction irrelevant; only speed within velocityRange matters.
-            float  normalized  = FloatRangeUtils.GetNormalizedInRange(obj.velocityRange, Mathf.Abs(velocity1D.velocity));
+            float  normalized  = FloatRangeUtils.GetNormalizedInRange(obj.velocityRange, Mathf.Abs(body.velocity));
             // The looping sound may not have an instance yet; then nothing is set this update.
             if (sound.soundInstance)
             {

@@ -104,7 +104,7 @@ internal static class WaveUtils {
                 Vector3 targetPos = targetObjects[i].transform.position;
 
                 float fullDistance = Vector2.Distance(targetPos, sourcePos);
-                float deltaY = Mathf.Abs(targetPos.x - sourcePos.x);
+                float deltaX = Mathf.Abs(targetPos.x - sourcePos.x);
                 float centerDistance = Vector2.Distance(targetPos, (center - sourcePos));
 
                 // Position along x relative to the origin, in units of the source's distance; a
@@ -119,11 +119,11 @@ internal static class WaveUtils {
                 // distance rule.
                 if (t > 0f) {
                     positionInCircleHalfT = t;
-                    delayLeftHalfCircle = deltaY;
+                    delayLeftHalfCircle = deltaX;
                     delayRightHalfCircle = fullDistance;
                 } else {
                     positionInCircleHalfT = -t;
-                    delayLeftHalfCircle = deltaY;
+                    delayLeftHalfCircle = deltaX;
                     delayRightHalfCircle = distRightHalfCircle - centerDistance;
                 }
 
@@ -156,14 +156,13 @@ internal static class WaveUtils {
 
         var inverter = wave.GetComponent<WaveDelayInverter>();
         if (inverter != null && inverter.enabled) {
-            // Despite the name this holds the largest delay.
-            float avg = 0f;
+            float maxDelay = 0f;
             for (int i = 0; i < delays.Count; i++) {
-                avg = Mathf.Max(delays[i], avg);
+                maxDelay = Mathf.Max(delays[i], maxDelay);
             }
             for (int i = 0; i < delays.Count; i++) {
                 // Delays 0, 1, 3 become 3, 2, 0, so the farthest target fires first.
-                delays[i] = avg - delays[i];
+                delays[i] = maxDelay - delays[i];
             }
         }
     }
