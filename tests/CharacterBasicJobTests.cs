@@ -5,7 +5,7 @@ using Xunit;
 public class CharacterBasicJobTests
 {
     [Fact]
-    public void J26_SpawnedCharacterStandsIdleWithItsBodyInPhysics()
+    public void SpawnedCharacterStandsIdleWithItsBodyInPhysics()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -25,7 +25,7 @@ public class CharacterBasicJobTests
     }
 
     [Fact]
-    public void J3_ClickedCharacterLiesDownAndIsCounted()
+    public void ClickedCharacterLiesDownAndIsCounted()
     {
         CharacterHarness.Start();
         var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1));
@@ -45,7 +45,7 @@ public class CharacterBasicJobTests
     }
 
     [Fact]
-    public void J4_PressedLyingCharacterGetsUp()
+    public void PressedLyingCharacterGetsUp()
     {
         CharacterHarness.Start();
         var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1), s => s.AddComponent<CharacterSpawnSetting_State>().state = CharacterSpawnSetting_State.State.Lie);
@@ -65,7 +65,7 @@ public class CharacterBasicJobTests
     }
 
     [Fact]
-    public void J2_IdleCharactersLieDownByThemselves()
+    public void IdleCharactersLieDownByThemselves()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -82,7 +82,7 @@ public class CharacterBasicJobTests
     }
 
     [Fact]
-    public void J7_TappedCharacterLeavesItsSlotAndWalksAway()
+    public void TappedCharacterLeavesItsSlotAndWalksAway()
     {
         CharacterHarness.Start();
         var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(3, 0));
@@ -102,7 +102,7 @@ public class CharacterBasicJobTests
     }
 
     [Fact]
-    public void J8_EverybodyLeavesOutwardOnceTheBoolIsTrue()
+    public void EverybodyLeavesOutwardOnceTheBoolIsTrue()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -130,7 +130,7 @@ public class CharacterBasicJobTests
     }
 
     [Fact]
-    public void J9_CharacterFollowsThePressedPointer()
+    public void CharacterFollowsThePressedPointer()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -149,7 +149,7 @@ public class CharacterBasicJobTests
     }
 
     [Fact]
-    public void J6_FinishedIdleCharactersRespawnInPlace()
+    public void FinishedIdleCharactersRespawnInPlace()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -171,7 +171,7 @@ public class CharacterBasicJobTests
     }
 
     [Fact]
-    public void J5_LyingCharacterBecomesARagdollAndARagdollRefillsAnEmptyGroup()
+    public void LyingCharacterBecomesARagdollAndARagdollRefillsAnEmptyGroup()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -223,7 +223,7 @@ public class CharacterBasicJobTests
     }
 
     [Fact]
-    public void J1_TappedCharacterGreetsAndTheOtherWalksOverPunchesItDownAndGreets()
+    public void TappedCharacterGreetsAndTheOtherWalksOverPunchesItDownAndGreets()
     {
         var finished = HiHello(out var left, out var right);
         Assert.Equal(TalkingObject.State.Input, left.talkingObject.state);

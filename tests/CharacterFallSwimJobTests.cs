@@ -131,7 +131,7 @@ public class CharacterFallSwimJobTests
     });
 
     [Fact]
-    public void J27_SpawnerSendsItsCharacterFromTheResetPointBackToTheSpawnPosition()
+    public void SpawnerSendsItsCharacterFromTheResetPointBackToTheSpawnPosition()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -158,7 +158,7 @@ public class CharacterFallSwimJobTests
         Assert.IsType<CharacterStateIdle>(character.animationFsm.currentState);
     }
     [Fact]
-    public void J28_GroupWrapsDestroysAdoptsAndSetsTheLayerOfItsMembers()
+    public void GroupWrapsDestroysAdoptsAndSetsTheLayerOfItsMembers()
     {
         CharacterHarness.Start();
         var bounds = CharacterHarness.SceneObject<WorldRectangle>(r => r.rect = new Rect(-5, -5, 10, 10));
@@ -206,7 +206,7 @@ public class CharacterFallSwimJobTests
         Assert.False(leaver.gameObject.activeInHierarchy);
     }
     [Fact]
-    public void J26_TalkingCharacterBoilsWithoutFeedbackUntilTheLineIsSaid()
+    public void TalkingCharacterBoilsWithoutFeedbackUntilTheLineIsSaid()
     {
         CharacterHarness.Start();
         var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1));
@@ -224,7 +224,7 @@ public class CharacterFallSwimJobTests
         Assert.True(character.inputFeedback.showFeedback);
     }
     [Fact]
-    public void J26_IdleCharacterPointsWithTheArmOnTheSideOfTheDirectionAndLowersIt()
+    public void IdleCharacterPointsWithTheArmOnTheSideOfTheDirectionAndLowersIt()
     {
         CharacterHarness.Start();
         var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1));
@@ -242,7 +242,7 @@ public class CharacterFallSwimJobTests
         Assert.Same(CharacterHarness.Manager.resources.standAnims[0], character.animationPlayer.currentAnim);
     }
     [Fact]
-    public void J26_SittingCharacterStandsUpAndWalksOffWhenSentAway()
+    public void SittingCharacterStandsUpAndWalksOffWhenSentAway()
     {
         CharacterHarness.Start();
         var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 1), s => s.AddComponent<CharacterSpawnSetting_State>().state = CharacterSpawnSetting_State.State.Sit);
@@ -258,7 +258,7 @@ public class CharacterFallSwimJobTests
         Assert.True(character.visiblePosition.x > 3, character.visiblePosition.ToString());
     }
     [Fact]
-    public void J19_CharacterDropsFromTheSkyBouncesAndLies()
+    public void CharacterDropsFromTheSkyBouncesAndLies()
     {
         CharacterHarness.Start();
         CharacterHarness.FillFalling();
@@ -288,7 +288,7 @@ public class CharacterFallSwimJobTests
         Assert.False(character.animationPlayer.isPlaying);
     }
     [Fact]
-    public void J20_CharactersFallIntoAHoleOrRunIntoItThroughItsTrigger()
+    public void CharactersFallIntoAHoleOrRunIntoItThroughItsTrigger()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -330,7 +330,7 @@ public class CharacterFallSwimJobTests
         Assert.True(CharacterHarness.Played(hole.fallHoleSound));
     }
     [Fact]
-    public void J25_PressedOrRectangleCoveredHeldCharactersAreReleasedIntoTheGroup()
+    public void PressedOrRectangleCoveredHeldCharactersAreReleasedIntoTheGroup()
     {
         CharacterHarness.Start();
         var held = CharacterHarness.Group();
@@ -364,7 +364,7 @@ public class CharacterFallSwimJobTests
         Assert.True(CharacterHarness.Played(scheme.GetComponent<InputFeedbackAudio>().soundDefinitions[0]));
     }
     [Fact]
-    public void J29_TappedGroupDropsFromTheSkyInAWaveFromTheTapAndTheActionIdlesAgain()
+    public void TappedGroupDropsFromTheSkyInAWaveFromTheTapAndTheActionIdlesAgain()
     {
         CharacterHarness.Start();
         CharacterHarness.FillFalling();
@@ -392,7 +392,7 @@ public class CharacterFallSwimJobTests
         Assert.Equal(1, action.finishCount);
     }
     [Fact]
-    public void J21_SwipedFallingCharacterSlowsIsReleasedAndTheFinisherEndsTheFall()
+    public void SwipedFallingCharacterSlowsIsReleasedAndTheFinisherEndsTheFall()
     {
         CharacterHarness.Start();
         CharacterHarness.FillFallingInHole();
@@ -442,7 +442,7 @@ public class CharacterFallSwimJobTests
         Assert.True(finisher.GetComponent<FinishedState>().isFinished);
     }
     [Fact]
-    public void J23_FirstDiverIsPulledTowardThePressedPointerAndGlidesOnWhenReleased()
+    public void FirstDiverIsPulledTowardThePressedPointerAndGlidesOnWhenReleased()
     {
         var group = TwoDivers();
         var progress = CharacterHarness.SceneObject<DiveProgress>(p =>
@@ -474,7 +474,7 @@ public class CharacterFallSwimJobTests
         Assert.Equal(DiveCharacterAnimationState.State.Glide, animation.currentState);
     }
     [Fact]
-    public void J22_SpawnedSwimmersFallInSwimArePlungedDiveAndReappear()
+    public void SpawnedSwimmersFallInSwimArePlungedDiveAndReappear()
     {
         CharacterHarness.Start();
         CharacterHarness.FillSwim();
@@ -517,7 +517,7 @@ public class CharacterFallSwimJobTests
         Assert.True(new Rect(-6, -2, 2, 2).Contains(diver.transform.position), diver.transform.position.ToString());
     }
     [Fact]
-    public void J24_CharacterPulledThroughItsHoleBecomesAPuppetAndTheHoleIsFreed()
+    public void CharacterPulledThroughItsHoleBecomesAPuppetAndTheHoleIsFreed()
     {
         CharacterHarness.Start();
         CharacterHarness.FillSqueeze();

@@ -30,7 +30,7 @@ public class CharacterMoveTalkJobTests
     });
 
     [Fact]
-    public void J10_WaveTargetsWalkToTheirScaledPositionWithStepsAndSounds()
+    public void WaveTargetsWalkToTheirScaledPositionWithStepsAndSounds()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -66,7 +66,7 @@ public class CharacterMoveTalkJobTests
     });
 
     [Fact]
-    public void J13_TappedCharacterPointsOutwardSaysThisWayAndFinishesTheScene()
+    public void TappedCharacterPointsOutwardSaysThisWayAndFinishesTheScene()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -92,7 +92,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J14_ASecondCharacterSaysNoThatWayAndItsDirectionFinishesTheScene()
+    public void ASecondCharacterSaysNoThatWayAndItsDirectionFinishesTheScene()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -122,7 +122,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J12_YouDoItChainPointsTheNearestAtTheTargetUntilNobodyIsLeft()
+    public void YouDoItChainPointsTheNearestAtTheTargetUntilNobodyIsLeft()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -178,7 +178,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J15_ArgumentEndsWhenTheAnnoyingOneIsTapped()
+    public void ArgumentEndsWhenTheAnnoyingOneIsTapped()
     {
         var scheme = TwoDirLevel<Input_TwoDirPointing>((scene, g) => scene.AddComponent<Setup_TwoDirScene>().groupObject = g, out var group);
         var left = group.groupObjects[0];
@@ -211,7 +211,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J18_PressedCharacterFartsAndTheEffectGoesOnceItHasEnded()
+    public void PressedCharacterFartsAndTheEffectGoesOnceItHasEnded()
     {
         CharacterHarness.Start();
         CharacterHarness.Manager.fartInstantiator = CharacterHarness.EffectInstantiator("fart");
@@ -261,7 +261,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J17_TouchedCharactersSingTheNextToneUntilTheResetDelay()
+    public void TouchedCharactersSingTheNextToneUntilTheResetDelay()
     {
         CharacterHarness.Start();
         var manager = CharacterHarness.Manager;
@@ -327,7 +327,7 @@ public class CharacterMoveTalkJobTests
     });
 
     [Fact]
-    public void J16_ClappersSpawnedClappingGoOnClapping()
+    public void ClappersSpawnedClappingGoOnClapping()
     {
         CharacterHarness.Start();
         var clapper = CharacterHarness.Clappers(true, 0)[0];
@@ -341,7 +341,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J16_DraggedClappersRaiseTheirHandsAndATapRipplesAClapThroughThem()
+    public void DraggedClappersRaiseTheirHandsAndATapRipplesAClapThroughThem()
     {
         CharacterHarness.Start();
         var clappers = CharacterHarness.Clappers(-4, -2, 0, 2, 4);
@@ -375,7 +375,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J11_StreamSpawnsRunnersAlongItAndAPressMovesOneToTheOtherGroup()
+    public void StreamSpawnsRunnersAlongItAndAPressMovesOneToTheOtherGroup()
     {
         CharacterHarness.Start();
         var source = CharacterHarness.Group();
@@ -427,7 +427,7 @@ public class CharacterMoveTalkJobTests
     [InlineData(0f, true)]
     [InlineData(0.5f, true)]
     [InlineData(-0.5f, false)]
-    public void J11_SlowPressOrFastSwipeTowardTheOtherLaneMigrates(float swipePerFrame, bool migrates)
+    public void SlowPressOrFastSwipeTowardTheOtherLaneMigrates(float swipePerFrame, bool migrates)
     {
         CharacterHarness.Start();
         var lower = CharacterHarness.Group();
@@ -473,7 +473,7 @@ public class CharacterMoveTalkJobTests
     [InlineData(true, 3, true)]
     [InlineData(false, 3, false)]
     [InlineData(true, 2, false)]
-    public void J16_EndWaveNeedsTheConditionAndEnoughGathered(bool ready, int dragged, bool ends)
+    public void EndWaveNeedsTheConditionAndEnoughGathered(bool ready, int dragged, bool ends)
     {
         CharacterHarness.Start();
         var clappers = CharacterHarness.Clappers(-4, -2, 0, 2);
@@ -502,7 +502,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J15_SimpleVariantEndsOnceEveryoneTurnedTheSameWay()
+    public void SimpleVariantEndsOnceEveryoneTurnedTheSameWay()
     {
         var scheme = TwoDirLevel<Input_TwoDirPointingSimple>((scene, g) => scene.AddComponent<Setup_TwoDirAllPointingScene>().groupObject = g, out var group);
         Assert.All(group.groupObjects, c => Assert.Equal(Vector2.left, c.pointingState.pointAtDirection));
@@ -522,7 +522,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J12_TheTargetRefusesFirstAndEachOldTargetPassesItOn()
+    public void TheTargetRefusesFirstAndEachOldTargetPassesItOn()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -547,7 +547,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J17_AWaveMakesEveryoneSingOnlyTheFirstShowsANoteAndAGoneSingerStops()
+    public void AWaveMakesEveryoneSingOnlyTheFirstShowsANoteAndAGoneSingerStops()
     {
         CharacterHarness.Start();
         var group = CharacterHarness.Group();
@@ -573,7 +573,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J10_SpawnedWithAMoveDirectionTheCharacterKeepsWalkingThatWay()
+    public void SpawnedWithAMoveDirectionTheCharacterKeepsWalkingThatWay()
     {
         CharacterHarness.Start();
         var character = CharacterHarness.Spawn(CharacterHarness.Group(), Vector2.zero, s => s.AddComponent<CharacterSpawnSetting_MoveDir>().angle = 90);
@@ -589,7 +589,7 @@ public class CharacterMoveTalkJobTests
     }
 
     [Fact]
-    public void J10_ResetCharacterWalksBackToWhereItWasSpawned()
+    public void ResetCharacterWalksBackToWhereItWasSpawned()
     {
         CharacterHarness.Start();
         var character = CharacterHarness.Spawn(CharacterHarness.Group(), new Vector2(2, 0), s =>

@@ -1,4 +1,4 @@
-// Game shell jobs (part A of the shell issue): loading, cuts between GameScenes, level progress,
+// Game shell tests: loading, cuts between GameScenes, level progress,
 // auto reset, the UI state machine and its buttons. Each test starts the game as Unity would
 // (GameHost), builds in code the objects a scene would hold for the job, plays frames through the
 // stand-in's frame loop and sets pointer and key input through its Input.
@@ -102,7 +102,7 @@ public static class ShellPlay
     }
 }
 
-/// <summary>A1: the first load picks the entry point, loads its level, fills the bar and gives way.</summary>
+/// <summary>The first load picks the entry point, loads its level, fills the bar and gives way.</summary>
 public class ShellFirstLoadTests : IDisposable
 {
     public ShellFirstLoadTests() => AutoResetStaticState.wasAutoResetting = false;
@@ -195,7 +195,7 @@ public class ShellFirstLoadTests : IDisposable
     }
 }
 
-/// <summary>A2: cuts between the GameScenes of a level, and the next level after the last cut.</summary>
+/// <summary>Cuts between the GameScenes of a level, and the next level after the last cut.</summary>
 public class ShellSceneCutTests
 {
     [Fact]
@@ -252,7 +252,7 @@ public class ShellSceneCutTests
     }
 }
 
-/// <summary>A5: level progress raised on entering a level, and its analytics events.</summary>
+/// <summary>Level progress raised on entering a level, and its analytics events.</summary>
 public class ShellLevelProgressTests
 {
     static (string name, Dictionary<string, object> parameters)[] Sent() => UnityEngine.Analytics.AnalyticsEvent.sent.ToArray();
@@ -304,7 +304,7 @@ public class ShellLevelProgressTests
     }
 }
 
-/// <summary>A6: auto reset after the idle time reloads scene 0, whose startup enters the first level.</summary>
+/// <summary>Auto reset after the idle time reloads scene 0, whose startup enters the first level.</summary>
 public class ShellAutoResetTests : IDisposable
 {
     public ShellAutoResetTests() => AutoResetStaticState.wasAutoResetting = false;
@@ -373,7 +373,7 @@ public class ShellAutoResetTests : IDisposable
     }
 }
 
-/// <summary>A3: scene setup, with prewarm: the scene starts already in motion.</summary>
+/// <summary>Scene setup, with prewarm: the scene starts already in motion.</summary>
 public class ShellScenePrewarmTests
 {
     [Fact]
@@ -422,7 +422,7 @@ public class ShellScenePrewarmTests
     }
 }
 
-/// <summary>A4: per-scene state carried between cuts: angle, camera tilt, location, physics frequency.</summary>
+/// <summary>Per-scene state carried between cuts: angle, camera tilt, location, physics frequency.</summary>
 public class ShellSceneStateTests
 {
     [Fact]

@@ -69,7 +69,7 @@ static class Shell
 public class ShellLogicTests
 {
     [Fact]
-    public void D1_ConditionsGroupedLatchedDelayedAndInvertedDriveTheirConsumers()
+    public void ConditionsGroupedLatchedDelayedAndInvertedDriveTheirConsumers()
     {
         Shell.Start();
         var count = Shell.Add<IntValue>(null);
@@ -112,7 +112,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void D2_StopwatchTimerDoMathAndMapsFollowTime()
+    public void StopwatchTimerDoMathAndMapsFollowTime()
     {
         Shell.Start();
         var running = Shell.Add<DefaultBoolValue>(null, typeof(BoolValue));
@@ -171,7 +171,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void C1_BaseZoomFromTheScreenSizeAndASpringZoomSetTheOrthoSizeAndViewport()
+    public void BaseZoomFromTheScreenSizeAndASpringZoomSetTheOrthoSizeAndViewport()
     {
         FloatValue gameplay = null;
         Shell.Start(baseScene: () => gameplay = ZoomRig());
@@ -193,7 +193,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void C2_TheCameraFollowsWeightedTargetsAPositionScreenSlotsAndTheSceneAngle()
+    public void TheCameraFollowsWeightedTargetsAPositionScreenSlotsAndTheSceneAngle()
     {
         Shell.Start(baseScene: () => Shell.Camera.gameObject.AddComponent<Rotation2D>());
         var camera = Shell.Camera.transform;
@@ -249,7 +249,7 @@ public class ShellLogicTests
         Object.FindObjectsOfType<SoundInstance>().SingleOrDefault(s => s.definition == sound && s.audioSource.isPlaying);
 
     [Fact]
-    public void D5_EnteringAndLeavingACutRunItsSceneActions()
+    public void EnteringAndLeavingACutRunItsSceneActions()
     {
         SoundDefinition enterSound = Sound("enter"), leaveSound = Sound("leave"), atmo = Sound("atmo");
         GameObject door = null;
@@ -283,7 +283,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void D6_SceneScriptsAreUpdatedEveryFrameWhileTheirCutIsOn()
+    public void SceneScriptsAreUpdatedEveryFrameWhileTheirCutIsOn()
     {
         UpdatableSceneScript_StreamMigrateSaveAngle script = null;
         Shell.Start(level1: cut =>
@@ -311,7 +311,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void D7_FrameTickPhysicsLimitsTheGameFpsWhileInGameAndTicksAtTheTickRate()
+    public void FrameTickPhysicsLimitsTheGameFpsWhileInGameAndTicksAtTheTickRate()
     {
         Shell.Start(level1: cut => cut.AddComponent<SceneState_PhysicsFrequency>());
         var tick = FirstInstance<FrameTickManager>.Object;
@@ -342,7 +342,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void D3_SpawnCountsFollowTargetsLimitsEmptyGroupsValuesAndSceneEntry()
+    public void SpawnCountsFollowTargetsLimitsEmptyGroupsValuesAndSceneEntry()
     {
         SpawnCount onEnter = null;
         Shell.Start(level1: cut =>
@@ -399,7 +399,7 @@ public class ShellLogicTests
         group.transform.Cast<Transform>().Select(t => new Vector2(MathF.Round(t.position.x, 3), MathF.Round(t.position.y, 3)));
 
     [Fact]
-    public void D4_SpawnersPlaceCrowdsOnGeneratedPositionsAndRefillThem()
+    public void SpawnersPlaceCrowdsOnGeneratedPositionsAndRefillThem()
     {
         GameObject crowd = null, queue = null;
         Shell.Start(level1: cut =>
@@ -435,7 +435,7 @@ public class ShellLogicTests
     [InlineData(Condition_CompareIntValue.CompareType.LessOrEqual, 2, 2, true)]
     [InlineData(Condition_CompareIntValue.CompareType.Less, 2, 2, false)]
     [InlineData(Condition_CompareIntValue.CompareType.NotEqual, 2, 3, true)]
-    public void D1_IntComparisonsReadTheirSourcesAndAndIntoTheValue(Condition_CompareIntValue.CompareType type, int value1, int value2, bool expected)
+    public void IntComparisonsReadTheirSourcesAndAndIntoTheValue(Condition_CompareIntValue.CompareType type, int value1, int value2, bool expected)
     {
         Shell.Start();
         var source = Shell.Add<IntValue>(null);
@@ -446,7 +446,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void D1_GroupsResolveTheirSourceGroupsFirstAndConsumersFollowAReference()
+    public void GroupsResolveTheirSourceGroupsFirstAndConsumersFollowAReference()
     {
         Shell.Start();
         var on = Shell.Add<DefaultBoolValue>(d => d.isTrue = true, null, typeof(BoolValue));
@@ -479,7 +479,7 @@ public class ShellLogicTests
     [InlineData(DoMath.Operation.Subtract, true, 5)]
     [InlineData(DoMath.Operation.Max, false, 7)]
     [InlineData(DoMath.Operation.Min, true, 2)]
-    public void D2_DoMathUsesIntMathOnlyWhenBothSourcesAreInts(DoMath.Operation operation, bool ints, float expected)
+    public void DoMathUsesIntMathOnlyWhenBothSourcesAreInts(DoMath.Operation operation, bool ints, float expected)
     {
         Shell.Start();
         var seven = Shell.Add("Seven", null, ints ? typeof(IntValue) : typeof(FloatValue));
@@ -495,7 +495,7 @@ public class ShellLogicTests
     [InlineData(1080, 1920, 96, 1.5f, 0.5625f)]
     [InlineData(1920, 1080, 400, 2, 1)]
     [InlineData(3840, 2160, 96, 1, 1)]
-    public void C1_TheSmallerPhysicalSidePicksTheBaseZoomAndPortraitZoomsOut(int width, int height, float dpi, float baseZoom, float orientationZoom)
+    public void TheSmallerPhysicalSidePicksTheBaseZoomAndPortraitZoomsOut(int width, int height, float dpi, float baseZoom, float orientationZoom)
     {
         Shell.Start(baseScene: () => ZoomRig(), device: () => (Screen.width, Screen.height, Screen.dpi) = (width, height, dpi));
         Assert.Equal(baseZoom, Shell.Camera.GetComponent<CameraZoom>().baseZoom);
@@ -503,7 +503,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void D4_GeneratedPositionsAreSortedScaledOffsetAndMovedToZeroInThatOrder()
+    public void GeneratedPositionsAreSortedScaledOffsetAndMovedToZeroInThatOrder()
     {
         Position2DList list = null;
         Shell.Start(level1: cut =>
@@ -524,7 +524,7 @@ public class ShellLogicTests
     [InlineData(FrameTickManager.UpdateMode.OnFrame, false, false, 6)]
     [InlineData(FrameTickManager.UpdateMode.OnPostPhysics, false, false, 0)]
     [InlineData(FrameTickManager.UpdateMode.OnPostPhysics, false, true, 1)]
-    public void D7_TheTickModeDecidesWhichFramesTick(FrameTickManager.UpdateMode mode, bool everyFrame, bool skipFrame, int ticks)
+    public void TheTickModeDecidesWhichFramesTick(FrameTickManager.UpdateMode mode, bool everyFrame, bool skipFrame, int ticks)
     {
         Shell.Start();
         var tick = FirstInstance<FrameTickManager>.Object;
@@ -536,7 +536,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void C2_ASlotTrackerStepsTheCameraAlongItsDirectionWhenTheSlotChanges()
+    public void ASlotTrackerStepsTheCameraAlongItsDirectionWhenTheSlotChanges()
     {
         Shell.Start();
         var tracker = Shell.Add<SlotTracker1D>(t => t.width = 10, null, typeof(Position1D), typeof(Direction2D), typeof(SlotTrackerCameraMovement));
@@ -555,7 +555,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void D5_LeavingClearsTheGroupAndEnteringBlendsTheMixerSnapshots()
+    public void LeavingClearsTheGroupAndEnteringBlendsTheMixerSnapshots()
     {
         var mixer = new UnityEngine.Audio.AudioMixer();
         UnityEngine.Audio.AudioMixerSnapshot calm = new() { audioMixer = mixer }, loud = new() { audioMixer = mixer };
@@ -581,7 +581,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void C1_CullingSeesAWiderViewThanIsDrawnAndTheCameraTakesItsDisplayAndSorting()
+    public void CullingSeesAWiderViewThanIsDrawnAndTheCameraTakesItsDisplayAndSorting()
     {
         Shell.Start(baseScene: () => Shell.Camera.gameObject.AddComponent<CameraCullingFixTag>().orthoSizeOffset = 3);
         var cam = Shell.Camera;
@@ -594,7 +594,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void D2_ValueOperatorsMeasureLimitDifferenceMultiplyEaseAndRange()
+    public void ValueOperatorsMeasureLimitDifferenceMultiplyEaseAndRange()
     {
         Shell.Start();
         var a = Shell.Add<Position2D>(null);
@@ -633,7 +633,7 @@ public class ShellLogicTests
     }
 
     [Fact]
-    public void D1_ATrueConditionPlaysItsSoundRequestsTheActionOnceAndFinishesTheCut()
+    public void ATrueConditionPlaysItsSoundRequestsTheActionOnceAndFinishesTheCut()
     {
         var loop = Sound("loop");
         DefaultBoolValue done = null;

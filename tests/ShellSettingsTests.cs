@@ -12,7 +12,7 @@ public class ShellSettingsTests
         ExecuteEvents.Execute<IPointerClickHandler>(target, new PointerEventData(EventSystem.current), (h, e) => h.OnPointerClick((PointerEventData)e));
 
     [Fact]
-    public void B1_SettingsAreReadFromPrefsAndAToggleWritesThemBack()
+    public void SettingsAreReadFromPrefsAndAToggleWritesThemBack()
     {
         Shell.Start(device: () =>
         {
@@ -62,7 +62,7 @@ public class ShellSettingsTests
     }
 
     [Fact]
-    public void B2_LanguageComesFromTheSystemThenTheFlagAndTextsAndFontsFollow()
+    public void LanguageComesFromTheSystemThenTheFlagAndTextsAndFontsFollow()
     {
         var systemLanguage = Application.systemLanguage;
         Application.systemLanguage = SystemLanguage.German;
@@ -109,7 +109,7 @@ public class ShellSettingsTests
     [InlineData(1920, 1080, 96, 20, 11.25f, 1, 1080f / 1536)]
     [InlineData(1080, 1920, 96, 11.25f, 20, 0.5625f, 1920f / 1536)]
     [InlineData(1920, 1080, 526, 1920f / 526, 1080f / 526, 1, 2 * 1080f / 1920)]
-    public void B4_ScreenMetricsSetTheZoomUIScalePaddingAndButtons(int width, int height, float dpi, float inchesWide, float inchesHigh, float orientationZoom, float uiScale)
+    public void ScreenMetricsSetTheZoomUIScalePaddingAndButtons(int width, int height, float dpi, float inchesWide, float inchesHigh, float orientationZoom, float uiScale)
     {
         Shell.Start(device: () => (Screen.width, Screen.height, Screen.dpi) = (width, height, dpi));
         var canvas = Shell.Add<UICanvasScaleOutputMultiplierFromScreenSize>(null, typeof(Canvas)).GetComponent<Canvas>();
@@ -137,7 +137,7 @@ public class ShellSettingsTests
     [InlineData(RuntimePlatform.IPhonePlayer, 1024, false, false, 120, 0, 256, 1)]
     [InlineData(RuntimePlatform.Android, 4096, false, true, 60, 1, 256, 0)]
     [InlineData(RuntimePlatform.WindowsPlayer, 1024, false, false, 60, 1, 1024, 1)]
-    public void B3_ThePlatformPicksObjectsMasksFrameRateAudioBufferAndTextures(RuntimePlatform platform, int memory, bool webObjectShown, bool plainMask, int targetFps, int vsync, int dspBuffer, int textureLimit)
+    public void ThePlatformPicksObjectsMasksFrameRateAudioBufferAndTextures(RuntimePlatform platform, int memory, bool webObjectShown, bool plainMask, int targetFps, int vsync, int dspBuffer, int textureLimit)
     {
         var (platformBefore, memoryBefore) = (Application.platform, SystemInfo.systemMemorySize);
         try
@@ -162,7 +162,7 @@ public class ShellSettingsTests
     }
 
     [Fact]
-    public void B5_TheCursorShowsUIButtonsPressesAndTheSceneMode()
+    public void TheCursorShowsUIButtonsPressesAndTheSceneMode()
     {
         Shell.Start();
         var cursors = FirstInstance<CursorManager>.Object;
@@ -194,7 +194,7 @@ public class ShellSettingsTests
     }
 
     [Fact]
-    public void B6_TheCutsLocationSetsMaterialsCameraBackgroundAndUIColours()
+    public void TheCutsLocationSetsMaterialsCameraBackgroundAndUIColours()
     {
         Shell.Start(level1: cut =>
         {
@@ -224,7 +224,7 @@ public class ShellSettingsTests
     [InlineData("", SystemLanguage.French, "en", "Hello")]
     [InlineData("de", SystemLanguage.English, "de", "Hallo")]
     [InlineData("fr", SystemLanguage.German, "fr", "Hello")]
-    public void B2_ASavedLanguageWinsUnmappedSystemsGetTheDefaultAndMissingPhrasesFallBackToEnglish(string saved, SystemLanguage system, string current, string shown)
+    public void ASavedLanguageWinsUnmappedSystemsGetTheDefaultAndMissingPhrasesFallBackToEnglish(string saved, SystemLanguage system, string current, string shown)
     {
         var systemLanguage = Application.systemLanguage;
         try
@@ -253,7 +253,7 @@ public class ShellSettingsTests
     [InlineData(null, null, false, 3)]
     [InlineData(1, 5, true, 5)]
     [InlineData(2, 0, false, 0)]
-    public void B1_OnResumeSettingsAreReadAgainOnlyAStoredOneIsTrueAndAbsentKeysKeepTheDefault(int? exhibition, int? progress, bool exhibitionOn, int level)
+    public void OnResumeSettingsAreReadAgainOnlyAStoredOneIsTrueAndAbsentKeysKeepTheDefault(int? exhibition, int? progress, bool exhibitionOn, int level)
     {
         Shell.Start();
         foreach (var item in new[] { Settings.exhibitionMode, Settings.progress }) item.AddComponent<GameSettingsReadOnApplicationFocusChange>();
@@ -269,7 +269,7 @@ public class ShellSettingsTests
     [InlineData(CursorUpdateMode.Auto, false, "interactive")]
     [InlineData(CursorUpdateMode.Auto, true, "pressed")]
     [InlineData(CursorUpdateMode.NormalCursor, true, "normal")]
-    public void B5_InAutoModeAnObjectUnderThePointerShowsTheInteractiveCursors(CursorUpdateMode mode, bool pressed, string cursor)
+    public void InAutoModeAnObjectUnderThePointerShowsTheInteractiveCursors(CursorUpdateMode mode, bool pressed, string cursor)
     {
         Shell.Start();
         var cursors = FirstInstance<CursorManager>.Object;
@@ -286,7 +286,7 @@ public class ShellSettingsTests
     [Theory]
     [InlineData(true, RuntimePlatform.Android)]
     [InlineData(false, RuntimePlatform.LinuxPlayer)]
-    public void B3_AnOverrideSetsThePlatformOnlyInTheEditor(bool editor, RuntimePlatform expected)
+    public void AnOverrideSetsThePlatformOnlyInTheEditor(bool editor, RuntimePlatform expected)
     {
         var (platformBefore, editorBefore) = (Application.platform, Application.isEditor);
         try

@@ -1,4 +1,4 @@
-// Game shell jobs (part A of the shell issue), the interface: the UI state machine, buttons,
+// Game shell tests, the interface: the UI state machine, buttons,
 // toggles, touches and keys, and what the utility buttons do. Buttons are UI objects of an overlay
 // canvas (screen pixels), clicked through the stand-in's Input and its event system's input module.
 using System;
@@ -71,7 +71,7 @@ public static class UiInput
     }
 }
 
-/// <summary>A8: the UI state machine, and what entering a state sets.</summary>
+/// <summary>The UI state machine, and what entering a state sets.</summary>
 public class ShellUiStateTests
 {
     [Fact]
@@ -124,7 +124,7 @@ public class ShellUiStateTests
     }
 }
 
-/// <summary>A9: clicks, toggles, touches and keys reaching ButtonClickState (read here by web link buttons).</summary>
+/// <summary>Clicks, toggles, touches and keys reaching ButtonClickState (read here by web link buttons).</summary>
 public class ShellButtonInputTests : IDisposable
 {
     public void Dispose() => Application.platform = RuntimePlatform.LinuxPlayer;
@@ -200,7 +200,7 @@ public class ShellButtonInputTests : IDisposable
             toggle.AddComponent<UIToggle_SetObjectActive>().targetObject = target;
             toggle.SetActive(true);
         });
-        // The toggle starts off, so its object is switched off (A12 toggle object).
+        // The toggle starts off, so its object is switched off.
         Assert.False(target.activeSelf);
         UiInput.Click(toggle);
         Assert.True(toggle.GetComponent<Toggle>().isOn);
@@ -334,7 +334,7 @@ public class ShellButtonInputTests : IDisposable
     }
 }
 
-/// <summary>A10 quit, A11 web link, A12 the utility buttons.</summary>
+/// <summary>The quit, web link and utility buttons.</summary>
 public class ShellUtilityButtonTests
 {
     static GameObject canvas;
@@ -455,7 +455,7 @@ public class ShellUtilityButtonTests
     }
 }
 
-/// <summary>A7: the level select list of the menu.</summary>
+/// <summary>The level select list of the menu.</summary>
 public class ShellLevelSelectTests
 {
     static readonly Color unlocked = Color.white, locked = new Color(0.3f, 0.3f, 0.3f, 1f);
@@ -675,7 +675,7 @@ public class ShellLevelSelectTests
     }
 }
 
-/// <summary>A13 the screenshot key, A14 the version label.</summary>
+/// <summary>The screenshot key and the version label.</summary>
 public class ShellScreenshotAndVersionTests
 {
     [Fact]

@@ -274,7 +274,7 @@ public class WorldForceTests
         Assert.Equal(Vector2.zero, bodies[2].velocity);
     }
 
-    // E10: singers that touch form a cluster, and the cluster force pulls each towards its cluster's centre.
+    // Singers that touch form a cluster, and the cluster force pulls each towards its cluster's centre.
     [Fact]
     public void SingersFormClustersThatPullTogether()
     {
@@ -358,7 +358,7 @@ public class WorldForceTests
         Assert.Equal(0, repel.GetComponent<PointEffector2D>().forceMagnitude, 2);
     }
 
-    // E13: a character outside its group's circle or square is pushed back towards the group.
+    // A character outside its group's circle or square is pushed back towards the group.
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
@@ -429,7 +429,7 @@ public class WorldForceTests
         AssertDirection(new Vector2(dirX, dirY), character.physicsPosition - start, maxAngle);
     }
 
-    // E17 on characters: a wave sends each character to half its position when the wave reaches it.
+    // A wave sends each character to half its position when the wave reaches it.
     [Fact]
     public void AMoveWaveSendsEachCharacterInTurn()
     {
@@ -459,7 +459,7 @@ public class WorldForceTests
         Assert.InRange(near.physicsPosition.x, 1.5f, 3.5f);
     }
 
-    // E19: a character grows while the pointer is over it, less while it is pressed, and shrinks back.
+    // A character grows while the pointer is over it, less while it is pressed, and shrinks back.
     [Fact]
     public void ACharacterUnderThePointerGrowsAsFeedback()
     {

@@ -20,7 +20,7 @@ public class WorldMiscTests
         Assert.Equal(expected.yMax, actual.yMax, 3);
     }
 
-    // E12: each source fills the world rectangle as frames play.
+    // Each source fills the world rectangle as frames play.
     [Theory]
     [InlineData("Screen")]
     [InlineData("NormalizedPaddedOffsetScreen")]
@@ -169,7 +169,7 @@ public class WorldMiscTests
         return (inside, outside, action);
     }
 
-    // E11: an object wholly outside its bounds is destroyed, wrapped by the bounds' width or reset.
+    // An object wholly outside its bounds is destroyed, wrapped by the bounds' width or reset.
     [Theory]
     [InlineData("Destroy", false)]
     [InlineData("Wrap", false)]
@@ -284,7 +284,7 @@ public class WorldMiscTests
         Assert.Equal(0, inside.GetComponent<OutOfBoundsTime>().outOfBoundsTime);
     }
 
-    // E14: each way of following moves its object to the target, a spring over time, a jump at once.
+    // Each way of following moves its object to the target, a spring over time, a jump at once.
     [Theory]
     [InlineData("Spring2D", false)]
     [InlineData("SpringToTargetPosition", false)]
@@ -438,7 +438,7 @@ public class WorldMiscTests
         Assert.Equal(1 / Time.deltaTime, moved.GetComponent<Velocity2D>().velocity.x, 1);
     }
 
-    // E15: a gate counts each owner that entered it once, whatever its colliders.
+    // A gate counts each owner that entered it once, whatever its colliders.
     [Fact]
     public void AGateCountsTheOwnersPassingThroughIt()
     {
@@ -481,7 +481,7 @@ public class WorldMiscTests
         return shape;
     }
 
-    // E13: an object constrained by a shape is kept inside it; a position in a shape is reported inside.
+    // An object constrained by a shape is kept inside it; a position in a shape is reported inside.
     [Theory]
     [InlineData(true, false, 10, 1, 3, 1)]
     [InlineData(false, false, 10, 5, 3, 3)]
@@ -548,7 +548,7 @@ public class WorldMiscTests
         Assert.Equal(inside, state.GetComponent<GeometryShapeState>().isInside);
     }
 
-    // E17: a requested wave reaches each member of the group after its delay, then the action is idle.
+    // A requested wave reaches each member of the group after its delay, then the action is idle.
     [Theory]
     [InlineData("Linear", new[] { 0f, 0.5f, 1f })]
     [InlineData("FromPoint", new[] { 0.1f, 0.6f, 1.1f })]
@@ -590,7 +590,7 @@ public class WorldMiscTests
     static SoundInstance[] Playing(SoundDefinition sound) =>
         Object.FindObjectsOfType<SoundInstance>().Where(i => i.isAlive && i.definition == sound && i.audioSource.isPlaying).ToArray();
 
-    // E18: a looping sound plays from the start at its volume; on a 1D body the volume follows its speed.
+    // A looping sound plays from the start at its volume; on a 1D body the volume follows its speed.
     [Theory]
     [InlineData(false, 0.25f)]
     [InlineData(true, 0.5f)]
@@ -785,7 +785,7 @@ public class WorldMiscTests
         Assert.Empty(wave.GetComponent<WaveComponent>().actionWaveData);
     }
 
-    // E16: a splash at the water surface pushes the bodies around it and spawns its effect in the splash container.
+    // A splash at the water surface pushes the bodies around it and spawns its effect in the splash container.
     [Theory]
     [InlineData("Splash", 1)]
     [InlineData("Plunge", -1)]
@@ -859,7 +859,7 @@ public class WorldMiscTests
         Assert.False(instance && instance.activeInHierarchy);
     }
 
-    // E19: a billboard faces the camera as it turns.
+    // A billboard faces the camera as it turns.
     [Fact]
     public void ABillboardTakesTheCamerasRotation()
     {
@@ -1031,7 +1031,7 @@ public class WorldMiscTests
         Assert.Equal(Mathf.InverseLerp(-1, 1, cell.velocity), texture.texture.GetPixel(1, 90).r, 2);
     }
 
-    // E20: the performance display shows the tick and frame rates and the frame settings.
+    // The performance display shows the tick and frame rates and the frame settings.
     [Fact]
     public void ThePerformanceDisplayShowsTheFrameRates()
     {
