@@ -31,14 +31,14 @@ public class InputHandleGenerateGrabEventsSystem : SimpleSystem<InputHandleEvent
         }
 
         var collection = go.GetComponent<InputEventCollection>();
-        var selectionStateState   = go.GetComponent<InputHandleSelectionState>();
+        var selectionState   = go.GetComponent<InputHandleSelectionState>();
         var pressedState  = obj.GetComponent<InputHandlePressedState>();
 
         // On the press frame grabOnPressed is not checked; it only decides grabs that start while
         // already pressed.
         if (pressedState.IsPointerDown) {
-            if (grabState.grabbedObj == null && IsGrabbable(selectionStateState.currentPointerObj)) {
-                grabState.grabbedObj = selectionStateState.currentPointerObj;
+            if (grabState.grabbedObj == null && IsGrabbable(selectionState.currentPointerObj)) {
+                grabState.grabbedObj = selectionState.currentPointerObj;
                 grabState.grabState = InputGrabState.StartGrab;
                 grabState.grabbedObj.GetComponent<Grabbable>().grabbingHandles.Add(go);
                 AddInputEvent(collection, InputEventType.StartGrab, grabState.grabbedObj, go);
@@ -46,8 +46,8 @@ public class InputHandleGenerateGrabEventsSystem : SimpleSystem<InputHandleEvent
         }
         else if (pressedState.IsPointerPressed) {
             if (grabState.grabbedObj == null) {
-                if (IsGrabbable(selectionStateState.currentPointerObj) && DoGrabOnPressed(selectionStateState.currentPointerObj)) {
-                    grabState.grabbedObj = selectionStateState.currentPointerObj;
+                if (IsGrabbable(selectionState.currentPointerObj) && DoGrabOnPressed(selectionState.currentPointerObj)) {
+                    grabState.grabbedObj = selectionState.currentPointerObj;
                     grabState.grabState  = InputGrabState.StartGrab;
                     grabState.grabbedObj.GetComponent<Grabbable>().grabbingHandles.Add(go);
                     AddInputEvent(collection, InputEventType.StartGrab, grabState.grabbedObj, go);

@@ -15,36 +15,34 @@ public class InputHandleGeneratePressedEventsSystem : SimpleSystem<InputHandleEv
         }
 
         var collection = go.GetComponent<InputEventCollection>();
-        var selectionStateState   = go.GetComponent<InputHandleSelectionState>();
+        var selectionState   = go.GetComponent<InputHandleSelectionState>();
 
-        GameObject lastPointerObj = null;
+        GameObject newPointerObj = null;
         GameObject pointerObj = null;
         GameObject pointerDownObj = null;
-        GameObject currentPointerObj = null;
-        if (selectionStateState) {
-            pointerObj         = selectionStateState.currentPointerObj;
-            pointerDownObj     = selectionStateState.pointerDownObj;
-            // currentPointerObj holds the previous object and lastPointerObj the current one; the
-            // events below rely on this swap.
-            currentPointerObj  = selectionStateState.lastPointerObj;
-            lastPointerObj     = selectionStateState.currentPointerObj;
+        GameObject previousPointerObj = null;
+        if (selectionState) {
+            pointerObj         = selectionState.currentPointerObj;
+            pointerDownObj     = selectionState.pointerDownObj;
+            previousPointerObj = selectionState.lastPointerObj;
+            newPointerObj      = selectionState.currentPointerObj;
         }
 
         // A handle about to be destroyed points at nothing, so its last object gets Out events.
         if (go.GetComponent<InputHandleInstanceState>().willBeDestroyed) {
-            lastPointerObj = null;
+            newPointerObj = null;
         }
 
         //Out Over
-        if (currentPointerObj != lastPointerObj) {
-            if (currentPointerObj) {
-                AddInputEvent(collection, InputEventType.Out, currentPointerObj, go);
-                AddInputEvent(collection, pressedState.IsPointerPressed ? InputEventType.OutPressed : InputEventType.OutUnpressed, currentPointerObj, go);
+        if (previousPointerObj != newPointerObj) {
+            if (previousPointerObj) {
+                AddInputEvent(collection, InputEventType.Out, previousPointerObj, go);
+                AddInputEvent(collection, pressedState.IsPointerPressed ? InputEventType.OutPressed : InputEventType.OutUnpressed, previousPointerObj, go);
             }
 
-            if (lastPointerObj) {
-                AddInputEvent(collection, InputEventType.Over, lastPointerObj, go);
-                AddInputEvent(collection, pressedState.IsPointerPressed ? InputEventType.OverPressed : InputEventType.OverUnpressed, lastPointerObj, go);
+            if (newPointerObj) {
+                AddInputEvent(collection, InputEventType.Over, newPointerObj, go);
+                AddInputEvent(collection, pressedState.IsPointerPressed ? InputEventType.OverPressed : InputEventType.OverUnpressed, newPointerObj, go);
             }
         }
 

@@ -44,7 +44,7 @@ public class InputManager : AutoSystemData<InputManager> {
     public List<int> inputHandleIds => _inputHandleIds;
 
     /// <summary>
-    /// Must hold an entry for every id in inputHandleIds, or firstInputHandle throws
+    /// Must hold an entry for every id in inputHandleIds, or lastInputHandle throws
     /// KeyNotFoundException.
     /// </summary>
     private readonly Dictionary<int, GameObject> _inputHandles = new Dictionary<int, GameObject>();
@@ -56,53 +56,53 @@ public class InputManager : AutoSystemData<InputManager> {
     /// </summary>
     public bool IsPointerPressed {
         get {
-            if (!firstInputHandle) return false;
-            return firstInputHandle.GetComponent<InputHandlePressedState>().IsPointerPressed;
+            if (!lastInputHandle) return false;
+            return lastInputHandle.GetComponent<InputHandlePressedState>().IsPointerPressed;
         }
     }
 
     public bool IsPointerDown {
         get {
-            if (!firstInputHandle) return false;
-            return firstInputHandle.GetComponent<InputHandlePressedState>().IsPointerDown;
+            if (!lastInputHandle) return false;
+            return lastInputHandle.GetComponent<InputHandlePressedState>().IsPointerDown;
         }
     }
 
     public bool IsPointerUp {
         get {
-            if (!firstInputHandle) return false;
-            return firstInputHandle.GetComponent<InputHandlePressedState>().IsPointerUp;
+            if (!lastInputHandle) return false;
+            return lastInputHandle.GetComponent<InputHandlePressedState>().IsPointerUp;
         }
     }
 
     public GameObject CurrentPointerObject {
         get {
-            if (!firstInputHandle) return null;
-            return firstInputHandle.GetComponent<InputHandleSelectionState>().currentPointerObj;
+            if (!lastInputHandle) return null;
+            return lastInputHandle.GetComponent<InputHandleSelectionState>().currentPointerObj;
         }
     }
 
     public Vector3 worldPos {
         get {
-            if (!firstInputHandle) return Vector3.zero;
-            return firstInputHandle.GetComponent<InputHandlePositionState>().position;
+            if (!lastInputHandle) return Vector3.zero;
+            return lastInputHandle.GetComponent<InputHandlePositionState>().position;
         }
     }
 
     public List<GameObject> TouchedObjects {
         get {
             // Returns null, not an empty list, with no handle, so callers must check.
-            if (!firstInputHandle) return null;
-            return firstInputHandle.GetComponent<InputHandleTouchState>().touchedObjects;
+            if (!lastInputHandle) return null;
+            return lastInputHandle.GetComponent<InputHandleTouchState>().touchedObjects;
         }
     }
 
-    public bool HasInput => firstInputHandle != null;
+    public bool HasInput => lastInputHandle != null;
 
     /// <summary>
-    /// Despite the name this is the handle of the last id, not the first.
+    /// The handle of the last id.
     /// </summary>
-    private GameObject firstInputHandle {
+    private GameObject lastInputHandle {
         get {
             if (inputHandleIds.Count <= 0) return null;
             return inputHandles[inputHandleIds[inputHandleIds.Count - 1]];
