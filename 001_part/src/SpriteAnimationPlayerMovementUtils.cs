@@ -68,12 +68,12 @@ public static class SpriteAnimationPlayerMovementUtils
         // skipped.
         if (player.currentAnim.frames.Count == 1)
             return;
-        var totalFrameLength = player.currentAnim.frameLengthInTicks * SpriteAnimationTickTime.deltaTime;
+        var frameDuration = player.currentAnim.frameLengthInTicks * SpriteAnimationTickTime.deltaTime;
         var framesLeft = SpriteAnimationPlayerUtils.GetFramesLeftCount(player);
         // Predicts where the target will be when the animation ends: the remaining frames plus the
         // current one, times the frame length. At 3 ticks per frame, 1/30 s per tick and 4 frames
         // left, that is 5 * 0.1 = 0.5 s, plus additionalExtrapolation.
-        var extrapolate = (float) (framesLeft + 1) * totalFrameLength + player.movementComponent.additionalExtrapolation;
+        var extrapolate = (framesLeft + 1) * frameDuration + player.movementComponent.additionalExtrapolation;
         var targetPos = player.movementComponent.target.position + player.movementComponent.target.velocity * extrapolate;
         var toTargetVector = targetPos - (Vector2) player.movementComponent.objectToMove.position;
         var mustTurn = false;
@@ -144,7 +144,7 @@ public static class SpriteAnimationPlayerMovementUtils
             {
                 var targetSpeed = player.movementComponent.velocity.magnitude
                                   * SpriteAnimationTickTime.deltaTime * player.movementComponent.targetLerp;
-                newPos = Vector2.MoveTowards(newPos, (Vector2) player.movementComponent.target.position, targetSpeed);
+                newPos = Vector2.MoveTowards(newPos, player.movementComponent.target.position, targetSpeed);
             }
         }
 
@@ -153,7 +153,7 @@ public static class SpriteAnimationPlayerMovementUtils
         {
             // Slightly shorter than one frame so the debug markers from successive frames do not
             // overlap.
-            var duration = totalFrameLength - 0.001f;
+            var duration = frameDuration - 0.001f;
             DebugExtension.DebugPoint(targetPos, Color.cyan, 0.3f, duration, depthTest: true);
             DebugExtension.DebugPoint(player.movementComponent.target.position, Color.magenta, 0.3f, duration, depthTest: true);
             if (mustDirectlyReachTarget)

@@ -4,11 +4,11 @@ using UnityEngine;
 
 public static class IListExtensions
 {
-    public static bool Any<T>(this IList<T> group, Func<T, bool> action) where T : class
+    public static bool Any<T>(this IList<T> group, Func<T, bool> predicate) where T : class
     {
         for (int i = 0; i < group.Count; i++)
         {
-            if (action(group[i]))
+            if (predicate(group[i]))
             {
                 return true;
             }
@@ -17,11 +17,11 @@ public static class IListExtensions
         return false;
     }
     
-    public static bool All<T>(this IList<T> group, Func<T, bool> action) where T : class
+    public static bool All<T>(this IList<T> group, Func<T, bool> predicate) where T : class
     {
         for (int i = 0; i < group.Count; i++)
         {
-            if (action(group[i]) == false)
+            if (predicate(group[i]) == false)
             {
                 return false;
             }
@@ -30,12 +30,12 @@ public static class IListExtensions
         return true;
     }
     
-    public static int TrueCount<T>(this IList<T> group, Func<T, bool> action) where T : class
+    public static int TrueCount<T>(this IList<T> group, Func<T, bool> predicate) where T : class
     {
         int count = 0;
         for (int i = 0; i < group.Count; i++)
         {
-            if (action(group[i]))
+            if (predicate(group[i]))
             {
                 count++;
             }
@@ -51,11 +51,11 @@ public static class IListExtensions
     /// <summary>
     /// Returns null when no item matches, since GetRandomItem gives default on an empty list.
     /// </summary>
-    public static T GetRandom<T>(this IList<T> group, Func<T, bool> func) where T : class
+    public static T GetRandom<T>(this IList<T> group, Func<T, bool> predicate) where T : class
     {
         for (int i = 0; i < group.Count; i++)
         {
-            if (func(group[i]))
+            if (predicate(group[i]))
             {
                 tempList.Add(group[i]);
             }

@@ -18,7 +18,6 @@ public static class LinePositionsUtils
             return new LineSegmentInfo(0, 0, 0);
         }
         
-        var closestPos = testPos;
         float closestSqrDist = float.PositiveInfinity;
         int id1 = -1;
         float lerp = -1;
@@ -27,13 +26,13 @@ public static class LinePositionsUtils
             var p1 = (Vector3)linePositions.positions[i];
             var p2 = (Vector3)linePositions.positions[i + 1];
             
-            var normalized = MathUtils.GetNormalizedPositionOnLineSegment(p1, p2, closestPos);
+            var normalized = MathUtils.GetNormalizedPositionOnLineSegment(p1, p2, testPos);
             // Clamping keeps the candidate on the segment, so endpoints win for positions beyond a
             // segment's ends.
             normalized = Mathf.Clamp01(normalized);
             var newPos = Vector3.Lerp(p1, p2, normalized);
 
-            var sqrDist = (newPos - closestPos).sqrMagnitude;
+            var sqrDist = (newPos - testPos).sqrMagnitude;
             // Strict comparison keeps the earlier segment when two are equally close, such as at a
             // shared vertex.
             if (sqrDist < closestSqrDist)

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 
 /// Provides methods to simulate the motion of bodies with constant acceleration.
-/// Compared to Unity's PhysicsEngine, this is a more limited and parallelizable way to simulate physics behavior.
+/// Compared to Unity's 2D physics, this is a more limited and parallelizable way to simulate physics behavior.
 /// 
 /// </summary>
 public static class BodySimulation {

@@ -21,7 +21,7 @@ public class BasicInstantiator : IInstantiator {
     /// distinct even after copies are destroyed.
     /// </summary>
     public GameObject Create(Transform parent, Vector3 position, Quaternion rotation) {
-        GameObject obj = (GameObject)Object.Instantiate(prefab, position, rotation, parent);
+        GameObject obj = Object.Instantiate(prefab, position, rotation, parent);
         obj.name = string.Format("{0} {1}", objectName, counter);
         obj.SetActive(true);
         counter++;

@@ -48,24 +48,24 @@ public static class EllipseUtils
         float c = pt1Square.x / rSquare.x + pt1Square.y / rSquare.y - 1;
     
         const int resultCount = 2;
-        NativeList<float> line = new NativeList<float>(resultCount, Allocator.Temp);
+        NativeList<float> roots = new NativeList<float>(resultCount, Allocator.Temp);
         float det = b * b - 4 * a * c;
         // Exact zero gives one tangent point; near-tangent lines usually land in the two-root
         // branch with nearly equal points.
         if (det == 0)
         {
-            line.Add(-b / 2 / a);
+            roots.Add(-b / 2 / a);
         }
         else if (det > 0)
         {
             var sqrtDet = math.sqrt(det);
-            line.Add((-b + sqrtDet) / 2 / a);
-            line.Add((-b - sqrtDet) / 2 / a);
+            roots.Add((-b + sqrtDet) / 2 / a);
+            roots.Add((-b - sqrtDet) / 2 / a);
         }
 
-        for (var i = 0; i < line.Length; i++)
+        for (var i = 0; i < roots.Length; i++)
         {
-            var u = line[i];
+            var u = roots[i];
             if (intersectionMode == LineIntersectionMode.Infinite || (u >= 0 && u <= 1))
             {
                 // Adds the center back because pt1 was shifted into ellipse-local space.
@@ -74,6 +74,6 @@ public static class EllipseUtils
             }
         }
 
-        line.Dispose();
+        roots.Dispose();
     }
 }

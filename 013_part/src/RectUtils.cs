@@ -50,7 +50,7 @@ public static class RectUtils
 	{
 		// The rectangle is stored unrotated in local space, so the world point is mapped into that
 		// space before growing it.
-		point = rect.transformInverse.MultiplyPoint((Vector3)point);
+		point = rect.transformInverse.MultiplyPoint(point);
 		EncapsulatePoint(ref rect.rectangle, point);
 	}
 

@@ -52,8 +52,8 @@ namespace Playables.Bezier
 
         public bool requiredLengthRecalculate
         {
-            get => m_requiredLengthRecalucalte;
-            set => m_requiredLengthRecalucalte = value;
+            get => m_requiredLengthRecalculate;
+            set => m_requiredLengthRecalculate = value;
         }
 
         public float length
@@ -66,7 +66,7 @@ namespace Playables.Bezier
         /// Number of straight steps per segment used in the length approximation.
         /// </summary>
         int   m_lengthResolution      = 30;
-        bool  m_requiredLengthRecalucalte = true;
+        bool  m_requiredLengthRecalculate = true;
         float m_length;
     }
 }

@@ -26,7 +26,7 @@ namespace Playables.Bezier
             Vector3 previousPoint = segment.p0;
             for (int j = 0; j < resolution + 1; j++)
             {
-                float   t     = (float) j / (float) resolution;
+                float   t     = (float) j / resolution;
                 Vector3 point = GetPoint(segment, t);
                 length += (point - previousPoint).magnitude;
                 previousPoint = point;

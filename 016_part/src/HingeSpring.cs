@@ -66,7 +66,7 @@ public class HingeSpring : MonoBehaviour
         // A zero or negative combined inertia would break 1 / inertia, so no torque is applied.
         if (inertia <= 0) return;
 
-        float force = SpringUtils.GetAcceleration1(springSettings, new BodyState1(currAngle, parentAngularVelocity), targetAngle, 1f / inertia) * Time.deltaTime;
+        float torque = SpringUtils.GetAcceleration1(springSettings, new BodyState1(currAngle, parentAngularVelocity), targetAngle, 1f / inertia) * Time.deltaTime;
 
 
         Vector3 pivot = transform.TransformPoint(joint.anchor);
@@ -74,13 +74,13 @@ public class HingeSpring : MonoBehaviour
         // Equal and opposite halves leave the pair with no net torque from the spring.
         if (joint.connectedBody)
         {
-            rb.AddTorqueAtPosition(force * 0.5f, pivot);
+            rb.AddTorqueAtPosition(torque * 0.5f, pivot);
 
-            joint.connectedBody.AddTorqueAtPosition(-force * 0.5f, pivot);
+            joint.connectedBody.AddTorqueAtPosition(-torque * 0.5f, pivot);
         }
         else
         {
-            rb.AddTorqueAtPosition(force, pivot);
+            rb.AddTorqueAtPosition(torque, pivot);
         }
     }
 }
