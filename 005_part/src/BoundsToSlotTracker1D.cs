@@ -8,10 +8,10 @@ public class BoundsToSlotTracker1D : AutoSystemData<BoundsToSlotTracker1D>
         protected override void OnUpdateInstance(BoundsToSlotTracker1D obj)
         {
             // Copies the bounds rectangle width into the tracker as its slot width.
-            var floatSource = obj.boundsObject.GetComponent<WorldRectangle>();
+            var boundsRect = obj.boundsObject.GetComponent<WorldRectangle>();
             var tracker = obj.GetComponent<SlotTracker1D>();
 
-            tracker.width = floatSource.rect.width;
+            tracker.width = boundsRect.rect.width;
         }
     }
 }

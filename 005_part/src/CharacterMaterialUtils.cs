@@ -7,11 +7,11 @@ public static class CharacterMaterialUtils
     public static void SetBelowHoleMaterial(CharacterMaterial material, SpriteAnimationRendering rendering,
         CharacterHoleLayerMode mode)
     {
-        bool maskModeIsOne = mode == CharacterHoleLayerMode.Masked;
+        bool isMasked = mode == CharacterHoleLayerMode.Masked;
         
-        rendering.renderers[0].sharedMaterial = maskModeIsOne ? material.maskedMaterial : material.defaultMaterial;
-        rendering.renderers[0].sortingOrder = maskModeIsOne ? -1 : 1;
+        rendering.renderers[0].sharedMaterial = isMasked ? material.maskedMaterial : material.defaultMaterial;
+        rendering.renderers[0].sortingOrder = isMasked ? -1 : 1;
         
-        rendering.renderers[1].sharedMaterial = maskModeIsOne ? material.maskedMaterial : material.defaultMaterial;
+        rendering.renderers[1].sharedMaterial = isMasked ? material.maskedMaterial : material.defaultMaterial;
     }
 }

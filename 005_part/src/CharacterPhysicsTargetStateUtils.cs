@@ -10,7 +10,7 @@ internal static class CharacterPhysicsTargetStateUtils {
       var currentTargetState = character.currentTargetState;
       var targetMode = targetSettings.currentSettings.targetMode;
       if (targetMode == CharacterMovementTargetMode.Position) {
-        var characterPhysicsObject = (CharacterPhysicsObject) character.physicsRigidbodyState.physicsObject;
+        var characterPhysicsObject = character.physicsRigidbodyState.physicsObject;
 
         currentTargetState.targetMode = targetSettings.currentSettings.targetMode;
 
@@ -39,7 +39,7 @@ internal static class CharacterPhysicsTargetStateUtils {
           TargetReachState.TryingToReach;
         currentTargetState.velocityReachState = TargetReachState.NoTarget; // Doesn't matter, as position based movement
       } else if (targetMode == CharacterMovementTargetMode.Velocity) {
-        var characterPhysicsObject = (CharacterPhysicsObject) character.physicsRigidbodyState.physicsObject;
+        var characterPhysicsObject = character.physicsRigidbodyState.physicsObject;
         currentTargetState.targetMode = targetSettings.currentSettings.targetMode;
         currentTargetState.targetVelocity = targetSettings.currentSettings.targetVelocity;
         // In velocity mode the target position simply follows the body.

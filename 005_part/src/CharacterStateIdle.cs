@@ -23,7 +23,7 @@ public class CharacterStateIdle : MonoBehaviour, IState
         }
         character.stateManager.isIdle = character.animationPlayer.animQueue.Count == 0;
         // Friction of 15 with useFriction, otherwise none.
-        float maxFriction = character.movementSettingsManager.currentMovementSettings.useFriction ? 15f : 0;
+        float maxFriction = character.movementSettingsManager.currentMovementSettings.useFriction ? CharacterPhysicsRigidbodyState.defaultMaxFrictionForce : 0;
         character.physicsRigidbodyState.SetMaxFrictionForce(maxFriction);
     }
 

@@ -54,7 +54,7 @@ public class CharacterStateJumpIntoHole : MonoBehaviour, IPoolReturnHandler, ISt
 
         // Update state
 
-        float _180lookDirAngle = AnimationMathUtil.GetLookDirAngle(character.visiblePosition, targetHoleObject.transform.position);
+        float angleToHole = AnimationMathUtil.GetLookDirAngle(character.visiblePosition, targetHoleObject.transform.position);
 
         SpriteAnimation anim = null;
         // Pushed, active and passive modes clear the queue and face the angle from the character
@@ -64,17 +64,17 @@ public class CharacterStateJumpIntoHole : MonoBehaviour, IPoolReturnHandler, ISt
             case JumpMode.GetPushed:
                 character.animationPlayer.Clear();
                 anim = FirstInstance<CharacterManager>.Object.resources.fallingPushedAnims[0];
-                character.animationPlayerDirection.lookDirectionAngle = _180lookDirAngle;
+                character.animationPlayerDirection.lookDirectionAngle = angleToHole;
                 break;
             case JumpMode.JumpActive:
                 character.animationPlayer.Clear();
                 anim = FirstInstance<CharacterManager>.Object.resources.fallingJumpActiveAnims.GetRandomItem();
-                character.animationPlayerDirection.lookDirectionAngle = _180lookDirAngle;
+                character.animationPlayerDirection.lookDirectionAngle = angleToHole;
                 break;
             case JumpMode.FallPassive:
                 character.animationPlayer.Clear();
                 anim = FirstInstance<CharacterManager>.Object.resources.fallingFallPassiveAnims.GetRandomItem();
-                character.animationPlayerDirection.lookDirectionAngle = _180lookDirAngle;
+                character.animationPlayerDirection.lookDirectionAngle = angleToHole;
                 break;
             case JumpMode.Run:
             {
@@ -90,10 +90,10 @@ public class CharacterStateJumpIntoHole : MonoBehaviour, IPoolReturnHandler, ISt
                 var distanceFromCenter = Vector2.Distance(character.visiblePosition, targetHoleObject.transform.position);
                 // Bounds how far the look direction may differ from the line to the hole: radius 7
                 // at distance 4 gives atan((7 - 3) / 4) = 45°, so the delta is clamped to ±45°.
-                var maxAngle = Mathf.Atan((radius.value + -3) / distanceFromCenter) * 57.29578f; // Rad2Deg
-                var angleDelta = Mathf.DeltaAngle(_180lookDirAngle, character.animationPlayerDirection.lookDirectionAngle);
+                var maxAngle = Mathf.Atan((radius.value + -3) / distanceFromCenter) * Mathf.Rad2Deg;
+                var angleDelta = Mathf.DeltaAngle(angleToHole, character.animationPlayerDirection.lookDirectionAngle);
                 angleDelta = Mathf.Clamp(angleDelta, -maxAngle, maxAngle);
-                character.animationPlayerDirection.lookDirectionAngle = _180lookDirAngle + angleDelta;
+                character.animationPlayerDirection.lookDirectionAngle = angleToHole + angleDelta;
                 break;
             }
         }

@@ -55,8 +55,8 @@ internal static class CharacterStateUtils
         character.animationPlayerMovement.offsetMultiplier = 1;
         character.animationPlayer.isPlaying = true;
         // Physics
-        character.physicsRigidbodyState.SetMaxFrictionForce(15f);
-        character.physicsRigidbodyState.SetDrag(1f);
+        character.physicsRigidbodyState.SetMaxFrictionForce(CharacterPhysicsRigidbodyState.defaultMaxFrictionForce);
+        character.physicsRigidbodyState.SetDrag(CharacterPhysicsRigidbodyState.defaultDrag);
         character.physicsRigidbodyState.SetCurrentMaxSpeed(11.71875f);
         // Idle state
         character.stateManager.isIdle = false;

@@ -79,12 +79,12 @@ public class CharacterStateWalkRun : MonoBehaviour, IPoolReturnHandler, IState {
 				character.visiblePosition = character.physicsPosition;
 			}
 
-			SpriteAnimationPlayer inputController = character.animationPlayer;
-			if(inputController.currentAnim) {
+			SpriteAnimationPlayer animationPlayer = character.animationPlayer;
+			if(animationPlayer.currentAnim) {
 				// A random start frame (Range's upper bound is exclusive) keeps characters that
 				// enter together from stepping in unison. Audio and frame events are skipped for
 				// this jump.
-				SpriteAnimationPlayerUtils.SetFrameIdInternalWithoutAudioAndEvents(inputController, UnityEngine.Random.Range(0, inputController.currentAnim.frames.Count));
+				SpriteAnimationPlayerUtils.SetFrameIdInternalWithoutAudioAndEvents(animationPlayer, UnityEngine.Random.Range(0, animationPlayer.currentAnim.frames.Count));
 			}
 		}
 		

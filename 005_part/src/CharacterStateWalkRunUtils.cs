@@ -164,7 +164,7 @@ internal static class CharacterStateWalkRunUtils {
     }
 
     public static float GetFriction(this CharacterMovementSettings movementSettings) {
-      return !movementSettings.useFriction ? 0 : 15;
+      return !movementSettings.useFriction ? 0 : CharacterPhysicsRigidbodyState.defaultMaxFrictionForce;
     }
 
     public static void UpdateActiveSequence(this CharacterStateWalkRun state, CharacterMovementSettings movementSettings, 

@@ -23,7 +23,7 @@ public class CharacterSystem_FinishAnimations_FrameTick : SimpleSystem<Character
             {
                 // Update
                 var movementSettings = c.movementSettingsManager.currentMovementSettings;
-                var targetManager = c.currentVisualTargetState;
+                var visualTargetState = c.currentVisualTargetState;
                 // Velocity is clamped to the speed of the step that just ended, before the
                 // sequence and step are updated.
                 c.physicsRigidbodyState.maxSpeed = walkRunState.GetMaxSpeed(movementSettings);
@@ -31,13 +31,13 @@ public class CharacterSystem_FinishAnimations_FrameTick : SimpleSystem<Character
                 c.UpdateVisualTargetState();
                 // Example: target 2 units right moving up at 1 unit/s with an extrapolation time
                 // of 0.5 s gives a look vector of (2, 0.5).
-                var targetDir = targetManager.vectorToTarget + targetManager.targetVelocity * movementSettings.lookDirExtrapolationTime;
+                var targetDir = visualTargetState.vectorToTarget + visualTargetState.targetVelocity * movementSettings.lookDirExtrapolationTime;
                 // A vector shorter than 0.01 units keeps the old direction instead of turning
                 // toward a meaningless angle.
                 if (targetDir.sqrMagnitude > 0.0001f)
                     c.animationPlayerDirection.lookDirVector = targetDir;
-                walkRunState.UpdateActiveSequence(movementSettings, targetManager);
-                walkRunState.UpdateActiveStep(movementSettings, targetManager, c.animationPlayerDirection);
+                walkRunState.UpdateActiveSequence(movementSettings, visualTargetState);
+                walkRunState.UpdateActiveStep(movementSettings, visualTargetState, c.animationPlayerDirection);
                 // The step may have changed above, so max speed is taken again for the new step.
                 c.physicsRigidbodyState.maxSpeed = walkRunState.GetMaxSpeed(movementSettings);
                 // Animation

@@ -2,7 +2,7 @@ using UnityEngine;
 
 internal static class CharacterVisualTargetStateUtils {
     public static void UpdateVisualTargetState(this Character character) {
-      var physicsObject = (CharacterPhysicsObject)character.physicsRigidbodyState.physicsObject;
+      var physicsObject = character.physicsRigidbodyState.physicsObject;
 
       // Without a physics object the previous visual state is left as it was.
       if (!physicsObject) {

@@ -9,13 +9,13 @@ public class Condition_IsDivingUp : AutoSystemData<Condition_IsDivingUp>
         public override void OnUpdate()
         {
             UpdateSystem.ForEach<Condition_IsDivingUp, BoolValue>(
-                (obj, floatVal) =>
+                (obj, boolValue) =>
                 {
                     var p = obj.progressObject.GetComponent<DiveProgress>();
 
                     // AND-ed into the current value, so this condition can only turn the result
                     // false, never true.
-                    floatVal.isTrue &= p.isMovingUp;
+                    boolValue.isTrue &= p.isMovingUp;
                 }
             );       
         }

@@ -31,7 +31,7 @@ public class DiveCharacterRotationSpring : AutoSystemData<DiveCharacterRotationS
             UpdateSystem.ForEach<DiveCharacterRotationSpring, Rigidbody2D>(
                 (obj, rb2d) =>
                 {
-                    var velocityAngle = (float)mathutils.vectorToAngle(rb2d.velocity);
+                    var velocityAngle = mathutils.vectorToAngle(rb2d.velocity);
 
                     obj.upperBodySpring.targetPos = SpringUtils.FixTargetAngle(obj.upperBodySpring.state.position, velocityAngle);
                     // This reads the upper spring before it is stepped below, so the lower body

@@ -21,10 +21,10 @@ public class DiveControlledLinePhysics : AutoSystemData<DiveControlledLinePhysic
                         var lineObj = trans.GetChild(i).gameObject;
                         // Every child must carry DiveControlledCharacter, Rigidbody2D and
                         // PerObjectForceMultiplier.
-                        var diveType = lineObj.GetComponent<DiveControlledCharacter>().enabled;
+                        var isControlled = lineObj.GetComponent<DiveControlledCharacter>().enabled;
                         
-                        lineObj.GetComponent<Rigidbody2D>().drag = diveType ? 0 : 3;
-                        lineObj.GetComponent<PerObjectForceMultiplier>().multiplier = diveType ? 0 : 1;
+                        lineObj.GetComponent<Rigidbody2D>().drag = isControlled ? 0 : 3;
+                        lineObj.GetComponent<PerObjectForceMultiplier>().multiplier = isControlled ? 0 : 1;
                     }
                 }
             );

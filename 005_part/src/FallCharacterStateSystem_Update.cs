@@ -13,8 +13,8 @@ public class FallCharacterStateSystem_Update : SimpleSystem<FallingCharacter>
 		var self     = obj.GetComponent<FallingCharacter>();
 		var animations = obj.GetComponent<FallingAnimations>();
 		var dropSpriteAnim      = obj.GetComponent<SpriteAnimationPlayer>();
-		var sceneParam     = self.fallingObject.GetComponent<PhysicsBody1D>();
-		var keySpriteAnimation  = sceneParam.GetComponent<SpriteAnimationPlayer>();
+		var fallingBody     = self.fallingObject.GetComponent<PhysicsBody1D>();
+		var keySpriteAnimation  = fallingBody.GetComponent<SpriteAnimationPlayer>();
 
 		switch (self.currentState)
 		{
@@ -26,17 +26,17 @@ public class FallCharacterStateSystem_Update : SimpleSystem<FallingCharacter>
 				// Maps height to a frame of the paused shadow animation. For example, with 11
 				// frames, a height of 20 or more gives frame 0, 10 gives frame 5, and 0 gives
 				// frame 10.
-				var fallingPos = Mathf.Abs(sceneParam.position);
+				var fallingPos = Mathf.Abs(fallingBody.position);
 				var animFrameIdx = Mathf.RoundToInt(Mathf.Lerp(0f, (dropSpriteAnim.currentAnim.frames.Count - 1), Mathf.InverseLerp(20f, 0f, fallingPos)));
 				SpriteAnimationPlayerUtils.SetFrameIdInternalWithoutAudioAndEvents(dropSpriteAnim, animFrameIdx);
 
 				// The 0.01 threshold catches landing without needing an exact zero. Pinning and
 				// fixing the body stops it from moving further before it is hidden.
-				if (sceneParam.position <= 0.01f)
+				if (fallingBody.position <= 0.01f)
 				{
-					sceneParam.position = 0;
-					sceneParam.isFixed  = true;
-					sceneParam.gameObject.SetActive(false);
+					fallingBody.position = 0;
+					fallingBody.isFixed  = true;
+					fallingBody.gameObject.SetActive(false);
 					self.nextState = FallingCharacter.State.Touched;
 				}
 				break;

@@ -27,9 +27,9 @@ public static class FillRandomPositionsGeneratorUtils
         // One seeded Random drives both sampling and filtering, so the same seed and settings
         // reproduce the same layout.
         var rand = new System.Random(fillRandomPositionsGenerator.seed);
-        var inenq = new IndexedTrianglesSampler(mesh, rand);
+        var sampler = new IndexedTrianglesSampler(mesh, rand);
 
-        var resultPositions = inenq.SampleArray(fillRandomPositionsGenerator.Count);
+        var resultPositions = sampler.SampleArray(fillRandomPositionsGenerator.Count);
 
         // Returns indices into resultPositions, not the points themselves.
         var accepted = PointsFilter.DistanceFilter(resultPositions, mesh.bounds.min, mesh.bounds.max,

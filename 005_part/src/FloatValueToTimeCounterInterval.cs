@@ -9,10 +9,10 @@ public class FloatValueToTimeCounterInterval : AutoSystemData<FloatValueToTimeCo
         protected override void OnUpdateInstance(FloatValueToTimeCounterInterval obj)
         {
             var timeCounter = obj.GetComponent<TimeCounter>();
-            var intValue = obj.sourceObject.GetComponent<FloatValue>();
+            var floatValue = obj.sourceObject.GetComponent<FloatValue>();
             // Copies the float into the interval each frame; TimeCounter clamps it to at least
             // 0.01.
-            timeCounter.tickInterval = intValue.value;
+            timeCounter.tickInterval = floatValue.value;
         }
     }
 }

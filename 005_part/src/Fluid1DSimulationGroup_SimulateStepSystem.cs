@@ -104,19 +104,18 @@ public class Fluid1DSimulationGroup_SimulateStepSystem : UpdateSystem
                     // 0.1 moves 0.2 cells, splitting 80/20 between i and i+1.
                     var movedIndex = (float)i + cell.velocity * iterDt / cellSize;
                     var floorIndex = (int)floor(movedIndex);
-                    var ceilIndex = floorIndex;
                     var nextIndex = floorIndex + 1;
                     var iratio = saturate(unlerp(floorIndex, floorIndex + 1, movedIndex));
 
                     // A share that lands outside the line is dropped, so liquid leaves at the
                     // ends.
-                    if (ceilIndex >= 0 && ceilIndex < mainBuffer.Length)
+                    if (floorIndex >= 0 && floorIndex < mainBuffer.Length)
                     {
-                        var target = (Fluid1DCell)mainBuffer[ceilIndex];
+                        var target = (Fluid1DCell)mainBuffer[floorIndex];
                         var strength = 1 - iratio;
                         target.pressure += strength * cell.pressure;
                         target.velocity += strength * cell.velocity;
-                        mainBuffer[ceilIndex] = target;
+                        mainBuffer[floorIndex] = target;
                     }
 
                     if (nextIndex >= 0 && nextIndex < mainBuffer.Length)

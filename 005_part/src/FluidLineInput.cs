@@ -26,13 +26,13 @@ public class FluidLineInput : AutoSystemData<FluidLineInput>
         {
             // Without a target group there is nothing to push, and the flags keep their values
             // from the previous frame.
-            var targetGroupGroup = obj.GetComponent<Fluid1DGroupTarget>();
-            if (!targetGroupGroup.targetGroup)
+            var groupTarget = obj.GetComponent<Fluid1DGroupTarget>();
+            if (!groupTarget.targetGroup)
             {
                 return;
             }
             
-            var lineSimulation = targetGroupGroup.targetGroup.GetComponent<LineSimulation>();
+            var lineSimulation = groupTarget.targetGroup.GetComponent<LineSimulation>();
 
             var inputHandles = FirstInstance<InputManager>.Object.inputHandles;
 

@@ -22,7 +22,7 @@ public class ForceBufferFadeInOnDirection : AutoSystemData<ForceBufferFadeInOnDi
         private struct Job : IJobParallelFor
         {
             public float2 center;
-            public float2 dirNormalized;
+            public float2 direction;
             public FloatRange inputRange;
             public FloatRange outputRange;
 
@@ -33,12 +33,12 @@ public class ForceBufferFadeInOnDirection : AutoSystemData<ForceBufferFadeInOnDi
             public void Execute(int index)
             {
                 // Distance of the body along the direction, measured from center.
-                var angleDifference = math.dot(positions[index] - center, dirNormalized);
+                var distAlongDirection = math.dot(positions[index] - center, direction);
                 // Maps that distance from inputRange to outputRange to get the scale factor.
-                var force = FloatRangeUtils.Map(inputRange, outputRange, angleDifference);
+                var scale = FloatRangeUtils.Map(inputRange, outputRange, distAlongDirection);
                 
                 // Scales the forces already added, so it only affects systems that ran before it.
-                forces[index] = forces[index] * force;
+                forces[index] = forces[index] * scale;
             }
         }
 
@@ -51,7 +51,7 @@ public class ForceBufferFadeInOnDirection : AutoSystemData<ForceBufferFadeInOnDi
             var job = new Job()
             {
                 center = obj.center,
-                dirNormalized = dir,
+                direction = dir,
                 inputRange = obj.inputRange,
                 outputRange = obj.outputRange,
 

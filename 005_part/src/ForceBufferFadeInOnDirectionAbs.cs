@@ -17,7 +17,7 @@ public class ForceBufferFadeInOnDirectionAbs : AutoSystemData<ForceBufferFadeInO
     {
         private struct Job : IJobParallelFor
         {
-            public float2 dirNormalized;
+            public float2 direction;
             public FloatRange inputRange;
             public FloatRange outputRange;
 
@@ -28,12 +28,12 @@ public class ForceBufferFadeInOnDirectionAbs : AutoSystemData<ForceBufferFadeInO
             public void Execute(int index)
             {
                 // Measured from the world origin, not from a set centre.
-                var angleDifference = math.dot(positions[index], dirNormalized);
+                var distAlongDirection = math.dot(positions[index], direction);
                 // Taking the absolute value lets both sides of the direction fade the same way.
-                angleDifference = math.abs(angleDifference);
-                var force = FloatRangeUtils.Map(inputRange, outputRange, angleDifference);
+                distAlongDirection = math.abs(distAlongDirection);
+                var scale = FloatRangeUtils.Map(inputRange, outputRange, distAlongDirection);
                 
-                forces[index] = forces[index] * force;
+                forces[index] = forces[index] * scale;
             }
         }
 
@@ -45,7 +45,7 @@ public class ForceBufferFadeInOnDirectionAbs : AutoSystemData<ForceBufferFadeInO
 
             var job = new Job()
             {
-                dirNormalized = dir,
+                direction = dir,
                 inputRange = obj.inputRange,
                 outputRange = obj.outputRange,
 

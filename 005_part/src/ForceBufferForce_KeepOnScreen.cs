@@ -81,7 +81,7 @@ public class ForceBufferForce_KeepOnScreen : AutoSystemData<ForceBufferForce_Kee
 				}
 
 				// An item sitting exactly at the origin gives zero length and a NaN direction.
-				float2 direction = positions[index] - (float2)float2.zero;
+				float2 direction = positions[index] - float2.zero;
 				float dist = length(direction);
 				float2 normalizedDirection = direction / dist;
 

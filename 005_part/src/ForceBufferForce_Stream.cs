@@ -18,10 +18,10 @@ public class ForceBufferForce_Stream : AutoSystemData<ForceBufferForce_Stream>
             JobForEach<ForceBufferForce_Stream, ForceBuffer, Direction2D>(
                 (obj, forceBuffer, direction) =>
                 {
-                    GameObject force_Target = ForceBufferTargetUtils.GetForceTarget(obj.gameObject);
+                    GameObject forceTarget = ForceBufferTargetUtils.GetForceTarget(obj.gameObject);
                     
-                    var ch = force_Target.GetComponent<CharacterGroup>();
-                    if (!ch || ch.groupObjects.Count == 0)
+                    var group = forceTarget.GetComponent<CharacterGroup>();
+                    if (!group || group.groupObjects.Count == 0)
                         return default(JobHandle);
 
                     Vector2 normalDir = mathutils.normal2d(direction.direction);
@@ -29,13 +29,13 @@ public class ForceBufferForce_Stream : AutoSystemData<ForceBufferForce_Stream>
                     // The first member's movement settings set the target speed for the whole
                     // group.
                     float targetSpeed = StepSequenceCollectionUtils.GetPossibleMaxSpeed(
-                        ch.groupObjects[0].movementSettingsManager.currentMovementSettings.steps);
+                        group.groupObjects[0].movementSettingsManager.currentMovementSettings.steps);
                     // Sized to the force buffer, but filled only for the group's members, so the
                     // buffer must not hold fewer entries than the group has members.
                     var randomValues = new NativeArray<float>(forceBuffer.forces.Length, Allocator.TempJob);
-                    for (int i = 0; i < ch.groupObjects.Count; i++)
+                    for (int i = 0; i < group.groupObjects.Count; i++)
                     {
-                        randomValues[i] = ch.groupObjects[i].randomValue.value;
+                        randomValues[i] = group.groupObjects[i].randomValue.value;
                     }
 
                     var job = new Job()

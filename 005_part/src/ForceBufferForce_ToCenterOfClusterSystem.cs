@@ -53,7 +53,7 @@ public class ForceBufferForce_ToCenterOfClusterSystem : UpdateSystem
     {
         ForEach((ForceBufferForce_ToCenterOfCluster obj, ForceBuffer forceBuffer) =>
         {
-            var characterGroup = obj.gameObject.GetForceTarget().GetComponent<Rigidbody2DGroup>();          
+            var bodyGroup = obj.gameObject.GetForceTarget().GetComponent<Rigidbody2DGroup>();          
             var countTotal = forceBuffer.forces.Length;
             // Body i's target sits at index i, so the group's bodies must line up with the buffer
             // and be at least as many.
@@ -61,7 +61,7 @@ public class ForceBufferForce_ToCenterOfClusterSystem : UpdateSystem
 
             for (int i = 0; i < countTotal; i++)
             {
-                targetPositions[i] = characterGroup.bodies[i].GetComponent<ClusterMember>().cluster.center;
+                targetPositions[i] = bodyGroup.bodies[i].GetComponent<ClusterMember>().cluster.center;
             }
 
             ForcesJob forcePerObjectJob = new ForcesJob()

@@ -58,7 +58,7 @@ public class ForceBufferForce_ToHole : AutoSystemData<ForceBufferForce_ToHole>
             {
                 var posToTargetDiff = pos[index] - center;
                 // Angle of the body as seen from center, in degrees to match inputAngles.
-                var curTargetAngle = 180.0f / Mathf.PI * math.atan2(posToTargetDiff.y, posToTargetDiff.x);
+                var curTargetAngle = Mathf.Rad2Deg * math.atan2(posToTargetDiff.y, posToTargetDiff.x);
 
                 float totalWeight = 0;
 

@@ -4,8 +4,8 @@ public class ForceBuffer_ReadFromParticleSystem : SimpleSystem<ForceBuffer>
 {
   protected override void OnUpdateInstance(ForceBuffer obj)
   {
-    var targetPosition = obj.gameObject.GetForceTarget();
-    var psState = targetPosition.GetComponent<ParticleSystemState>();
+    var forceTarget = obj.gameObject.GetForceTarget();
+    var psState = forceTarget.GetComponent<ParticleSystemState>();
     if (!psState) return;
 
     // A new TempJob allocation each frame. The matching WriteTo system must dispose it, or it
@@ -25,8 +25,8 @@ public class ForceBuffer_WriteToParticleSystem : SimpleSystem<ForceBuffer>
 {
   protected override void OnUpdateInstance(ForceBuffer obj)
   {
-    var targetPosition = obj.gameObject.GetForceTarget();
-    var psState = targetPosition.GetComponent<ParticleSystemState>();
+    var forceTarget = obj.gameObject.GetForceTarget();
+    var psState = forceTarget.GetComponent<ParticleSystemState>();
     if (!psState) return;
 
     for (int i = 0; i < psState.count; i++)
@@ -46,8 +46,8 @@ public class ForceBuffer_ReadFromCharacterGroup : SimpleSystem<ForceBuffer>
 {
   protected override void OnUpdateInstance(ForceBuffer obj)
   {
-    var targetPosition = obj.gameObject.GetForceTarget();
-    var characterGroup = targetPosition.GetComponent<CharacterGroup>();
+    var forceTarget = obj.gameObject.GetForceTarget();
+    var characterGroup = forceTarget.GetComponent<CharacterGroup>();
     if (!characterGroup) return;
 
     var groupCount = characterGroup.groupObjects.Count;
@@ -66,8 +66,8 @@ public class ForceBuffer_ReadFromRigidbody2dGroup : SimpleSystem<ForceBuffer>
 {
   protected override void OnUpdateInstance(ForceBuffer obj)
   {
-    var targetPosition = obj.gameObject.GetForceTarget();
-    var group = targetPosition.GetComponent<Rigidbody2DGroup>();
+    var forceTarget = obj.gameObject.GetForceTarget();
+    var group = forceTarget.GetComponent<Rigidbody2DGroup>();
     if (!group) return;
 
     var groupCount = group.bodies.Count;
@@ -88,8 +88,8 @@ public class ForceBuffer_WriteToCharacterGroup : SimpleSystem<ForceBuffer>
 {
   protected override void OnUpdateInstance(ForceBuffer obj)
   {
-    var targetPosition = obj.gameObject.GetForceTarget();
-    var characterGroup = targetPosition.GetComponent<CharacterGroup>();
+    var forceTarget = obj.gameObject.GetForceTarget();
+    var characterGroup = forceTarget.GetComponent<CharacterGroup>();
     if (!characterGroup) return;
 
     // Forces are applied as forces. Velocity changes in the buffer are not written back to
@@ -111,8 +111,8 @@ public class ForceBuffer_WriteToRigidbody2dGroup : SimpleSystem<ForceBuffer>
 {
   protected override void OnUpdateInstance(ForceBuffer obj)
   {
-    var targetPosition = obj.gameObject.GetForceTarget();
-    var group = targetPosition.GetComponent<Rigidbody2DGroup>();
+    var forceTarget = obj.gameObject.GetForceTarget();
+    var group = forceTarget.GetComponent<Rigidbody2DGroup>();
     if (!group) return;
 
     for (int i = 0; i < obj.forces.Length; i++)

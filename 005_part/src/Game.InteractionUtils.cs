@@ -17,10 +17,10 @@ public static class InteractionUtils
 
             // Only the x and y of the positions count, and squared lengths are compared to avoid
             // square roots.
-            var this1 = (Vector2)c1.gameObject.transform.position - pos;
-            var this2 = (Vector2)c2.gameObject.transform.position - pos;
+            var offset1 = (Vector2)c1.gameObject.transform.position - pos;
+            var offset2 = (Vector2)c2.gameObject.transform.position - pos;
 
-            return this1.sqrMagnitude.CompareTo(this2.sqrMagnitude);
+            return offset1.sqrMagnitude.CompareTo(offset2.sqrMagnitude);
         }
     }
 

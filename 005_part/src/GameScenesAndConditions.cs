@@ -96,9 +96,9 @@ public class Condition_InputPressed : AutoSystemData<Condition_InputPressed>
         protected override void OnUpdateInstance(Condition_InputPressed obj)
         {
             bool anyIsPressed = false;
-            foreach (var keyValus in FirstInstance<InputManager>.Object.inputHandles)
+            foreach (var handlePair in FirstInstance<InputManager>.Object.inputHandles)
             {
-                var inputHandle = keyValus.Value;
+                var inputHandle = handlePair.Value;
                 
                 if (inputHandle.GetComponent<InputHandlePressedState>().IsPointerPressed)
                 {

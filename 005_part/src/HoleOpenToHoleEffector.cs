@@ -10,12 +10,12 @@ public class HoleOpenToHoleEffector : AutoSystemData<HoleOpenToHoleEffector>
     {
         protected override void OnUpdateInstance(HoleOpenToHoleEffector obj)
         {
-            SimpleHoleOpenState toHole = obj.holeObject.GetComponent<SimpleHoleOpenState>();
+            SimpleHoleOpenState holeOpenState = obj.holeObject.GetComponent<SimpleHoleOpenState>();
             HoleEffector2D holeEffector = obj.GetComponent<HoleEffector2D>();
             // Width is unclamped: with minHoleLerp 0.6, open 0.8 gives 3 times 0.5, which is 1.5,
             // and below 0.6 the width turns negative.
             holeEffector.forceSettings.holeWidth = obj.maxWidth * MathUtils.InverseLerpUnclamped(obj.minHoleLerp, 1f,
-                toHole.holeOpenLerp);
+                holeOpenState.holeOpenLerp);
         }
     }
 }

@@ -12,10 +12,10 @@ public class HoleOpenToPointEffectorForce : AutoSystemData<HoleOpenToPointEffect
         {
             ForEach<HoleOpenToPointEffectorForce>((obj) =>
             {
-                SimpleHoleOpenState toHole = obj.holeObject.GetComponent<SimpleHoleOpenState>();
+                SimpleHoleOpenState holeOpenState = obj.holeObject.GetComponent<SimpleHoleOpenState>();
                 PointEffector2D pointEffector = obj.GetComponent<PointEffector2D>();
                 // Lerp clamps, so open values outside 0..1 keep the force at its endpoints.
-                pointEffector.forceMagnitude = Mathf.Lerp(obj.minForce, obj.maxForce, toHole.holeOpenLerp);
+                pointEffector.forceMagnitude = Mathf.Lerp(obj.minForce, obj.maxForce, holeOpenState.holeOpenLerp);
             });
         }
     }

@@ -34,10 +34,10 @@ public class HoleSystem_PhysicsUpdate : SimpleSystem<Hole>
 
             if (contact.rigidbody)
             {
-                var rb = contact.rigidbody.GetComponent<CharacterPhysicsObject>();
+                var physicsObject = contact.rigidbody.GetComponent<CharacterPhysicsObject>();
 
-                if (rb)
-                    if (rb.owner.GetComponent<Character>() is Character ch && ch && ch.stateManager.fallInHoleEnabled)
+                if (physicsObject)
+                    if (physicsObject.owner.GetComponent<Character>() is Character ch && ch && ch.stateManager.fallInHoleEnabled)
                     {
                         // A character only drops once its visible position has caught up with its
                         // physics body to within the smallest step distance times the hole's

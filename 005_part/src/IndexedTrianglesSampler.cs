@@ -39,7 +39,7 @@ public class IndexedTrianglesSampler
         var e0 = _vertices[_indices[1]] - _vertices[startIndex];
         var e1 = _vertices[_indices[2]] - _vertices[startIndex];
 
-        _accum[0] = CalclTriangleArea(ref e0, ref e1);
+        _accum[0] = CalcTriangleArea(ref e0, ref e1);
 
         int idx;
         for (int i = 1; i < count; i++)
@@ -49,7 +49,7 @@ public class IndexedTrianglesSampler
             e0 = _vertices[_indices[idx + 1]] - _vertices[startIndex];
             e1 = _vertices[_indices[idx + 2]] - _vertices[startIndex];
 
-            _accum[i] = _accum[i - 1] + CalclTriangleArea(ref e0, ref e1);
+            _accum[i] = _accum[i - 1] + CalcTriangleArea(ref e0, ref e1);
         }
 
         _total = _accum[count - 1];
@@ -88,7 +88,7 @@ public class IndexedTrianglesSampler
     /// <summary>
     /// Half the length of the cross product. Edges (2,0,0) and (0,3,0) give an area of 3.
     /// </summary>
-    public static float CalclTriangleArea(ref Vector3 e0, ref Vector3 e1)
+    public static float CalcTriangleArea(ref Vector3 e0, ref Vector3 e1)
     {
         float cx = e0.y * e1.z - e0.z * e1.y;
         float cy = e0.z * e1.x - e0.x * e1.z;

@@ -12,11 +12,11 @@ public class InputScheme : AutoSystemData<InputScheme>
         var eventSource = GetComponent<InputEventSource>();
         // Reads events from the configured source object when one is set, otherwise from the
         // global InputManager.
-        var inputManager = (eventSource ? eventSource.eventSourceObject : FirstInstance<InputManager>.Object.gameObject).GetComponent<InputEventCollection>();
+        var eventCollection = (eventSource ? eventSource.eventSourceObject : FirstInstance<InputManager>.Object.gameObject).GetComponent<InputEventCollection>();
 
-        for (int index = 0; index < inputManager.events.Count; index++)
+        for (int index = 0; index < eventCollection.events.Count; index++)
         {
-            var e = inputManager.events[index];
+            var e = eventCollection.events[index];
             HandleInputEvent(e);
         }
     }

@@ -34,17 +34,17 @@ public class Input_NewClapExtend : InputScheme
 			{
 				var touchState = pressedState.GetComponent<InputHandleTouchState>();
 				var list = touchState.touchedObjects;
-				foreach (var gameObject in list) 
+				foreach (var touchedObject in list) 
 				{
-					var clap = gameObject.GetComponent<NewClap>();
+					var clap = touchedObject.GetComponent<NewClap>();
 					if (clap)
 					{
 						if (clap.currentState == NewClap.State.Standing 
 							|| clap.clapCount == -1)
 						{
-							if (!waveObjectList.targetObjects.Contains(gameObject))
+							if (!waveObjectList.targetObjects.Contains(touchedObject))
 							{
-								waveObjectList.targetObjects.Add(gameObject);
+								waveObjectList.targetObjects.Add(touchedObject);
 							}
 						}
 					}
@@ -53,12 +53,12 @@ public class Input_NewClapExtend : InputScheme
 		}
 		
 		var inputEventCollection = inputManager.GetComponent<InputEventCollection>();
-		var list2 = inputEventCollection.events;
+		var events = inputEventCollection.events;
 		// At most one wave starts per frame, so a second pointer down in the same frame is
 		// ignored.
-		for (int i = 0; i < list2.Count; i++)
+		for (int i = 0; i < events.Count; i++)
 		{
-			InputEventData eventData = list2[i];
+			InputEventData eventData = events[i];
 			if (eventData.type == InputEventType.PointerDown)
 			{
 				if (IsReadyForEnd())

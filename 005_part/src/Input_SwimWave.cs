@@ -14,7 +14,7 @@ public class Input_SwimWave : InputScheme
 		// not handled.
 		var splashState = e.targetObject.GetComponent<WaterSurfaceSplashState>();
 
-		var pos = e.targetObject.GetComponent<SwimCharacterPhysics>();
+		var swimPhysics = e.targetObject.GetComponent<SwimCharacterPhysics>();
 		switch (e.type)
 		{
 			case InputEventType.PointerMoved:
@@ -26,7 +26,7 @@ public class Input_SwimWave : InputScheme
 				}
 				break;
 			case InputEventType.PointerDown:
-				pos.bodyState = new BodyState1(-1, 0);
+				swimPhysics.bodyState = new BodyState1(-1, 0);
 				splashState.triggerWave = true;
 				break;
 		}

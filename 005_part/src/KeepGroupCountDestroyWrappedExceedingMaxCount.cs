@@ -15,11 +15,11 @@ public class KeepGroupCountDestroyWrappedExceedingMaxCount : AutoSystemData<Keep
         {
             var keepGroupCount = obj.keepGroupCountObject.GetComponent<KeepGroupCount>();
             
-            int exceedingChildCount = keepGroupCount.groupObject.transform.childCount;
+            int childCount = keepGroupCount.groupObject.transform.childCount;
             int targetCount = keepGroupCount.targetCount;
 
             // Clamped at 0, so a group at or below its target flags nothing.
-            int destroyCount = Mathf.Max(exceedingChildCount - targetCount, 0);
+            int destroyCount = Mathf.Max(childCount - targetCount, 0);
 
             var results = obj.GetComponent<BoundsActionResults>();
 

@@ -27,11 +27,11 @@ public class LeavingLineObjects : AutoSystemData<LeavingLineObjects>
 
                 var onLine = child.GetComponent<ObjectOnLine>();
 
-                // True when the line has no open outputs, despite the name; only such lines can
+                // True when the line has no open outputs; only such lines can
                 // lose objects off their end.
-                var hasOpenOutput = onLine.lineObject.GetComponent<GraphNode>().openOutputObjects.Count == 0;
+                var hasNoOpenOutput = onLine.lineObject.GetComponent<GraphNode>().openOutputObjects.Count == 0;
 
-                if (hasOpenOutput)
+                if (hasNoOpenOutput)
                 {
                     var extents = onLine.lineObject.GetComponent<World1DExtents>();
 

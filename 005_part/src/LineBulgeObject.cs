@@ -31,7 +31,7 @@ public class ObjectOnLineBulgeSystem_Update : UpdateSystem
 	public override void OnUpdate() => JobForEach<ObjectOnLineSimulationGroup, LinePositions, LineLength, LineWidth>(
 		(ObjectOnLineSimulationGroup group, LinePositions linePositions, LineLength lineLength, LineWidth lineWidth) =>
 	{
-		var lineObjectCount = linePositions.positions.Length;
+		var linePointCount = linePositions.positions.Length;
 
 		JobHandle jobHandle;
 
@@ -50,7 +50,7 @@ public class ObjectOnLineBulgeSystem_Update : UpdateSystem
 
 				// Sized to the line's point count. The MergeJob that reads this array frees it, so
 				// it is not disposed here.
-				var newLineWidths = new NativeArray<float>(lineObjectCount, Allocator.Persistent);
+				var newLineWidths = new NativeArray<float>(linePointCount, Allocator.Persistent);
 				widthArrays.Add(newLineWidths);
 
 				var doBulgeJob = new DoBulgeJob
@@ -72,9 +72,9 @@ public class ObjectOnLineBulgeSystem_Update : UpdateSystem
 		}
 
 		// Second job that depends on the result of the first job.
-		var textureArrayIndex = 0;
+		var widthArrayIndex = 0;
 		// This loop must skip exactly the same objects as the first loop, so that
-		// textureArrayIndex pairs each merge with the array made for that object.
+		// widthArrayIndex pairs each merge with the array made for that object.
 		for (var i = 0; i < group.touchingObjects.Count; i++)
 		{
 			var bulging = group.touchingObjects[i].gameObject.GetComponent<LineBulgeObject>();
@@ -84,11 +84,11 @@ public class ObjectOnLineBulgeSystem_Update : UpdateSystem
 			var mergeJob = new MergeJob
 			{
 				widths = lineWidth.widths,
-				newLineWidths = widthArrays[textureArrayIndex],
+				newLineWidths = widthArrays[widthArrayIndex],
 				mode = bulging.mode,
 			};
 			jobHandle = mergeJob.Schedule(jobHandle);
-			textureArrayIndex++;
+			widthArrayIndex++;
 		}
 
 		// Cleanup unused widthArrays

@@ -38,14 +38,14 @@ public class LineGraphGroupTransfer : AutoSystemData<LineGraphGroupTransfer>
         {
             ForEach((LineGraphGroupTransfer obj, Position1D posComp, ObjectOnLine objectOnLine, LineGraphSelectionInput input) =>
             {
-                if(!objectOnLine.lineObject.GetMultiComponents(out GraphNode graphNode, out World1DExtents worldExtens))
+                if(!objectOnLine.lineObject.GetMultiComponents(out GraphNode graphNode, out World1DExtents worldExtents))
                     return;
                 
                 // When the line has open input siblings and the object is within
                 // transitionRange.max of its end, it hands over to openOutputObjects[0]. The input
                 // selection is preset to this line's index there, so the branch it came from stays
                 // chosen.
-                if(graphNode.openSiblingsAsInput.Count > 0 && posComp.position > worldExtens.range.max - obj.transitionRange.max)
+                if(graphNode.openSiblingsAsInput.Count > 0 && posComp.position > worldExtents.range.max - obj.transitionRange.max)
                 {
                     var newLineObject = graphNode.openOutputObjects[0];
                     var newInputIndex = newLineObject.GetComponent<GraphNode>().openInputObjects.IndexOf(graphNode.gameObject);
@@ -60,14 +60,14 @@ public class LineGraphGroupTransfer : AutoSystemData<LineGraphGroupTransfer>
 
                 // This mirrors the case above for the start of the line, presetting the output
                 // selection on openInputObjects[0].
-                if(graphNode.openSiblingsAsOutput.Count > 0 && posComp.position < worldExtens.range.min + obj.transitionRange.max)
+                if(graphNode.openSiblingsAsOutput.Count > 0 && posComp.position < worldExtents.range.min + obj.transitionRange.max)
                 {
                     var newLineObject = graphNode.openInputObjects[0];
-                    var newInputIndex = newLineObject.GetComponent<GraphNode>().openOutputObjects.IndexOf(graphNode.gameObject);
+                    var newOutputIndex = newLineObject.GetComponent<GraphNode>().openOutputObjects.IndexOf(graphNode.gameObject);
 
-                    obj.outputSelectionState.selectedOptionLockValue = newInputIndex;
-                    obj.outputSelectionState.selectedOption = newInputIndex;
-                    obj.outputSelectionState.inputOption = newInputIndex;
+                    obj.outputSelectionState.selectedOptionLockValue = newOutputIndex;
+                    obj.outputSelectionState.selectedOption = newOutputIndex;
+                    obj.outputSelectionState.inputOption = newOutputIndex;
 
                     LineGraphGroupTransferUtils.Transfer(obj.gameObject, newLineObject, false);
                     return;
@@ -75,11 +75,11 @@ public class LineGraphGroupTransfer : AutoSystemData<LineGraphGroupTransfer>
 
                 // This is the distance before range.min, and it is zero while on the line. With
                 // min 0 and position -4.5 it is 4.5.
-                var inputTransitionPos = -(posComp.position - worldExtens.range.min);
+                var inputTransitionPos = -(posComp.position - worldExtents.range.min);
                 inputTransitionPos = math.max(0, inputTransitionPos);
 
                 // This is the distance past range.max, zero while on the line.
-                var outputTransitionPos = posComp.position - worldExtens.range.max;
+                var outputTransitionPos = posComp.position - worldExtents.range.max;
                 outputTransitionPos = math.max(0, outputTransitionPos);
 
                 obj.inputSelectionState = UpdateSelectionState(obj.inputSelectionState, obj.transitionRange, inputTransitionPos);
@@ -96,9 +96,9 @@ public class LineGraphGroupTransfer : AutoSystemData<LineGraphGroupTransfer>
                 }
                 else if(graphNode.openOutputObjects.Count > 0 && outputTransitionPos >= obj.transitionRange.max)
                 {
-                    var inputIndex = Mathf.RoundToInt(obj.outputSelectionState.selectedOption);
+                    var outputIndex = Mathf.RoundToInt(obj.outputSelectionState.selectedOption);
                     
-                    LineGraphGroupTransferUtils.Transfer(obj.gameObject, graphNode.openOutputObjects[inputIndex], true);
+                    LineGraphGroupTransferUtils.Transfer(obj.gameObject, graphNode.openOutputObjects[outputIndex], true);
                 }
             });
         }

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Playables.LineMeshGenerator
 {
     /// <summary>
-    /// Builds line meshes from the line data of 007 (world positions, tangents, widths), in the
+    /// Builds line meshes from the line data (world positions, tangents, widths), in the
     /// local space of the mesh object. A point's sides lie half its width away along the normal,
     /// tangent x +z, the direction normal offsets move points in.
     /// </summary>
