@@ -13,8 +13,8 @@ public class MapValue : AutoSystemData<MapValue>
             UpdateSystem.ForEach<MapValue, ValueMappingComponent>((obj, valueMapping) =>
             {
                 var inputValue = FloatIntValueUtils.GetValue(obj.inputObject);
-                var ouputValue = MappedValueUtil.MapClamped(valueMapping.valueMapping, inputValue);
-                FloatIntValueUtils.SetValue(obj.gameObject, ouputValue);
+                var outputValue = MappedValueUtil.MapClamped(valueMapping.valueMapping, inputValue);
+                FloatIntValueUtils.SetValue(obj.gameObject, outputValue);
             });
         }
     }

@@ -53,19 +53,19 @@ public class ObjectOnLineSimulationGroup : AutoSystemData<ObjectOnLineSimulation
                     offset = 0
                 });
 
-                var autoNode = obj.lineObject.GetComponent<GraphNode>();
-                if (autoNode)
+                var graphNode = obj.lineObject.GetComponent<GraphNode>();
+                if (graphNode)
                 {
                     var lineLength = obj.lineObject.GetComponent<LineLength>().length;
-                    for (int i = 0; i < autoNode.openOutputObjects.Count; ++i)
+                    for (int i = 0; i < graphNode.openOutputObjects.Count; ++i)
                     {
                         // On the next line, positions restart at the end of this one, so the
                         // object sits lineLength behind that line's start.
                         var offset = -lineLength;
 
-                        var childObjectSelectionState =
-                            autoNode.openOutputObjects[i].GetComponent<ObjectOnLineSimulationGroup>();
-                        var childList = childObjectSelectionState.touchingObjects;
+                        var nextLineGroup =
+                            graphNode.openOutputObjects[i].GetComponent<ObjectOnLineSimulationGroup>();
+                        var childList = nextLineGroup.touchingObjects;
                         childList.Add(new Item
                         {
                             gameObject = obj.gameObject,
@@ -73,15 +73,15 @@ public class ObjectOnLineSimulationGroup : AutoSystemData<ObjectOnLineSimulation
                         });
                     }
 
-                    for (int i = 0; i < autoNode.openInputObjects.Count; ++i)
+                    for (int i = 0; i < graphNode.openInputObjects.Count; ++i)
                     {
                         // On a previous line the object sits past that line's end by the length of
                         // that previous line.
-                        var length = autoNode.openInputObjects[i].GetComponent<LineLength>().length;
+                        var length = graphNode.openInputObjects[i].GetComponent<LineLength>().length;
 
-                        var childObjectSelectionState =
-                            autoNode.openInputObjects[i].GetComponent<ObjectOnLineSimulationGroup>();
-                        var childList = childObjectSelectionState.touchingObjects;
+                        var prevLineGroup =
+                            graphNode.openInputObjects[i].GetComponent<ObjectOnLineSimulationGroup>();
+                        var childList = prevLineGroup.touchingObjects;
                         childList.Add(new Item
                         {
                             gameObject = obj.gameObject,

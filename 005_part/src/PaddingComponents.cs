@@ -28,8 +28,8 @@ public class PaddingFromScreen : AutoSystemData<PaddingFromScreen>
 			{
 				// The padding is recomputed from the viewport size every update, then scaled per
 				// side.
-				var rectricCanvasSize = FirstInstance<CameraGroup>.Object.viewport.viewRect.boundsRect;
-				padding.padding = PaddingUtils.GetPadding(rectricCanvasSize.size) * obj.paddingMultiplier;
+				var viewportRect = FirstInstance<CameraGroup>.Object.viewport.viewRect.boundsRect;
+				padding.padding = PaddingUtils.GetPadding(viewportRect.size) * obj.paddingMultiplier;
 			});
 		}
 	}

@@ -14,22 +14,22 @@ public class Position2DFromNthChild : AutoSystemData<Position2DFromNthChild>
     {
         protected override void OnUpdateInstance(Position2DFromNthChild obj)
         {
-            var viewId = obj.followId;
+            var childIndex = obj.followId;
 
-            if (viewId < 0)
+            if (childIndex < 0)
             {
-                viewId = obj.transform.childCount + viewId;
+                childIndex = obj.transform.childCount + childIndex;
             }
 
             // An index out of range, or no children at all, leaves the values unchanged.
-            if (viewId >= 0 && viewId < obj.transform.childCount)
+            if (childIndex >= 0 && childIndex < obj.transform.childCount)
             {
-                var view = obj.transform.GetChild(viewId);
+                var child = obj.transform.GetChild(childIndex);
                 var position2D = obj.GetComponent<Position2D>();
                 if (position2D)
                 {
                     // The conversion to Vector2 drops the child's z.
-                    position2D.position = view.transform.position;
+                    position2D.position = child.transform.position;
                 }
 
                 var velocity2D = obj.GetComponent<Velocity2D>();
@@ -37,14 +37,14 @@ public class Position2DFromNthChild : AutoSystemData<Position2DFromNthChild>
                 {
                     // Prefers the character state's velocity. Without it, the child must have a
                     // Rigidbody2D.
-                    var rigidbodyState = view.GetComponent<CharacterPhysicsRigidbodyState>();
+                    var rigidbodyState = child.GetComponent<CharacterPhysicsRigidbodyState>();
                     if (rigidbodyState)
                     {
                         velocity2D.velocity = rigidbodyState.currentVelocity;
                     }
                     else
                     {
-                        var rigidbody = view.GetComponent<Rigidbody2D>();
+                        var rigidbody = child.GetComponent<Rigidbody2D>();
                         velocity2D.velocity = rigidbody.velocity;
                     }
                 }

@@ -105,7 +105,7 @@ public static class Position2DGeneratorUtils
         if (offset)
         {
             for (var i = 0; i < positions.Length; i++)
-                positions[i] += (Vector2) offset.offset;
+                positions[i] += offset.offset;
         }    
     }
 

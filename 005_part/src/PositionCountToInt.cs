@@ -10,11 +10,11 @@ public class PositionCountToInt : AutoSystemData<PositionCountToInt>
         protected override void OnUpdateInstance(PositionCountToInt obj)
         {
             // Falls back to this object's own list when no source object is set.
-            var pos = obj.positionsObject ? obj.positionsObject : obj.gameObject;
+            var sourceObject = obj.positionsObject ? obj.positionsObject : obj.gameObject;
             
             // Needs an IntValue on this object and a Position2DList on the source object.
             var intVal = obj.GetComponent<IntValue>();
-            var positionList = pos.GetComponent<Position2DList>();
+            var positionList = sourceObject.GetComponent<Position2DList>();
             intVal.value = positionList.positions.Length;
         }
     }

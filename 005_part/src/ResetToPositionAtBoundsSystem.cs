@@ -18,7 +18,7 @@ public class ResetToPositionAtBoundsSystem : SimpleSystem<ResetToPositionAtBound
             // the object to that point. With position (10,0), rect (-1,-1,2,2) and random values
             // (0.5,0.5), the target is (10,0). Because the cast to Vector2 drops z, a plain
             // transform ends up at z 0.
-            var propostedOffset = (UnityEngine.Vector3)((UnityEngine.Vector2)obj.transform.position
+            var proposedOffset = (UnityEngine.Vector3)((UnityEngine.Vector2)obj.transform.position
                                   + UnityEngine.Rect.NormalizedToPoint(obj.rectangle, new UnityEngine.Vector2(UnityEngine.Random.value, UnityEngine.Random.value)))
                                   - actionObject.transform.position;
 
@@ -27,11 +27,11 @@ public class ResetToPositionAtBoundsSystem : SimpleSystem<ResetToPositionAtBound
             var character = actionObject.GetComponent<Character>();
             if (character)
             {
-                CharacterPhysicsRigidbodyStateUtils.MoveByOffset(character.physicsRigidbodyState, character.outOfScreen, character.inputObjectState, (UnityEngine.Vector2)propostedOffset);
+                CharacterPhysicsRigidbodyStateUtils.MoveByOffset(character.physicsRigidbodyState, character.outOfScreen, character.inputObjectState, (UnityEngine.Vector2)proposedOffset);
             }
             else
             {
-                actionObject.transform.position += propostedOffset;
+                actionObject.transform.position += proposedOffset;
             }
 
             if (results)

@@ -6,12 +6,12 @@ public static class SceneUtils
     /// <summary>
     /// The list is cleared and then refilled, so the caller owns it and can reuse it.
     /// </summary>
-    public static void FindAllObjects<T>(List<T> scenes) where T : Component
+    public static void FindAllObjects<T>(List<T> results) where T : Component
     {
         // FindObjectsOfTypeAll also returns inactive objects and assets.
-        var allScenes = Resources.FindObjectsOfTypeAll<T>();
+        var allObjects = Resources.FindObjectsOfTypeAll<T>();
 
-        scenes.Clear();
-        scenes.AddRangeNonAlloc(allScenes);
+        results.Clear();
+        results.AddRangeNonAlloc(allObjects);
     }
 }

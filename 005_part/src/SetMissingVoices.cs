@@ -32,12 +32,12 @@ public class SetMissingVoices : AutoSystemData<SetMissingVoices>
 
                 for (int i = 0; i < children.Count; i++)
                 {
-                    var obj2 = children[i].GetComponent<TalkingObject>();
+                    var talkingObject = children[i].GetComponent<TalkingObject>();
                     // Only voices left at -1 are assigned; each gets its index in the sorted
                     // order, so explicit ids may repeat these numbers.
-                    if (obj2.voiceId==-1)
+                    if (talkingObject.voiceId==-1)
                     {
-                        obj2.voiceId = i;
+                        talkingObject.voiceId = i;
                     }
                 }
             });

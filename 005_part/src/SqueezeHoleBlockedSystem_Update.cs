@@ -11,11 +11,11 @@ public class SqueezeHoleBlockedSystem_Update : SimpleSystem<SqueezeHole>
         var hole = obj;
         if (slot.content)
         {
-            var pu = slot.content.GetComponent<CharacterWrapper>().representation.GetComponent<SqueezeCharacter>();
-            if (pu)
+            var squeezeCharacter = slot.content.GetComponent<CharacterWrapper>().representation.GetComponent<SqueezeCharacter>();
+            if (squeezeCharacter)
             {
                 // Any non-squeeze content, or an empty slot, clears the stuck flag.
-                hole.characterIsStuck = (!pu.isOut && pu.wasOut);
+                hole.characterIsStuck = (!squeezeCharacter.isOut && squeezeCharacter.wasOut);
             }
             else
             {

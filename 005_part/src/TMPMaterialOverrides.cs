@@ -22,7 +22,7 @@ public class TMPMaterialOverrides : AutoSystemData<TMPMaterialOverrides>
 			{
 				// Reapplies only when the font changes, so a manually set material stays until the
 				// next font switch.
-				if (overrides.initalizedFont == text.font)
+				if (overrides.initializedFont == text.font)
 					return;
 
 				for (int i = 0; i < overrides.overrides.Count; i++)
@@ -35,11 +35,11 @@ public class TMPMaterialOverrides : AutoSystemData<TMPMaterialOverrides>
 					}
 				}
 
-				overrides.initalizedFont = text.font;
+				overrides.initializedFont = text.font;
 			});
 		}
 	}
 
-	private TMP_FontAsset initalizedFont;
+	private TMP_FontAsset initializedFont;
 	public List<Override> overrides = new List<Override>();
 }

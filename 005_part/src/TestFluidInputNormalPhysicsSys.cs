@@ -42,13 +42,13 @@ public class TestFluidInputNormalPhysicsSys : SimpleSystem<FluidLineInput>
                         var tangents = lineObject.GetComponent<LineTangents>();
                         var lineLerpData = LinePositionsUtils.GetClosestPointLerpData(linePositions, inputHandle.position);
                         var lerpedLineLength = LineLerpUtils.Lerp(lengths.lengthsAlongLine, lineLerpData);
-                        var posOnLine = (float3)LineLerpUtils.LerpUnclamped(linePositions.positions, lineLerpData);
+                        var posOnLine = LineLerpUtils.LerpUnclamped(linePositions.positions, lineLerpData);
                         var width = LineWidthUtils.GetWidth(widths, lineLerpData);
                         var dist = Vector2.Distance(posOnLine.xy, inputHandle.position);
                         var influence = Mathf.InverseLerp(width / 2 + obj.widthPadding, width / 2, dist);
                         // The normal is the tangent crossed with +Z, which gives the in-plane
                         // perpendicular for a line drawn in XY.
-                        var normal = math.cross( (float3)LineLerpUtils.Slerp(tangents.tangents, lineLerpData), new float3(0,0,1));
+                        var normal = math.cross( LineLerpUtils.Slerp(tangents.tangents, lineLerpData), new float3(0,0,1));
 
                         if (influence > 0)
                         {

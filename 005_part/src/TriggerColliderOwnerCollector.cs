@@ -26,18 +26,18 @@ public class TriggerColliderOwnerCollector : AutoSystemData<TriggerColliderOwner
             {
                 var collider2D = triggerOverlapCollector.colliders[i];
                 var colliderOwner = collider2D.GetComponent<TriggerColliderOwnerReference>();
-                GameObject obj2;
+                GameObject owner;
                 // Without an explicit owner, a collider belongs to its rigidbody's object, or else
                 // its own object.
                 if (colliderOwner == null)
                 {
-                    obj2 = collider2D.attachedRigidbody != null ? collider2D.attachedRigidbody.gameObject : collider2D.gameObject;
+                    owner = collider2D.attachedRigidbody != null ? collider2D.attachedRigidbody.gameObject : collider2D.gameObject;
                 }
                 else
                 {
-                    obj2 = colliderOwner.ownerObject;
+                    owner = colliderOwner.ownerObject;
                 }
-                tempList.Add(obj2);
+                tempList.Add(owner);
             }
 
             // Several colliders of one owner collapse into a single entry.

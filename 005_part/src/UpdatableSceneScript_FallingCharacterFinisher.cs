@@ -13,9 +13,9 @@ public class UpdatableSceneScript_FallingCharacterFinisher : UpdatableSceneScrip
 
 	public override void OnUpdate(){
 		// Progress from 0 to 1 over finishTime, e.g. 0.35 with finishTime 0.7 gives 0.5.
-		var normilized = Mathf.Clamp01(GetComponent<FloatValue>().value/finishTime);
+		var progress = Mathf.Clamp01(GetComponent<FloatValue>().value/finishTime);
 		var rotatedRect = FirstInstance<CameraGroup>.Object.viewport.viewRect;
-		var min = Mathf.Lerp(rotatedRect.rectangle.yMin, rotatedRect.rectangle.yMax, normilized);
+		var min = Mathf.Lerp(rotatedRect.rectangle.yMin, rotatedRect.rectangle.yMax, progress);
 		var max = min + fadeDistance;
 		var notEnded = false;
 		for (var i = 0; i < groupObject.transform.childCount; i++){

@@ -29,11 +29,11 @@ public class UpdatableSceneScript_HiHello : UpdatableSceneScript {
 		case State.NotStarted:
 			var rect1 = new Rect(0,0,.5f,1);
 			var rect2 = new Rect(.5f,0,.5f,1);
-			var tailOffest = Vector2.right * .7f;
+			var tailOffset = Vector2.right * .7f;
 
 			// Each bubble gets half the screen, the first on the left and the second on the right.
 			talkingObject1.bubbleScreenRect = rect1;
-			talkingObject1.bubbleScreenRectOffset = tailOffest;
+			talkingObject1.bubbleScreenRectOffset = tailOffset;
 			talkingObject1.newRequest = new TalkingObject.TalkRequest{
 				text = talkText0, onFinished = (o) => {
 					// Tapping one cancels the other's prompt, so only one coroutine starts.
@@ -48,7 +48,7 @@ public class UpdatableSceneScript_HiHello : UpdatableSceneScript {
 				}, type = TalkingObject.TalkRequestType.Input
 			};
 			talkingObject2.bubbleScreenRect = rect2;
-			talkingObject2.bubbleScreenRectOffset = tailOffest;
+			talkingObject2.bubbleScreenRectOffset = tailOffset;
 			talkingObject2.newRequest = new TalkingObject.TalkRequest{
 				text = talkText1, onFinished = (o) => {
 					TalkingObjectUtils.StopSay(talkingObject1);

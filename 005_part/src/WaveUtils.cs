@@ -75,8 +75,8 @@ internal static class WaveUtils {
     /// </summary>
     private static void GetDelays(WaveComponent wave, List<GameObject> targetObjects, List<float> delays, Vector2 sourcePos, float sourceAngle) {
         var direction = (Vector2) mathutils.angleToVector(sourceAngle);
-        var distanceAroundSurce = wave.GetComponent<WaveDelayImmediateInteractionDistance>();
-        float interactionDistance = distanceAroundSurce ? distanceAroundSurce.distance : 0.0f;
+        var distanceAroundSource = wave.GetComponent<WaveDelayImmediateInteractionDistance>();
+        float interactionDistance = distanceAroundSource ? distanceAroundSource.distance : 0.0f;
 
         var waveDelayFromPoint = wave.GetComponent<WaveDelayFromPoint>();
         if (waveDelayFromPoint) {
