@@ -18,7 +18,7 @@ public class CharacterBasicJobTests
         Assert.Contains(character.animationPlayerRendering.renderers[0].sprite, stand.frames.SelectMany(f => f.spriteData).SelectMany(d => d.sprites));
         var physicsObject = character.physicsRigidbodyState.physicsObject;
         Assert.False(physicsObject.physicsRigidbody.isKinematic);
-        Assert.Equal(15f, physicsObject.frictionJoint.maxForce);
+        Assert.Equal(CharacterPhysicsRigidbodyState.defaultMaxFrictionForce, physicsObject.frictionJoint.maxForce);
         Assert.Same(physicsObject.effectorTriggerPhysicsObj, Physics2D.OverlapPoint(new Vector2(2, 1)));
         Assert.Equal(new Vector2(2, 1), (Vector2)character.transform.position);
         Assert.Equal(new[] { character }, group.groupObjects);

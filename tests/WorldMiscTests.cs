@@ -727,16 +727,16 @@ public class WorldMiscTests
         var steps = FirstInstance<SaturatedSoundManagerList>.Object.stepPlayer;
         steps.maxPlayCountPerFrame = maxPerFrame;
         steps.GetComponent<SaturatedSoundDistanceFilter>().maxDistanceFromCenter = maxDistance;
-        var camera = (Vector2)Camera.main.transform.position;
+        var cameraPosition = (Vector2)Camera.main.transform.position;
         var owners = Enumerable.Range(0, 5).Select(i => World.Add("Walker " + i)).ToArray();
         for (int i = 0; i < owners.Length; i++)
         {
-            owners[i].transform.position = camera + new Vector2(5 - i, 0);
+            owners[i].transform.position = cameraPosition + new Vector2(5 - i, 0);
             steps.requests.Add(new SaturatedSoundRequest { owner = owners[i], volumeMultiplier = 1 });
         }
         FrameLoop.Frames(1);
         Assert.Empty(steps.requests);
-        Assert.Equal(owners.Reverse().Take(played).Select(o => o.transform), FindObjectsOwners(steps.sound));
+        Assert.Equal(owners.Reverse().Take(played).Select(o => o.transform), PlayingOwners(steps.sound));
     }
 
     [Fact]
@@ -759,7 +759,7 @@ public class WorldMiscTests
         Assert.Empty(Playing(sound));
     }
 
-    static Transform[] FindObjectsOwners(SoundDefinition sound) =>
+    static Transform[] PlayingOwners(SoundDefinition sound) =>
         Object.FindObjectsOfType<SoundInstance>().Where(i => i.definition == sound && i.isAlive).Select(i => i.owner).OrderBy(t => t.position.x).ToArray();
 
     // A condition that stays true requests the wave again each time it has finished, up to the maximum.

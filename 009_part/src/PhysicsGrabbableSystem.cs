@@ -40,9 +40,9 @@ public class PhysicsGrabbableSystem : SimpleSystem<PhysicalGrabbable> {
                 case InputGrabState.EndGrab:
                     // The joint is removed from the map before it is destroyed so no later lookup
                     // meets a destroyed joint.
-                    var targetJoint1 = obj.grabObjects[grabbingHandle];
+                    var releasedJoint = obj.grabObjects[grabbingHandle];
                     obj.grabObjects.Remove(grabbingHandle);
-                    Object.Destroy(targetJoint1);
+                    Object.Destroy(releasedJoint);
                     break;
                 default:
                     throw new System.ArgumentOutOfRangeException();
