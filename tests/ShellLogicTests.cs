@@ -491,6 +491,26 @@ public class ShellLogicTests
         Assert.Equal(expected, result.GetComponent<FloatValue>().value);
     }
 
+    [Fact]
+    public void DoMathTakesAZeroIntDivisorAndSourcesNamingEachOther()
+    {
+        Shell.Start();
+        var zero = Shell.Add<IntValue>(null);
+        var quotient = Shell.Add<DoMath>(m => (m.sourceObject1, m.sourceObject2, m.operation) = (zero.gameObject, zero.gameObject, DoMath.Operation.Divide), null, typeof(IntValue));
+        var first = Shell.Add<DoMath>(null, typeof(IntValue));
+        var second = Shell.Add<DoMath>(m => (m.sourceObject1, m.sourceObject2) = (first.gameObject, zero.gameObject), null, typeof(IntValue));
+        (first.sourceObject1, first.sourceObject2) = (second.gameObject, zero.gameObject);
+        var later = Shell.Add<DoMath>(m => (m.sourceObject1, m.sourceObject2) = (zero.gameObject, zero.gameObject), null, typeof(IntValue));
+        zero.value = 5;
+        FrameLoop.Frame();
+        Assert.Equal(10, later.GetComponent<IntValue>().value);
+        Assert.Equal(1, quotient.GetComponent<IntValue>().value);
+        zero.value = 0;
+        FrameLoop.Frame();
+        Assert.Equal(0, quotient.GetComponent<IntValue>().value);
+        Assert.Equal(0, later.GetComponent<IntValue>().value);
+    }
+
     [Theory]
     [InlineData(1080, 1920, 96, 1.5f, 0.5625f)]
     [InlineData(1920, 1080, 400, 2, 1)]

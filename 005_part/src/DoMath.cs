@@ -43,6 +43,10 @@ public class DoMath : AutoSystemData<DoMath>
 
             if (doMath && !doMath.wasRefreshed)
             {
+                // Set before the recursion so a second path to this object in the same update reuses
+                // the result, and a cycle of sources stops here and reads the value as it stands.
+                doMath.wasRefreshed = true;
+
                 if (doMath.sourceObject1 && doMath.sourceObject1 != obj)
                 {
                     RefreshRecursive(doMath.sourceObject1);
@@ -59,7 +63,7 @@ public class DoMath : AutoSystemData<DoMath>
                 IntValue source2Int = doMath.sourceObject2.GetComponent<IntValue>();
 
                 // Integer math is used only when both sources carry IntValue, so Divide truncates
-                // (7 / 2 = 3) and a zero divisor throws.
+                // (7 / 2 = 3) and a zero divisor gives 0.
                 if (source1Int && source2Int)
                 {
                     var result = DoIntOperation(doMath.operation, source1Int.value, source2Int.value);
@@ -74,10 +78,6 @@ public class DoMath : AutoSystemData<DoMath>
                     var result    = DoFloatOperation(doMath.operation, source1, source2);
                     FloatIntValueUtils.SetValue(obj, result);
                 }
-                
-                // Set after the write so a second path to this object in the same update reuses
-                // the result.
-                doMath.wasRefreshed = true;    
             }
         }
 
@@ -106,7 +106,7 @@ public class DoMath : AutoSystemData<DoMath>
                 case Operation.Add:      result = value1 + value2;         break;
                 case Operation.Subtract: result = value1 - value2;         break;
                 case Operation.Multiply: result = value1 * value2;         break;
-                case Operation.Divide:   result = value1 / value2;         break;
+                case Operation.Divide:   result = value2 != 0 ? value1 / value2 : 0; break;
                 case Operation.Min:      result = Mathf.Min(value1, value2); break;
                 case Operation.Max:      result = Mathf.Max(value1, value2); break;
                 default:                 throw new System.ArgumentOutOfRangeException();
